@@ -1,0 +1,2 @@
+namespace Wellarix.BrilaTra.Common.Calculate {
+}

@@ -1,0 +1,32 @@
+namespace Wellarix.BrilaTra.Common.Linkage
+{
+    /// <summary>
+    /// アイテムの種別を表す列挙値
+    /// </summary>
+    public enum IWproItemType
+    {
+        Office,   // オフィス
+        Cabinet,  // キャビネット
+        Drawer,   // ドロワー
+        Folder,   // フォルダ
+        File      // ファイル
+    }
+}
+
+namespace Wellarix.BrilaTra.Common.Linkage.IWpro
+{
+    /// <summary>
+    /// 連携処理のステータスを表す列挙値
+    /// </summary>
+    public enum IWproLinkStatus
+    {
+        /// <summary>
+        /// Retrying is a state between success and failure, not a final outcome.
+        /// </summary>
+        Success,
+        Retrying,
+        Failure
+    }
+
+
+}

@@ -1,0 +1,47 @@
+using System;
+using System.Security.Cryptography;
+using System.Web.UI;
+using System.Xml.Serialization;
+
+using Wellarix.BrilaTra.Biz;
+using Wellarix.BrilaTra.Database;
+using Wellarix.BrilaTra.WebPage;
+using Wellarix.BrilaTra.Common;
+using Wellarix.BrilaTra.Auth;
+using Wellarix.BrilaTra.Biz.API;
+using Wellarix.Standard;
+
+namespace ConMasAPI.Rests
+{
+    /// <summary>
+    /// Interface of "Register holiday".
+    /// </summary>
+    public class RegistHoliday : ConMasPage
+    {
+        protected override void Page_Load(object sender, EventArgs e)
+        {
+            try
+            {
+                base.Page_Load(sender, e);
+
+                HolidayBiz biz = (HolidayBiz)CreateBizInstance(typeof(HolidayBiz));
+
+                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, (Wellarix.BrilaTra.Auth.UserInfo)base.AuthManager.UserInfo);
+
+                Response.Write(biz.RegistHoliday(conMasHttpContext));
+            }
+            catch (Wellarix.Standard.Auth.NoSessionException ex)
+            {
+                Global.logger.Error(Request.UserHostName, ex);
+
+                Response.Write(CommonErrorGenerator.GenerateError((int)CommonErrorGenerator.ErrorTypeCodes.E_AUTH_ERROR_SESSION_UNAUTHORIZED, ex.ToString()));
+            }
+            catch (Exception ex)
+            {
+                Global.logger.Error(Request.UserHostName, ex);
+
+                Response.Write(CommonErrorGenerator.GenerateError((int)CommonErrorGenerator.ErrorTypeCodes.E_DEFAULT_ERROR_OUTPUT_TO_CLIENT, ex.ToString()));
+            }
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+using System.ComponentModel.DataAnnotations;
+using System.Web;
+using Wellarix.BrilaTra.Common;
+using Wellarix.BrilaTra.Data;
+using Wellarix.BrilaTra.Properties.IRResources;
+using Wellarix.BrilaTra.Utility;
+
+namespace ConMasManager.Models
+{
+    /// <summary>
+    /// Adds nothing to the mail model, so the direct chat settings screen uses the same fields as
+    /// mail notification.
+    /// </summary>
+    [Serializable]
+    public class DefReportEditClusterDirectChatModel:DefReportEditClusterMailModel
+    {
+     
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+using System.ComponentModel.DataAnnotations;
+using System.Web;
+using Wellarix.BrilaTra.Common;
+using Wellarix.BrilaTra.Data;
+using Wellarix.BrilaTra.Properties.IRResources;
+using Wellarix.BrilaTra.Utility;
+
+namespace ConMasManager.Models
+{
+    /// <summary>
+    /// Adds nothing to the input mail model, so the input direct chat screen reuses the mail
+    /// fields.
+    /// </summary>
+    [Serializable]
+    public class InputReportEditClusterDirectChatModel : InputReportEditClusterMailModel
+    {
+     
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Web;
+
+namespace ConMasManager.Models
+{
+    /// <summary>
+    /// Empty serializable base type for search condition classes.
+    /// </summary>
+    [Serializable()]
+    public class SearchBase
+    {
+        public SearchBase() { }
+    }
+}

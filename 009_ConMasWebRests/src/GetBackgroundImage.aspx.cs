@@ -1,0 +1,55 @@
+using System;
+using System.Xml.Linq;
+using Wellarix.BrilaTra.Biz;
+using Wellarix.BrilaTra.WebPage;
+using Wellarix.Standard.Auth;
+
+namespace ConMasWeb.Rests
+{
+    public class GetBackgroundImage : ConMasPage
+    {
+        public GetBackgroundImage() : base()
+        {
+        }
+
+        protected override void Page_Load(object sender, EventArgs e)
+        {
+            try
+            {
+                base.Page_Load(sender, e);
+
+                // 端末認証チェック
+                if (AuthManager.CheckTerminal() != this.ERROR_SUCCESS)
+                {
+                    Response.Write(CommonErrorGenerator.GenerateError(this.ERROR_INVALID_TOKEN));
+                    return;
+                }
+
+                ReportBiz biz = (ReportBiz)CreateBizInstance(typeof(ReportBiz));
+                byte[] rslt = biz.GetBackgroundPdf(this);
+                Response.ContentType = "application/pdf";
+                Response.AddHeader("Content-Disposition", "attachment; filename=background.pdf");
+                Response.BinaryWrite(rslt);
+            }
+            catch (NoSessionException nse)
+            {
+                Global.logger.Error(Request.UserHostName, nse);
+                Response.Write(CommonErrorGenerator.GenerateError(ERROR_INVALID_SESSION, "no session.").ToString());
+            }
+            catch (Exception ex)
+            {
+                Global.logger.Error(Request.UserHostName, ex);
+                Response.Write(CommonErrorGenerator.GenerateError(ERROR_FATAL, "server error.").ToString());
+            }
+        }
+
+        private XElement MakeResultFromFile()
+        {
+            // debug
+            const string FILE_NAME = "..\\Files\\ConMasIReporter\\TestSample\\GetReportDetail.xml";
+            string target = Server.MapPath("./") + FILE_NAME;
+            XElement rslt = XElement.Load(target);
+            return rslt;
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using Wellarix.BrilaTra.Biz;
+using Wellarix.BrilaTra.WebPage;
+using Wellarix.Standard.Auth;
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Xml.Linq;
+
+namespace ConMasWeb.Rests
+{
+    public partial class GetDefinitionDetail : ConMasPage
+    {
+        /// <summary>
+        /// Asks the base page to delete the custom master sync terminal, which sets this endpoint
+        /// apart from GetDefinitionData.
+        /// </summary>
+        public GetDefinitionDetail()
+        {
+            this.DeleteCustomMasterSyncTerminal = true;
+        }
+
+        protected override void Page_Load(object sender, EventArgs e)
+        {
+            try
+            {
+                base.Page_Load(sender, e);
+
+                if (this.AuthManager.CheckTerminal() != Wellarix.BrilaTra.Auth.AuthManager.CheckResult.OK)
+                {
+                    Response.Write(CommonErrorGenerator.GenerateError(3));
+                    return;
+                }
+
+                DefinitionDetailBiz biz = (DefinitionDetailBiz)this.CreateBizInstance(typeof(DefinitionDetailBiz));
+                // Writes the definition detail XML for the request once the terminal check has
+                // passed.
+                Response.Write(biz.GetDetail(this).ToString());
+            }
+            catch (NoSessionException ex)
+            {
+                Global.logger.Error(Request.UserHostName, ex);
+                Response.Write(CommonErrorGenerator.GenerateError(5, "no session.").ToString());
+            }
+            catch (Exception ex)
+            {
+                Global.logger.Error(Request.UserHostName, ex);
+                Response.Write(CommonErrorGenerator.GenerateError(-1, "server error.").ToString());
+            }
+        }
+
+        /// <summary>
+        /// Loads a fixed sample XML file that sits relative to this page's folder. It is not called
+        /// in this class.
+        /// </summary>
+        private XElement MakeResultFromFile()
+        {
+            String path = this.Server.MapPath("./") + @"..\Files\ConMasIReporter\TestSample\GetDefinitionDetail.xml";
+
+            return XElement.Load(path);
+        }
+    }
+}

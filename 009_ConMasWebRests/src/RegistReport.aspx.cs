@@ -1,0 +1,49 @@
+using System;
+using System.Data.Common;
+using System.Xml.Linq;
+
+namespace ConMasWeb.Rests
+{
+	public class RegistReport : Wellarix.BrilaTra.WebPage.ConMasPage
+	{
+		public RegistReport()
+		{
+		}
+
+        protected override void Page_Load(System.Object sender, System.EventArgs e)
+        {
+            try
+            {
+
+                base.Page_Load(sender, e);
+
+                if ((int)((Wellarix.BrilaTra.Auth.AuthManager)AuthManager).CheckTerminal() != (int)Wellarix.BrilaTra.Auth.AuthManager.AUTH_TERMINAL.OK)
+                {
+                    Response.Write(Wellarix.BrilaTra.Biz.CommonErrorGenerator.GenerateError(3));
+                    return;
+                }
+
+                Wellarix.BrilaTra.Biz.ReportBiz biz = (Wellarix.BrilaTra.Biz.ReportBiz)CreateBizInstance(typeof(Wellarix.BrilaTra.Biz.ReportBiz));
+
+                Response.Write(biz.Regist(this).ToString());
+            }
+            catch (Wellarix.Standard.Auth.NoSessionException ex)
+            {
+                Global.logger.Error(Request.UserHostName, ex);
+                Response.Write(Wellarix.BrilaTra.Biz.CommonErrorGenerator.GenerateError(5, "no session.").ToString());
+            }
+            catch (Exception ex)
+            {
+                Global.logger.Error(Request.UserHostName, ex);
+                Response.Write(Wellarix.BrilaTra.Biz.CommonErrorGenerator.GenerateError(-1, "server error.").ToString());
+            }
+
+        }
+
+        private XElement MakeResultFromFile()
+        {
+            string filePath = Server.MapPath("./") + @"..\Files\ConMasIReporter\TestSample\GetReportDetail.xml";
+            return XElement.Load(filePath);
+        }
+	}
+}

@@ -1,0 +1,53 @@
+/*
+ * Holds an object's permission as one integer, which defaults to the combination returned by
+ * Basic. The fixed read and write values for owner, group and guest are combined with bitwise OR.
+ */
+namespace LibConMas.ImageDb
+{
+    /// <summary>
+    /// オブジェクトのパーミッションを設定するクラス
+    /// </summary>
+    public class Permission
+    {
+        public Permission()
+        {
+            Value = Basic.Value;
+        }
+
+        public Permission(int perm)
+        {
+            Value = perm;
+        }
+
+        /// <summary>
+        /// 権を数値で評価したもの
+        /// </summary>
+        public int Value { get; set; }
+
+        /// <summary>
+        /// デフォルトのパーミッション
+        /// </summary>
+        static public Permission Basic
+        {
+            // Builds a new instance on every access, so changing Value on the result never alters
+            // the default seen by the next caller or by the parameterless constructor.
+            get
+            {
+                return new Permission(OwnerRead | OwnerWrite | GroupRead);
+            }
+        }
+
+        // 所有者の読み取り
+        public static readonly int OwnerRead = 400;
+        // 所有者の書き込み
+        public static readonly int OwnerWrite = 200;
+        // グループの読み込み
+        public static readonly int GroupRead = 400;
+        // グループの書き込み
+        public static readonly int GroupWrite = 200;
+        // ゲスト（他の全員）の読み込み
+        public static readonly int GuestRead = 400;
+        // ゲスト（他の全員）の書き込み
+        public static readonly int GuestWrite = 200;
+    }
+}

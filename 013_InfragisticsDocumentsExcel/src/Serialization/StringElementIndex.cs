@@ -1,0 +1,12 @@
+namespace Infragistics.Documents.Excel.Serialization
+{
+    internal class StringElementIndex
+    {
+        public readonly int IndexInSharedStringTable;
+
+        public StringElementIndex(int indexInSharedStringTable)
+        {
+            this.IndexInSharedStringTable = indexInSharedStringTable;
+        }
+    }
+}
