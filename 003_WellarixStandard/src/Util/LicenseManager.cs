@@ -429,6 +429,9 @@ namespace Wellarix.Standard.Util
     #endregion
 
     #region コンストラクタ
+    /// <summary> コンストラクタで指定されたLicense.xmlのパス(null:ClientSettingsのLicense.xml) </summary>
+    private string licenseFilePath;
+
     /// <summary>
     /// Loads the license file's root and reads its "license" child. SetLicenseInfo needs that child
     /// to exist.
@@ -443,6 +446,21 @@ namespace Wellarix.Standard.Util
       string sLicenseFilePath = Path.Combine(sClientSettings, Utility.FILE_LICENSE);
 
       XElement xLicense = XElement.Load(sLicenseFilePath).Element("license");
+      this.SetLicenseInfo(xLicense);
+    }
+
+    /// <summary>
+    /// 指定パスのLicense.xmlからLicenseManagerを作成するコンストラクタ
+    /// (アクティベートもこのファイルに対して行う)
+    /// </summary>
+    /// <param name="licenseFilePath">License.xmlのパス</param>
+    public LicenseManager(string licenseFilePath)
+    {
+      // 既定値
+      this.Initialize();
+
+      this.licenseFilePath = licenseFilePath;
+      XElement xLicense = XElement.Load(licenseFilePath).Element("license");
       this.SetLicenseInfo(xLicense);
     }
 
@@ -1107,6 +1125,17 @@ namespace Wellarix.Standard.Util
     }
 
     /// <summary>
+    /// 指定パスのLicense.xmlの正当性チェックとアクティベートを行います(8.1.24070への更新時)。
+    /// </summary>
+    /// <param name="licenseFilePath">License.xmlのパス</param>
+    /// <returns>True: 正当なライセンス情報</returns>
+    public bool ActivateLicenseFor8_1_24070(string licenseFilePath)
+    {
+      this.licenseFilePath = licenseFilePath;
+      return this.ValidLicenseManager(true);
+    }
+
+    /// <summary>
     /// Activateの値とKeyが一致しているかをチェックします
     /// </summary>
     /// <returns></returns>
@@ -1180,7 +1209,7 @@ namespace Wellarix.Standard.Util
     {
       string sClientSettings = ConfigurationManager.AppSettings["ClientSettings"];
 
-      string sLicenseFilePath = Path.Combine(sClientSettings, Utility.FILE_LICENSE);
+      string sLicenseFilePath = this.licenseFilePath ?? Path.Combine(sClientSettings, Utility.FILE_LICENSE);
 
       // Reads the license again from disk rather than from XLicense, so the file's current content
       // is what gets rewritten.
