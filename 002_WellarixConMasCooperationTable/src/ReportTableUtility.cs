@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Data.Common;
 using System.Xml.Linq;
@@ -20,6 +21,14 @@ namespace Wellarix.ConMasCooperationTable
                 result = true;
             }
             return result;
+        }
+
+        /// <summary>
+        /// ピン貼り帳票のDrawingImageクラスタをシート・クラスタの並び順で取得する
+        /// </summary>
+        public static IEnumerable<XElement> GetDrawingImages(XElement xConMas)
+        {
+            return xConMas.Element("top").Element("sheets").Elements("sheet").Elements("clusters").Elements("cluster").Where(child => child.Element("type").Value == "DrawingImage");
         }
 
         /// <summary>
