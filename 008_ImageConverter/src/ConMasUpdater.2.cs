@@ -91,7 +91,7 @@ namespace ImageConverter
                 // so raising only maxRequestLength would still reject uploads above the IIS
                 // default.
                 xml.Element( "system.webServer" ).Element( "security" ).Element( "requestFiltering" ).Element( "requestLimits" ).Attribute("maxAllowedContentLength").Value = "1000000000";
-                this.WriteLog("add assembly=System.Runtime start");
+                WriteLog("add assembly=System.Runtime start");
                 // The reference is added only when the assemblies section already holds at least
                 // one add element; an empty or absent assemblies section is left as it is.
                 if( xml.Element( "system.web" ) != null && xml.Element("system.web").Element( "compilation" ) != null && xml.Element("system.web").Element( "compilation" ).Element( "assemblies" ) != null && xml.Element("system.web").Element("compilation").Element("assemblies").Element("add") != null )
@@ -105,9 +105,9 @@ namespace ImageConverter
                         xml.Element( "system.web" ).Element( "compilation" ).Element( "assemblies" ).Add( new XElement( "add", new XAttribute( "assembly", "System.Runtime, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a" ) ) );
                     }
                 }
-                this.WriteLog( "add assembly=System.Runtime end" );
+                WriteLog( "add assembly=System.Runtime end" );
 
-                this.WriteLog("dependentAssembly start");
+                WriteLog("dependentAssembly start");
                 XNamespace asmv1 = "urn:schemas-microsoft-com:asm.v1";
                 // Bindings are only added when an assemblyBinding element in the asm.v1 namespace
                 // already exists; a config without one gets none. Only the first such element is
@@ -185,18 +185,18 @@ namespace ImageConverter
                         dependentAssemblies.Add(googleApisAssemblyBinding);
                     }
                 }
-                this.WriteLog("dependentAssembly end");
+                WriteLog("dependentAssembly end");
 
                 // Throws if appSettings is missing or any add in it has no key attribute. An
                 // existing useBuddhistCalendar entry keeps its value; only a missing one is
                 // created with 0.
                 if ( xml.Element( "appSettings" ).Elements( "add" ).Where( child => child.Attribute( "key" ).Value == "useBuddhistCalendar" ).Count() == 0 )
                 {
-                    this.WriteLog("useBuddhistCalendar add start");
+                    WriteLog("useBuddhistCalendar add start");
                     xml.Element( "appSettings" ).Add( new XElement( "add",
                         new XAttribute( "key", "useBuddhistCalendar" ),
                         new XAttribute( "value", "0" ) ) );
-                    this.WriteLog( "useBuddhistCalendar add end" );
+                    WriteLog( "useBuddhistCalendar add end" );
                 }
 
                 // The path is compared exactly and case-sensitively, so running this again does
@@ -204,7 +204,7 @@ namespace ImageConverter
                 // are skipped rather than throwing.
                 if (xml.Elements("location").Where(child => child.Attribute("path") != null && child.Attribute("path").Value == "Standard/CloseCloudServiceNotificationDialog").Count() == 0)
                 {
-                    this.WriteLog("locaton add start");
+                    WriteLog("locaton add start");
                     XElement locaton = new XElement("location");
                     locaton.Add(new XAttribute("allowOverride", "true"));
                     locaton.Add(new XAttribute("path", "Standard/CloseCloudServiceNotificationDialog"));
@@ -213,7 +213,7 @@ namespace ImageConverter
                     locaton.Add(new XElement("system.web", new XElement("authorization", new XElement("allow", new XAttribute("users", "*") ) )));
                     
                     xml.Add(locaton);
-                    this.WriteLog("locaton add end");
+                    WriteLog("locaton add end");
                 }
 
                 // The Manager file is saved before the Web file is loaded, so a failure on the Web
