@@ -29,6 +29,7 @@ using System.Windows.Shapes;
 using ConMasClient.Common;
 using Infragistics.Controls.Editors;
 using LibConMas;
+using ImageDb = LibConMas.ImageDb;
 using LibConMas.Imaging;
 using LibConMas.Utility;
 using Image = System.Windows.Controls.Image;

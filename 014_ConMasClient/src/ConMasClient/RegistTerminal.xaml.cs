@@ -3,7 +3,6 @@
  * box into Comment and closes with true; Cancel closes with false.
  */
 using System.Windows;
-using LibConMas.Xml;
 
 namespace ConMasClient
 {

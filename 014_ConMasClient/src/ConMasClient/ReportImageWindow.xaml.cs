@@ -80,7 +80,7 @@ namespace ConMasClient
 			this.InitializeComponent();
 		}
 
-		public ConMasClient.Data.BlankReport BlankReport { get; set; }
+		public LibConMas.ImageDb.BlankReport BlankReport { get; set; }
 		public ConMasClient.Data.Report Report { get; set; }
 		Rectangle PointedRectangle { get; set; }
 

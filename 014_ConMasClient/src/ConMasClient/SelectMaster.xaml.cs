@@ -22,6 +22,7 @@ using System.Windows.Controls.Primitives;
 using System.Globalization;
 using System.Web.UI.WebControls;
 using LibConMas;
+using ImageDb = LibConMas.ImageDb;
 using System.Runtime.ConstrainedExecution;
 using static ConMasClient.Common.MessageBox;
 

@@ -26,6 +26,9 @@ using LibConMas;
 using System.Windows.Media;
 using Cursors = System.Windows.Input.Cursors;
 using MessageBox = ConMasClient.Common.MessageBox;
+using TopReport = ConMasClient.Data.TopReport;
+using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
+using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
 
 namespace ConMasClient
 {

@@ -19,6 +19,7 @@ using System.Windows.Media;
 using ConMasClient.Data;
 using LibConMas;
 using LibConMas.ImageDb;
+using TopReport = ConMasClient.Data.TopReport;
 
 namespace ConMasClient
 {

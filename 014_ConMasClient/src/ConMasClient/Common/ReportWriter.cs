@@ -5,7 +5,6 @@
  * document and writer from its caller and draws a given image stretched over the whole current
  * page.
  */
-using ConMasClient.Properties;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using LibConMas;

@@ -4,7 +4,6 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using LibConMas.Form;
 using LibConMas;
 using ConMasClient.Common;
 

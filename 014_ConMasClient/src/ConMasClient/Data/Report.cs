@@ -12,7 +12,6 @@ using LibConMas.ImageDb;
 using LibConMas;
 using System.Collections.Generic;
 using ConMasClient.Common;
-using ConMasClient.View;
 
 namespace ConMasClient.Data
 {

@@ -10,13 +10,10 @@
  * values back onto ParamModel.
  */
 using ConMasClient.Common;
-using ConMasClient.ConMasPrint.WPF.Feature;
-using ConMasClient.Views.Windows;
 using ConMasDesigner.Domain.Entities;
 using ConMasDesigner.Domain.Entities.EdgeOCRSettings;
 using ConMasDesigner.Domain.Enums;
 using ConMasDesigner.Domain.Helpers;
-using ConMasDesigner.Domain.Resource.ErrorMessage.Resources;
 using ConMasDesigner.Domain.Service;
 using ConMasDesigner.Domain.ValueDefinitions;
 using LibConMas;

@@ -10,7 +10,6 @@
  */
 #pragma warning disable CS1998 // 非同期メソッドは、'await' 演算子がないため、同期的に実行されます
 using ConMasClient.Common;
-using ConMasClient.Views;
 using ConMasDesigner.Domain;
 using ConMasDesigner.Domain.Entities;
 using ConMasDesigner.Domain.Entities.EdgeOCRSettings;

@@ -9,26 +9,13 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using LibConMas;
 using System.Windows.Media;
-using ConMasDesigner.Domain.Common;
-using ConMasClient.SystemDomain.Service;
-using ConMasClient.SystemDomain.Service.SecurityInfoService;
-using ConMasClient.SystemDomain.Service.TraceMessageCollector;
-using Infragistics.Controls.Interactions;
 using System.Windows;
 using ConMasDesigner.Domain.ValueDefinitions;
 using ConMasDesigner.Domain.Service;
-using ConMasClient.ApplicationMainView;
-using ConMasClient.ApplicationLogView;
-using ConMasClient.ApplicationSettingsView;
-using ConMasClient.ApplicationHelpView;
-using ConMasClient.ApplicationLoginView;
 using System.Windows.Controls;
 using ConMasClient.Common;
-using ConMasDesigner.Domain.Exceptions;
 using ConMasDesigner.Domain.Helpers;
 using ConMasDesigner.Domain.Entities;
-using ConMasClient.FunctionComponent.MasterCreatePocco;
-using Infragistics.Documents.Excel;
 
 namespace ConMasClient.ViewModels
 {

@@ -21,7 +21,6 @@ using ConMasDesigner.Domain.Service;
 using ConMasDesigner.Domain.Entities;
 using ConMasDesigner.Domain.Entities.EdgeOCRSettings;
 using ConMasDesigner.Domain.Enums;
-using ConMasDesigner.Domain.Exceptions;
 using ConMasDesigner.Domain.Helpers;
 using ConMasDesigner.Domain.ValueDefinitions;
 using LibConMas;

@@ -7,22 +7,11 @@
  * step and rejects unavailable rows with a message. The OK command closes the window with
  * WindowResult set.
  */
-using ConMasClient.ApplicationHelpView;
-using ConMasClient.ApplicationLogView;
-using ConMasClient.ApplicationLoginView;
-using ConMasClient.ApplicationMainView;
-using ConMasClient.ApplicationSettingsView;
 using ConMasClient.Common;
-using ConMasClient.SystemDomain.Service;
-using ConMasClient.SystemDomain.Service.SecurityInfoService;
-using ConMasClient.SystemDomain.Service.TraceMessageCollector;
 using ConMasDesigner.Domain.Entities;
-using ConMasDesigner.Domain.Exceptions;
 using ConMasDesigner.Domain.Helpers;
 using ConMasDesigner.Domain.Service;
 using ConMasDesigner.Domain.ValueDefinitions;
-using Infragistics.Controls.Interactions;
-using Infragistics.Documents.Excel;
 using LibConMas;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@
  * only the values present when it reads them. Cells is an IEnumerable of TextGridCell, and nothing
  * here checks it against RowCount and ColumnCount.
  */
-using ConMasClient.ApplicationDesignIndicatorView.ConMasTextGrid;
 using ConMasDesigner.Domain.Entities;
 using System;
 using System.Collections.Generic;

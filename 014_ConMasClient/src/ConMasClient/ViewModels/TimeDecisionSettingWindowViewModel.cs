@@ -24,6 +24,7 @@ using System.Windows.Input;
 using System.Runtime.CompilerServices;
 using ConMasClient.Common;
 using System.Text;
+using TopReport = ConMasClient.Data.TopReport;
 
 namespace ConMasClient.ViewModels
 {

@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using IReporter.ExcelOperation;
 
 namespace IReporter.Calculate.Node
 {

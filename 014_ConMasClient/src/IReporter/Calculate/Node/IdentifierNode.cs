@@ -5,7 +5,6 @@
  */
 using System;
 using System.Text;
-using IReporter.Util;
 
 namespace IReporter.Calculate.Node {
 	/// <summary>

@@ -6,7 +6,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using IReporter.ExcelOperation;
 
 namespace IReporter.Calculate.Node
 {

@@ -1,0 +1,62 @@
+using IReporter.Calculate;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace ConMasClient.Tests
+{
+    // 計算式 → 計算定義JSON (IReporter.Calculate: lexer, parser, nodes), as CalculateUtil drives it.
+    public class CalculateTests
+    {
+        private static INode Parse(string formula)
+        {
+            return new CalculateParser().Parse(new CalculateLexer(formula));
+        }
+
+        private static JToken Json(INode node)
+        {
+            return JToken.Parse(JsonConvert.SerializeObject(node.CreateJsonObject()));
+        }
+
+        [Fact]
+        public void Formula_with_cells_becomes_calculation_json_of_clusters()
+        {
+            var node = Parse("A1+B2*2");
+            node.ConvertCellToCluster("C3", (id, cell, func, arg) => id == "A1" ? "S1C1" : "S1C2", "", 0);
+
+            var args = Json(node)["value"]["arguments"];
+            Assert.Equal("ADDITION", (string)args["type"]);
+            Assert.Equal("S1C1", (string)args["values"][0]["value"]);
+            var product = args["values"][1]["value"]["arguments"];
+            Assert.Equal("MULTIPLICATION", (string)product["type"]);
+            Assert.Equal("cluster", (string)product["values"][0]["type"]);
+            Assert.Equal("S1C2", (string)product["values"][0]["value"]);
+            Assert.Equal(2m, (decimal)product["values"][1]["value"]);
+        }
+
+        [Theory]
+        [InlineData("1+2*3", "7")]
+        [InlineData("IF(3>2,\"x\",\"y\")", "x")]
+        [InlineData("ROUND(10/4,1)", "2.5")]
+        public void Formula_evaluates(string formula, string expected)
+        {
+            Assert.Equal(expected, Parse(formula).Evaluate().GetResultString());
+        }
+
+        [Theory]
+        [InlineData("1++2", "（++）")]
+        [InlineData("FOO(1)", "（foo）")]
+        [InlineData("SUM(1", "CloseParen expected")]
+        public void Formula_that_cannot_be_converted_is_refused(string formula, string message)
+        {
+            var e = Assert.Throws<ParseException>(() => Parse(formula));
+            Assert.Contains(message, e.Message);
+        }
+
+        [Fact]
+        public void Logical_operand_of_division_gives_ref_error()
+        {
+            Assert.Equal("#REF.10001", (string)Json(Parse("OR(1,2)/2")));
+        }
+    }
+}
