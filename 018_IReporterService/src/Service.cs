@@ -5,7 +5,6 @@ using Wellarix.Standard.Db;
 using Wellarix.Standard.Util;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Configuration;
 using System.IO;
 using System.Linq;

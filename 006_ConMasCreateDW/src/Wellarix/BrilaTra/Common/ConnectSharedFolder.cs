@@ -69,6 +69,12 @@ namespace Wellarix.BrilaTra.Common
         private bool _impersonation;
 
         /// <summary>
+        /// Windows以外(Mono/Linux)には mpr.dll / advapi32.dll / kernel32.dll が無いため、
+        /// ログオン・偽装・ネットワーク接続は行わず、共有フォルダは既にマウント済みのフォルダとして扱う
+        /// </summary>
+        private static readonly bool IsWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+
+        /// <summary>
         /// 共有フォルダを閉める
         /// </summary>
         /// <param name="lpName"></param>
@@ -227,6 +233,11 @@ namespace Wellarix.BrilaTra.Common
             //****************************
             int flag = 0;
 
+            if (!IsWindows)
+            {
+                return;
+            }
+
             //****************************
             //接続済みであれば、切断
             //****************************
@@ -267,6 +278,11 @@ namespace Wellarix.BrilaTra.Common
             WindowsIdentity tempWindowsIdentity;
             IntPtr token = IntPtr.Zero;
             IntPtr tokenDuplicate = IntPtr.Zero;
+
+            if (!IsWindows)
+            {
+                return false;
+            }
 
             // DllImportで方法を提供したAdvapi32.dllのLogonUser関数を使用する
             // クローンのアカウントのセキュリティ例外に該当しないように、RevertToSelfメソッドを読んで、最初にその返値がTrueであることを確認する
