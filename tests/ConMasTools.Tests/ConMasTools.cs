@@ -144,6 +144,30 @@ namespace ConMasTools.Tests
         }
 
         [Fact]
+        public void SecondProcessIsKeptOut()
+        {
+            PoolFile("20240101120000_1.xml", "301", true);
+            // another process holds the single-instance lock
+            var holder = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("python3",
+                "-c \"import fcntl,sys,time; f=open(sys.argv[1],'a+'); fcntl.lockf(f, fcntl.LOCK_EX, 1, 0); print(1, flush=True); time.sleep(60)\" " +
+                Path.Combine(Path.GetTempPath(), "ConMasCreateDW.lock")) { UseShellExecute = false, RedirectStandardOutput = true });
+            try
+            {
+                holder.StandardOutput.ReadLine();
+
+                Run();
+
+                Assert.True(File.Exists(pool + "20240101120000_1.xml"));
+                Assert.False(File.Exists(work + "301.xdw"));
+            }
+            finally
+            {
+                holder.Kill();
+                holder.WaitForExit();
+            }
+        }
+
+        [Fact]
         public void UnreadablePoolFileGoesToError()
         {
             File.WriteAllText(pool + "20240101120000_1.xml", "<interface name=\"DW\">");

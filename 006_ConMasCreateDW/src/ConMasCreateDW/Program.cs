@@ -24,8 +24,11 @@ namespace ConMasCreateDW
 
             bool isCreated;
             // The named mutex keeps a second run from handling the same pool files; the one that
-            // does not own it logs and exits.
+            // does not own it logs and exits. Under Mono a named mutex is seen by this process only,
+            // so a lock on a file in the temp folder keeps a second process out as well.
             Mutex mut = new Mutex(true, "ConMasCreateDW", out isCreated);
+            FileStream lockFile = new FileStream(Path.Combine(Path.GetTempPath(), "ConMasCreateDW.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+            try { lockFile.Lock(0, 1); } catch (IOException) { if (isCreated) mut.ReleaseMutex(); isCreated = false; }
 
             if (!isCreated)
             {
@@ -252,6 +255,7 @@ namespace ConMasCreateDW
             // Reached only by the instance that created the mutex, since the other one returned
             // earlier.
             mut.ReleaseMutex();
+            lockFile.Close();
         }
 
         public static string ErrorCodeToString(int error)
