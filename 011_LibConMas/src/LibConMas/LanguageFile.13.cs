@@ -6,8 +6,6 @@
  * texts can be set and read in any order. All holders of the same instance share one copy of each
  * text.
  */
-using CSharpUtil;
-using LibConMas.Properties;
 
 namespace LibConMas
 {

@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.IO;
 using LibConMas.Utility;
+using LibTelmeLio.Utility;
 using System.Windows.Forms;
 
 namespace LibConMas

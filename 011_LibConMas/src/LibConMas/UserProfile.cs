@@ -3,6 +3,8 @@
  * administrator rights from those groups. The ID and login name are fixed by the constructor; the
  * other text fields start null and are set through properties.
  */
+using LibConMas.ImageDb;
+
 namespace LibConMas
 {
     /// <summary>

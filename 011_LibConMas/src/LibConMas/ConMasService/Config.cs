@@ -9,6 +9,7 @@
  * from the file keep the constructor defaults.
  */
 using LibConMas.Utility;
+using LibTelmeLio.Utility;
 using System;
 using System.IO;
 using System.Collections.Generic;

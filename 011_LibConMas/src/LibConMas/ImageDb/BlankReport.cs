@@ -16,10 +16,9 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
-using Community.CsharpSqlite.SQLiteClient;
+using Mono.Data.Sqlite;
 
 using LibConMas;
-using LibConMas.Common;
 using LibConMas.Utility;
 using LibConMas.Imaging;
 

@@ -448,7 +448,7 @@ namespace LibConMas.ImageDb
 			}
 		}
 
-		public override ClusterType ClusterType => LibConMas.ImageDb.ClusterType.DrawingImage;
+		public override ClusterType ClusterType => global::LibConMas.ImageDb.ClusterType.DrawingImage;
 	}
 	
 	/// <summary>
@@ -587,7 +587,7 @@ namespace LibConMas.ImageDb
 			}
 		}
 
-		public override ClusterType ClusterType => LibConMas.ImageDb.ClusterType.DrawingPinNo;
+		public override ClusterType ClusterType => global::LibConMas.ImageDb.ClusterType.DrawingPinNo;
 	}
 	
 	/// <summary>
@@ -954,7 +954,7 @@ namespace LibConMas.ImageDb
 			}
 		}
 
-		public override ClusterType ClusterType => LibConMas.ImageDb.ClusterType.EdgeOCR;
+		public override ClusterType ClusterType => global::LibConMas.ImageDb.ClusterType.EdgeOCR;
 	}
 	
 	/// <summary>

@@ -16,7 +16,7 @@ using System.Text;
 using System.Collections.Generic;
 using System.Threading;
 using System.Drawing;
-using Community.CsharpSqlite.SQLiteClient;
+using Mono.Data.Sqlite;
 
 using LibConMas;
 using LibConMas.Imaging;
@@ -252,7 +252,7 @@ namespace LibConMas.ImageDb {
         }
 
         /// <summary>
-        /// After the insert this reads the connection's LastInsertRowId and narrows it to int.
+        /// After the insert this reads last_insert_rowid() on the same connection and narrows it to int.
         /// Unlike the other helpers it logs the SQL only after it has run. InsertReport, AddUser
         /// and InsertOrUpdateBlankReport take new ids from here.
         /// </summary>
@@ -267,7 +267,8 @@ namespace LibConMas.ImageDb {
                 try {
                     command.ExecuteNonQuery();
                     Log.Debug("Query", "* ExecuteNonQueryWithInsertedId" + Environment.NewLine + sql);
-                    ret = (int)this.sqlite.LastInsertRowId;
+                    command.CommandText = "select last_insert_rowid()";
+                    ret = Convert.ToInt32(command.ExecuteScalar());
                 }
                 catch(Exception e) {
                     Log.Error(ImageDb.Section, "{0}", sql);
@@ -416,7 +417,7 @@ namespace LibConMas.ImageDb {
             }
             catch {}
 
-            this.sqlite = new SqliteConnection(string.Format("Version=3,encoding=UTF-8,uri=file://{0}", sqlFilePath));
+            this.sqlite = new SqliteConnection(string.Format("Version=3;uri=file://{0}", sqlFilePath));
             this.sqlite.Open();
             // rootDirectory changes only after Open succeeds, so a failed open leaves the old
             // value in place.
@@ -1063,7 +1064,7 @@ namespace LibConMas.ImageDb {
                                 ,{9}
                                 ,{10}
                             );
-                            ", SqliteEscape.EscapeString(report.Code), report.BrId, report.UId, (int)ReportStatus.Created, (report.IsExpress ? 1 : 0), reportIndex++, SqliteEscape.EscapeString(report.Name), SqliteEscape.EscapeString(report.Memo), report.LeadTime, (int)report.Post, report.FId);
+                            ", SqliteEscape.EscapeString(report.Code), report.BrId, report.UId, (int)ReportStatus.AnalyzeWaiting, (report.IsExpress ? 1 : 0), reportIndex++, SqliteEscape.EscapeString(report.Name), SqliteEscape.EscapeString(report.Memo), report.LeadTime, (int)report.Post, report.FId);
                     // The new row id is written back to the caller's Report object and kept with
                     // its wanted status. The id stays on the object even if the transaction later
                     // rolls back.

@@ -8,10 +8,9 @@ using System.Windows;
 
 using OpenCvSharp;
 
-using Community.CsharpSqlite.SQLiteClient;
+using Mono.Data.Sqlite;
 
 using LibConMas;
-using LibConMas.Common;
 using LibConMas.Utility;
 using LibConMas.Imaging;
 

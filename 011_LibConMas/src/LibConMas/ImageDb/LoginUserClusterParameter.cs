@@ -175,7 +175,7 @@ namespace LibConMas.ImageDb
                 // and 0 for everything else. Keys and values are passed as alternating items, so a
                 // new key must be added to all three lists.
                 if (this.AutoInputLoginUser == AutoInputType.onSave)
-                    return ClusterParameter.MakeParameterText(new object[]{
+                    return base.MakeParameterText(new object[]{
                         ItemRequired, this.Required,
                         ItemAutoInput, 1,//Save
                         ItemFirstOnly, this.LoginUserFirstOnlyValue,
@@ -193,7 +193,7 @@ namespace LibConMas.ImageDb
                         ItemLocked, this.LockedValue
                     });
                 else if (this.AutoInputLoginUser == AutoInputType.onTap)
-                    return ClusterParameter.MakeParameterText(new object[]{
+                    return base.MakeParameterText(new object[]{
                         ItemRequired, this.Required,
                         ItemAutoInput, 2,//Tap
                         ItemFirstOnly, this.LoginUserFirstOnlyValue,
@@ -211,7 +211,7 @@ namespace LibConMas.ImageDb
                         ItemLocked, this.LockedValue
                     });
                 else
-                    return ClusterParameter.MakeParameterText(new object[]{
+                    return base.MakeParameterText(new object[]{
                         ItemRequired, this.Required,
                         ItemAutoInput, 0,//Start
                         ItemFirstOnly, this.LoginUserFirstOnlyValue,
@@ -311,7 +311,7 @@ namespace LibConMas.ImageDb
                         }
                         else if (pairs.Key == ItemColor)
                         {
-                            this.LoginUserColorValue = ClusterParameter.ColorToString(pairs.Value);
+                            this.LoginUserColorValue = base.ColorToString(pairs.Value);
                         }
                         else if (pairs.Key == ItemEnableAutoFontSize)
                         {
@@ -366,7 +366,7 @@ namespace LibConMas.ImageDb
                 // Settings missing from the text keep type defaults here: 0 for integers, null for
                 // strings and onStart for the mode. Vertical alignment is the exception, set to
                 // empty just above.
-                foreach (KeyValuePair<string, string> pairs in ClusterParameter.ParseParameterText(inputParameter))
+                foreach (KeyValuePair<string, string> pairs in base.ParseParameterText(inputParameter))
                 {
                     try
                     {
@@ -432,7 +432,7 @@ namespace LibConMas.ImageDb
                         }
                         else if (pairs.Key == ItemColor)
                         {
-                            this.LoginUserColorValue = ClusterParameter.ColorToString(pairs.Value);
+                            this.LoginUserColorValue = base.ColorToString(pairs.Value);
                         }
                         else if (pairs.Key == ItemEnableAutoFontSize)
                         {

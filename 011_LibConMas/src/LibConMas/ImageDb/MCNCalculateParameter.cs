@@ -211,7 +211,7 @@ namespace LibConMas.ImageDb
 
                 // FontSize is written twice, under FontSize and DefaultFontSize, but the parsers
                 // read only FontSize.
-                return ClusterParameter.MakeParameterText(new object[]{
+                return base.MakeParameterText(new object[]{
                     ItemRequired, this.Required,
                     ItemMaximum, max,
                     ItemMaxCluster, maxC,
@@ -340,7 +340,7 @@ namespace LibConMas.ImageDb
                         }
                         else if (pairs.Key == ItemColor)
                         {
-                            this.MCNCalculateColorValue = ClusterParameter.ColorToString(pairs.Value);
+                            this.MCNCalculateColorValue = base.ColorToString(pairs.Value);
                         }
                         else if (pairs.Key == ItemEnableAutoFontSize)
                         {
@@ -428,7 +428,7 @@ namespace LibConMas.ImageDb
                 // Settings missing from the text keep type defaults. Integers are 0 and strings
                 // are null, including Prefix, Suffix and the cluster values. Both Check flags stay
                 // 0 unless a cluster key is read.
-                foreach (KeyValuePair<string, string> pairs in ClusterParameter.ParseParameterText(inputParameter))
+                foreach (KeyValuePair<string, string> pairs in base.ParseParameterText(inputParameter))
                 {
                     try
                     {
@@ -526,7 +526,7 @@ namespace LibConMas.ImageDb
                         }
                         else if (pairs.Key == ItemColor)
                         {
-                            this.MCNCalculateColorValue = ClusterParameter.ColorToString(pairs.Value);
+                            this.MCNCalculateColorValue = base.ColorToString(pairs.Value);
                         }
                         else if (pairs.Key == ItemEnableAutoFontSize)
                         {

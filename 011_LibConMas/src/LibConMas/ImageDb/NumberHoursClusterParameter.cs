@@ -147,7 +147,7 @@ namespace LibConMas.ImageDb
 			this.LockedValue = "";
 
 			// パラメータをパースする
-			foreach (var kv in ClusterParameter.ParseParameterText(inputParameter))
+			foreach (var kv in base.ParseParameterText(inputParameter))
 			{
 				// Each key is parsed inside its own try, and the empty catch below swallows any
 				// failure, so a value such as FontSize=abc leaves that property at its default of
@@ -256,7 +256,7 @@ namespace LibConMas.ImageDb
 					}
 					else if (kv.Key == ItemColor)
 					{
-						this.NumberHoursColorValue = ClusterParameter.ColorToString(kv.Value);
+						this.NumberHoursColorValue = base.ColorToString(kv.Value);
 					}
 					else if (kv.Key == ItemEnableAutoFontSize)
 					{
@@ -299,7 +299,7 @@ namespace LibConMas.ImageDb
 					// 入力可能時間下限値背景色
 					else if (kv.Key == ItemAllowMinBackgroundColor)
 					{
-						this.NHBackAllowMinValue = ClusterParameter.ColorToString(kv.Value);
+						this.NHBackAllowMinValue = base.ColorToString(kv.Value);
 
 					}
 					// 入力可能時間下限値フォント名
@@ -323,7 +323,7 @@ namespace LibConMas.ImageDb
 					// 入力可能時間下限値フォントの色
 					else if (kv.Key == ItemAllowMinFontColor)
 					{
-						this.NHColorAllowMinValue = ClusterParameter.ColorToString(kv.Value);
+						this.NHColorAllowMinValue = base.ColorToString(kv.Value);
 
 					}
 					// 入力可能時間下限値ポップアップメッセージ
@@ -382,7 +382,7 @@ namespace LibConMas.ImageDb
 					// 入力可能時間上限値背景色
 					else if (kv.Key == ItemAllowMaxBackgroundColor)
 					{
-						this.NHBackAllowMaxValue = ClusterParameter.ColorToString(kv.Value);
+						this.NHBackAllowMaxValue = base.ColorToString(kv.Value);
 
 					}
 					// 入力可能時間上限値フォント名
@@ -406,7 +406,7 @@ namespace LibConMas.ImageDb
 					// 入力可能時間上限値フォントの色
 					else if (kv.Key == ItemAllowMaxFontColor)
 					{
-						this.NHColorAllowMaxValue = ClusterParameter.ColorToString(kv.Value);
+						this.NHColorAllowMaxValue = base.ColorToString(kv.Value);
 
 					}
 					// 入力可能時間上限値ポップアップメッセージ
@@ -992,7 +992,7 @@ namespace LibConMas.ImageDb
 				// from the text keeps its current value.
 				this.NumberHoursVerticalAlignValue = "";
 				// パラメータをパースする
-				foreach (var kv in ClusterParameter.ParseParameterText(value))
+				foreach (var kv in base.ParseParameterText(value))
 				{
 					// Same per-key try and silent catch as the constructor; the branches below
 					// must stay in step with the constructor's, since both read the same keys.
@@ -1091,7 +1091,7 @@ namespace LibConMas.ImageDb
 						}
 						else if (kv.Key == ItemColor)
 						{
-							this.NumberHoursColorValue = ClusterParameter.ColorToString(kv.Value);
+							this.NumberHoursColorValue = base.ColorToString(kv.Value);
 						}
 						else if (kv.Key == ItemEnableAutoFontSize)
 						{
@@ -1128,7 +1128,7 @@ namespace LibConMas.ImageDb
 						// 入力可能時間下限値背景色
 						else if (kv.Key == ItemAllowMinBackgroundColor)
 						{
-							this.NHBackAllowMinValue = ClusterParameter.ColorToString(kv.Value);
+							this.NHBackAllowMinValue = base.ColorToString(kv.Value);
 							
 						}
 						// 入力可能時間下限値フォント名
@@ -1152,7 +1152,7 @@ namespace LibConMas.ImageDb
 						// 入力可能時間下限値フォントの色
 						else if (kv.Key == ItemAllowMinFontColor)
 						{
-							this.NHColorAllowMinValue = ClusterParameter.ColorToString(kv.Value);
+							this.NHColorAllowMinValue = base.ColorToString(kv.Value);
 							
 						}
 						// 入力可能時間下限値ポップアップメッセージ
@@ -1206,7 +1206,7 @@ namespace LibConMas.ImageDb
 						// 入力可能時間上限値背景色
 						else if (kv.Key == ItemAllowMaxBackgroundColor)
 						{
-							this.NHBackAllowMaxValue = ClusterParameter.ColorToString(kv.Value);
+							this.NHBackAllowMaxValue = base.ColorToString(kv.Value);
 							
 						}
 						// 入力可能時間上限値フォント名
@@ -1230,7 +1230,7 @@ namespace LibConMas.ImageDb
 						// 入力可能時間上限値フォントの色
 						else if (kv.Key == ItemAllowMaxFontColor)
 						{
-							this.NHColorAllowMaxValue = ClusterParameter.ColorToString(kv.Value);
+							this.NHColorAllowMaxValue = base.ColorToString(kv.Value);
 							
 						}
 						// 入力可能時間上限値ポップアップメッセージ

@@ -9,6 +9,7 @@
  * LineFontSize0-2 and IsRoll/IsToggle/IsLine are stored as separate CheckState ints and written
  * back as one number.
  */
+using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;

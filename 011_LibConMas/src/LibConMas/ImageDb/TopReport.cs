@@ -11,10 +11,9 @@ using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Media.Imaging;
 
-using Community.CsharpSqlite.SQLiteClient;
+using Mono.Data.Sqlite;
 
 using LibConMas;
-using LibConMas.Common;
 using LibConMas.Utility;
 using LibConMas.Imaging;
 using System.Windows.Media.Media3D;

@@ -1,7 +1,6 @@
 /*
  * Holds a quadrilateral as a five-entry Xy array.
  */
-using LibConMas.Configuration;
 
 namespace LibConMas.Imaging
 {

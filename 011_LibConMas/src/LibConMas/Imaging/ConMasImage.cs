@@ -7,9 +7,6 @@
  */
 using System;
 using OpenCvSharp;
-using OpenCvSharp.CPlusPlus;
-using OpenCvSharp.Blob;
-using OpenCvSharp.MachineLearning;
 using System.IO;
 using System.Windows.Media.Imaging;
 using LibConMas.Utility;

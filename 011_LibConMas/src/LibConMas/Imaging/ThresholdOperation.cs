@@ -7,7 +7,6 @@
 using System;
 using System.Drawing;
 using OpenCvSharp;
-using LibConMas.Configuration;
 
 namespace LibConMas.Imaging
 {

@@ -139,7 +139,7 @@ namespace ConMasDesigner.Domain.Entities
         public static bool IsAvailable(MasterInfoRow masterRow)
         {
             // 端末保存が設定済みかどうか
-            if (masterRow.MobileSave == MobileSave.NonAvailable)
+            if (masterRow.MobileSave == MobileSave.Unavailable)
             {
                 return false;
             }

@@ -730,6 +730,11 @@ namespace ConMasDesigner.Domain.Enums
 		/// テーブルへの設定
 		/// </summary>
 		Table = 1,
+
+		/// <summary>
+		/// 出力しない
+		/// </summary>
+		NotOutput = 2,
 	}
 
 	/// <summary>

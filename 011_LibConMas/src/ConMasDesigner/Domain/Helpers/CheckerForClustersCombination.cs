@@ -321,7 +321,7 @@ namespace ConMasDesigner.Domain.Helpers {
                         // Once any pattern has matched, the inner loop stops after the current
                         // pattern. ResultPatterns is not reset per cluster, so each later cluster
                         // still evaluates its first pattern before stopping.
-                        if (MultiplePatternHandling == MultiplePatternHandling.CheckOnlyOne && ResultPatterns.Any()) {
+                        if (MultiplePatternHandling == MultiplePatternHandling.Any && ResultPatterns.Any()) {
                             break;
                         }
                     }

@@ -167,7 +167,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// </summary>
         /// <param name="value">文字列取得対象オブジェクト</param>
         /// <returns>指定された言語の文字列</returns>
-        public static string GetString(Enum value)
+        public static string GetString(this Enum value)
         {
             // Unknown or unrecognised language names fall back to 1, the first text column.
             var langNo = GetLanguageNumber(LibConMasConfig.Instance.Language);
@@ -432,7 +432,7 @@ namespace ConMasDesigner.Domain.Helpers
             return image;
         }
 
-        public static (double Width, double Height) GetViewportSizeScrollViewer(object args)
+        public static (double Width, double Height) GetViewportSizeScrollViewer(this object args)
         {
             // The argument must be a ScrollViewer; anything else becomes null through the as cast
             // and the next line throws NullReferenceException.
@@ -476,7 +476,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// </summary>
         /// <param name="bytes"></param>
         /// <returns></returns>
-        public static BitmapImage BytesToImageSource(byte[] bytes)
+        public static BitmapImage BytesToImageSource(this byte[] bytes)
         {
             var bitmap = new BitmapImage();
 
@@ -497,7 +497,7 @@ namespace ConMasDesigner.Domain.Helpers
             return bitmap;
         }
 
-        public static byte[] ImageSourceToBytes(BitmapImage bitmap, BGImageFormat format = BGImageFormat.Unidentified)
+        public static byte[] ImageSourceToBytes(this BitmapImage bitmap, BGImageFormat format = BGImageFormat.Unidentified)
         {
             // Only an explicit Jpeg request produces JPEG; Png, Unidentified and the default all
             // produce PNG bytes.
@@ -515,7 +515,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// <summary>
         /// Opens the file for reading and delegates to the stream overload.
         /// </summary>
-        public static BGImageFormat IdentifyImageFormat(string filePath)
+        public static BGImageFormat IdentifyImageFormat(this string filePath)
         {
             using (var fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             {
@@ -529,7 +529,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// </summary>
         /// <param name="stream">Jpeg/Pngデータのストリーム</param>
         /// <returns>判別結果</returns>
-        public static BGImageFormat IdentifyImageFormat(Stream stream)
+        public static BGImageFormat IdentifyImageFormat(this Stream stream)
         {
             // 4バイトより小さければ判別不可
             byte[] bytes = new byte[lengthOfRequiredForIdentification];
@@ -553,7 +553,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// Expects at least three bytes; a shorter array makes the indexing throw
         /// IndexOutOfRangeException.
         /// </summary>
-        public static BGImageFormat IdentifyImageFormat(byte[] bytes)
+        public static BGImageFormat IdentifyImageFormat(this byte[] bytes)
         {
             const byte PngHeader_1st = 0x89;
             const byte PngHeader_2nd_3rd = 0x50;
@@ -585,7 +585,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// <param name="src"></param>
         /// <param name="scaleValue"></param>
         /// <returns></returns>
-        public static BitmapImage ScaleBitmap<TEncoder>(BitmapImage src, double scaleValue)
+        public static BitmapImage ScaleBitmap<TEncoder>(this BitmapImage src, double scaleValue)
             where TEncoder : BitmapEncoder, new()
         {
             // The same factor is used on both axes, so 0.5 turns an 800 by 600 image into 400 by
@@ -622,7 +622,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// <typeparam name="T"></typeparam>
         /// <param name="src"></param>
         /// <returns></returns>
-        public static T DeepCopy<T>(T src) where T: class, new()
+        public static T DeepCopy<T>(this T src) where T: class, new()
         {
             // The copy is built by writing src into a temporary element and reading it back into a
             // new instance, so it holds exactly what that ToXElement and ToObject pair writes and

@@ -6,7 +6,6 @@
  * least one text.
  */
 using ConMasDesigner.Domain.Enums;
-using ConMasDesigner.Domain.Models.SettingModel;
 using LibConMas;
 using LibConMas.ImageDb;
 using System;

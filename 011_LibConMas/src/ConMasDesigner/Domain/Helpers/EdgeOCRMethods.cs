@@ -189,11 +189,11 @@ namespace ConMasDesigner.Domain.Helpers
             // NotRequired. TextMode0 takes precedence over TextMode1, and when neither is 1 the
             // result is SpecifyNumOfLines whatever TextMode2 holds. String comparisons are
             // case-sensitive: unknown alignment falls back to Left, vertical alignment to Center,
-            // and weight to Regular. FontSetting = { ... } has no new, so it sets properties on
+            // and weight to Normal. FontSetting = { ... } has no new, so it sets properties on
             // the FontSetting object the model already holds, and that object must exist.
             return new EdgeOCRInputParameterModel
             {
-                NeedForInput = clusterParameter.Required == 1 ? NeedForInput.Required : NeedForInput.NotRequired,
+                NeedForInput = clusterParameter.Required == 1 ? NeedForInput.Required : NeedForInput.AllowNoInput,
                 DisplayString = clusterParameter.DisplayStringValue,
                 BackgroundColor = CommonHelperMethods.GetColorDefinitionFromName(clusterParameter.BackColorValue, InputParamerterValuesDefinition.Color_NoFill), // Default is No Fill.
                 TextMode =
@@ -213,9 +213,9 @@ namespace ConMasDesigner.Domain.Helpers
                     TextVerticalAlign = clusterParameter.VerticalAlignValue == "Top" ? TextVerticalAlignment.Top : clusterParameter.VerticalAlignValue == "Bottom" ? TextVerticalAlignment.Bottom : TextVerticalAlignment.Center,
                     Font = clusterParameter.FontValue,
                     FontSize = clusterParameter.FontSizeValue,
-                    FontWeight = clusterParameter.WeightValue == "Bold" ? FontWeight.Bold : clusterParameter.WeightValue == "Italic" ? FontWeight.Italic : FontWeight.Regular,
+                    FontWeight = clusterParameter.WeightValue == "Bold" ? FontWeight.Bold : clusterParameter.WeightValue == "Italic" ? FontWeight.Italic : FontWeight.Normal,
                     Color = CommonHelperMethods.GetColorDefinitionFromName(clusterParameter.ColorValue, InputParamerterValuesDefinition.Color_Black), // Default is black.
-                    AutoFontSizeAdjustment = clusterParameter.EnableAutoFontSize == 1 ? AutomaticFontSizeAdjustment.Adjust : AutomaticFontSizeAdjustment.NotAdjust,
+                    AutoFontSizeAdjustment = clusterParameter.EnableAutoFontSize == 1 ? AutomaticFontSizeAdjustment.Adjust : AutomaticFontSizeAdjustment.DonotAdjust,
                 },
             };
         }
@@ -281,7 +281,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// </summary>
         /// <param name="areas"></param>
         /// <returns></returns>
-        public static IEnumerable<ReadingConditionRow> ToReadingConditionRows(IEnumerable<Area> areas)
+        public static IEnumerable<ReadingConditionRow> ToReadingConditionRows(this IEnumerable<Area> areas)
         {
             // Lazily yields one flat row list for a grid. Each area's row is followed directly by
             // its component rows when the area is a barcode with target data. Example: barcode
@@ -319,7 +319,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// <param name="row"></param>
         /// <param name="td"></param>
         /// <returns></returns>
-        public static BarcodeComponentRow CreateSubRow(BarcodeParentRow row, TargetData td)
+        public static BarcodeComponentRow CreateSubRow(this BarcodeParentRow row, TargetData td)
         {
             return new BarcodeComponentRow
             {
@@ -349,7 +349,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// </summary>
         /// <param name="rows"></param>
         /// <returns></returns>
-        public static IEnumerable<Area> ToAreas(IEnumerable<ReadingConditionRow> rows)
+        public static IEnumerable<Area> ToAreas(this IEnumerable<ReadingConditionRow> rows)
         {
             // Reverses ToReadingConditionRows. Only Normal and Parent rows carry their own area.
             // Component rows point at their parent's Area, so keeping them would repeat that area
@@ -574,7 +574,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// <param name="mappings"></param>
         /// <param name="idDict"></param>
         /// <returns></returns>
-        public static IEnumerable<MappingRow> GenerateMappingRow(IEnumerable<Mapping> mappings, Dictionary<int, Guid> idDict)
+        public static IEnumerable<MappingRow> GenerateMappingRow(this IEnumerable<Mapping> mappings, Dictionary<int, Guid> idDict)
         {
             // Lazy: every enumeration builds new MappingRow objects and new Guids for areas
             // missing from idDict.
@@ -643,7 +643,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// </summary>
         /// <param name="d"></param>
         /// <returns></returns>
-        public static bool IsVaildDateDetermination(DateDetermination d)
+        public static bool IsVaildDateDetermination(this DateDetermination d)
         {
             // False for null. True as soon as any one of the four range or bound strings is
             // non-empty, so a single filled bound is enough.
@@ -723,7 +723,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// </summary>
         /// <param name="category">reading category</param>
         /// <returns>true: barcode category</returns>
-        public static bool IsBarcode(ReadingCategory category)
+        public static bool IsBarcode(this ReadingCategory category)
         {
             return EdgeOCRValueDefinition.BarcodeCategory.Contains(category);
         }
@@ -832,7 +832,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// </summary>
         /// <param name="condition"></param>
         /// <returns></returns>
-        public static CanvasChild FromCondition(ReadingCondition condition)
+        public static CanvasChild FromCondition(this ReadingCondition condition)
         {
             // Null when the condition has no rectangle, so callers must skip such conditions when
             // building the canvas.
@@ -887,7 +887,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// </summary>
         /// <param name="conditions"></param>
         /// <param name="rects"></param>
-        public static void SetRectsToConditions(IEnumerable<ReadingCondition> conditions, IEnumerable<CanvasChild.Rect> rects)
+        public static void SetRectsToConditions(this IEnumerable<ReadingCondition> conditions, IEnumerable<CanvasChild.Rect> rects)
         {
             foreach (var rect in rects)
             {
@@ -1136,7 +1136,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// </summary>
         /// <param name="table">The cluster table</param>
         /// <returns>The cluster id</returns>
-        public static IEnumerable<ClusterIdentification> GetClusterIdsFromTable(ClusterTable table)
+        public static IEnumerable<ClusterIdentification> GetClusterIdsFromTable(this ClusterTable table)
         {
             // A null table yields an empty sequence. Ids come out row by row, with sheet numbers
             // as stored in the cells.
@@ -1158,7 +1158,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// <param name="clusters">The clusters.</param>
         /// <param name="context">The context.</param>
         /// <returns>The <see cref="string"/>.</returns>
-        public static string IsThereClusterUsedByVoiceRecognitionDictionary(IEnumerable<ClusterIdentification> clusters, MainContextReference context)
+        public static string IsThereClusterUsedByVoiceRecognitionDictionary(this IEnumerable<ClusterIdentification> clusters, MainContextReference context)
         {
             // All given clusters share one checker and one voice-recognition-dictionary pattern.
             // The first failing cluster's message is returned, or an empty string.
@@ -1420,7 +1420,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// </summary>
         /// <param name="edgeOCRCluster">The cluster</param>
         /// <returns>The mappings</returns>
-        public static IEnumerable<Mapping> GetMappings(EdgeOCRCluster edgeOCRCluster)
+        public static IEnumerable<Mapping> GetMappings(this EdgeOCRCluster edgeOCRCluster)
         {
             // Yields nothing if any link is null. The live Mapping objects are yielded, so
             // changing one changes the settings, which Normalize and the renumbering code rely on.
@@ -1446,7 +1446,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// </summary>
         /// <param name="mappingSettings">The mapping settings.</param>
         /// <returns>The <see cref="IEnumerable{int}"/>.</returns>
-        public static IEnumerable<int> ConcatTableNumbers(MappingSettings mappingSettings)
+        public static IEnumerable<int> ConcatTableNumbers(this MappingSettings mappingSettings)
         {
             // Order is output, unmatched, then date-time-error tables. Duplicates are kept and the
             // matching table is left out.
@@ -1508,7 +1508,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// Remove null TargetData from both Area.DivideValue.TargetData and Area.DivideValue.
         /// </summary>
         /// <param name="setting">EdgeOCRSetting object.</param>
-        public static void RemoveEmptyDivideSetting(EdgeOCRSetting setting)
+        public static void RemoveEmptyDivideSetting(this EdgeOCRSetting setting)
         {
             // Called on save. A DivideValue is kept only if at least one TargetData entry has a
             // DividedNo, and then it is kept whole, entries without DividedNo included. Example:

@@ -11,7 +11,6 @@ using ConMasDesigner.Domain.Entities;
 using ConMasDesigner.Domain.Entities.EdgeOCRSettings;
 using ConMasDesigner.Domain.Enums;
 using ConMasDesigner.Domain.ValueDefinitions;
-using ConMasDesigner.LibraryAccess.DataAccesses;
 using LibConMas;
 using LibConMas.ImageDb;
 using OpenCvSharp;
@@ -126,7 +125,7 @@ namespace ConMasDesigner.Domain.Helpers
         }
 
         private bool _isAvailableSheetCopy(EdgeOCRCluster edgeOCRCluster, MappingSettings msettings, IEnumerable<Mapping> mappings)
-            => msettings.OutputMode == ScanDataDestination.SameSheet
+            => msettings.OutputMode == ScanDataDestination.Cluster
             && msettings.MatchingTableNo == null
             && _areOutputClustersOnTheSheet(edgeOCRCluster.SheetNo, mappings);
 
@@ -149,7 +148,7 @@ namespace ConMasDesigner.Domain.Helpers
                 AddNumbers(setOfSheetNumber, sheetNoList);
             }
 
-            if (msettings.OutputMode == ScanDataDestination.SameSheet)
+            if (msettings.OutputMode == ScanDataDestination.Cluster)
             {
                 // Only sheets other than the cluster's own are taken here, since its own sheet was
                 // already added above.

@@ -8,7 +8,6 @@
  * element type. PropertyXElementData caches the wrapper element and sequence it finds, so one
  * instance serves one property of one object during one pass.
  */
-using Wellarix.NetLib.Binary;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -366,12 +365,12 @@ namespace ConMasDesigner.Domain.Helpers
 
 
 
-        public static void ToXElement<T>(T obj, XElement xelement) where T : class, new()
+        public static void ToXElement<T>(this T obj, XElement xelement) where T : class, new()
         {
             ConvertData(obj, xelement, ConversionDirection.ToXElement);
         }
 
-        public static void ToObject<T>(T obj, XElement xelement) where T : class, new()
+        public static void ToObject<T>(this T obj, XElement xelement) where T : class, new()
         {
             ConvertData(obj, xelement, ConversionDirection.ToObject);
         }

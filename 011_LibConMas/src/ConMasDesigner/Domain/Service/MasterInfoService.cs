@@ -8,7 +8,6 @@
  * outcome of the latest fetch only.
  */
 using ConMasDesigner.Domain.Helpers;
-using ConMasDesigner.Domain.Helpers.Input;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
