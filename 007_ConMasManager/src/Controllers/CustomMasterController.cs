@@ -1,6 +1,5 @@
 using Wellarix.BrilaTra.Biz.API;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Locale;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;

@@ -15,7 +15,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Web.Mvc;
-using Wellarix.Standard.Cloud;
 namespace ConMasManager.Controllers
 {
     /// <summary>

@@ -1,20 +1,9 @@
-using Wellarix.BrilaTra.AdaptivityOffice;
-using Wellarix.BrilaTra.AmiVoice;
-using Wellarix.BrilaTra.Integrated;
 using Wellarix.Standard.Util;
-using ConMasManager.ConmasAdapter;
 using ConMasManager.Models;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Enumeration;
-using Wellarix.Standard.Excell;
-using Wellarix.BrilaTra.Common.Text;
-using Wellarix.BrilaTra.Common.Print;
-using Wellarix.BrilaTra.Common.ReadExcel;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Common.Linkage;
 using Wellarix.BrilaTra.Common.Linkage.IWpro;
-using Wellarix.BrilaTra.Common.Linkage.IwpApi;
-using Wellarix.BrilaTra.Common.Linkage.IwpParam;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
@@ -28,17 +17,10 @@ using Ionic.Zip;
 using Wellarix.BrilaTra.Properties.IRResources;
 using System.Globalization;
 using System.Reflection.Emit;
-using Wellarix.Standard.Types;
 using static ConMasManager.Models.LabelValueModel;
-using Wellarix.BrilaTra.DrawByCabinet;
 using static Wellarix.BrilaTra.Common.AmiVoiceMoveData;
-using Wellarix.Standard.AmiVoice;
-using Wellarix.BrilaTra.Common.Text.ParamForMessage;
-using Wellarix.BrilaTra.Exception;
 using Wellarix.BrilaTra.Util;
-using Wellarix.BrilaTra.MailService;
 using Google.Apis.Auth;
-using Google.Apis.Auth.Mvc;
 
 namespace ConMasManager.Controllers
 {

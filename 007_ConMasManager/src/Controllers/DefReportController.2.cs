@@ -1,7 +1,6 @@
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Def;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;

@@ -8,36 +8,18 @@ using System.Linq;
 using Wellarix.BrilaTra;
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Db;
-using Wellarix.BrilaTra.Properties.CommonResources;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.ReportMake;
 using ConMasManager.Models;
-using ConMasManager.Properties;
-using Wellarix.BrilaTra.API.Service;
 using Newtonsoft.Json;
-using Wellarix.BrilaTra.Bean;
-using ConMasManager.Libs;
 using System.Resources;
 using System.Runtime.CompilerServices;
 
 namespace ConMasManager.Controllers
 {
-    [SessionExpireFilter]
-    [UnavailableFreeDrawOnlyFilter]
-    public class DefReportController : Controller
+    public partial class DefReportController : Controller
     {
-        
-        // 帳票メンテ帳票ラベルセション
-        private const string LABEL_MANTENANCE_SESSION = "LABEL_MANTENANCE_SESSION";
-        protected ConnectionManager cm;
-        private DefReportRepository drr;
-
-        //ロールセッション
-        private const string SESSION_GROUP_ROLE_SETTING_INFO_KEY = "SESSION_GROUP_ROLE_SETTING_INFO_KEY";
-
         /// <summary>
         /// ラベル一覧をモデルに取得する
         /// </summary>

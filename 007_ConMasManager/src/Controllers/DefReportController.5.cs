@@ -7,7 +7,6 @@ using ConMasManager.Models;
 using Wellarix.Standard.Db;
 using System.Web.UI;
 
-using ConMasManager.Custom.Extensions;
 using System.Data;
 using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.Common;

@@ -4,7 +4,6 @@ using Wellarix.BrilaTra.Common.Google;
 using Wellarix.BrilaTra.Common.Linkage;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.BrilaTra.Util;
-using ConMasManager.Filters;
 using ConMasManager.Models;
 using log4net;
 using System;

@@ -10,7 +10,6 @@ using Wellarix.BrilaTra.API;
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.Auth;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Management;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard;
 using Wellarix.Standard.Db;

@@ -13,7 +13,6 @@ using Wellarix.BrilaTra.Common.Linkage;
 using Wellarix.BrilaTra.Common.Linkage.Bim360;
 using Wellarix.BrilaTra.Common.Linkage.IWpro;
 using System.Xml.Linq;
-using Wellarix.BrilaTra.BusinessLogic;
 using System.Text.RegularExpressions;
 using System.Globalization;
 using IRResource = Wellarix.BrilaTra.Properties.IRResources.IRResource;

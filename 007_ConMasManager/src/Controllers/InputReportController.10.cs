@@ -10,11 +10,7 @@ using System.Web.Mvc;
 using System.Data;
 using System.Web.Security;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.csv;
-using Wellarix.BrilaTra.csv.convert;
 using Wellarix.BrilaTra.Util;
-using ConMasManager.Util;
-using Wellarix.BrilaTra.SXLS;
 
 namespace ConMasManager.Controllers
 {

@@ -1,9 +1,6 @@
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Common.ExportCsv;
 using Wellarix.BrilaTra.Common.Linkage;
-using Wellarix.BrilaTra.Def;
-using Wellarix.BrilaTra.Report;
 using Wellarix.BrilaTra.Util;
 using ConMasManager.Models;
 using System;
@@ -15,12 +12,10 @@ using System.Web.UI;
 using System.Web.Mvc;
 using System.Web.Routing;
 using System.Xml.Linq;
-using ConMasManager.Models.LabelList;
+using static ConMasManager.Models.LabelList;
 using System.Text;
 using static ConMasManager.Models.Common;
-using Wellarix.BrilaTra.Service.Queue;
-using Wellarix.BrilaTra.API.Service.MAS;
-using Wellarix.BrilaTra.Common.Linkage.ExternalOutputConstants;
+using static Wellarix.BrilaTra.Common.Linkage.ExternalOutputConstants;
 
 namespace ConMasManager.Controllers
 {

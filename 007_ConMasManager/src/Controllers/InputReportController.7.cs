@@ -11,8 +11,6 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Web.Mvc;
-using ConMasManager.Classes;
-using Wellarix.BrilaTra.Models;
 
 namespace ConMasManager.Controllers
 {

@@ -13,10 +13,8 @@ namespace ConMasManager.Controllers
     using Wellarix.BrilaTra.Common.Irfd;
     using Wellarix.BrilaTra.Util;
     using ConMasManager.Models;
-    using Wellarix.Standard.Std;
     using Wellarix.Standard.Db;
     using Wellarix.BrilaTra.API;
-    using Wellarix.BrilaTra.Biz.Data;
     using Wellarix.BrilaTra.Properties;
     using System.IO;
 

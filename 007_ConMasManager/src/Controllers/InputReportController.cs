@@ -13,7 +13,6 @@ using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;
 using Wellarix.BrilaTra.Common.Linkage;
-using ConMasManager.Filters;
 using ConMasManager.Controllers;
 
 namespace ConMasManager.Controllers

@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.Mvc;
 using I = Wellarix.BrilaTra.Properties.IRResources.IRResource;
 using Common = ConMasManager.Models.Common;
-using Wellarix.Standard.Exception;
 using System.Text.RegularExpressions;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Common.MailSend;

@@ -5,14 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using Wellarix.Standard.Data;
 using Wellarix.Standard.Db;
 using ConMasManager.Models;
 using Wellarix.BrilaTra.Properties.IRResources;
-using ConMasManager.Properties;
 using Wellarix.Standard.Util;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.UpDownLoad;
 
 namespace ConMasManager.Controllers{
 	/// <summary>

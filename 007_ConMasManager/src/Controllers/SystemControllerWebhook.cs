@@ -5,16 +5,12 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Db;
 using Wellarix.BrilaTra.Properties;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;
-using ConMasManager.Common;
 using static ConMasManager.Models.ModelBase;
 using ConMasManager.Models;
-using ConMasManager.Authentication;
-using ConMasManager.Authentication.Filter;
 using Newtonsoft.Json;
 using log4net;
 

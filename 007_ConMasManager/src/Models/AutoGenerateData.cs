@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Xml.Linq;
-using Wellarix.Standard.IO;
 
 namespace ConMasManager.Models
 {

@@ -1,7 +1,5 @@
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.DataAccess;
 using Wellarix.BrilaTra.Properties.IRResources;
-using Wellarix.Standard.Utilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

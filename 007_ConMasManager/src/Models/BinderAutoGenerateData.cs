@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using Wellarix.Standard.IO;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Properties.IRResources;
-using Wellarix.BrilaTra.API.Entity;
 
 namespace ConMasManager.Models
 {

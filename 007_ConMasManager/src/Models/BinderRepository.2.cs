@@ -13,22 +13,16 @@ using System.Web.Mvc;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using System.Web;
-using Wellarix.BrilaTra.Logic.DataCreators;
 using Newtonsoft.Json;
-using Wellarix.BrilaTra.API.Validator;
-using Wellarix.BrilaTra.Business;
 using Wellarix.BrilaTra.Properties.IRResources;
-using ConMasManager.Common;
 using Google.Apis.Logging;
 using System.Data.Common;
 using System.Web.Routing;
 
 namespace ConMasManager.Models
 {
-    [Serializable]
-    public class BinderRepository
+    public partial class BinderRepository
     {
-        protected ConnectionManager cm;
 
         #region - Binder mapping validation -
 

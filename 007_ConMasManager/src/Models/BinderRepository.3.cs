@@ -1,4 +1,3 @@
-using Wellarix.BrilaTra.API.Constant;
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.API.Utility;
 using Wellarix.BrilaTra.Biz.API;
@@ -14,7 +13,6 @@ using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using Web.Util.Log4Net;
 
 namespace ConMasManager.Models
 {

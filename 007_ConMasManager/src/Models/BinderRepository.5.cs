@@ -1,7 +1,5 @@
 using Wellarix.BrilaTra.API.Data;
-using Wellarix.BrilaTra.Data;
 using Wellarix.BrilaTra.Properties.IRResources;
-using Wellarix.BrilaTra.Utilities;
 using Wellarix.Standard.Db;
 using Newtonsoft.Json.Linq;
 using System;

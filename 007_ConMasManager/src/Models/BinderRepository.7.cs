@@ -6,7 +6,6 @@ namespace ConMasManager.Models
     using Wellarix.BrilaTra.Common;
     using Wellarix.BrilaTra.Util;
     using Wellarix.Standard.Db;
-    using ConMasManager.Common;
     using log4net;
     using Newtonsoft.Json;
     using System;
@@ -20,23 +19,14 @@ using System.Data;
 using System.Xml.Linq;
 using System.Collections;
 using System.Web.WebPages;
-using ConMasManager.Renderers;
-using Wellarix.BrilaTra.Component;
-using Wellarix.BrilaTra.API.Logic;
-using Wellarix.BrilaTra.API.Core;
 using System.Data.OleDb;
 using System.Data.Common;
 using System.Text.RegularExpressions;
 using Ionic.Zip;
-using Wellarix.BrilaTra.API.Error;
 
     /// <summary>バインダデータを格納するモデルを表します。</summary>
-    [Serializable]
-    public class BinderRepository
+    public partial class BinderRepository
     {
-        protected ConnectionManager cm;
-        private Dictionary<int, DefTop> defTopCache;
-        private Dictionary<int, RepTop> repTopCache;
 
         /// <summary>
         /// 置換対象の文字列を実際の値に変換します。

@@ -20,13 +20,8 @@ namespace ConMasManager.Models
     /// <summary>
     /// 作業報告帳票用リポジトリ
     /// </summary>
-    [Serializable]
-    public class BinderRepository
+    public partial class BinderRepository
     {
-        /// <summary>
-        /// SQLオブジェクトマネージャを取得・設定します。
-        /// </summary>
-        protected Wellarix.Standard.Db.ConnectionManager cm;
 
         /// <summary>
         /// 変換ルール明細情報を設定します。

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using Wellarix.BrilaTra.Biz;
-using Wellarix.BrilaTra.Model.Logic;
-using Wellarix.BrilaTra.Common.Extentions;
 
 namespace ConMasManager.Models
 {

@@ -3,7 +3,6 @@ using Wellarix.BrilaTra;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.Standard;
 using Wellarix.Standard.Db;
-using ConMasManager.Properties;
 using System;
 using System.Collections;
 using System.Collections.Generic;

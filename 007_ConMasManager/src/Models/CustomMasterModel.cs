@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.Mvc;
 using System.ComponentModel.DataAnnotations;
-using Wellarix.BrilaTra.Entity;
 using Wellarix.Standard;
 using Wellarix.Standard.Db;
 using Wellarix.BrilaTra;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Logger;
 using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.Common;
 using System.Data;

@@ -1,22 +1,12 @@
-using Wellarix.BrilaTra.API.Def;
-using Wellarix.BrilaTra.API.Rep;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Exception;
 using Wellarix.BrilaTra.Properties.IRResources;
-using Wellarix.BrilaTra.SearchCondition;
-using Wellarix.BrilaTra.ServiceResult.Def;
-using Wellarix.BrilaTra.ServiceResult.Rep;
-using ConMasManager.Models.ExceptionModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Web;
 using System.Web.Mvc;
 using System.Xml.Linq;
-using Wellarix.BrilaTra.Common.Util;
-using Wellarix.BrilaTra.Properties.Logic;
-using Wellarix.BrilaTra.Properties.Resources;
-using ConMasManager.Objects;
+using static Wellarix.BrilaTra.Properties.Resources;
 
 namespace ConMasManager.Models
 {

@@ -21,7 +21,6 @@ using Wellarix.BrilaTra.Properties;
 using Wellarix.BrilaTra.Properties.IRResources;
 
 using Wellarix.BrilaTra.Common.Linkage;
-using Wellarix.BrilaTra.Common.Linkage.MotionBoardCloud;
 using Wellarix.BrilaTra.Common.Linkage.MbCloud;
 
 namespace ConMasManager.Models

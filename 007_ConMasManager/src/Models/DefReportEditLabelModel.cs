@@ -1,19 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using Wellarix.BrilaTra.API.Def;
 using Wellarix.BrilaTra.Properties.IRResources;
-using Wellarix.BrilaTra.SearchCondition;
 using static Wellarix.BrilaTra.Constraint.DefReportConst;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.API.Rep;
-using Wellarix.BrilaTra.Exception;
-using Wellarix.BrilaTra.Exception.DataPort;
-using Wellarix.BrilaTra.ServiceResult.Def;
-using Wellarix.BrilaTra.ServiceResult.Rep;
-using Wellarix.BrilaTra.SessionLogic.Manager;
-using Wellarix.BrilaTra.SessionLogic.Rep;
-using Wellarix.BrilaTra.Constraint;
 
 namespace ConMasManager.Models
 {

@@ -1,8 +1,4 @@
-using Wellarix.BrilaTra.API.Def;
-using Wellarix.BrilaTra.API.Rep;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.ServiceResult.Def;
-using Wellarix.BrilaTra.ServiceResult.Rep;
 using System;
 using System.Collections.Generic;
 using System.Web.Mvc;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using Wellarix.BrilaTra.API.Def;
-using Wellarix.BrilaTra.SearchCondition;
 using static Wellarix.BrilaTra.API.Def.def_role;
 using static Wellarix.BrilaTra.Constraint.DefReportConst;
 using Wellarix.BrilaTra.Common;

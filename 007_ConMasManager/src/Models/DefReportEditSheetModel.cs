@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Wellarix.BrilaTra.API.Def;
 using static Wellarix.BrilaTra.Constraint.DefReportConst;
 using Wellarix.BrilaTra.Common;
 using System.Web.Mvc;

@@ -1,7 +1,4 @@
 using Wellarix.BrilaTra.API.Data;
-using Wellarix.BrilaTra.API.Def;
-using Wellarix.BrilaTra.API.Rep;
-using Wellarix.BrilaTra.DataLogic;
 using System;
 using System.Collections.Generic;
 using static Wellarix.BrilaTra.Logic.StaticValues;
@@ -9,7 +6,6 @@ using static Wellarix.BrilaTra.Constraint.DefReportConst;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Properties.IRResources;
 using System.ComponentModel.DataAnnotations;
-using Wellarix.BrilaTra.SessionLogic.Manager;
 
 namespace ConMasManager.Models
 {

@@ -7,7 +7,6 @@ using System.Data;
 
 using Wellarix.Standard.Db;
 using Wellarix.BrilaTra.Util;
-using Wellarix.BrilaTra.Container.Items;
 using Ionic.Zip;
 
 using System.Web;

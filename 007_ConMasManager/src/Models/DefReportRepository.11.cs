@@ -6,7 +6,6 @@ using System.Text;
 using System.Web.Mvc;
 using System.Xml.Linq;
 using Wellarix.Standard.Db;
-using Wellarix.BrilaTra.Const;
 
 namespace ConMasManager.Models
 {

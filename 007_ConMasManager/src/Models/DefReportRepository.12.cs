@@ -11,10 +11,8 @@ using Wellarix.BrilaTra.Util;
 
 namespace ConMasManager.Models
 {
-    [Serializable()]
-    public class DefReportRepository
+    public partial class DefReportRepository
     {
-        protected ConnectionManager cm;
 
         /// <summary>
         /// Fills display names for every cluster's stored mail templates and, when comboCreateFlg

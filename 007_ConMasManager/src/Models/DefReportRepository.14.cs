@@ -1,33 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Wellarix.Standard.Objects;
-using Wellarix.BrilaTra.Properties.DefStdResources;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.Standard.Util;
 using Db = Wellarix.Standard.Db;
 using System.Collections.Generic;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Models;
-using ConMasManager.Models.PlayCollections;
 using Wellarix.Standard.Db;
 using System.Data.SqlClient;
-using Wellarix.BrilaTra.Models.SettingValues;
-using Wellarix.BrilaTra.Models.ParameterValueModels;
 using System.Data.Common;
 using System.Web.Mvc;
-using Wellarix.BrilaTra.Dao;
 using Wellarix.Standard;
 using Wellarix.BrilaTra.Util;
-using Wellarix.Standard.ServerManager.Mobile;
-using ArchiveType = Wellarix.Standard.Enumerator.ArchiveType;
-using Wellarix.BrilaTra.Enumerator;
-using ConMasManager.Models.Services.UtilityClass;
-using ConMasManager.Models.Services;
-using ConMasManager.Models.Combinations;
-using ConMasManager.Models.PlayCollections.Dataset;
-using ConMasManager.Models.Aggregations.Checking;
-using Wellarix.Standard.FuncDao;
 
 namespace ConMasManager.Models {
     /// <summary>
@@ -35,13 +19,7 @@ namespace ConMasManager.Models {
     /// return at most one problem per call. Each entry has a "key" naming the form field and a
     /// "message". Entries with an empty message only mark a field.
     /// </summary>
-    [Serializable()]
-    public class DefReportRepository {
-        /// <summary>
-        /// This connection is used to read field parameters during date validation. The date branch
-        /// can't run without it.
-        /// </summary>
-        protected Db.ConnectionManager cm = null;
+    public partial class DefReportRepository {
 
         #region "Valid - Direct"
         /// <summary>

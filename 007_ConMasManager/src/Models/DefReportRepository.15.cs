@@ -9,17 +9,13 @@ using log4net;
 
 using Wellarix.Standard;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.FileHandler;
 using Wellarix.BrilaTra;
-using Wellarix.BrilaTra.Db;
 using Wellarix.BrilaTra.Properties;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Util;
-using Wellarix.BrilaTra.Db.dbml;
 
-using ConMasManager.Areas.MasterSetting.Models;
 using static Wellarix.BrilaTra.Util.ConMasUtility;
 using Newtonsoft.Json;
 

@@ -8,18 +8,14 @@ using System.Diagnostics;
 
 using Wellarix.Standard;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Web.Mvc;
 using Wellarix.BrilaTra;
 using Wellarix.BrilaTra.Biz;
 using System.Web;
 using System.Web.Mvc;
 using ConMasManager.Models;
-using Wellarix.BrilaTra.API.Package;
 using Wellarix.BrilaTra.Biz.API;
 using Wellarix.BrilaTra.API.Data;
-using Wellarix.BrilaTra.MoveDocCabinet;
 using System.Web.Configuration;
-using Wellarix.BrilaTra.RegistConfirmation;
 using log4net;
 using System.Web.Routing;
 using System.Xml.Linq;

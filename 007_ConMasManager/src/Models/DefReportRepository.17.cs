@@ -1,5 +1,4 @@
 using Wellarix.Standard.Db;
-using Wellarix.Standard.MessageUtils;
 using Ionic.Zip;
 using System;
 using System.Collections.Generic;
@@ -13,18 +12,8 @@ using System.Xml.Linq;
 using Wellarix.BrilaTra;
 using Wellarix.BrilaTra.API.Xml.ReportXmlData;
 using Wellarix.BrilaTra.API.Data;
-using Wellarix.BrilaTra.Xml;
-using Wellarix.BrilaTra.Controls;
-using Wellarix.BrilaTra.API.Data.Def;
-using Wellarix.BrilaTra.API.Data.Account;
-using Wellarix.BrilaTra.API.Data.Custom;
-using Wellarix.BrilaTra.API.Data.RepMain;
-using Wellarix.BrilaTra.API.Data.Repeat;
-using Wellarix.BrilaTra.API.Data.Repeat.Function;
-using Wellarix.BrilaTra.API.Data.Rep;
 using Wellarix.BrilaTra.API.Data.Sequence;
 using Wellarix.BrilaTra.API.Utility;
-using Wellarix.BrilaTra.Util.Schema;
 using Wellarix.BrilaTra.Util;
 using System.Linq.Expressions;
 

@@ -1,9 +1,7 @@
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.Properties;
 using Wellarix.BrilaTra.Util;
-using Wellarix.BrilaTra.Validation;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Debug;
 using System;
 using System.Collections.Generic;
 using System.Data;

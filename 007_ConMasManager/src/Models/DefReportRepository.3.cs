@@ -11,10 +11,8 @@ using System.Xml.Linq;
 
 namespace ConMasManager.Models
 {
-	[Serializable]
-	public class DefReportRepository
+	public partial class DefReportRepository
 	{
-		protected ConnectionManager cm;
 
 		public List<def_cluster> FindCluster(int def_sheet_id, string userId, bool isActionClusterOnly = false)
 		{

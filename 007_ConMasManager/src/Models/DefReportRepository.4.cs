@@ -10,11 +10,8 @@ using System.Text;
 
 namespace ConMasManager.Models
 {
-    [Serializable]
     public partial class DefReportRepository
     {
-
-        protected ConnectionManager cm;
 
         /// <summary>
         /// クラスターの権限をセットします。

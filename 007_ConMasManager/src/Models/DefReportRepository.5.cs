@@ -1,6 +1,5 @@
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;
-using ConMasManager.Models.API;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -12,13 +11,7 @@ using System.Web.Mvc;
 using System.Text.RegularExpressions;
 using System.Linq.Expressions;
 using System.Transactions;
-using Wellarix.BrilaTra.Data.REP;
 using Wellarix.BrilaTra.API.Data;
-using Wellarix.BrilaTra.Models;
-using Wellarix.BrilaTra.Api.Model.REP;
-using Wellarix.BrilaTra.Dao;
-using GoogleDrive;
-using ConMasManager.Models.GoogleDrive;
 
 namespace ConMasManager.Models
 {

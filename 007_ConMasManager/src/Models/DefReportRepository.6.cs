@@ -7,8 +7,6 @@ using System.Text;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using Wellarix.BrilaTra.API.Data;
-using Wellarix.BrilaTra.ConstantTable;
-using Wellarix.BrilaTra.ReadModel.ReportContents;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;
 using Wellarix.BrilaTra.Properties.IRResources;

@@ -10,16 +10,11 @@ using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.BrilaTra;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Util;
-using Wellarix.BrilaTra.Dao.Rep;
-using Wellarix.BrilaTra.Dao.Def;
-using Wellarix.BrilaTra.Dao.Mst;
 
 namespace ConMasManager.Models
 {
-    [Serializable]
-    public class DefReportRepository
+    public partial class DefReportRepository
     {
-        protected Wellarix.Standard.Db.ConnectionManager cm;
 
         /// <summary>
         /// Checks the mail notification filter of one cluster against the rules for its

@@ -9,23 +9,18 @@ using System.Web;
 using System.Xml.Linq;
 
 using Wellarix.BrilaTra.API.Data;
-using Wellarix.BrilaTra.API.Exceptions;
-using Wellarix.BrilaTra.API.IF.V1.Data;
 using Wellarix.BrilaTra.API.Xml;
 using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.BrilaTra.Util;
-using Wellarix.BrilaTra.Util.Master;
-using Wellarix.BrilaTra.Validation;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Exceptions;
 using Wellarix.Standard.Util;
 
 namespace ConMasManager.Models
 {
     [Serializable]
-    public class DefReportRepository
+    public partial class DefReportRepository
     {
 
         #region "メンバー"

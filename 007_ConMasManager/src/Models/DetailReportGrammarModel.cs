@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Data;
-using Wellarix.BrilaTra.Utility;
 
 namespace ConMasManager.Models
 {

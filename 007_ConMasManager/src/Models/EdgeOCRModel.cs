@@ -1,7 +1,6 @@
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Model;
 using Wellarix.BrilaTra.Properties.IRResources;
-using ConMasManager.Models.PortNoticeMailSend;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,9 @@
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.Model;
-using Wellarix.BrilaTra.Model.Option;
 using System;
 using System.ComponentModel.DataAnnotations;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Common.Extentions;
 
 namespace ConMasManager.Models
 {

@@ -13,9 +13,7 @@ namespace ConMasManager.Models
     using Wellarix.BrilaTra.Common;
     using System.Configuration;
     using System.Xml.Serialization;
-    using Wellarix.BrilaTra.Functions;
 
-    using Wellarix.Standard.Properties;
     using Wellarix.Standard;
     using System.Data;
 

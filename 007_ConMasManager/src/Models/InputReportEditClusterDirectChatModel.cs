@@ -3,9 +3,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Web;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Data;
 using Wellarix.BrilaTra.Properties.IRResources;
-using Wellarix.BrilaTra.Utility;
 
 namespace ConMasManager.Models
 {

@@ -1,5 +1,4 @@
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Dal.ProviderForModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Web;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Common.Irfd;
-using Wellarix.BrilaTra.Utility;
 
 namespace ConMasManager.Models
 {

@@ -1,8 +1,3 @@
-using Wellarix.BrilaTra.Commons;
-using Wellarix.BrilaTra.Models;
-using Wellarix.BrilaTra.Models.DaoSql.DynamicFolderDao;
-using Wellarix.BrilaTra.Properties.CommonResources;
-using Wellarix.BrilaTra.Repositories;
 using ConMasManager.Models;
 using System;
 using System.Collections.Generic;

@@ -12,7 +12,6 @@ using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;
 using System.Xml.Serialization;
 using Wellarix.Standard.Util;
-using Wellarix.Standard.Xml;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq.Expressions;

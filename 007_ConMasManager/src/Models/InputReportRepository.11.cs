@@ -7,8 +7,6 @@ using System.Xml.Linq;
 
 using Wellarix.Standard;
 using Wellarix.Standard.Db;
-using Wellarix.BrilaTra.Db.Dao;
-using ConMasManager.ViewModels;
 #endregion
 
 namespace ConMasManager.Models

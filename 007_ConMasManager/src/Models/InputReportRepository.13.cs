@@ -12,17 +12,12 @@ using System.Linq.Expressions;
 using System.Resources;
 using Wellarix.Standard.Auth;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Lang;
 using Wellarix.Standard.Util;
-using Wellarix.Standard.Security;
-using Wellarix.Standard.Const;
 using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Common.Linkage;
 using Wellarix.BrilaTra.API.Utility;
-using Wellarix.BrilaTra.Logging;
 using Wellarix.BrilaTra.Trigger;
-using ConMasManager.Helpers;
 using Google.Apis.Auth.OAuth2;
 
 namespace ConMasManager.Models

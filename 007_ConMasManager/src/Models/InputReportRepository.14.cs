@@ -6,12 +6,8 @@ using System.Linq;
 using System.Security.Permissions;
 using System.Text;
 using System.Web;
-using Wellarix.BrilaTra.IBiz;
 using Wellarix.BrilaTra.Biz;
-using Wellarix.Utility;
-using ConMasManager.HttpHandlers;
 using Ionic.Zip;
-using Wellarix.BrilaTra.Domain.Mst;
 
 namespace ConMasManager.Models
 {

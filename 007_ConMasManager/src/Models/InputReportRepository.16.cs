@@ -7,18 +7,10 @@ using System.Web;
 using System.Web.Mvc;
 using System.Xml.Linq;
 
-using Wellarix.CmdUtil;
 using Wellarix.BrilaTra;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Dao;
-using Wellarix.BrilaTra.Localization;
-using Wellarix.BrilaTra.Log;
-using Wellarix.BrilaTra.Properties.ConMasResources;
 using Wellarix.BrilaTra.Properties.IRResources;
-using Wellarix.BrilaTra.Properties.MenuResources;
 using Wellarix.BrilaTra.Util;
-using ConMasCommon;
-using ConMasManager.App_Start;
 
 using Newtonsoft.Json;
 

@@ -6,17 +6,12 @@ using System.Collections.Generic;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Generic;
 using System.Linq;
-using Wellarix.BrilaTra.Exception;
 using log4net;
-using Wellarix.BrilaTra.Setting;
 
 using Ionic.Zip;
 using Wellarix.BrilaTra.Properties.IRResources;
-using Wellarix.BrilaTra.Models;
 
-using Wellarix.BrilaTra.I18n;
 
 
 namespace ConMasManager.Models

@@ -12,7 +12,6 @@ using System.Xml.Linq;
 using Wellarix.Standard.Db;
 using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.API.Data;
-using Wellarix.BrilaTra.Def;
 using Ionic.Zip;
 
 namespace ConMasManager.Models

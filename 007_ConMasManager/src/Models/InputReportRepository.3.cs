@@ -7,7 +7,6 @@ using System.Data.Common;
 using System.Web;
 using System.IO;
 using Wellarix.Standard.Db;
-using Wellarix.BrilaTra.Base;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Util;
 using log4net;

@@ -15,7 +15,6 @@ using System.Data.Common;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.API.Data;
-using Wellarix.BrilaTra.API.Service;
 #endregion Wellarix.BrilaTra
 
 #region Wellarix.Standard.Db

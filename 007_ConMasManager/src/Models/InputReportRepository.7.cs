@@ -1,15 +1,8 @@
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Repository;
 using Wellarix.BrilaTra.Util;
-using Wellarix.BrilaTra.Util.PDF;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Log;
-using Wellarix.Standard.PDF;
-using Wellarix.Standard.Repository;
-using Wellarix.Standard.Text;
 using Wellarix.Standard.Util;
-using Wellarix.Standard.Xml;
 using System;
 using System.Collections.Generic;
 using System.Data;

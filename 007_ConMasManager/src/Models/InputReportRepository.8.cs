@@ -1,5 +1,4 @@
 using Wellarix.BrilaTra.API.Data;
-using Wellarix.BrilaTra.Base;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;

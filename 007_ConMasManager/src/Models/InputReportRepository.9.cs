@@ -10,8 +10,6 @@ using System.Data.Common;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
-using ConMasManager.Models.ViewModels;
-using Wellarix.Standard.Mail;
 
 namespace ConMasManager.Models
 {

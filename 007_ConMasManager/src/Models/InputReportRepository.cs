@@ -1,17 +1,10 @@
 using Wellarix.BrilaTra.API.Data;
-using Wellarix.BrilaTra.API.WorkflowManager;
 using Wellarix.BrilaTra.API.Xml;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.ConMasInformation;
-using Wellarix.BrilaTra.Operation;
 using Wellarix.BrilaTra.Properties;
-using Wellarix.BrilaTra.Schema;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;
 using Wellarix.Standard.Util;
-using ConMasManager.Common.Mono;
-using ConMasManager.Models.Mono.Message;
-using ConMasManager.Models.BaseClass;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
@@ -20,8 +13,6 @@ using System.Linq;
 using System.Text;
 using System.Web.Mvc;
 using System.Xml.Linq;
-using Mode = ConMasManager.Const.Common.CommonInputReportConst.Mode;
-using ConMasManager.Const.Directory;
 
 namespace ConMasManager.Models
 {

@@ -1,8 +1,6 @@
-using Wellarix.BrilaTra.Dal.ProviderForModel;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using Wellarix.BrilaTra.Dal;
 using Wellarix.BrilaTra.Common;
 
 namespace ConMasManager.Models

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Common.Irfd;
-using Wellarix.BrilaTra.Data;
 using Wellarix.BrilaTra.Properties.IRResources;
-using Wellarix.BrilaTra.Utility;
 
 namespace ConMasManager.Models
 {

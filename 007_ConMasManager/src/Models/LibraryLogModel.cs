@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Web;
-using Wellarix.BrilaTra.Model.AppModel;
 
 namespace ConMasManager.Models
 {

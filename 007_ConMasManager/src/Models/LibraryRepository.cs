@@ -10,25 +10,13 @@ using System.Web;
 using System.Web.Mvc;
 using Wellarix.BrilaTra;
 using Wellarix.BrilaTra.API.Data;
-using Wellarix.BrilaTra.API.Encode;
 using Wellarix.BrilaTra.API.FileManager;
 using Wellarix.BrilaTra.API.Utility;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Common.DocumentData;
-using Wellarix.BrilaTra.Common.DocumentLib;
 using Wellarix.BrilaTra.Common.Irfd;
-using Wellarix.BrilaTra.Common.Label;
-using Wellarix.BrilaTra.Common.Report;
-using Wellarix.BrilaTra.Common.Report.Details;
-using Wellarix.BrilaTra.Common.WebApi.Users;
-using Wellarix.BrilaTra.DB16;
 using Wellarix.BrilaTra.Properties;
-using Wellarix.BrilaTra.Report;
 using Wellarix.BrilaTra.Util;
-using Wellarix.BrilaTra.Util.Download.DataList;
-using Wellarix.BrilaTra.Util.Download.DataList.Digitalworks;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Rtf;
 
 namespace ConMasManager.Models
 {

@@ -1,5 +1,4 @@
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Common.Extentions;
 using Wellarix.BrilaTra.Model;
 using Wellarix.BrilaTra.Properties.IRResources;
 using System;

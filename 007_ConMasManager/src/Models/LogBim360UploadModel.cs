@@ -1,5 +1,4 @@
 using System;
-using Wellarix.BrilaTra.Data;
 
 namespace ConMasManager.Models
 {

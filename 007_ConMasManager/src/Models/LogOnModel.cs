@@ -5,7 +5,6 @@ using System.Web.Mvc;
 
 using Wellarix.BrilaTra.Biz.API;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Dao;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;

@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Data;
 using Wellarix.BrilaTra.API.Data;
 
 namespace ConMasManager.Models

@@ -7,8 +7,6 @@ using System.Web.Mvc;
 using System.IO;
 using System.Text;
 using Wellarix.Standard;
-using ConMasManager.RESS.Controllers;
-using Wellarix.BrilaTra.Utility;
 using Wellarix.BrilaTra.Properties;
 
 namespace ConMasManager.Models

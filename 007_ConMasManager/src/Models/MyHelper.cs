@@ -12,11 +12,8 @@ using System.Web.Compilation;
 using System.Web.Mvc;
 using System.Web.Mvc.Ajax;
 using System.Web.Routing;
-using ConMasManager.ViewModels.InputReport;
 using Wellarix.BrilaTra.Auth;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Common.Mail;
-using Wellarix.BrilaTra.DataAccess;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;
 

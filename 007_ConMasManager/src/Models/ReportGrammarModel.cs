@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Data;
-using Wellarix.BrilaTra.Utility;
 
 
 namespace ConMasManager.Models

@@ -1,4 +1,3 @@
-using ConMasManager.Logic;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Properties;
 using Wellarix.BrilaTra.Properties.IRResources;

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Data;
 using Wellarix.BrilaTra.Properties.IRResources;
-using Wellarix.BrilaTra.Utility;
 
 namespace ConMasManager.Models
 {

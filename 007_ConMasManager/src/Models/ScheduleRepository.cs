@@ -6,15 +6,12 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Log;
-using Wellarix.Standard.Db.MetaModel;
 using System.Security;
 using System.Web;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.Standard.Util;
 using Wellarix.BrilaTra.Util;
-using Wellarix.Standard.Db.ExceptionHandling;
 namespace ConMasManager.Models
 {
     [Serializable]

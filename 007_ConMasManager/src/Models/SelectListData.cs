@@ -1,8 +1,6 @@
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Dao;
 using Wellarix.Standard.Db;
-using ConMasManager.Filter;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

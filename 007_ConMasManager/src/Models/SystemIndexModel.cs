@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Web;
 using Wellarix.BrilaTra.API;
-using Wellarix.BrilaTra.Common.Mail;
+using static Wellarix.BrilaTra.Common.Mail;
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Newtonsoft.Json.Linq;

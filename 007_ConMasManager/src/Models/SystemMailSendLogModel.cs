@@ -1,4 +1,4 @@
-using Wellarix.BrilaTra.Common.MailSend.MailSenderBase;
+using static Wellarix.BrilaTra.Common.MailSend.MailSenderBase;
 using Wellarix.BrilaTra.Model;
 using System;
 using System.ComponentModel.DataAnnotations;

@@ -9,7 +9,6 @@ using System.Text;
 using Wellarix.BrilaTra.Biz;
 using System.Data.Common;
 using Wellarix.BrilaTra.Util;
-using Wellarix.Standard.exceptions;
 using System.Web;
 using System.Security.Principal;
 

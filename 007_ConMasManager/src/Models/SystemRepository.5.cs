@@ -11,11 +11,8 @@ using Wellarix.BrilaTra.Properties.IRResources;
 namespace ConMasManager.Models
 {
     // 汎用データアクセスリポジトリ
-    [Serializable]
-    public class SystemRepository
+    public partial class SystemRepository
     {
-        // コネクションマネージャ
-        protected ConnectionManager cm;
 
 
         // メール雛形取得

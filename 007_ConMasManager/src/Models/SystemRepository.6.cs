@@ -3,7 +3,6 @@ using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Logger;
 using Wellarix.Standard.Util;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.Properties.IRResources;
 using System.Data.Common;
 using System.IO;
-using Wellarix.BrilaTra.API.Classes;
 using System.Web.Mvc;
 using Wellarix.BrilaTra.Common;
 using System.Text;

@@ -1,4 +1,3 @@
-using Wellarix.BrilaTra.Dal.ProviderForModel;
 using System;
 using System.Collections;
 using System.Collections.Generic;

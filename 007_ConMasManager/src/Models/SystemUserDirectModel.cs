@@ -1,5 +1,4 @@
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.MUserSearchCondition;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.Standard.Util;
 using System;

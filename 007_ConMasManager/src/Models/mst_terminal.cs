@@ -4,8 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Web.Mvc;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Properties.IRResources;
-using Wellarix.BrilaTra.Data;
-using Wellarix.BrilaTra.Utility;
 
 namespace ConMasManager.Models
 {
