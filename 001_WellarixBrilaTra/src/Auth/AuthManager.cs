@@ -1,4 +1,3 @@
-using Wellarix.Standard.Comm;
 using Wellarix.Standard.Auth;
 using Wellarix.Standard.Util;
 using Wellarix.Standard.Db;
@@ -18,6 +17,15 @@ namespace Wellarix.BrilaTra.Auth
     public class AuthManager : Wellarix.Standard.Auth.BaseAuthManager
     {
         private string searchUIdField = string.Empty;
+
+        /// <summary>
+        /// ユーザー情報(UserInfo 型)を取得および設定します。
+        /// </summary>
+        public new UserInfo UserInfo
+        {
+            get { return base.UserInfo as UserInfo; }
+            set { base.UserInfo = value; }
+        }
 
         /// <summary>
         /// 指定された認証方式となるAuthManagerを作成します。
@@ -196,6 +204,33 @@ namespace Wellarix.BrilaTra.Auth
             UnmatchAuthenticationType = 8,
             /// <summary>指定されたMeIDを使用しているユーザーが既に存在します。</summary>
             DupulicateMeIdUser = 9,
+        }
+
+        /// <summary>
+        /// 端末認証結果(LoginResult)の呼出元での別名です。
+        /// </summary>
+        public static class CheckTerminalResult
+        {
+            /// <summary>成功。</summary>
+            public const LoginResult ok = LoginResult.Success;
+        }
+
+        /// <summary>
+        /// 端末認証結果(LoginResult)の呼出元での別名です。
+        /// </summary>
+        public static class CheckResult
+        {
+            /// <summary>成功。</summary>
+            public const LoginResult OK = LoginResult.Success;
+        }
+
+        /// <summary>
+        /// 端末認証結果(LoginResult)の呼出元での別名です。
+        /// </summary>
+        public static class AUTH_TERMINAL
+        {
+            /// <summary>成功。</summary>
+            public const LoginResult OK = LoginResult.Success;
         }
 
         /// <summary>

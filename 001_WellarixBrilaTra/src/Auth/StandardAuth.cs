@@ -5,7 +5,6 @@ using System.Web;
 using System.IdentityModel.Tokens.Jwt;
 using Microsoft.IdentityModel.Tokens;
 using System.Security.Claims;
-using Wellarix.Standard.Consts;
 using Wellarix.BrilaTra.API;
 
 namespace Wellarix.BrilaTra.Auth

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Linq;
 using Wellarix.Standard.Auth;
-using Wellarix.Standard.Log;
 
 namespace Wellarix.BrilaTra.Auth
 {

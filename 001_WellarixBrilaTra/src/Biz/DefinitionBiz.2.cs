@@ -9,7 +9,6 @@ using System.Configuration;
 using Wellarix.Standard.Util;
 using Wellarix.Standard.Db;
 using Wellarix.ConMasCooperationTable;
-using Wellarix.ConMasCooperationTable.Enums;
 using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.API.Utility;

@@ -1,5 +1,4 @@
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Data;
 using Wellarix.Standard;
 using System;
 using System.Collections.Generic;

@@ -8,15 +8,11 @@ using System.Text;
 using System.Xml.Linq;
 using log4net;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Dto;
 using Wellarix.BrilaTra.Trigger;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Message;
-using Wellarix.BrilaTra.Message;
 using Wellarix.ConMasCooperationTable;
 using Wellarix.Standard;
 using System.Web.UI;
-using Wellarix.BrilaTra.Html.Page;
 
 
 namespace Wellarix.BrilaTra.Biz
@@ -448,7 +444,6 @@ namespace Wellarix.BrilaTra.Biz
             }
         }
         #region プロパティの提供
-        private Boolean IsReserveDef { get; set; }
         public Boolean IsApplyDefinision { get; set; }
         #endregion
     }

@@ -7,9 +7,6 @@ using System.Xml.Linq;
 
 using Wellarix.Standard.Biz;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Utility;
-using Wellarix.BrilaTra.BaseInfo;
-using Wellarix.BrilaTra.Db;
 using Wellarix.BrilaTra.Util;
 
 namespace Wellarix.BrilaTra.Biz

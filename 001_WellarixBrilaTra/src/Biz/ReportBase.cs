@@ -12,7 +12,6 @@ using Wellarix.BrilaTra.Util;
 using Ionic.Zip;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.Standard.Biz;
-using Wellarix.Standard.Io;
 using Wellarix.Standard.Db;
 using Wellarix.Standard.Util;
 using Wellarix.BrilaTra.API.Utility;

@@ -15,20 +15,13 @@ using Ionic.Zip;
 using log4net.Config;
 using System.Collections;
 using WF = System.Web.UI.WebControls;
-using Infragistics.Documents.Excel;
 using Action = System.Action;
-using Wellarix.Standard.Cryptography;
 using RestRequest = Google.Apis.Drive.v3.FilesResource.UpdateRequest;
 using System.Threading;
 using System.Media;
 using Newtonsoft.Json.Linq;
 using RestSharp;
-using Wellarix.Standard.File;
-using Wellarix.Standard.Collections;
-using Wellarix.Standard.Mail;
-using static Wellarix.BrilaTra.Util.FDSheetTool;
 using Wellarix.Standard.Db;
-using static Wellarix.BrilaTra.Biz.API.ReportDotCountBiz.ReportDotCountUtility;
 
 namespace Wellarix.BrilaTra.Biz
 {

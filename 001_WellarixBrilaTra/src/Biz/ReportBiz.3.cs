@@ -1,26 +1,14 @@
 using System;
-using Wellarix.BrilaTra.API.Exception;
-using Wellarix.BrilaTra.API.Interface;
-using Wellarix.BrilaTra.API.Output;
-using Wellarix.BrilaTra.API.Query;
 using Wellarix.BrilaTra.API.Utility;
 using Wellarix.Standard;
-using Wellarix.Standard.ConfigUtil;
-using Wellarix.Standard.File;
-using Wellarix.Standard.Html;
-using Wellarix.Standard.Xml;
 using System.Xml.Linq;
 using Wellarix.Standard.Db;
 using System.Data.Common;
 using Wellarix.Standard.Auth;
-using Wellarix.Standard.Conf;
-using Wellarix.Standard.Exception;
 using log4net;
 
 namespace Wellarix.BrilaTra.Biz {
     public partial class ReportBiz : ReportBase {
-
-        private AutoNumberingOperator autoNumberingOperator = null;
 
         //XML帳票情報から帳票情報を更新
         protected void AddCommandParamTop(DbCommand command, int topId) {

@@ -3,7 +3,6 @@ using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard;
 using Wellarix.Standard.Db;
-using ExcelCreator = Infragistics.Documents.Excel;
 using System.Data;
 using System.Data.Common;
 using System.Linq;

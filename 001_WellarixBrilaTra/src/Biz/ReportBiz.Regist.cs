@@ -1,16 +1,13 @@
 namespace Wellarix.BrilaTra.Biz
 {
     using Wellarix.BrilaTra.API.Xml.ReportXmlData;
-    using Wellarix.BrilaTra.Authentication;
     using Wellarix.BrilaTra.Biz.API;
     using Wellarix.BrilaTra.Common;
     using Wellarix.BrilaTra.Common.Linkage;
-    using Wellarix.BrilaTra.Parameters;
     using Wellarix.BrilaTra.Properties;
     using Wellarix.BrilaTra.Trigger;
     using Wellarix.BrilaTra.Util;
     using Wellarix.BrilaTra.WebPage;
-    using MimeKit;
     using System;
     using System.Collections.Generic;
     using System.Configuration;

@@ -4,10 +4,7 @@ using System.Xml.Linq;
 using Wellarix.Standard;
 using Wellarix.Standard.Biz;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Utility;
-using Wellarix.BrilaTra.BaseInfo;
 using Wellarix.BrilaTra.Util;
-using Wellarix.BrilaTra.Db;
 
 namespace Wellarix.BrilaTra.Biz
 {

@@ -1,5 +1,4 @@
 using System.IO;
-using Wellarix.BrilaTra.IO;
 using Wellarix.BrilaTra.Util;
 
 namespace Wellarix.BrilaTra.Model

@@ -20,6 +20,37 @@ namespace Wellarix.BrilaTra.WebPage
         protected NameValueCollection clusterAlign = new NameValueCollection();
 
         /// <summary>
+        /// 共通エラーコード
+        /// </summary>
+        public enum COMMON_ERRORCODE
+        {
+            /// <summary>アクティブでない(削除済)</summary>
+            ACTIVE_DELETED = 11001,
+            /// <summary>公開(完了)済</summary>
+            OPEN = 11002,
+        }
+
+        /// <summary>成功(端末認証結果)</summary>
+        public readonly AuthManager.LoginResult ERROR_SUCCESS = AuthManager.LoginResult.Success;
+        /// <summary>トークン不正</summary>
+        public readonly int ERROR_INVALID_TOKEN = 3;
+        /// <summary>セッション不正</summary>
+        public readonly int ERROR_INVALID_SESSION = 5;
+        /// <summary>致命的エラー</summary>
+        public readonly int ERROR_FATAL = -1;
+        /// <summary>FreeDraw ライセンスエラー</summary>
+        public readonly int ERROR_FREEDRAW_LICENSE_FAILED = 11050;
+
+        /// <summary>
+        /// 認証マネージャ(このシステムの AuthManager)を取得および設定します。
+        /// </summary>
+        public new AuthManager AuthManager
+        {
+            get { return base.AuthManager as AuthManager; }
+            set { base.AuthManager = value; }
+        }
+
+        /// <summary>
         /// ConMasPage クラスの新しいインスタンスを初期化します。
         /// </summary>
         public ConMasPage()

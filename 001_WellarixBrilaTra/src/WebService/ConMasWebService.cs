@@ -1,6 +1,5 @@
 using Wellarix.BrilaTra.Auth;
 using Wellarix.Standard.Auth;
-using Wellarix.Standard.Constants;
 using Wellarix.Standard.WebService;
 
 namespace Wellarix.BrilaTra.WebService

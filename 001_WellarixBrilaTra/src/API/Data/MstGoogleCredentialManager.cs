@@ -90,9 +90,9 @@ namespace Wellarix.BrilaTra.API.Data
                             {
                                 CredentialId = (int)dt.Rows[0]["credential_id"],
                                 CredentialType = (GoogleCredentialType)int.Parse(dt.Rows[0]["credential_type"].ToString()),
-                                Credential = dt.Rows[0]["credential"] != DBNull.Value ? Utility.DecryptString((string)dt.Rows[0]["credential"], encryptionKey) : string.Empty,
-                                Token = dt.Rows[0]["token"] != DBNull.Value ? Utility.DecryptString((string)dt.Rows[0]["token"], encryptionKey) : string.Empty,
-                                OauthTmpKey = dt.Rows[0]["oauth_tmp_key"] != DBNull.Value ? Utility.DecryptString((string)dt.Rows[0]["oauth_tmp_key"], encryptionKey) : string.Empty,
+                                Credential = dt.Rows[0]["credential"] != DBNull.Value ? Wellarix.Standard.Util.Utility.DecryptString((string)dt.Rows[0]["credential"], encryptionKey) : string.Empty,
+                                Token = dt.Rows[0]["token"] != DBNull.Value ? Wellarix.Standard.Util.Utility.DecryptString((string)dt.Rows[0]["token"], encryptionKey) : string.Empty,
+                                OauthTmpKey = dt.Rows[0]["oauth_tmp_key"] != DBNull.Value ? Wellarix.Standard.Util.Utility.DecryptString((string)dt.Rows[0]["oauth_tmp_key"], encryptionKey) : string.Empty,
                                 Enabled = int.Parse(dt.Rows[0]["enabled"].ToString()) == 1,
                                 SysRegistTerm = (string)dt.Rows[0]["sys_regist_term"],
                                 SysRegistUser = (string)dt.Rows[0]["sys_regist_user"],
@@ -153,9 +153,9 @@ namespace Wellarix.BrilaTra.API.Data
                     {
                         CredentialId = (int)dr["credential_id"],
                         CredentialType = (GoogleCredentialType)int.Parse(dr["credential_type"].ToString()),
-                        Credential = dr["credential"] != DBNull.Value ? Utility.DecryptString((string)dr["credential"], encryptionKey) : string.Empty,
-                        Token = dr["token"] != DBNull.Value ? Utility.DecryptString((string)dr["token"], encryptionKey) : string.Empty,
-                        OauthTmpKey = dr["oauth_tmp_key"] != DBNull.Value ? Utility.DecryptString((string)dr["oauth_tmp_key"], encryptionKey) : string.Empty,
+                        Credential = dr["credential"] != DBNull.Value ? Wellarix.Standard.Util.Utility.DecryptString((string)dr["credential"], encryptionKey) : string.Empty,
+                        Token = dr["token"] != DBNull.Value ? Wellarix.Standard.Util.Utility.DecryptString((string)dr["token"], encryptionKey) : string.Empty,
+                        OauthTmpKey = dr["oauth_tmp_key"] != DBNull.Value ? Wellarix.Standard.Util.Utility.DecryptString((string)dr["oauth_tmp_key"], encryptionKey) : string.Empty,
                         Enabled = int.Parse(dr["enabled"].ToString()) == 1,
                         SysRegistTerm = (string)dr["sys_regist_term"],
                         SysRegistUser = (string)dr["sys_regist_user"],
@@ -232,9 +232,9 @@ namespace Wellarix.BrilaTra.API.Data
                     {
                         CredentialId = (int)dt.Rows[0]["credential_id"],
                         CredentialType = (GoogleCredentialType)int.Parse(dt.Rows[0]["credential_type"].ToString()),
-                        Credential = dt.Rows[0]["credential"] != DBNull.Value ? Utility.DecryptString((string)dt.Rows[0]["credential"], encryptionKey) : string.Empty,
-                        Token = dt.Rows[0]["token"] != DBNull.Value ? Utility.DecryptString((string)dt.Rows[0]["token"], encryptionKey) : string.Empty,
-                        OauthTmpKey = dt.Rows[0]["oauth_tmp_key"] != DBNull.Value ? Utility.DecryptString((string)dt.Rows[0]["oauth_tmp_key"], encryptionKey) : string.Empty,
+                        Credential = dt.Rows[0]["credential"] != DBNull.Value ? Wellarix.Standard.Util.Utility.DecryptString((string)dt.Rows[0]["credential"], encryptionKey) : string.Empty,
+                        Token = dt.Rows[0]["token"] != DBNull.Value ? Wellarix.Standard.Util.Utility.DecryptString((string)dt.Rows[0]["token"], encryptionKey) : string.Empty,
+                        OauthTmpKey = dt.Rows[0]["oauth_tmp_key"] != DBNull.Value ? Wellarix.Standard.Util.Utility.DecryptString((string)dt.Rows[0]["oauth_tmp_key"], encryptionKey) : string.Empty,
                         Enabled = int.Parse(dt.Rows[0]["enabled"].ToString()) == 1,
                         SysRegistTerm = (string)dt.Rows[0]["sys_regist_term"],
                         SysRegistUser = (string)dt.Rows[0]["sys_regist_user"],
@@ -279,13 +279,13 @@ namespace Wellarix.BrilaTra.API.Data
 
                 if (!string.IsNullOrEmpty(mstGoogleCredential.Token))
                 {
-                    command.Parameters.Add(DbFactory.CreateParameter("token", !string.IsNullOrEmpty(mstGoogleCredential.Token) ? Utility.EncryptString(mstGoogleCredential.Token, encryptionKey) : null));
+                    command.Parameters.Add(DbFactory.CreateParameter("token", !string.IsNullOrEmpty(mstGoogleCredential.Token) ? Wellarix.Standard.Util.Utility.EncryptString(mstGoogleCredential.Token, encryptionKey) : null));
                 }
                 else
                 {
                     // Reached whenever Token is empty, so calling with both Token and OauthTmpKey
                     // empty sets oauth_tmp_key to NULL.
-                    command.Parameters.Add(DbFactory.CreateParameter("oauth_tmp_key", !string.IsNullOrEmpty(mstGoogleCredential.OauthTmpKey) ? Utility.EncryptString(mstGoogleCredential.OauthTmpKey, encryptionKey) : null));
+                    command.Parameters.Add(DbFactory.CreateParameter("oauth_tmp_key", !string.IsNullOrEmpty(mstGoogleCredential.OauthTmpKey) ? Wellarix.Standard.Util.Utility.EncryptString(mstGoogleCredential.OauthTmpKey, encryptionKey) : null));
                 }
 
                 command.Parameters.Add(DbFactory.CreateParameter("sys_update_term", mstGoogleCredential.SysUpdateTerm));
@@ -448,9 +448,9 @@ namespace Wellarix.BrilaTra.API.Data
             command.Parameters.Add(DbFactory.CreateParameter("credential_type", mstGoogleCredential.CredentialType));
             // Empty strings are stored as NULL, and NULL is read back as an empty string, so the
             // two cannot be told apart after a round trip.
-            command.Parameters.Add(DbFactory.CreateParameter("credential", !string.IsNullOrEmpty(mstGoogleCredential.Credential) ? Utility.EncryptString(mstGoogleCredential.Credential, encryptionKey) : null));
-            command.Parameters.Add(DbFactory.CreateParameter("token", !string.IsNullOrEmpty(mstGoogleCredential.Token) ? Utility.EncryptString(mstGoogleCredential.Token, encryptionKey) : null));
-            command.Parameters.Add(DbFactory.CreateParameter("oauth_tmp_key", !string.IsNullOrEmpty(mstGoogleCredential.OauthTmpKey) ? Utility.EncryptString(mstGoogleCredential.OauthTmpKey, encryptionKey) : null));
+            command.Parameters.Add(DbFactory.CreateParameter("credential", !string.IsNullOrEmpty(mstGoogleCredential.Credential) ? Wellarix.Standard.Util.Utility.EncryptString(mstGoogleCredential.Credential, encryptionKey) : null));
+            command.Parameters.Add(DbFactory.CreateParameter("token", !string.IsNullOrEmpty(mstGoogleCredential.Token) ? Wellarix.Standard.Util.Utility.EncryptString(mstGoogleCredential.Token, encryptionKey) : null));
+            command.Parameters.Add(DbFactory.CreateParameter("oauth_tmp_key", !string.IsNullOrEmpty(mstGoogleCredential.OauthTmpKey) ? Wellarix.Standard.Util.Utility.EncryptString(mstGoogleCredential.OauthTmpKey, encryptionKey) : null));
             command.Parameters.Add(DbFactory.CreateParameter("enabled", mstGoogleCredential.Enabled ? 1 : 0));
             command.Parameters.Add(DbFactory.CreateParameter("sys_regist_term", mstGoogleCredential.SysRegistTerm));
             command.Parameters.Add(DbFactory.CreateParameter("sys_regist_user", mstGoogleCredential.SysRegistUser));
@@ -487,9 +487,9 @@ namespace Wellarix.BrilaTra.API.Data
             command.Parameters.Clear();
             command.Parameters.Add(DbFactory.CreateParameter("credential_id", mstGoogleCredential.CredentialId));
             command.Parameters.Add(DbFactory.CreateParameter("credential_type", mstGoogleCredential.CredentialType));
-            command.Parameters.Add(DbFactory.CreateParameter("credential", !string.IsNullOrEmpty(mstGoogleCredential.Credential) ? Utility.EncryptString(mstGoogleCredential.Credential, encryptionKey) : null));
-            command.Parameters.Add(DbFactory.CreateParameter("token", !string.IsNullOrEmpty(mstGoogleCredential.Token) ? Utility.EncryptString(mstGoogleCredential.Token, encryptionKey) : null));
-            command.Parameters.Add(DbFactory.CreateParameter("oauth_tmp_key", !string.IsNullOrEmpty(mstGoogleCredential.OauthTmpKey) ? Utility.EncryptString(mstGoogleCredential.OauthTmpKey, encryptionKey) : null));
+            command.Parameters.Add(DbFactory.CreateParameter("credential", !string.IsNullOrEmpty(mstGoogleCredential.Credential) ? Wellarix.Standard.Util.Utility.EncryptString(mstGoogleCredential.Credential, encryptionKey) : null));
+            command.Parameters.Add(DbFactory.CreateParameter("token", !string.IsNullOrEmpty(mstGoogleCredential.Token) ? Wellarix.Standard.Util.Utility.EncryptString(mstGoogleCredential.Token, encryptionKey) : null));
+            command.Parameters.Add(DbFactory.CreateParameter("oauth_tmp_key", !string.IsNullOrEmpty(mstGoogleCredential.OauthTmpKey) ? Wellarix.Standard.Util.Utility.EncryptString(mstGoogleCredential.OauthTmpKey, encryptionKey) : null));
             command.Parameters.Add(DbFactory.CreateParameter("enabled", mstGoogleCredential.Enabled ? 1 : 0));
             command.Parameters.Add(DbFactory.CreateParameter("sys_update_term", mstGoogleCredential.SysUpdateTerm));
             command.Parameters.Add(DbFactory.CreateParameter("sys_update_user", mstGoogleCredential.SysUpdateUser));

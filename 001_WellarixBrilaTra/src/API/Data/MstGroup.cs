@@ -1,5 +1,4 @@
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Dto;
 using Wellarix.Standard.Util;
 using System;
 using System.Data.Common;

@@ -109,7 +109,7 @@ namespace Wellarix.BrilaTra.API.Utility
             return Regex.Replace(value, "^[a-z]", m => m.Value.ToUpper());
         }
 
-        public static string ToPascalFromSnake(string value)
+        public static string ToPascalFromSnake(this string value)
         {
             if (!IsSnake(value)) throw new ArgumentException();
             // "item_name2" becomes "ItemName2": the first letter and each letter after "_" are

@@ -8,8 +8,6 @@ using System.Data.Common;
 using System.IdentityModel.Tokens.Jwt;
 using Microsoft.IdentityModel.Tokens;
 using System.Security.Cryptography.X509Certificates;
-using Wellarix.Standard.Log;
-using RestSharp;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;

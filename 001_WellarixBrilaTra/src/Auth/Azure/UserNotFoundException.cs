@@ -12,6 +12,14 @@ namespace Wellarix.BrilaTra.Auth.Azure
 			/// 一致するレコードが多重に存在する
 			/// </summary>
 			Duplicate = 2,
+			/// <summary>
+			/// 紐づくユーザーが存在しない(ログイン結果 1)
+			/// </summary>
+			NoAssociatedUserFailure = NoRecord,
+			/// <summary>
+			/// ConMas ユーザーを特定できない(重複・別の oid に紐づく。ログイン結果 9)
+			/// </summary>
+			NoConmasUserFailure = Duplicate,
 		}
 
 		/// <summary>

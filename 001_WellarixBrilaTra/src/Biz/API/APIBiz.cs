@@ -4,26 +4,13 @@ using System.Data.Common;
 using System.IO;
 using System.Text;
 using System.Xml.Linq;
-using Wellarix.BrilaTra.Biz.Constant;
-using Wellarix.BrilaTra.Biz.Entity.Sheet;
-using Wellarix.BrilaTra.Biz.Message;
-using Wellarix.BrilaTra.Biz.Util;
-using Wellarix.BrilaTra.DesignWeb.Biz.Constant;
-using Wellarix.BrilaTra.Common.Forge;
-using Wellarix.BrilaTra.DesignerWeb.Biz.Dto.Common.Data;
-using Wellarix.BrilaTra.DesignerWeb.Biz.Dto.Entity.Message;
-using Wellarix.BrilaTra.DesignerWeb.Biz.Dto.Logic.Message;
-using Wellarix.BrilaTra.DesignerWeb.Biz.Properties.IRResources;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.Standard.Biz;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Logic.Dto.Logic.Data;
 using System.Linq;
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.API;
-using Message = Wellarix.BrilaTra.DesignerWeb.Biz.Dto.Entity.Message.Message;
-using Wellarix.Log;
 
 namespace Wellarix.BrilaTra.Biz.API
 {
@@ -501,6 +488,11 @@ namespace Wellarix.BrilaTra.Biz.API
                 CheckInt(field, value, isRequired, allowIgnore);
             }
 
+            protected void CheckInt(string field, string value, bool isRequired)
+            {
+                CheckInt(field, value, isRequired, false);
+            }
+
             protected void CheckInt(string field, string value, bool isRequired, bool allowIgnore)
             {
                 CheckCommon(field, value, isRequired, allowIgnore);
@@ -774,6 +766,9 @@ namespace Wellarix.BrilaTra.Biz.API
         public enum ResultCode
         {
             success = 0,
+            fieldOk = success,
+            requestErrorValue = 2,
+            otherError = 10000,
             recordError = 10000,
             recordErrorFormat = 10010,
             recordErrorDb = 10020,
@@ -790,6 +785,7 @@ namespace Wellarix.BrilaTra.Biz.API
             fieldErrorInput = 11020,
             fieldErrorNumeric = 11030,
             fieldErrorDatetime = 11040,
+            invalidFormatDatetime = fieldErrorDatetime,
             licenceError = 11050,
             licenseKeyError = 11051,
             actionTypeError = 11060,
@@ -803,6 +799,7 @@ namespace Wellarix.BrilaTra.Biz.API
             amiVoiceSheetCopyError = 17002,
             amiVoiceValueError = 17003,
             invalidClusterParameter = 17004,
+            invalidAPICluster = invalidClusterParameter,
 
             notEditableKeypadMode = 17005,
 

@@ -14,8 +14,6 @@ using Wellarix.BrilaTra.Properties;
 using Wellarix.BrilaTra.Properties.IRResources;
 
 using Wellarix.Standard.Db;
-using GhostscriptSharp;
-using DynamicJson;
 
 
 

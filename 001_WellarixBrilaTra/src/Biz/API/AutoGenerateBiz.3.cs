@@ -1,21 +1,13 @@
 using Wellarix.BrilaTra.API;
-using Wellarix.BrilaTra.Biz.Constant;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.Standard.Db;
 using System;
 using System.Data.Common;
 using Wellarix.BrilaTra.API.Xml;
-using Wellarix.BrilaTra.Biz.Util;
 using Wellarix.BrilaTra.API.Data;
-using Wellarix.BrilaTra.DesignerWeb.Biz.Dto.Logic.Json.AmiVoice.AutoGenerate;
-using Wellarix.BrilaTra.DesignerWeb.Biz.Common.Logic;
-using Wellarix.BrilaTra.DesignerWeb.Biz.Common.Data;
-using Wellarix.BrilaTra.DesignerWeb.Biz.Dto.Common.Data;
 using System.Linq;
 using Wellarix.Standard.Biz;
-using Wellarix.BrilaTra.Biz.Entity.Sheet;
-using Wellarix.BrilaTra.DesignWeb.Biz.Constant;
 
 namespace Wellarix.BrilaTra.Biz.API
 {

@@ -1,11 +1,6 @@
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Report;
 using Wellarix.BrilaTra.WebPage;
-using Wellarix.BrilaTra.WebPage.Util;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Report;
-using Wellarix.Util;
-using Wellarix.Util.Report;
 using Ionic.Zip;
 using Ionic.Zlib;
 using log4net;

@@ -10,7 +10,6 @@ using System.Web;
 using System.Xml;
 using System.Xml.Linq;
 using Wellarix.BrilaTra.Auth.Azure;
-using Wellarix.BrilaTra.Data;
 using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.Standard.Db;
@@ -342,7 +341,7 @@ namespace Wellarix.BrilaTra.Biz.API
                         }
                         catch (Exception e)
                         {
-                            Wellarix.BrilaTra.Biz.API.Global.logger.Error("update failed.", e);
+                            Global.logger.Error("update failed.", e);
                             item.SetResult(ResultCode.recordErrorDb);
                         }
                     }
@@ -363,7 +362,7 @@ namespace Wellarix.BrilaTra.Biz.API
             }
             catch (Exception e)
             {
-                Wellarix.BrilaTra.Biz.API.Global.logger.Error("Open XML File Error.", e);
+                Global.logger.Error("Open XML File Error.", e);
                 throw e;
             }
 
@@ -394,7 +393,7 @@ namespace Wellarix.BrilaTra.Biz.API
             }
             catch (Exception e)
             {
-                Wellarix.BrilaTra.Biz.API.Global.logger.Error("Read XML File Error.", e);
+                Global.logger.Error("Read XML File Error.", e);
                 throw e;
             }
         }

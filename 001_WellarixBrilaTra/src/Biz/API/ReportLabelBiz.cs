@@ -12,9 +12,7 @@ using System.Web;
 using Wellarix.BrilaTra.API;
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.WebPage;
-using Wellarix.BrilaTra.FileUtility;
 using Wellarix.Standard.Util;
-using Wellarix.Standard.Util.Extensions.ObjectExtension;
 using Wellarix.Standard.Db;
 
 namespace Wellarix.BrilaTra.Biz.API

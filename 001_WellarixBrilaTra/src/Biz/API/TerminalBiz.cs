@@ -5,7 +5,6 @@ using System.Text;
 using System.Xml.Linq;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Utility.File;
 using System.Configuration;
 
 namespace Wellarix.BrilaTra.Biz.API

@@ -2,8 +2,6 @@ using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Common.Calculate;
 using Wellarix.BrilaTra.Common.Calculate.ClusterInfo;
-using Wellarix.BrilaTra.Common.DocumentConversion;
-using Wellarix.BrilaTra.Common.WebStorageAccess;
 using Ionic.Zip;
 using System;
 using System.Collections.Generic;

@@ -7,8 +7,6 @@ using System.Data.OleDb;
 using System.IO;
 using Wellarix.Standard.Biz;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Utility;
-using Wellarix.BrilaTra.BaseInfo;
 using Wellarix.BrilaTra.Util;
 
 namespace Wellarix.BrilaTra.Biz.Manager

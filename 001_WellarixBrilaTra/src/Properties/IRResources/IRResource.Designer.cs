@@ -2343,5 +2343,2021 @@ namespace Wellarix.BrilaTra.Properties.IRResources {
                 return ResourceManager.GetString("ClearApplicant", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   ClientAddress に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClientAddress {
+            get {
+                return ResourceManager.GetString("ClientAddress", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClientId に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClientId {
+            get {
+                return ResourceManager.GetString("ClientId", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClientName に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClientName {
+            get {
+                return ResourceManager.GetString("ClientName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Cluster に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Cluster {
+            get {
+                return ResourceManager.GetString("Cluster", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_id に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_id {
+            get {
+                return ResourceManager.GetString("cluster_id", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_name に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_name {
+            get {
+                return ResourceManager.GetString("cluster_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_remarks1 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_remarks1 {
+            get {
+                return ResourceManager.GetString("cluster_remarks1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_remarks10 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_remarks10 {
+            get {
+                return ResourceManager.GetString("cluster_remarks10", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_remarks2 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_remarks2 {
+            get {
+                return ResourceManager.GetString("cluster_remarks2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_remarks3 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_remarks3 {
+            get {
+                return ResourceManager.GetString("cluster_remarks3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_remarks4 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_remarks4 {
+            get {
+                return ResourceManager.GetString("cluster_remarks4", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_remarks5 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_remarks5 {
+            get {
+                return ResourceManager.GetString("cluster_remarks5", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_remarks6 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_remarks6 {
+            get {
+                return ResourceManager.GetString("cluster_remarks6", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_remarks7 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_remarks7 {
+            get {
+                return ResourceManager.GetString("cluster_remarks7", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_remarks8 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_remarks8 {
+            get {
+                return ResourceManager.GetString("cluster_remarks8", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_remarks9 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_remarks9 {
+            get {
+                return ResourceManager.GetString("cluster_remarks9", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_role に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_role {
+            get {
+                return ResourceManager.GetString("cluster_role", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_role_holder に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_role_holder {
+            get {
+                return ResourceManager.GetString("cluster_role_holder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   cluster_type に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string cluster_type {
+            get {
+                return ResourceManager.GetString("cluster_type", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterDisplayValue に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterDisplayValue {
+            get {
+                return ResourceManager.GetString("ClusterDisplayValue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterNameChange に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterNameChange {
+            get {
+                return ResourceManager.GetString("ClusterNameChange", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterType に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterType {
+            get {
+                return ResourceManager.GetString("ClusterType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterTypeCalendarDate に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterTypeCalendarDate {
+            get {
+                return ResourceManager.GetString("ClusterTypeCalendarDate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterTypeCheck に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterTypeCheck {
+            get {
+                return ResourceManager.GetString("ClusterTypeCheck", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterTypeDate に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterTypeDate {
+            get {
+                return ResourceManager.GetString("ClusterTypeDate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterTypeInputNumeric に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterTypeInputNumeric {
+            get {
+                return ResourceManager.GetString("ClusterTypeInputNumeric", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterTypeKeyboardText に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterTypeKeyboardText {
+            get {
+                return ResourceManager.GetString("ClusterTypeKeyboardText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterTypeMultipleChoiceNumber に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterTypeMultipleChoiceNumber {
+            get {
+                return ResourceManager.GetString("ClusterTypeMultipleChoiceNumber", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterTypeMultiSelect に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterTypeMultiSelect {
+            get {
+                return ResourceManager.GetString("ClusterTypeMultiSelect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterTypeNumberHours に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterTypeNumberHours {
+            get {
+                return ResourceManager.GetString("ClusterTypeNumberHours", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterTypeNumeric に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterTypeNumeric {
+            get {
+                return ResourceManager.GetString("ClusterTypeNumeric", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterTypeSelect に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterTypeSelect {
+            get {
+                return ResourceManager.GetString("ClusterTypeSelect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterTypeTime に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterTypeTime {
+            get {
+                return ResourceManager.GetString("ClusterTypeTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ClusterValue に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ClusterValue {
+            get {
+                return ResourceManager.GetString("ClusterValue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Code11101 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Code11101 {
+            get {
+                return ResourceManager.GetString("Code11101", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Code11102 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Code11102 {
+            get {
+                return ResourceManager.GetString("Code11102", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Code11103 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Code11103 {
+            get {
+                return ResourceManager.GetString("Code11103", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Code11104 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Code11104 {
+            get {
+                return ResourceManager.GetString("Code11104", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Code11105 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Code11105 {
+            get {
+                return ResourceManager.GetString("Code11105", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Code11106 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Code11106 {
+            get {
+                return ResourceManager.GetString("Code11106", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Code11107 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Code11107 {
+            get {
+                return ResourceManager.GetString("Code11107", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Code11108 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Code11108 {
+            get {
+                return ResourceManager.GetString("Code11108", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Code16000 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Code16000 {
+            get {
+                return ResourceManager.GetString("Code16000", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Code17002 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Code17002 {
+            get {
+                return ResourceManager.GetString("Code17002", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CollapsedFalse に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CollapsedFalse {
+            get {
+                return ResourceManager.GetString("CollapsedFalse", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CollapsedTrue に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CollapsedTrue {
+            get {
+                return ResourceManager.GetString("CollapsedTrue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Column に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Column {
+            get {
+                return ResourceManager.GetString("Column", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ColumnDef に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ColumnDef {
+            get {
+                return ResourceManager.GetString("ColumnDef", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   com_id に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string com_id {
+            get {
+                return ResourceManager.GetString("com_id", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   com_index に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string com_index {
+            get {
+                return ResourceManager.GetString("com_index", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   com_key に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string com_key {
+            get {
+                return ResourceManager.GetString("com_key", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   com_locale に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string com_locale {
+            get {
+                return ResourceManager.GetString("com_locale", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   com_name に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string com_name {
+            get {
+                return ResourceManager.GetString("com_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   com_value に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string com_value {
+            get {
+                return ResourceManager.GetString("com_value", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Comment1 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Comment1 {
+            get {
+                return ResourceManager.GetString("Comment1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Comment10 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Comment10 {
+            get {
+                return ResourceManager.GetString("Comment10", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Comment2 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Comment2 {
+            get {
+                return ResourceManager.GetString("Comment2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Comment3 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Comment3 {
+            get {
+                return ResourceManager.GetString("Comment3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Comment4 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Comment4 {
+            get {
+                return ResourceManager.GetString("Comment4", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Comment5 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Comment5 {
+            get {
+                return ResourceManager.GetString("Comment5", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Comment6 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Comment6 {
+            get {
+                return ResourceManager.GetString("Comment6", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Comment7 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Comment7 {
+            get {
+                return ResourceManager.GetString("Comment7", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Comment8 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Comment8 {
+            get {
+                return ResourceManager.GetString("Comment8", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Comment9 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Comment9 {
+            get {
+                return ResourceManager.GetString("Comment9", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   comment_label1 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string comment_label1 {
+            get {
+                return ResourceManager.GetString("comment_label1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   comment_label10 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string comment_label10 {
+            get {
+                return ResourceManager.GetString("comment_label10", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   comment_label2 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string comment_label2 {
+            get {
+                return ResourceManager.GetString("comment_label2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   comment_label3 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string comment_label3 {
+            get {
+                return ResourceManager.GetString("comment_label3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   comment_label4 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string comment_label4 {
+            get {
+                return ResourceManager.GetString("comment_label4", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   comment_label5 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string comment_label5 {
+            get {
+                return ResourceManager.GetString("comment_label5", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   comment_label6 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string comment_label6 {
+            get {
+                return ResourceManager.GetString("comment_label6", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   comment_label7 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string comment_label7 {
+            get {
+                return ResourceManager.GetString("comment_label7", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   comment_label8 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string comment_label8 {
+            get {
+                return ResourceManager.GetString("comment_label8", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   comment_label9 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string comment_label9 {
+            get {
+                return ResourceManager.GetString("comment_label9", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CommonKey に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CommonKey {
+            get {
+                return ResourceManager.GetString("CommonKey", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   complete_mail に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string complete_mail {
+            get {
+                return ResourceManager.GetString("complete_mail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   complete_mail_name に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string complete_mail_name {
+            get {
+                return ResourceManager.GetString("complete_mail_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ConfirmDefStartDate に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ConfirmDefStartDate {
+            get {
+                return ResourceManager.GetString("ConfirmDefStartDate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ConfirmDupulicateVoiceValue に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ConfirmDupulicateVoiceValue {
+            get {
+                return ResourceManager.GetString("ConfirmDupulicateVoiceValue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ConmasAdminMsUser に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ConmasAdminMsUser {
+            get {
+                return ResourceManager.GetString("ConmasAdminMsUser", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CONMASMANAGER_MODEL_BACKUPFILESINDEXMODEL_FILETYPENAME_IMAGE に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CONMASMANAGER_MODEL_BACKUPFILESINDEXMODEL_FILETYPENAME_IMAGE {
+            get {
+                return ResourceManager.GetString("CONMASMANAGER_MODEL_BACKUPFILESINDEXMODEL_FILETYPENAME_IMAGE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CONMASMANAGER_MODEL_BACKUPFILESINDEXMODEL_FILETYPENAME_LOG に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CONMASMANAGER_MODEL_BACKUPFILESINDEXMODEL_FILETYPENAME_LOG {
+            get {
+                return ResourceManager.GetString("CONMASMANAGER_MODEL_BACKUPFILESINDEXMODEL_FILETYPENAME_LOG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CONMASMANAGER_MODEL_BACKUPFILESINDEXMODEL_FILETYPENAME_OTHER に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CONMASMANAGER_MODEL_BACKUPFILESINDEXMODEL_FILETYPENAME_OTHER {
+            get {
+                return ResourceManager.GetString("CONMASMANAGER_MODEL_BACKUPFILESINDEXMODEL_FILETYPENAME_OTHER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ConMasResource-applicant に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ConMasResource_applicant {
+            get {
+                return ResourceManager.GetString("ConMasResource-applicant", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ConMasResource-approve に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ConMasResource_approve {
+            get {
+                return ResourceManager.GetString("ConMasResource-approve", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ConMasResource-Approver に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ConMasResource_Approver {
+            get {
+                return ResourceManager.GetString("ConMasResource-Approver", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ConMasResource-def_applicant に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ConMasResource_def_applicant {
+            get {
+                return ResourceManager.GetString("ConMasResource-def_applicant", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ConMasResource-def_approver に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ConMasResource_def_approver {
+            get {
+                return ResourceManager.GetString("ConMasResource-def_approver", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ConMasResource-remand に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ConMasResource_remand {
+            get {
+                return ResourceManager.GetString("ConMasResource-remand", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ContentType に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ContentType {
+            get {
+                return ResourceManager.GetString("ContentType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ControlDateTime に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ControlDateTime {
+            get {
+                return ResourceManager.GetString("ControlDateTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Copy に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Copy {
+            get {
+                return ResourceManager.GetString("Copy", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   copy_disable に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string copy_disable {
+            get {
+                return ResourceManager.GetString("copy_disable", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   copy_disable_name に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string copy_disable_name {
+            get {
+                return ResourceManager.GetString("copy_disable_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CopyReportErrorNoneDef に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CopyReportErrorNoneDef {
+            get {
+                return ResourceManager.GetString("CopyReportErrorNoneDef", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CopyReportErrorRole に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CopyReportErrorRole {
+            get {
+                return ResourceManager.GetString("CopyReportErrorRole", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Create に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Create {
+            get {
+                return ResourceManager.GetString("Create", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CreateBinderNum に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CreateBinderNum {
+            get {
+                return ResourceManager.GetString("CreateBinderNum", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CreateDate に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CreateDate {
+            get {
+                return ResourceManager.GetString("CreateDate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CreateDateTime に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CreateDateTime {
+            get {
+                return ResourceManager.GetString("CreateDateTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CreateNumberingRule に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CreateNumberingRule {
+            get {
+                return ResourceManager.GetString("CreateNumberingRule", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CreateRoleMode に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CreateRoleMode {
+            get {
+                return ResourceManager.GetString("CreateRoleMode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CreateTime に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CreateTime {
+            get {
+                return ResourceManager.GetString("CreateTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CreateUserId に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CreateUserId {
+            get {
+                return ResourceManager.GetString("CreateUserId", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   CreateWeek に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string CreateWeek {
+            get {
+                return ResourceManager.GetString("CreateWeek", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   EdgeOCRErrorMessageInvalidFileFormat に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string EdgeOCRErrorMessageInvalidFileFormat {
+            get {
+                return ResourceManager.GetString("EdgeOCRErrorMessageInvalidFileFormat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   EdgeOCRErrorMessageInvalidLicenseInfomation に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string EdgeOCRErrorMessageInvalidLicenseInfomation {
+            get {
+                return ResourceManager.GetString("EdgeOCRErrorMessageInvalidLicenseInfomation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   EdgeOCRErrorMessageNoLicense に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string EdgeOCRErrorMessageNoLicense {
+            get {
+                return ResourceManager.GetString("EdgeOCRErrorMessageNoLicense", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   EdgeOCRErrorMessageNoTerminalSelected に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string EdgeOCRErrorMessageNoTerminalSelected {
+            get {
+                return ResourceManager.GetString("EdgeOCRErrorMessageNoTerminalSelected", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   EdgeOCRErrorMessageOverLimitOfTerminals に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string EdgeOCRErrorMessageOverLimitOfTerminals {
+            get {
+                return ResourceManager.GetString("EdgeOCRErrorMessageOverLimitOfTerminals", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ErrorMessageEditLockedDefinition に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ErrorMessageEditLockedDefinition {
+            get {
+                return ResourceManager.GetString("ErrorMessageEditLockedDefinition", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Exists に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Exists {
+            get {
+                return ResourceManager.GetString("Exists", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   ManualReset に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string ManualReset {
+            get {
+                return ResourceManager.GetString("ManualReset", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   master_name に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string master_name {
+            get {
+                return ResourceManager.GetString("master_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MaximumValue に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MaximumValue {
+            get {
+                return ResourceManager.GetString("MaximumValue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MbCloudApiCreateSnapshotError に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MbCloudApiCreateSnapshotError {
+            get {
+                return ResourceManager.GetString("MbCloudApiCreateSnapshotError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MbCloudApiCredentialError に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MbCloudApiCredentialError {
+            get {
+                return ResourceManager.GetString("MbCloudApiCredentialError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MbCloudConrimMessageOverwrite に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MbCloudConrimMessageOverwrite {
+            get {
+                return ResourceManager.GetString("MbCloudConrimMessageOverwrite", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MbCloudErrorMessageDuplicatedFieldName に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MbCloudErrorMessageDuplicatedFieldName {
+            get {
+                return ResourceManager.GetString("MbCloudErrorMessageDuplicatedFieldName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MbCloudErrorMessageInvalidEncoding に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MbCloudErrorMessageInvalidEncoding {
+            get {
+                return ResourceManager.GetString("MbCloudErrorMessageInvalidEncoding", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MbCloudErrorMessageOverFieldsLimit に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MbCloudErrorMessageOverFieldsLimit {
+            get {
+                return ResourceManager.GetString("MbCloudErrorMessageOverFieldsLimit", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MbCloudErrorMessageRequiredItems に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MbCloudErrorMessageRequiredItems {
+            get {
+                return ResourceManager.GetString("MbCloudErrorMessageRequiredItems", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MbCloudRealtimeLinkageEnabled に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MbCloudRealtimeLinkageEnabled {
+            get {
+                return ResourceManager.GetString("MbCloudRealtimeLinkageEnabled", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MeIdSsoAllow に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MeIdSsoAllow {
+            get {
+                return ResourceManager.GetString("MeIdSsoAllow", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   menu_title に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string menu_title {
+            get {
+                return ResourceManager.GetString("menu_title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageAlreadyRegistered に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageAlreadyRegistered {
+            get {
+                return ResourceManager.GetString("MessageAlreadyRegistered", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageAttributeTemplateNotUseCabinet に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageAttributeTemplateNotUseCabinet {
+            get {
+                return ResourceManager.GetString("MessageAttributeTemplateNotUseCabinet", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageBody に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageBody {
+            get {
+                return ResourceManager.GetString("MessageBody", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageDuplicateFor に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageDuplicateFor {
+            get {
+                return ResourceManager.GetString("MessageDuplicateFor", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageDuplicateTargetDateInAutoGenerateFile に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageDuplicateTargetDateInAutoGenerateFile {
+            get {
+                return ResourceManager.GetString("MessageDuplicateTargetDateInAutoGenerateFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageExistInvalidDateInAutoGenerateFile に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageExistInvalidDateInAutoGenerateFile {
+            get {
+                return ResourceManager.GetString("MessageExistInvalidDateInAutoGenerateFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageFailedCommon に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageFailedCommon {
+            get {
+                return ResourceManager.GetString("MessageFailedCommon", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageFailedToOAuthAuthorization に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageFailedToOAuthAuthorization {
+            get {
+                return ResourceManager.GetString("MessageFailedToOAuthAuthorization", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageFailedWithReason に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageFailedWithReason {
+            get {
+                return ResourceManager.GetString("MessageFailedWithReason", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageFileAlreadyUploaded に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageFileAlreadyUploaded {
+            get {
+                return ResourceManager.GetString("MessageFileAlreadyUploaded", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageFolderContainsInvalidChar に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageFolderContainsInvalidChar {
+            get {
+                return ResourceManager.GetString("MessageFolderContainsInvalidChar", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageHeader に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageHeader {
+            get {
+                return ResourceManager.GetString("MessageHeader", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageIcon に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageIcon {
+            get {
+                return ResourceManager.GetString("MessageIcon", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageImage に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageImage {
+            get {
+                return ResourceManager.GetString("MessageImage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageImageHeader に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageImageHeader {
+            get {
+                return ResourceManager.GetString("MessageImageHeader", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageInvalidAutoGenerateFileByProhibitRep に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageInvalidAutoGenerateFileByProhibitRep {
+            get {
+                return ResourceManager.GetString("MessageInvalidAutoGenerateFileByProhibitRep", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageInvalidDestReportType に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageInvalidDestReportType {
+            get {
+                return ResourceManager.GetString("MessageInvalidDestReportType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageInvalidSrcReportType に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageInvalidSrcReportType {
+            get {
+                return ResourceManager.GetString("MessageInvalidSrcReportType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageIsDuplicateExcelMemo に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageIsDuplicateExcelMemo {
+            get {
+                return ResourceManager.GetString("MessageIsDuplicateExcelMemo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageLimitDays に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageLimitDays {
+            get {
+                return ResourceManager.GetString("MessageLimitDays", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageMaxNumberOfFiles に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageMaxNumberOfFiles {
+            get {
+                return ResourceManager.GetString("MessageMaxNumberOfFiles", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageNotAllowedDeleteAutoOutputFiles に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageNotAllowedDeleteAutoOutputFiles {
+            get {
+                return ResourceManager.GetString("MessageNotAllowedDeleteAutoOutputFiles", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageNotAllowedSetting に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageNotAllowedSetting {
+            get {
+                return ResourceManager.GetString("MessageNotAllowedSetting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageNotAllowedUploadedFile に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageNotAllowedUploadedFile {
+            get {
+                return ResourceManager.GetString("MessageNotAllowedUploadedFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageNotExistFor に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageNotExistFor {
+            get {
+                return ResourceManager.GetString("MessageNotExistFor", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageNotExistIWproFolderCreatePermittion に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageNotExistIWproFolderCreatePermittion {
+            get {
+                return ResourceManager.GetString("MessageNotExistIWproFolderCreatePermittion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageNotExistMappingForDailyReportCluster に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageNotExistMappingForDailyReportCluster {
+            get {
+                return ResourceManager.GetString("MessageNotExistMappingForDailyReportCluster", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageNotExistTargetDate に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageNotExistTargetDate {
+            get {
+                return ResourceManager.GetString("MessageNotExistTargetDate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageNotExistTargetDateInAutoGenerateFile に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageNotExistTargetDateInAutoGenerateFile {
+            get {
+                return ResourceManager.GetString("MessageNotExistTargetDateInAutoGenerateFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageNotSelectCompletedRep に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageNotSelectCompletedRep {
+            get {
+                return ResourceManager.GetString("MessageNotSelectCompletedRep", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageNotSelectRepNotIncludeSrcDef に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageNotSelectRepNotIncludeSrcDef {
+            get {
+                return ResourceManager.GetString("MessageNotSelectRepNotIncludeSrcDef", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageNotSelectSameDef に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageNotSelectSameDef {
+            get {
+                return ResourceManager.GetString("MessageNotSelectSameDef", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageNotSpecifiedInFolder に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageNotSpecifiedInFolder {
+            get {
+                return ResourceManager.GetString("MessageNotSpecifiedInFolder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageOverNumberOfScanditLicense に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageOverNumberOfScanditLicense {
+            get {
+                return ResourceManager.GetString("MessageOverNumberOfScanditLicense", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageRequiredInAutoGenerateFile に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageRequiredInAutoGenerateFile {
+            get {
+                return ResourceManager.GetString("MessageRequiredInAutoGenerateFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageResetAutoNumberingSequence に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageResetAutoNumberingSequence {
+            get {
+                return ResourceManager.GetString("MessageResetAutoNumberingSequence", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageSelectLimit に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageSelectLimit {
+            get {
+                return ResourceManager.GetString("MessageSelectLimit", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageStringOverLength に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageStringOverLength {
+            get {
+                return ResourceManager.GetString("MessageStringOverLength", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageUnauthorizedExtension に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageUnauthorizedExtension {
+            get {
+                return ResourceManager.GetString("MessageUnauthorizedExtension", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageUploadedFileNotIrfd に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageUploadedFileNotIrfd {
+            get {
+                return ResourceManager.GetString("MessageUploadedFileNotIrfd", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageUploadedFileNotPdf に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageUploadedFileNotPdf {
+            get {
+                return ResourceManager.GetString("MessageUploadedFileNotPdf", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MessageUrl に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MessageUrl {
+            get {
+                return ResourceManager.GetString("MessageUrl", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MinimumValue に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MinimumValue {
+            get {
+                return ResourceManager.GetString("MinimumValue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Minute に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Minute {
+            get {
+                return ResourceManager.GetString("Minute", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   mobile_report_save に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string mobile_report_save {
+            get {
+                return ResourceManager.GetString("mobile_report_save", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   mobile_report_save_name に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string mobile_report_save_name {
+            get {
+                return ResourceManager.GetString("mobile_report_save_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   mobile_save に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string mobile_save {
+            get {
+                return ResourceManager.GetString("mobile_save", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   mobile_save_name に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string mobile_save_name {
+            get {
+                return ResourceManager.GetString("mobile_save_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MobileDisplay に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MobileDisplay {
+            get {
+                return ResourceManager.GetString("MobileDisplay", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MobileListDisplayNo に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MobileListDisplayNo {
+            get {
+                return ResourceManager.GetString("MobileListDisplayNo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Monday に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Monday {
+            get {
+                return ResourceManager.GetString("Monday", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Monthly に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Monthly {
+            get {
+                return ResourceManager.GetString("Monthly", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MonthlyReport に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MonthlyReport {
+            get {
+                return ResourceManager.GetString("MonthlyReport", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MotionBoardCloudLinkageSetting に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MotionBoardCloudLinkageSetting {
+            get {
+                return ResourceManager.GetString("MotionBoardCloudLinkageSetting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_COMPARE に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_COMPARE {
+            get {
+                return ResourceManager.GetString("MSG_COMPARE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_DELETE_FAILUED に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_DELETE_FAILUED {
+            get {
+                return ResourceManager.GetString("MSG_DELETE_FAILUED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_DELETE_SUCCESS に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_DELETE_SUCCESS {
+            get {
+                return ResourceManager.GetString("MSG_DELETE_SUCCESS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_FAILUED に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_FAILUED {
+            get {
+                return ResourceManager.GetString("MSG_FAILUED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_FILE_EXISTS_NAME に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_FILE_EXISTS_NAME {
+            get {
+                return ResourceManager.GetString("MSG_FILE_EXISTS_NAME", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_HTTP_STATUS_CODE に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_HTTP_STATUS_CODE {
+            get {
+                return ResourceManager.GetString("MSG_HTTP_STATUS_CODE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_INSERT_FAILUED に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_INSERT_FAILUED {
+            get {
+                return ResourceManager.GetString("MSG_INSERT_FAILUED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_INSERT_SUCCESS に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_INSERT_SUCCESS {
+            get {
+                return ResourceManager.GetString("MSG_INSERT_SUCCESS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_INVALID に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_INVALID {
+            get {
+                return ResourceManager.GetString("MSG_INVALID", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_REGEX に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_REGEX {
+            get {
+                return ResourceManager.GetString("MSG_REGEX", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_REQUIRED に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_REQUIRED {
+            get {
+                return ResourceManager.GetString("MSG_REQUIRED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_REQUIRED_EITHER に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_REQUIRED_EITHER {
+            get {
+                return ResourceManager.GetString("MSG_REQUIRED_EITHER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_REQUIRED_SELECT に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_REQUIRED_SELECT {
+            get {
+                return ResourceManager.GetString("MSG_REQUIRED_SELECT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_SEND_FAILED に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_SEND_FAILED {
+            get {
+                return ResourceManager.GetString("MSG_SEND_FAILED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_SPELL_MISS に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_SPELL_MISS {
+            get {
+                return ResourceManager.GetString("MSG_SPELL_MISS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_TEST_MAIL_SEND_FAILUED に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_TEST_MAIL_SEND_FAILUED {
+            get {
+                return ResourceManager.GetString("MSG_TEST_MAIL_SEND_FAILUED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_UPDATE_FAILUED に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_UPDATE_FAILUED {
+            get {
+                return ResourceManager.GetString("MSG_UPDATE_FAILUED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_UPDATE_SUCCESS に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_UPDATE_SUCCESS {
+            get {
+                return ResourceManager.GetString("MSG_UPDATE_SUCCESS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_UPLOAD_NOT_IMAGE に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_UPLOAD_NOT_IMAGE {
+            get {
+                return ResourceManager.GetString("MSG_UPLOAD_NOT_IMAGE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MSG_VALID_INTEGER に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MSG_VALID_INTEGER {
+            get {
+                return ResourceManager.GetString("MSG_VALID_INTEGER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MsgChangeReasonError に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MsgChangeReasonError {
+            get {
+                return ResourceManager.GetString("MsgChangeReasonError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MsgChangeReasonError2 に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MsgChangeReasonError2 {
+            get {
+                return ResourceManager.GetString("MsgChangeReasonError2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   MsgNotEditableKeypadModeError に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string MsgNotEditableKeypadModeError {
+            get {
+                return ResourceManager.GetString("MsgNotEditableKeypadModeError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   mst_label_id に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string mst_label_id {
+            get {
+                return ResourceManager.GetString("mst_label_id", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   mstCommon に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string mstCommon {
+            get {
+                return ResourceManager.GetString("mstCommon", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   NameTemplete に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string NameTemplete {
+            get {
+                return ResourceManager.GetString("NameTemplete", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   NewIdentificationCode に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string NewIdentificationCode {
+            get {
+                return ResourceManager.GetString("NewIdentificationCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   newPasswordCheck に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string newPasswordCheck {
+            get {
+                return ResourceManager.GetString("newPasswordCheck", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   newPasswordCheckErrorMessage に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string newPasswordCheckErrorMessage {
+            get {
+                return ResourceManager.GetString("newPasswordCheckErrorMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   NewPasswordError に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string NewPasswordError {
+            get {
+                return ResourceManager.GetString("NewPasswordError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Nocoder に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string Nocoder {
+            get {
+                return ResourceManager.GetString("Nocoder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   noDeleteDefReportMessage に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string noDeleteDefReportMessage {
+            get {
+                return ResourceManager.GetString("noDeleteDefReportMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   noLabel に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string noLabel {
+            get {
+                return ResourceManager.GetString("noLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   None に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string None {
+            get {
+                return ResourceManager.GetString("None", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   NONE_EXSIST_TASK に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string NONE_EXSIST_TASK {
+            get {
+                return ResourceManager.GetString("NONE_EXSIST_TASK", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   NONE_EXSIST_USER に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string NONE_EXSIST_USER {
+            get {
+                return ResourceManager.GetString("NONE_EXSIST_USER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   noneExsistUploadDirectory に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string noneExsistUploadDirectory {
+            get {
+                return ResourceManager.GetString("noneExsistUploadDirectory", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   NoneRoleSetting に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string NoneRoleSetting {
+            get {
+                return ResourceManager.GetString("NoneRoleSetting", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   NormalMaximumValue に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string NormalMaximumValue {
+            get {
+                return ResourceManager.GetString("NormalMaximumValue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   NormalMinimumValue に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string NormalMinimumValue {
+            get {
+                return ResourceManager.GetString("NormalMinimumValue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   noSheetNameMessage に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string noSheetNameMessage {
+            get {
+                return ResourceManager.GetString("noSheetNameMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   notCopyReport に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string notCopyReport {
+            get {
+                return ResourceManager.GetString("notCopyReport", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   notDeleteLabelMessage に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string notDeleteLabelMessage {
+            get {
+                return ResourceManager.GetString("notDeleteLabelMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   notDeleteReport に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string notDeleteReport {
+            get {
+                return ResourceManager.GetString("notDeleteReport", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   NotExists に類似しているローカライズされた文字列を検索します。
+        /// </summary>
+        public static string NotExists {
+            get {
+                return ResourceManager.GetString("NotExists", resourceCulture);
+            }
+        }
     }
 }

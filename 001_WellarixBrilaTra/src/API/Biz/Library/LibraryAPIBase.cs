@@ -1,5 +1,4 @@
 using Wellarix.BrilaTra.API.Validation;
-using Wellarix.BrilaTra.Entity;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Auth;
 using Wellarix.Standard.Db;

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
 using System.Text;
-using Wellarix.BrilaTra.Data;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;
-using Wellarix.Standard.Exception;
 
 namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
 {
