@@ -564,7 +564,7 @@ namespace ConMasClient
         }
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // Paged source: builds the list, and for a Document that is not in replace mode,
+            // Paged source: builds the list, and for a Book that is not in replace mode,
             // rejects a source with fewer than two pages.
             if (!PluralFileSet)
             {
@@ -572,7 +572,7 @@ namespace ConMasClient
                 {
                     pageItems.Add(i + 1);
                 }
-                if (reportType == ImageDb.ReportType.Document && 2 > MultiPageImage.Pages && ImageChangeMode == false)
+                if (reportType == ImageDb.ReportType.Book && 2 > MultiPageImage.Pages && ImageChangeMode == false)
                 {//Bookで未編集の状態で(複数選択ダイアログが表示され)ファイルを１ページしか選択しなかった
                     Common.MessageBox.Error(La.MultiPageMessage2);
                     MultiPageImage.streamClose();
@@ -636,7 +636,7 @@ namespace ConMasClient
             {
                 var label = La.TxtBookType;
             }
-            else if (reportType == ImageDb.ReportType.Document)
+            else if (reportType == ImageDb.ReportType.Book)
             {
                 var label =  La.TxtSetType;
             }
@@ -818,12 +818,12 @@ namespace ConMasClient
         #endregion
         #region [MenuEvent]
         /// <summary>
-        /// Removes the selected row after confirmation. A Document outside replace mode must keep
+        /// Removes the selected row after confirmation. A Book outside replace mode must keep
         /// at least two rows; other cases must keep at least one.
         /// </summary>
         private void menuItemDeleteRecord_Click(object sender, RoutedEventArgs e)
         {
-            if (reportType == ImageDb.ReportType.Document && ImageChangeMode == false)
+            if (reportType == ImageDb.ReportType.Book && ImageChangeMode == false)
             {
                 if (2 >= SheetsList.Items.Count)
                 {

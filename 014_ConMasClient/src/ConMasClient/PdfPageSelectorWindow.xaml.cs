@@ -126,13 +126,13 @@ namespace ConMasClient
             {
                 switch (reportType)
                 {
-                    case LibConMas.ImageDb.ReportType.LEDGERS:
+                    case LibConMas.ImageDb.ReportType.Book:
                         String a = La.TxtBookType;
                         break;
-                    case LibConMas.ImageDb.ReportType.DRAWINGSET:
+                    case LibConMas.ImageDb.ReportType.Set:
                         String b = La.TxtSetType;
                         break;
-                    case LibConMas.ImageDb.ReportType.DRAWING:
+                    case LibConMas.ImageDb.ReportType.Sheet:
                     default:
                         String c = La.TxtSheetType;
                         break;

@@ -18,10 +18,10 @@ namespace ConMasClient
     public partial class SelectClusterTypeWindow : Window
     {
         /// <summary>
-        /// Backing field for ClusterType. It stays UNDEFINED when the caller never sets it and the
+        /// Backing field for ClusterType. It stays Unknown when the caller never sets it and the
         /// user cancels.
         /// </summary>
-        LibConMas.ImageDb.ClusterType clusterType = LibConMas.ImageDb.ClusterType.UNDEFINED;
+        LibConMas.ImageDb.ClusterType clusterType = LibConMas.ImageDb.ClusterType.Unknown;
         public SelectClusterTypeWindow()
         {
             InitializeComponent();

@@ -149,18 +149,18 @@ namespace ConMasClient
                     // the twelve below, the same set ClusterTypeToStringType names.
                     if (string.IsNullOrEmpty(cst.PinNo))
                     {
-                        if (cst.ClusterType == ImageDb.ClusterType.ItemInputKeyboard ||
-                            cst.ClusterType == ImageDb.ClusterType.ItemNumeric ||
-                            cst.ClusterType == ImageDb.ClusterType.ItemInputNumeric ||
-                            cst.ClusterType == ImageDb.ClusterType.ItemNumberHours ||
-                            cst.ClusterType == ImageDb.ClusterType.ItemDate ||
-                            cst.ClusterType == ImageDb.ClusterType.ItemCalendarDate ||
-                            cst.ClusterType == ImageDb.ClusterType.ItemTime ||
-                            cst.ClusterType == ImageDb.ClusterType.ItemSelect ||
-                            cst.ClusterType == ImageDb.ClusterType.ItemMultipleChoiceNumber ||
-                            cst.ClusterType == ImageDb.ClusterType.ItemMultiSelect ||
-                            cst.ClusterType == ImageDb.ClusterType.ItemCheck ||
-                            cst.ClusterType == ImageDb.ClusterType.ItemImageIcon)
+                        if (cst.ClusterType == ImageDb.ClusterType.KeyboardText ||
+                            cst.ClusterType == ImageDb.ClusterType.Numeric ||
+                            cst.ClusterType == ImageDb.ClusterType.InputNumeric ||
+                            cst.ClusterType == ImageDb.ClusterType.NumberHours ||
+                            cst.ClusterType == ImageDb.ClusterType.Date ||
+                            cst.ClusterType == ImageDb.ClusterType.CalendarDate ||
+                            cst.ClusterType == ImageDb.ClusterType.Time ||
+                            cst.ClusterType == ImageDb.ClusterType.Select ||
+                            cst.ClusterType == ImageDb.ClusterType.MultipleChoiceNumber ||
+                            cst.ClusterType == ImageDb.ClusterType.MultiSelect ||
+                            cst.ClusterType == ImageDb.ClusterType.Check ||
+                            cst.ClusterType == ImageDb.ClusterType.Image)
                         {
                             ImageDb.PinClusterList data = new ImageDb.PinClusterList();
                             // SheetNo is shown one-based: a cluster on sheet 0 displays as 1, and
@@ -319,7 +319,7 @@ namespace ConMasClient
                         {
                             // Image rows are identified by their display text, so La.ItemImage
                             // must differ from the text of every other type.
-                            if ( cst.ClusterType == ClusterTypeToStringType(ImageDb.ClusterType.ItemImageIcon))
+                            if ( cst.ClusterType == ClusterTypeToStringType(ImageDb.ClusterType.Image))
                             {
                                 pin.PinImageSheetNo.Add(cst.SheetNo);
                                 pin.PinImageClusterId.Add(cst.ClusterIndex);
@@ -350,7 +350,7 @@ namespace ConMasClient
                         if (!string.IsNullOrEmpty(cst.PinNo))
                         {
                             data.PinNo = int.Parse(cst.PinNo);
-                            if (cst.ClusterType == ClusterTypeToStringType(ImageDb.ClusterType.ItemImageIcon))
+                            if (cst.ClusterType == ClusterTypeToStringType(ImageDb.ClusterType.Image))
                             {
                                 data.PinImageSheetNo.Add(cst.SheetNo);
                                 data.PinImageClusterId.Add(cst.ClusterIndex);
@@ -487,52 +487,52 @@ namespace ConMasClient
         /// </summary>
         private string ClusterTypeToStringType(ImageDb.ClusterType cType)
         {
-            if (cType == ImageDb.ClusterType.ItemInputKeyboard)
+            if (cType == ImageDb.ClusterType.KeyboardText)
             {
                 return La.ItemKeyboardText;
             }
-            else if (cType == ImageDb.ClusterType.ItemNumeric)
+            else if (cType == ImageDb.ClusterType.Numeric)
             {
                 return La.ItemNumeric;
             }
-            else if (cType == ImageDb.ClusterType.ItemInputNumeric)
+            else if (cType == ImageDb.ClusterType.InputNumeric)
             {
                 return La.ItemInputNumeric;
             }
-            else if (cType == ImageDb.ClusterType.ItemNumberHours)
+            else if (cType == ImageDb.ClusterType.NumberHours)
             {
                 return La.ItemNumberHours;
             }
-            else if (cType == ImageDb.ClusterType.ItemDate)
+            else if (cType == ImageDb.ClusterType.Date)
             {
                 return La.ItemDate;
             }
-            else if (cType == ImageDb.ClusterType.ItemCalendarDate)
+            else if (cType == ImageDb.ClusterType.CalendarDate)
             {
                 return La.ItemCalendarDate;
             }
-            else if (cType == ImageDb.ClusterType.ItemTime)
+            else if (cType == ImageDb.ClusterType.Time)
             {
                 return La.ItemTime;
             }
-            else if (cType == ImageDb.ClusterType.ItemSelect)
+            else if (cType == ImageDb.ClusterType.Select)
             {
                 return La.ItemSelect;
             }
-            else if (cType == ImageDb.ClusterType.ItemMultiSelect)
+            else if (cType == ImageDb.ClusterType.MultiSelect)
             {
                 return La.ItemMultiSelect;
             }
-            else if (cType == ImageDb.ClusterType.ItemMultipleChoiceNumber)
+            else if (cType == ImageDb.ClusterType.MultipleChoiceNumber)
             {
                 return La.ItemMultipleChoiceNumber;
             }
-            else if (cType == ImageDb.ClusterType.ItemCheck)
+            else if (cType == ImageDb.ClusterType.Check)
             {
                 return La.ItemCheck;
             }
             // 参照画像
-            else if (cType == ImageDb.ClusterType.ItemImageIcon)
+            else if (cType == ImageDb.ClusterType.Image)
             {
                 return La.ItemImage;
             }

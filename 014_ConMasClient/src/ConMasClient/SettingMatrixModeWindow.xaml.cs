@@ -2068,7 +2068,7 @@ namespace ConMasClient
                             ListColChild.Add(addStack);
 
                             //項目種類を確定
-                            LibConMas.ImageDb.ClusterType ct = ClusterType.CLST_Text;
+                            LibConMas.ImageDb.ClusterType ct = ClusterType.KeyboardText;
                             //カラムキーで行から逆引きする
                             foreach (var row in table.Rows)
                             {
@@ -2108,7 +2108,7 @@ namespace ConMasClient
                             // Action clusters show the same display string in place of the name,
                             // key and type. The cluster-type box still shows the localized type
                             // name.
-                            if (ct == ClusterType.CLST_Action)
+                            if (ct == ClusterType.Action)
                             {
                                 //アクション項目は列名を表示用文字列に切り替える
                                 addText.Text = La.TxtActionClusterDisplay;
@@ -2124,7 +2124,7 @@ namespace ConMasClient
                             addStack.Children.Add(addText);
                             TextBox addText2 = new TextBox();
                             addText2.Name = "col_key" + col.No;
-                            if (ct == ClusterType.CLST_Action)
+                            if (ct == ClusterType.Action)
                             {
                                 //アクション項目はカラムキーを表示用文字列に切り替える
                                 addText2.Text = La.TxtActionClusterDisplay;
@@ -2141,7 +2141,7 @@ namespace ConMasClient
                             TextBox addText3 = new TextBox();
                             addText3.Name = "col_type" + col.No;
                             //アクション項目はカラムタイプを表示用文字列に切り替える
-                            if (ct == ClusterType.CLST_Action)
+                            if (ct == ClusterType.Action)
                             {
                                 addText3.Text = La.TxtActionClusterDisplay;
                             }
@@ -2223,67 +2223,67 @@ namespace ConMasClient
             string cluseterTypeName = "";
             // Maps each cluster type to its localized name, checked one after another. Types not
             // listed give an empty string.
-            if (clusterType == ClusterType.CLST_Text)
+            if (clusterType == ClusterType.KeyboardText)
                 cluseterTypeName = La.ItemKeyboardText;//キーボード文字項目
-            else if (clusterType == ClusterType.CLST_Labo)
+            else if (clusterType == ClusterType.Handwriting)
                 cluseterTypeName = La.ItemHandwriting;//手書き項目
-            else if (clusterType == ClusterType.CLST_Numeric)
+            else if (clusterType == ClusterType.Numeric)
                 cluseterTypeName = La.ItemNumeric;//数字
-            else if (clusterType == ClusterType.CLST_NumericKeyboard)
+            else if (clusterType == ClusterType.InputNumeric)
                 cluseterTypeName = La.ItemInputNumeric;//数値入力
-            else if (clusterType == ClusterType.CLST_TimeReading)
+            else if (clusterType == ClusterType.NumberHours)
                 cluseterTypeName = La.ItemNumberHours;//時間数読取
-            else if (clusterType == ClusterType.CLST_NumberCalc)
+            else if (clusterType == ClusterType.Calculate)
                 cluseterTypeName = La.ItemCalculate;//数値計算
-            else if (clusterType == ClusterType.CLST_TimeCalc)
+            else if (clusterType == ClusterType.TimeCalculate)
                 cluseterTypeName = La.ItemTimeCalculate;//時間計算
-            else if (clusterType == ClusterType.CLST_Date)
+            else if (clusterType == ClusterType.Date)
                 cluseterTypeName = La.ItemDate;//日付
-            else if (clusterType == ClusterType.CLST_CalDate)
+            else if (clusterType == ClusterType.CalendarDate)
                 cluseterTypeName = La.ItemCalendarDate;//カレンダー日付
-            else if (clusterType == ClusterType.CLST_Time)
+            else if (clusterType == ClusterType.Time)
                 cluseterTypeName = La.ItemTime;//時刻
-            else if (clusterType == ClusterType.CLST_Chk)
+            else if (clusterType == ClusterType.Check)
                 cluseterTypeName = La.ItemCheck;//チェック
-            else if (clusterType == ClusterType.CLST_SingleMC)
+            else if (clusterType == ClusterType.MultipleChoiceNumber)
                 cluseterTypeName = La.ItemMultipleChoiceNumber;//単一選択
-            else if (clusterType == ClusterType.CLST_SingleMCNC)
+            else if (clusterType == ClusterType.MCNCalculate)
                 cluseterTypeName = La.ItemMCNCalculate;//単一選択計算
-            else if (clusterType == ClusterType.CLST_MultiChoice)
+            else if (clusterType == ClusterType.Select)
                 cluseterTypeName = La.ItemSelect;//選択
-            else if (clusterType == ClusterType.CLST_MultiChoiceM)
+            else if (clusterType == ClusterType.MultiSelect)
                 cluseterTypeName = La.ItemMultiSelect;//多項目選択
-            else if (clusterType == ClusterType.CLST_Regist)
+            else if (clusterType == ClusterType.Create)
                 cluseterTypeName = La.ItemCreate;//作成
-            else if (clusterType == ClusterType.CLST_Approval)
+            else if (clusterType == ClusterType.Inspect)
                 cluseterTypeName = La.ItemInspect;//検査
-            else if (clusterType == ClusterType.CLST_Work)
+            else if (clusterType == ClusterType.Approve)
                 cluseterTypeName = La.ItemApprove;//承認
-            else if (clusterType == ClusterType.CLST_RegistDate)
+            else if (clusterType == ClusterType.Registration)
                 cluseterTypeName = La.ItemRegistration;//登録
-            else if (clusterType == ClusterType.CLST_RegistDateDate)
+            else if (clusterType == ClusterType.RegistrationDate)
                 cluseterTypeName = La.ItemRegistrationDate;//登録日付
-            else if (clusterType == ClusterType.CLST_LastUpdData)
+            else if (clusterType == ClusterType.LatestUpdate)
                 cluseterTypeName = La.ItemLatestUpdate;//最新更新
-            else if (clusterType == ClusterType.CLST_LastUpdDataDate)
+            else if (clusterType == ClusterType.LatestUpdateDate)
                 cluseterTypeName = La.ItemLatestUpdateDate;//最新更新日付
-            else if (clusterType == ClusterType.CLST_QRCode)
+            else if (clusterType == ClusterType.QRCode)
                 cluseterTypeName = La.ItemQRCode;//二次元コード
-            else if (clusterType == ClusterType.CLST_Barcode)
+            else if (clusterType == ClusterType.CodeReader)
                 cluseterTypeName = La.ItemCodeReader;//コード読取
-            else if (clusterType == ClusterType.CLST_GPS)
+            else if (clusterType == ClusterType.Gps)
                 cluseterTypeName = La.ItemGps;//GPS
-            else if (clusterType == ClusterType.CLST_Master)
+            else if (clusterType == ClusterType.SelectMaster)
                 cluseterTypeName = La.ItemSelectMaster;//マスタ選択
-            else if (clusterType == ClusterType.CLST_Action)
+            else if (clusterType == ClusterType.Action)
                 cluseterTypeName = La.ItemAction;//アクション
-            else if (clusterType == ClusterType.CLST_ApplyUserRsvRole)
+            else if (clusterType == ClusterType.LoginUser)
                 cluseterTypeName = La.ItemLoginUser;//ログインユーザ
-            else if (clusterType == ClusterType.CLST_AUDIO)
+            else if (clusterType == ClusterType.AudioRecording)
                 cluseterTypeName = La.ItemAudioRecording;//録音機能
-            else if (clusterType == ClusterType.CLST_ScanditCustomClu)
+            else if (clusterType == ClusterType.Scandit)
                 cluseterTypeName = La.ItemScandit;//Scandit Barcode
-            else if (clusterType == ClusterType.CLST_EdgeOcrCustomClu)
+            else if (clusterType == ClusterType.EdgeOCR)
                 cluseterTypeName = La.ItemEdgeOCR;//EdgeOCR
             else
                 cluseterTypeName = "";
@@ -2927,7 +2927,7 @@ namespace ConMasClient
                                                                     // Only a keyboard text cluster is accepted as an
                                                                     // output target. Any other type shows the allowed
                                                                     // type in its message.
-                                                                    if (cluster.ClusterType == ClusterType.CLST_Text)
+                                                                    if (cluster.ClusterType == ClusterType.KeyboardText)
                                                                         break;
                                                                     else
                                                                     {
@@ -3653,7 +3653,7 @@ namespace ConMasClient
                                                                     // looks for.
                                                                     if (FocusedTextBoxName == "txtCountTargetNo")
                                                                     {
-                                                                        if (cluster.ClusterType == ClusterType.CLST_Text || cluster.ClusterType == ClusterType.CLST_NumericKeyboard)
+                                                                        if (cluster.ClusterType == ClusterType.KeyboardText || cluster.ClusterType == ClusterType.InputNumeric)
                                                                             break;
                                                                         else
                                                                         {
@@ -3665,7 +3665,7 @@ namespace ConMasClient
                                                                     }
                                                                     else
                                                                     {
-                                                                        if (cluster.ClusterType == ClusterType.CLST_Text)
+                                                                        if (cluster.ClusterType == ClusterType.KeyboardText)
                                                                             break;
                                                                         else
                                                                         {
@@ -3754,7 +3754,7 @@ namespace ConMasClient
                                         if (rowCluster.ClusterId == cluster.Index)
                                         {
                                             // 項目IDの入力欄は「数値入力」のみ対象
-                                            if (cluster.ClusterType != ClusterType.CLST_NumericKeyboard)
+                                            if (cluster.ClusterType != ClusterType.InputNumeric)
                                                 break;
                                             // Reached only for a numeric-keyboard cluster. Other
                                             // types break out above, and the scan continues with

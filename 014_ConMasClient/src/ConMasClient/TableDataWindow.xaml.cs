@@ -435,8 +435,8 @@ namespace ConMasClient
                                 ListColChild.Add(sp2);
 
                                 // 先頭行から列キーに一致する項目のタイプを検索
-                                ClusterType clusterType = ClusterType.Text;
-                                // The input kind defaults to Text and is taken from the first row
+                                ClusterType clusterType = ClusterType.KeyboardText;
+                                // The input kind defaults to KeyboardText and is taken from the first row
                                 // only. The inner break stops at the first cluster with the
                                 // column's key, and the unconditional break at the end of the row
                                 // loop ends it after the first row, whether or not a match was
@@ -599,19 +599,19 @@ namespace ConMasClient
             string strClusterType = "";
             // Each enum value that has a branch maps to its localized name from La; a value
             // without a branch yields an empty string and therefore a blank input-kind cell.
-            if (clusterType == ClusterType.Text)
+            if (clusterType == ClusterType.KeyboardText)
             {
                 strClusterType = this.La.ItemKeyboardText;
             }
-            else if(clusterType == ClusterType.HandStrokeText)
+            else if(clusterType == ClusterType.Handwriting)
             {
                 strClusterType = this.La.ItemHandwriting;
             }         
-            else if (clusterType == ClusterType.NumericText)
+            else if (clusterType == ClusterType.Numeric)
             {
                 strClusterType = this.La.ItemNumeric;
             }
-            else if (clusterType == ClusterType.NumericInputText)
+            else if (clusterType == ClusterType.InputNumeric)
             {
                 strClusterType = this.La.ItemInputNumeric;
             }
@@ -719,7 +719,7 @@ namespace ConMasClient
             {
                 strClusterType = this.La.ItemScandit;
             }
-            else if (clusterType == ClusterType.EdgeOcr)
+            else if (clusterType == ClusterType.EdgeOCR)
             {
                 strClusterType = this.La.ItemEdgeOCR;
             }

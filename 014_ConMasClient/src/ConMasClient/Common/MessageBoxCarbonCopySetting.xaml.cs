@@ -59,8 +59,8 @@ namespace ConMasClient.Common
             // third result field is always "true".
             cboxGroupIdSetting.Visibility = System.Windows.Visibility.Collapsed;
             //編隊リーダか編隊メンバなら、グループID考慮が必要
-            if (type == LibConMas.ImageDb.ClusterType.Column_90 ||
-                type == LibConMas.ImageDb.ClusterType.Wbs_123)
+            if (type == LibConMas.ImageDb.ClusterType.Check ||
+                type == LibConMas.ImageDb.ClusterType.MultipleChoiceNumber)
             {
                 cboxGroupIdSetting.Visibility = System.Windows.Visibility.Visible;
             }

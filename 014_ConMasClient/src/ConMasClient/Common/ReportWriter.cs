@@ -116,7 +116,7 @@ namespace ConMasClient.Common
 								imageTemp = iTextSharp.text.Image.GetInstance(convertTemp);
 
 								// 画像のサイズに合わせてページのサイズを再設定
-								iTextSharp.text.Rectangle pageSize = new iTextSharp.text.Rectangle(imageTemp.Width, imageTemp.Height, 0);
+								iTextSharp.text.Rectangle pageSize = new iTextSharp.text.Rectangle(imageTemp.Width, imageTemp.Height);
 								// The page size must be set before NewPage, since it only applies
 								// to pages started after the call. Width and height are the
 								// image's own values, so the image fills the page exactly.

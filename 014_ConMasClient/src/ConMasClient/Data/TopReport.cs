@@ -1207,12 +1207,12 @@ namespace ConMasClient.Data
                 if (_edgeOCRClusters == null || !_edgeOCRClusters.Any())
                 {
                     // Flattens the clusters of all sheets in order, keeps only those whose
-                    // ClusterType is ClusterTypeEdgeOCR, and maps each one to a new entry. For
+                    // ClusterType is EdgeOCR, and maps each one to a new entry. For
                     // example, clusters with SheetNo 0 and Index 3, and SheetNo 1 and Index 0,
                     // give the entries (SheetNo 1, ClusterIndex 3) and (SheetNo 2, ClusterIndex
                     // 0). ToList materialises the result as a snapshot.
                     _edgeOCRClusters = Sheets.SelectMany(sheet => { return sheet.Clusters; })
-                        .Where((cluster) => { return cluster.ClusterType == ClusterType.ClusterTypeEdgeOCR; })
+                        .Where((cluster) => { return cluster.ClusterType == ClusterType.EdgeOCR; })
                         .Select((cluster) =>
                         {
                             // Each derivation creates new objects with only SheetNo and

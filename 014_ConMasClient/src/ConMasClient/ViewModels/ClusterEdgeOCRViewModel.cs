@@ -24,6 +24,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Input;
+using TopReport = ConMasClient.Data.TopReport;
 
 namespace ConMasClient.ViewModels
 {
@@ -57,6 +58,11 @@ namespace ConMasClient.ViewModels
         /// </summary>
         private int sheetId = -1;
         private int clusterId = -1;
+
+        /// <summary>
+        /// 編集中の定義（テーブル・Scandit・EdgeOCR クラスターの一覧を引く）。MainWindowViewModel が渡す。
+        /// </summary>
+        public TopReport TopReport { get; set; }
         /// <summary>
         /// True only while SetParameters assigns ReadingMode, so the setter's reset in
         /// _initializeScanSettings returns at once and does not wipe the cluster being loaded.
@@ -405,7 +411,7 @@ namespace ConMasClient.ViewModels
             _mappingSettingVm.SetRowValueToModel();
 
             //処理設定情報
-            IsLocked = ScanDataLocked.Free;
+            IsLocked = ScanDataLocked.Editable;
             // Resetting the destination to NotOutput goes through its setter. If a Table
             // destination had mappings, this may prompt the user, and it clears the table numbers.
             CollationDataTableNo = null;
@@ -477,13 +483,13 @@ namespace ConMasClient.ViewModels
             else
             {
                 // When leaving Table, the work at risk is any output column, matching column or
-                // Unique duplicate check, or the all-conditions flag.
+                // Target duplicate check, or the all-conditions flag.
                 if (_scanDataDestination != ScanDataDestination.NotOutput)
                 {
                     if (_mappingSettingVm.AllConditionsSatisfied == AllConditionsSatisfiedFlag.On ||
                           _mappingSettingVm.Rows.Any(row =>
                           (row.OutputColumnNo != null || row.MatchingColumnNo != null ||
-                          row.DuplicationJudgment == DuplicationJudgment.Unique)))
+                          row.DuplicationJudgment == DuplicationJudgment.Target)))
                     {
                         return true;
                     }
@@ -536,15 +542,15 @@ namespace ConMasClient.ViewModels
                 }
             }
 
-            // When a Barcode condition exists, the rows and mappings for area 31 and the first
-            // Barcode condition are removed, and the areas are written back so the stored cluster
+            // When an evidence-image condition exists, the rows and mappings for area 31 and the first
+            // evidence-image condition are removed, and the areas are written back so the stored cluster
             // no longer holds that condition.
-            if (scanSettingViewModel.ConditionRows.Any(x => x.ReadingCategory == ReadingCategory.Barcode))
+            if (scanSettingViewModel.ConditionRows.Any(x => x.ReadingCategory == ReadingCategory.EvidenceImage))
             {
                 _mappingSettingVm.Rows = new ObservableCollection<MappingRow>(_mappingSettingVm.Rows.Where(x => x.AreaNo != 31));
                 mappingData.Mappings = mappingData.Mappings.Where(x => x.AreaNo != 31).ToArray();
                 var rem = scanSettingViewModel.ConditionRows
-                    .FirstOrDefault(r => r.ReadingCategory == ReadingCategory.Barcode);
+                    .FirstOrDefault(r => r.ReadingCategory == ReadingCategory.EvidenceImage);
                 scanSettingViewModel.ConditionRows.Remove(rem);
                 _writeBackAreas(scanSettingViewModel.AreaRows);
             }
@@ -758,9 +764,9 @@ namespace ConMasClient.ViewModels
                 {
                     row.OutputColumnNo = null;
                     row.MatchingColumnNo = null;
-                    // Column targets and the Unique duplicate check apply only to table output, so
+                    // Column targets and the Target duplicate check apply only to table output, so
                     // all three are reset on every row and on every stored mapping below.
-                    row.DuplicationJudgment = DuplicationJudgment.NotUnique;
+                    row.DuplicationJudgment = DuplicationJudgment.Excluded;
                 }
             }
 
@@ -771,7 +777,7 @@ namespace ConMasClient.ViewModels
                 {
                     mapping.OutputColumnNo = null;
                     mapping.MatchingColumnNo = null;
-                    mapping.Unique = DuplicationJudgment.NotUnique;
+                    mapping.Unique = DuplicationJudgment.Excluded;
                 }
             }
 
@@ -1352,11 +1358,11 @@ namespace ConMasClient.ViewModels
             if (_mappingSettingVm.WindowResult)
             {
                 // When evidence images are on, the window's condition is added as the single
-                // Barcode area, unless one already exists. The areas are then written back to the
+                // evidence-image area, unless one already exists. The areas are then written back to the
                 // stored cluster.
                 if (_mappingSettingVm.IsSaveEvidenceImage == 1)
                 {
-                    if (scanSettingViewModel.ConditionRows.Any(x => x.ReadingCategory == ReadingCategory.Barcode) == false)
+                    if (scanSettingViewModel.ConditionRows.Any(x => x.ReadingCategory == ReadingCategory.EvidenceImage) == false)
                     {
                         scanSettingViewModel.ConditionRows.Add(_mappingSettingVm.condition);
                         _writeBackAreas(scanSettingViewModel.AreaRows);
@@ -1364,12 +1370,12 @@ namespace ConMasClient.ViewModels
                 }
                 else
                 {
-                    // When the value is 0 the first Barcode condition is removed and the areas are
+                    // When the value is 0 the first evidence-image condition is removed and the areas are
                     // written back. Any other value leaves the conditions untouched.
-                    if (scanSettingViewModel.ConditionRows.Any(x => x.ReadingCategory == ReadingCategory.Barcode && _mappingSettingVm.IsSaveEvidenceImage == 0))
+                    if (scanSettingViewModel.ConditionRows.Any(x => x.ReadingCategory == ReadingCategory.EvidenceImage && _mappingSettingVm.IsSaveEvidenceImage == 0))
                     {
                         var rem = scanSettingViewModel.ConditionRows
-                        .FirstOrDefault(r => r.ReadingCategory == ReadingCategory.Barcode);
+                        .FirstOrDefault(r => r.ReadingCategory == ReadingCategory.EvidenceImage);
                         scanSettingViewModel.ConditionRows.Remove(rem);
                         _writeBackAreas(scanSettingViewModel.AreaRows);
                     }

@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using ConMasDesigner.Domain.Entities;
 using ConMasDesigner.Domain.Helpers;
+using LibConMas.ImageDb;
 
 namespace ConMasClient.ViewModels
 {
@@ -18,6 +19,11 @@ namespace ConMasClient.ViewModels
         /// 編集中のクラスターの入力パラメータ
         /// </summary>
         public InputParameterModel InputParameterModel { get; private set; }
+
+        /// <summary>
+        /// 編集中のクラスターの種別（派生クラスのコンストラクタが決める）
+        /// </summary>
+        public ClusterType ClusterType { get; protected set; }
 
         public virtual void SetParameters(InputParameterModel inputParametersModel)
         {

@@ -673,7 +673,7 @@ namespace ConMasClient.ViewModels
                     // with indentifier
                     case DelimiterType.WithIndetifier:
                     // List of bytes
-                    case DelimiterType.ListOfBytes:
+                    case DelimiterType.Bytes:
                     default:
                         DivideDataGrid.Clear(); // Initial data is minimal, any changes will not be maintained. 
                         EdgeOCRContainsGTIN = ContainsGTIN.No;
@@ -751,7 +751,7 @@ namespace ConMasClient.ViewModels
                 switch (DelimiterTypeSelection)
                 {
                     //List of bytes
-                    case DelimiterType.ListOfBytes:
+                    case DelimiterType.Bytes:
                         {
                             // A list of bytes is split by position. Only the start-byte and
                             // byte-count columns are shown, together with the overall length
@@ -912,7 +912,7 @@ namespace ConMasClient.ViewModels
                 switch (DelimiterTypeSelection)
                 {
                     // List of bytes
-                    case DelimiterType.ListOfBytes:
+                    case DelimiterType.Bytes:
                         // Every row needs both a start byte and a byte count. An empty grid passes
                         // because All returns true for no items.
                         if (DivideDataGrid.All(item => item.StartByte != null && item.Bytes != null))

@@ -76,7 +76,7 @@ namespace ConMasClient.ViewModels
         /// </summary>
         private int? _selectedMasterId;
         public ReadingMode ReadingMode { get; set; }
-        public bool ReadingModeIsSingleScan => ReadingMode == ReadingMode.SingleRowRecognition;
+        public bool ReadingModeIsSingleScan => ReadingMode == ReadingMode.SingleScan;
         /// <summary>
         /// The row list bound to the screen; it is replaced as a whole on copy and import, so
         /// handlers must be attached again afterwards.
@@ -189,7 +189,7 @@ namespace ConMasClient.ViewModels
             // Barcode segment rows keep their date rule on the segment's target data, while all
             // other rows use the rule on their area.
             var dateDetermination = default(DateDetermination);
-            if (row.RowType == ReadingConditionRowType.BarcodeSegment)
+            if (row.RowType == ReadingConditionRowType.Component)
             {
                 var targetData = (row as BarcodeComponentRow).TargetData;
                 dateDetermination = targetData.DateDetermination;
@@ -383,7 +383,7 @@ namespace ConMasClient.ViewModels
                 SelectedItem = condition;
 
                 //新しい項目用のrectを調整
-                if (ReadingMode == ReadingMode.RectRecognition)
+                if (ReadingMode == ReadingMode.FixedArea)
                 {
                     // In rectangle mode the default rectangle is moved off the top-left corners of
                     // the existing ones before the canvas is rebuilt.
@@ -740,9 +740,9 @@ namespace ConMasClient.ViewModels
                 {
                     newIndex++;
                     if (ConditionRows[newIndex].RowType == ReadingConditionRowType.Normal
-                            || (ConditionRows[newIndex].RowType == ReadingConditionRowType.BarcodeSegment
+                            || (ConditionRows[newIndex].RowType == ReadingConditionRowType.Component
                                 && (newIndex == RowCount - 1
-                                    || ConditionRows[newIndex + 1].RowType != ReadingConditionRowType.BarcodeSegment)
+                                    || ConditionRows[newIndex + 1].RowType != ReadingConditionRowType.Component)
                                 && ConditionRows[newIndex].AreaNo != condition.AreaNo))
                     {
                         break;

@@ -58,7 +58,7 @@ namespace ConMasClient.ViewModels
         };
         /// <summary>
         /// Areas whose category is not in the known list are stored in Context, so that the
-        /// correction step can set them to Unset after the user agrees.
+        /// correction step can set them to Default after the user agrees.
         /// </summary>
         private static CheckerForImportedCluster _CheckerValidReadingCategory = new(){
             IsOK = checker =>
@@ -77,7 +77,7 @@ namespace ConMasClient.ViewModels
                 var invalidCategoryAreas = checker.Context["invalidCategoryAreas"] as IEnumerable<Area>;
                 foreach(var area in invalidCategoryAreas)
                 {
-                    area.ReadingCategory = ReadingCategory.Unset;
+                    area.ReadingCategory = ReadingCategory.Default;
                 }
             }
         };
@@ -191,7 +191,7 @@ namespace ConMasClient.ViewModels
         /// </summary>
         /// <param name="format"></param>
         /// <returns></returns>
-        private static bool IsPngOrJpeg(BGImageFormat format) => BGImageFormat.PNG == format || BGImageFormat.JPEG == format;
+        private static bool IsPngOrJpeg(BGImageFormat format) => BGImageFormat.Png == format || BGImageFormat.Jpeg == format;
 
         /// <summary>
         /// Synchronous form of the import; it follows the same steps as
@@ -562,7 +562,7 @@ namespace ConMasClient.ViewModels
                     return;
                 }
 
-                if (ReadingMode == ReadingMode.RectRecognition)
+                if (ReadingMode == ReadingMode.FixedArea)
                 {
                     AreaRows.SetRectsToConditions(CanvasElements.OfType<CanvasChild.Rect>());
                 }
@@ -588,7 +588,7 @@ namespace ConMasClient.ViewModels
         /// </summary>
         public string Count => $"{CommonResource.NumOfReadingConditions} : {AreaRowsExceptEvidenceImage.Count()}/{MaxOfRows}";
 
-        private int MaxOfRows => (ReadingMode == ReadingMode.SingleRowRecognition) ? 1 : 30;
+        private int MaxOfRows => (ReadingMode == ReadingMode.SingleScan) ? 1 : 30;
 
         public bool Caution
         {
@@ -651,7 +651,7 @@ namespace ConMasClient.ViewModels
             {
                 condition = readingComponentRow.ParentRow;
             }
-            if (condition != null && ReadingMode == ReadingMode.RectRecognition)
+            if (condition != null && ReadingMode == ReadingMode.FixedArea)
             {
                 var rects = CanvasElements.OfType<CanvasChild.Rect>();
                 if (rects != null && rects.Any())
@@ -695,9 +695,9 @@ namespace ConMasClient.ViewModels
         }
 
         /// <summary>
-        /// An unpinned rectangle shows the active pin icon.
+        /// An unpinned rectangle shows the Unpinning pin icon.
         /// </summary>
-        public PinIconType PinType => (SelectedRectIsFixed == false) ? PinIconType.Active : PinIconType.Inactive;
+        public PinIconType PinType => (SelectedRectIsFixed == false) ? PinIconType.Unpinning : PinIconType.Pinning;
 
         public int SelectedIndex
         {
@@ -794,7 +794,7 @@ namespace ConMasClient.ViewModels
                 {
                     string fileName = openFile.FileName;
                     ImageFormat = fileName.IdentifyImageFormat();
-                    if (ImageFormat == BGImageFormat.PNG || ImageFormat == BGImageFormat.JPEG)
+                    if (ImageFormat == BGImageFormat.Png || ImageFormat == BGImageFormat.Jpeg)
                     {
                         try
                         {
@@ -852,7 +852,7 @@ namespace ConMasClient.ViewModels
             if (maxPixelsOfLongSide < longSide)
             {
                 var ratio = 1.0d * maxPixelsOfLongSide / longSide;
-                img = format == BGImageFormat.PNG ? img.ScaleBitmap<PngBitmapEncoder>(ratio) : img.ScaleBitmap<JpegBitmapEncoder>(ratio);
+                img = format == BGImageFormat.Png ? img.ScaleBitmap<PngBitmapEncoder>(ratio) : img.ScaleBitmap<JpegBitmapEncoder>(ratio);
             }
             return img;
         }

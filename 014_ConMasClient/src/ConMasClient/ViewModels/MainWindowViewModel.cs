@@ -31,6 +31,11 @@ namespace ConMasClient.ViewModels
 
         }
 
+        /// <summary>
+        /// 開いている定義。作る EdgeOCR のビューモデルへ渡す。
+        /// </summary>
+        public ConMasClient.Data.TopReport TopReport { get; set; }
+
         void OnInputErrorEvent(object sender, ConMasDesigner.Domain.Helpers.InputErrorEventArgs e)
         {
             // If MessageBoxShowError has not been set, the message is dropped without notice.
@@ -74,6 +79,7 @@ namespace ConMasClient.ViewModels
             if (typeName == "EdgeOCR")
             {
                 ClusterEdgeOCRViewModel viewModel = new ClusterEdgeOCRViewModel();
+                viewModel.TopReport = TopReport;
                 viewModel.SetParameters(inputParams);
                 viewModel.InputErrorEvent += OnInputErrorEvent;
                 _viewModels[sheetNo][clusterIndex] = viewModel;

@@ -109,7 +109,7 @@ namespace ConMasClient.ViewModels
         /// least one of the two at -1.
         /// </summary>
         private int _selectedEvidenceImageIndex = -1;
-        private AllConditionsSatisfiedFlag _allConditionsSatisfied = AllConditionsSatisfiedFlag.Valid;
+        private AllConditionsSatisfiedFlag _allConditionsSatisfied = AllConditionsSatisfiedFlag.On;
         private int _selectedIndex = -1;
         
         #region View Model Constructor
@@ -185,11 +185,11 @@ namespace ConMasClient.ViewModels
                 Rows = new ObservableCollection<MappingRow>(rows);
 
                 // A single row has nothing to combine, so the all-conditions choice is hidden and
-                // forced to Zero. With two or more rows, the previous model's choice is kept.
+                // forced to Off. With two or more rows, the previous model's choice is kept.
                 if (Rows.Count == 1)
                 {
                     AllConditionsSatisfiedVisibility = Visibility.Hidden;
-                    AllConditionsSatisfied = AllConditionsSatisfiedFlag.Zero;
+                    AllConditionsSatisfied = AllConditionsSatisfiedFlag.Off;
                 }
                 else
                 {
@@ -854,7 +854,7 @@ namespace ConMasClient.ViewModels
             {
                 return EdgeOCRMethods.IsEdgeOCRClusterOutputDefault;
             }
-            else if (category == ReadingCategory.Date)
+            else if (category == ReadingCategory.DateTime)
             {
                 return EdgeOCRMethods.IsEdgeOCRClusterOutputDateTime;
             }
@@ -1483,7 +1483,7 @@ namespace ConMasClient.ViewModels
             {
                 return result + _la.EdgeOCRMappingClusterTypeDefault;
             }
-            else if (row.Category == ReadingCategory.Date || !string.IsNullOrEmpty(row.DateFormat))
+            else if (row.Category == ReadingCategory.DateTime || !string.IsNullOrEmpty(row.DateFormat))
             {
                 return result + _la.EdgeOCRMappingClusterTypeDate;
             }
@@ -1560,7 +1560,7 @@ namespace ConMasClient.ViewModels
 
                 ClusterTable table = OutputTables?.FirstOrDefault().Value;
                 // 列の行を編集する、なので、それをチェックして、
-                if (ScanDataDestination == ScanDataDestination.OutputTable)
+                if (ScanDataDestination == ScanDataDestination.Table)
                 {
                     if (table != null && table.Columns.FirstOrDefault(c => c.Index == row.OutputColumnNo) == null)
                     {
@@ -1584,7 +1584,7 @@ namespace ConMasClient.ViewModels
             }
 
             ClusterTable table = OutputTables?.FirstOrDefault().Value;
-            if (ScanDataDestination == ScanDataDestination.OutputTable && table != null)
+            if (ScanDataDestination == ScanDataDestination.Table && table != null)
             {
                 var column = table.Columns.FirstOrDefault(c => c.Index == row.OutputColumnNo);
                 if (column != null)
@@ -1995,7 +1995,7 @@ namespace ConMasClient.ViewModels
             get
             {
                 //出力起票先がクラスタか出力対象カラム、マッチング対象ファイルがない場合は、ボタンを非表示（Collapsed）とする
-                if (MatchingTable == null || ScanDataDestination != ScanDataDestination.OutputTable)
+                if (MatchingTable == null || ScanDataDestination != ScanDataDestination.Table)
                 {
                     return Visibility.Collapsed;
                 }
@@ -2269,7 +2269,7 @@ namespace ConMasClient.ViewModels
         /// </summary>
         private void checkOutputClusters()
         {
-            if (ScanDataDestination == ScanDataDestination.OutputTable)
+            if (ScanDataDestination == ScanDataDestination.Table)
             {
                 return;
             }
@@ -2293,7 +2293,7 @@ namespace ConMasClient.ViewModels
 
         private bool RequiredCheck()
         {
-            if (ScanDataDestination != ScanDataDestination.OutputTable)
+            if (ScanDataDestination != ScanDataDestination.Table)
             {
                 return true;
             }
@@ -2363,7 +2363,7 @@ namespace ConMasClient.ViewModels
                     evidenceImageRow.AreaNo = 31;
                     evidenceImageRow.SheetNo = EvidenceImageItemRows[0].EvidenceImageSheetNo;
                     evidenceImageRow.ClusterIndex = EvidenceImageItemRows[0].EvidenceImageClusterIndex;
-                    evidenceImageRow.DuplicationJudgment = DuplicationJudgment.NotUse;
+                    evidenceImageRow.DuplicationJudgment = DuplicationJudgment.Excluded;
                     Rows.Add(evidenceImageRow);
 
                     var temp = new List<Mapping>(Settings.MappingData.Mappings);
@@ -2503,14 +2503,14 @@ namespace ConMasClient.ViewModels
             {
                 foreach (var row in Rows)
                 {
-                    row.DuplicationJudgment = DuplicationJudgment.Exclusion;
+                    row.DuplicationJudgment = DuplicationJudgment.Target;
                 }
             }
             else if (AllCheck == false)
             {
                 foreach (var row in Rows)
                 {
-                    row.DuplicationJudgment = DuplicationJudgment.NotUse;
+                    row.DuplicationJudgment = DuplicationJudgment.Excluded;
                 }
             }
 
@@ -2523,11 +2523,11 @@ namespace ConMasClient.ViewModels
         /// </summary>
         private void DuplicationJudgmentCheckedChanged()
         {
-            if (Rows.All(x => x.DuplicationJudgment == DuplicationJudgment.Exclusion))
+            if (Rows.All(x => x.DuplicationJudgment == DuplicationJudgment.Target))
             {
                 AllCheck = true;
             }
-            else if (Rows.All(x => x.DuplicationJudgment == DuplicationJudgment.NotUse))
+            else if (Rows.All(x => x.DuplicationJudgment == DuplicationJudgment.Excluded))
             {
                 AllCheck = false;
             }

@@ -161,7 +161,7 @@ namespace ConMasClient.ViewModels
             if (data != null)
             {
                 // MTOMの指定時刻未満刻みから取得した場合データが入っている
-                if (data.JudgmentMode == TimeJudgmentMode.SpecifyingTimeRange && (data.RangeEarliestCluster != "" || data.RangeLatestCluster != ""))
+                if (data.JudgmentMode == TimeJudgmentMode.SpeciFyingTimeRange && (data.RangeEarliestCluster != "" || data.RangeLatestCluster != ""))
                 {
                     // Range data counts only when at least one bound is non-empty. The mode field
                     // already defaults to SpecifyingTimeRange, so this assignment does not trigger
@@ -189,7 +189,7 @@ namespace ConMasClient.ViewModels
                 {
                     // No usable data: the mode stays at range mode and every input receives its
                     // default through SetDefaultValue.
-                    TimeJudgmentModeSelection = TimeJudgmentMode.SpecifyingTimeRange;
+                    TimeJudgmentModeSelection = TimeJudgmentMode.SpeciFyingTimeRange;
                     SetDefaultValue();
                 }
             }
@@ -316,7 +316,7 @@ namespace ConMasClient.ViewModels
             int filterListIndex = -1;
 
             // 時刻モードが指定時刻モードの場合
-            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpecifyingTimeRange)
+            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpeciFyingTimeRange)
             {
                 // 入力している時刻を取得
                 (int earliestSheetId, int earliestClusterId)? earliestCluster = EdgeOCRMethods.ExtractSheetIdAndClusterId(RangeEarliestCluster, _sheetId);
@@ -351,7 +351,7 @@ namespace ConMasClient.ViewModels
 
                             // 日付利用時
                             // or 時刻利用時
-                            if((_dateTimeFomat == TimeUnit.OnlyDate && isTargetTimeSupported == false)|| (_dateTimeFomat == TimeUnit.DateTime && isTargetTimeSupported == true))
+                            if((_dateTimeFomat == TimeUnit.Date && isTargetTimeSupported == false)|| (_dateTimeFomat == TimeUnit.Time && isTargetTimeSupported == true))
                             {
                                 // ターゲットと同じシート目の情報が存在する場合
                                 if (filteringClusterLists.Any(p => p.SheetNo == clusterLists.SheetNo))
@@ -372,7 +372,7 @@ namespace ConMasClient.ViewModels
                                         }
                                     });
                                     // Advances together with each Add, so it always points at the
-                                    // newest set; with a time format a DateTimeCluster needs
+                                    // newest set; with a time format a date cluster needs
                                     // UseTime=1 in its InputParameter to reach here, and with a
                                     // date format it must lack it.
                                     filterListIndex++;
@@ -465,7 +465,7 @@ namespace ConMasClient.ViewModels
         /// <summary>
         /// 時刻決めモードの選択
         /// </summary>
-        private TimeJudgmentMode? _timeJudgmentModeSelection = TimeJudgmentMode.SpecifyingTimeRange;
+        private TimeJudgmentMode? _timeJudgmentModeSelection = TimeJudgmentMode.SpeciFyingTimeRange;
         public TimeJudgmentMode? TimeJudgmentModeSelection
         {
             get => _timeJudgmentModeSelection;
@@ -1034,9 +1034,9 @@ namespace ConMasClient.ViewModels
         {
             // Each mode accepts only its own two boxes, so focus left on a box of the hidden mode
             // disables selection.
-            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpecifyingTimeRange)
+            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpeciFyingTimeRange)
             {
-                if (FocusedTextBox == DateTimeClusterType.Earliest || FocusedTextBox == DateTimeClusterType.Latest)
+                if (FocusedTextBox == DateTimeClusterType.RangeEarliestCluster || FocusedTextBox == DateTimeClusterType.RangeLatestCluster)
                 {
                     return true;
                 }
@@ -1044,7 +1044,7 @@ namespace ConMasClient.ViewModels
             }
             else
             {
-                if (FocusedTextBox == DateTimeClusterType.ReadingEarliest || FocusedTextBox == DateTimeClusterType.ReadingLatest)
+                if (FocusedTextBox == DateTimeClusterType.ReadingEarliestCluster || FocusedTextBox == DateTimeClusterType.ReadingLatestCluster)
                 {
                     return true;
                 }
@@ -1066,24 +1066,24 @@ namespace ConMasClient.ViewModels
 
             // The range setters already refilter on their own. The refilter at the end of this
             // method matters mainly after a reading-mode assignment, whose setters do not filter.
-            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpecifyingTimeRange)
+            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpeciFyingTimeRange)
             {
-                if (FocusedTextBox == DateTimeClusterType.Earliest)
+                if (FocusedTextBox == DateTimeClusterType.RangeEarliestCluster)
                 {
                     RangeEarliestCluster = ClusterValue;
                 }
-                else if (FocusedTextBox == DateTimeClusterType.Latest)
+                else if (FocusedTextBox == DateTimeClusterType.RangeLatestCluster)
                 {
                     RangeLatestCluster = ClusterValue;
                 }
             }
             else 
             {
-                if (FocusedTextBox == DateTimeClusterType.ReadingEarliest)
+                if (FocusedTextBox == DateTimeClusterType.ReadingEarliestCluster)
                 {
                     ReadingEarliestCluster = ClusterValue;
                 }
-                else if (FocusedTextBox == DateTimeClusterType.ReadingLatest)
+                else if (FocusedTextBox == DateTimeClusterType.ReadingLatestCluster)
                 {
                     ReadingLatestCluster = ClusterValue;
                 }
@@ -1141,24 +1141,24 @@ namespace ConMasClient.ViewModels
         {
             // Deleting needs focus on a box of the current mode that holds text, so an empty box
             // leaves the command disabled.
-            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpecifyingTimeRange)
+            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpeciFyingTimeRange)
             {
-                if (FocusedTextBox == DateTimeClusterType.Earliest && !string.IsNullOrEmpty(RangeEarliestCluster))
+                if (FocusedTextBox == DateTimeClusterType.RangeEarliestCluster && !string.IsNullOrEmpty(RangeEarliestCluster))
                 {
                     return true;
                 }
-                if (FocusedTextBox == DateTimeClusterType.Latest && !string.IsNullOrEmpty(RangeLatestCluster))
+                if (FocusedTextBox == DateTimeClusterType.RangeLatestCluster && !string.IsNullOrEmpty(RangeLatestCluster))
                 {
                     return true;
                 }
             }
             else
             {
-                if (FocusedTextBox == DateTimeClusterType.ReadingEarliest && !string.IsNullOrEmpty(ReadingEarliestCluster))
+                if (FocusedTextBox == DateTimeClusterType.ReadingEarliestCluster && !string.IsNullOrEmpty(ReadingEarliestCluster))
                 {
                     return true;
                 }
-                if (FocusedTextBox == DateTimeClusterType.ReadingLatest && !string.IsNullOrEmpty(ReadingLatestCluster))
+                if (FocusedTextBox == DateTimeClusterType.ReadingLatestCluster && !string.IsNullOrEmpty(ReadingLatestCluster))
                 {
                     return true;
                 }
@@ -1171,26 +1171,26 @@ namespace ConMasClient.ViewModels
         /// </summary>
         private void DeleteSelection()
         {
-            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpecifyingTimeRange)
+            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpeciFyingTimeRange)
             {
-                if (FocusedTextBox == DateTimeClusterType.Earliest)
+                if (FocusedTextBox == DateTimeClusterType.RangeEarliestCluster)
                 {
                     // Clearing goes through the setters with an empty string, which passes both
                     // validators without a lookup, so the label, example and list follow.
                     RangeEarliestCluster = "";
                 }
-                else if (FocusedTextBox == DateTimeClusterType.Latest)
+                else if (FocusedTextBox == DateTimeClusterType.RangeLatestCluster)
                 {
                     RangeLatestCluster = "";
                 }
             }
             else
             {
-                if (FocusedTextBox == DateTimeClusterType.ReadingEarliest)
+                if (FocusedTextBox == DateTimeClusterType.ReadingEarliestCluster)
                 {
                     ReadingEarliestCluster = "";
                 }
-                else if (FocusedTextBox == DateTimeClusterType.ReadingLatest)
+                else if (FocusedTextBox == DateTimeClusterType.ReadingLatestCluster)
                 {
                     ReadingLatestCluster = "";
                 }
@@ -1452,7 +1452,7 @@ namespace ConMasClient.ViewModels
             // Writes only the active mode's fields into dateDetermination and nulls the other
             // mode's fields, so the result never mixes range and reading values. RangeTimeUnit is
             // written in every branch, even when nothing was entered.
-            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpecifyingTimeRange)
+            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpeciFyingTimeRange)
             {
                 // データを渡し元に返す
                 // 何も入力されていない場合は、空白にする
@@ -1584,7 +1584,7 @@ namespace ConMasClient.ViewModels
         private bool ClusterTypeCheck()
         {
             // 時刻決めモードによるチェック
-            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpecifyingTimeRange)
+            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpeciFyingTimeRange)
             {
                 // 台帳用紙番号及びクラスター番号のクラスタ種別取得
                 (int sheetId, int clusterId)? earliestSheetAndClusterId = CheckSheetIdAndClusterId(RangeEarliestCluster);
@@ -1709,7 +1709,7 @@ namespace ConMasClient.ViewModels
         private bool DuplicateClustersCheck()
         {
             // 時刻決めモードによるチェック
-            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpecifyingTimeRange)
+            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpeciFyingTimeRange)
             {
                 // Only range mode checks for duplicates, and normalization makes 's1c2' and 'S1C2'
                 // compare equal. Reading mode does not test whether both bounds are the same.
@@ -1730,10 +1730,10 @@ namespace ConMasClient.ViewModels
         private bool UnitAndTimeCheck()
         {
             // 時刻決めモードによるチェック
-            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpecifyingTimeRange)
+            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpeciFyingTimeRange)
             {
                 // 日付と時刻で日付のみの場合
-                if (_dateTimeFomat == TimeUnit.OnlyDate)
+                if (_dateTimeFomat == TimeUnit.Date)
                 {
                     // 指定時刻に時刻ありの項目が指定されている
                     if (!string.IsNullOrEmpty(RangeEarliestCluster) && TimeSupportedAvailabilityCheck(RangeEarliestCluster) ||
@@ -1748,7 +1748,7 @@ namespace ConMasClient.ViewModels
                 }
 
                 // 日付と時刻で日付時刻の場合
-                if (_dateTimeFomat == TimeUnit.DateTime)
+                if (_dateTimeFomat == TimeUnit.Time)
                 {
                     // 指定時刻が日付のみである
                     if (!string.IsNullOrEmpty(RangeEarliestCluster) && !TimeSupportedAvailabilityCheck(RangeEarliestCluster) ||
@@ -1778,12 +1778,12 @@ namespace ConMasClient.ViewModels
             // that BeforeAfterReverseCheck accepts.
             RangeEarliestCluster = "";
             RangeLatestCluster = "";
-            RangeTimeValidationStatusSelection = TimeValidationStatus.Active;
+            RangeTimeValidationStatusSelection = TimeValidationStatus.OK;
             ReadingEarliestCluster = "";
             EarliestTimeDirectionSelection = TimeDirection.Before;
             ReadingLatestCluster = "";
             LatestTimeDirectionSelection = TimeDirection.After;
-            ReadingTimeValidationStatusSelection = TimeValidationStatus.Active;
+            ReadingTimeValidationStatusSelection = TimeValidationStatus.OK;
 
         }
 
@@ -1802,13 +1802,13 @@ namespace ConMasClient.ViewModels
             {
                 LblRangeTimeDirection = _la.EdgeOCRTimeDecisionTime;
                 LblReadingTimeDirection = _la.EdgeOCRTimeDecisionTime;
-                _dateTimeFomat = TimeUnit.DateTime;
+                _dateTimeFomat = TimeUnit.Time;
             }
             else
             {
                 LblRangeTimeDirection = _la.EdgeOCRTimeDecisionDay;
                 LblReadingTimeDirection = _la.EdgeOCRTimeDecisionDay;
-                _dateTimeFomat = TimeUnit.OnlyDate;
+                _dateTimeFomat = TimeUnit.Date;
             }
         }
 
@@ -1819,7 +1819,7 @@ namespace ConMasClient.ViewModels
         {
             // Exactly one of the two areas is visible. Any mode other than SpecifyingTimeRange,
             // including null, shows the reading area.
-            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpecifyingTimeRange)
+            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpeciFyingTimeRange)
             {
                 TimeRangeVisibility = true;
                 TimeOfReadingVisibility = false;
@@ -1878,7 +1878,7 @@ namespace ConMasClient.ViewModels
             DateTime localTime = DateTime.Now;
 
             // 時刻決めモードで作成する説明文を作る
-            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpecifyingTimeRange)
+            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpeciFyingTimeRange)
             {
                 // 指定時刻モードの計算
                 DateTime specificationStartTime = new DateTime(localTime.Year, localTime.Month, localTime.Day, 9, 00, 00);
@@ -1895,7 +1895,7 @@ namespace ConMasClient.ViewModels
                 DateTime beforDay = new DateTime(beforDayTime.Year, beforDayTime.Month, beforDayTime.Day, 00, 0, 0);
                 DateTime afterDay = new DateTime(afterDayTime.Year, afterDayTime.Month, afterDayTime.Day, 23, 59, 59);
 
-                if (_dateTimeFomat == TimeUnit.DateTime)
+                if (_dateTimeFomat == TimeUnit.Time)
                 {
                     exampleList = _la.EdgeOCRTimeDecisionExample1;
                     exampleList = exampleList + Environment.NewLine;
@@ -1922,7 +1922,7 @@ namespace ConMasClient.ViewModels
                 // 妥当解説の時刻開始時間の作成
                 DateTime early;
                 string timeEarly;
-                if (_dateTimeFomat == TimeUnit.DateTime)
+                if (_dateTimeFomat == TimeUnit.Time)
                 {
                     if (EarliestTimeDirectionSelection == TimeDirection.Before)
                     {
@@ -1962,7 +1962,7 @@ namespace ConMasClient.ViewModels
                 // 妥当解説の時刻終了時間の作成
                 DateTime later;
                 string timeLater;
-                if (_dateTimeFomat == TimeUnit.DateTime)
+                if (_dateTimeFomat == TimeUnit.Time)
                 {
                     if (LatestTimeDirectionSelection == TimeDirection.Before)
                     {
@@ -2060,15 +2060,15 @@ namespace ConMasClient.ViewModels
             }
 
             // クラスター種別を取得
-            ClusterType clusterType = ClusterType.AnyCluster;
-            // The initial AnyCluster value is always overwritten by this lookup.
+            ClusterType clusterType = ClusterType.Unknown;
+            // The initial Unknown value is always overwritten by this lookup.
             clusterType = Sheets.Where(x => x.SheetNo == sheetId).FirstOrDefault().Clusters.Where(c =>
             { return c.Index == clusterId; }).FirstOrDefault().ClusterType;
             // 指定時刻モードの場合
-            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpecifyingTimeRange)
+            if (TimeJudgmentModeSelection == TimeJudgmentMode.SpeciFyingTimeRange)
             {
-                // The mode picks the type set, so a DateTimeCluster is refused in reading mode and
-                // a NumberCluster in range mode.
+                // The mode picks the type set, so a Date cluster is refused in reading mode and
+                // a Numeric cluster in range mode.
                 if (IsSpeciFyingTimeRangeSupported(clusterType))
                 {
                     return true;
@@ -2093,9 +2093,9 @@ namespace ConMasClient.ViewModels
         private bool IsSpeciFyingTimeRangeSupported(ClusterType clusterType)
         {
             // 指定時刻条件対象項目
-            if (clusterType == ClusterType.DateTimeCluster || clusterType == ClusterType.TimestampCluster)
+            if (clusterType == ClusterType.Date || clusterType == ClusterType.CalendarDate)
             {
-                // Range bounds must be date/time or timestamp clusters. This set and the reading
+                // Range bounds must be Date or CalendarDate clusters. This set and the reading
                 // set share no type, so each candidate appears in one mode only.
                 return true;
             }
@@ -2110,14 +2110,14 @@ namespace ConMasClient.ViewModels
         private bool IsBasedOnTimeOfReadingSupported(ClusterType clusterType)
         {
             // 読み取り時刻相対刻み条件対象項目
-            if (clusterType == ClusterType.AreaCluster ||
-                clusterType == ClusterType.CheckBoxCluster ||
-                clusterType == ClusterType.NumberCluster ||
-                clusterType == ClusterType.CalculateCluster ||
-                clusterType == ClusterType.VoidCluster)
+            if (clusterType == ClusterType.KeyboardText ||
+                clusterType == ClusterType.InputNumeric ||
+                clusterType == ClusterType.Numeric ||
+                clusterType == ClusterType.Calculate ||
+                clusterType == ClusterType.Select)
             {
-                // Reading-mode references may point at area, check box, number, calculate or void
-                // clusters.
+                // Reading-mode references may point at keyboard text, input numeric, numeric,
+                // calculate or select clusters.
                 return true;
             }
             return false;

@@ -345,6 +345,26 @@ namespace ConMasDesigner.Domain.Enums
 		/// バイト
 		/// </summary>
 		Bytes,
+
+		/// <summary>
+		/// 不定形
+		/// </summary>
+		Unformed,
+
+		/// <summary>
+		/// OCR区切りあり
+		/// </summary>
+		WithOCRDelimiter,
+
+		/// <summary>
+		/// OCR区切りなし(GS1 ECC200)
+		/// </summary>
+		WithoutOCRDelimiterEcc200,
+
+		/// <summary>
+		/// 識別子あり
+		/// </summary>
+		WithIndetifier,
 	}
 
 	/// <summary>
@@ -393,6 +413,11 @@ namespace ConMasDesigner.Domain.Enums
 		/// UTF-8
 		/// </summary>
 		UTF8,
+
+		/// <summary>
+		/// 自動判定
+		/// </summary>
+		Auto,
 	}
 
 	/// <summary>

@@ -45,7 +45,7 @@ namespace ConMasDesigner.Domain.Helpers
         private Dictionary<int, ClusterTable> _clusterTables;
 
         public CheckerForEdgeOCRSettings(EdgeOCRCluster edgeOcrCluster, Func<MainContextReference> getContext,
-            MasterInfoData masterInfoData)
+            MasterInfoData masterInfoData = null)
         {
             EdgeOCRCluster = edgeOcrCluster;
             _getContext = getContext;

@@ -446,7 +446,7 @@ namespace ConMasDesigner.Domain.Helpers
         /// </summary>
         /// <param name="filePath">ファイルパス</param>
         /// <returns>バイナリデータ</returns>
-        public static byte[] FromFile(string filePath)
+        public static byte[] FromFile(this string filePath)
         {
             using (var fr = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             {
