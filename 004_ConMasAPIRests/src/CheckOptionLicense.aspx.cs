@@ -7,9 +7,7 @@ using System.Data.OleDb;
 
 using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.Biz.API;
-using Wellarix.BrilaTra.Definition.Wdh;
 using Wellarix.BrilaTra.Auth;
-using Wellarix.BrilaTra.Resource;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Util;

@@ -1,6 +1,5 @@
 using System;
 using Wellarix.BrilaTra.Biz;
-using Wellarix.BrilaTra.Database;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Auth;

@@ -3,7 +3,6 @@ using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.BrilaTra.Auth;
 using System.Xml.Linq;
-using Wellarix.BrilaTra.Database;
 using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.Common;
 

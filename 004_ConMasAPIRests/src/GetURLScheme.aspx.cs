@@ -7,7 +7,6 @@ using System.Xml.Linq;
 using Wellarix.BrilaTra.Biz.API;
 using Wellarix.BrilaTra.Auth;
 using Wellarix.BrilaTra.Biz;
-using Wellarix.BrilaTra.Resource;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Util;

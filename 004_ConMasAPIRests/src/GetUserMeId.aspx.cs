@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.Biz.API;
 using Wellarix.BrilaTra.Auth;
-using Wellarix.BrilaTra.Resource;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Util;

@@ -6,7 +6,6 @@ using System.Xml.Linq;
 
 using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.Auth;
-using Wellarix.BrilaTra.Resource;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Util;

@@ -8,7 +8,6 @@ using System.Configuration;
 
 using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.Auth;
-using Wellarix.BrilaTra.Resource;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Util;

@@ -4,8 +4,8 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 
 using Wellarix.BrilaTra.Biz.API;
+using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.Auth;
-using Wellarix.BrilaTra.Resource;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Util;

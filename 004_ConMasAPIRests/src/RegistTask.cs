@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Xml.Serialization;
 
 using Wellarix.BrilaTra.Biz;
-using Wellarix.BrilaTra.Database;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Auth;

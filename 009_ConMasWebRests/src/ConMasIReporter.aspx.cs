@@ -8,9 +8,7 @@ using System.Xml.Linq;
 
 using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.WebPage;
-using Wellarix.Standard.Xml;
 using System.Configuration;
-using Wellarix.Standard.Common;
 
 namespace ConMasWeb.Rests
 {

@@ -7,7 +7,6 @@ using Wellarix.BrilaTra.Auth;
 using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.Standard.Auth;
-using Wellarix.Standard.Common;
 
 namespace ConMasWeb.Rests
 {

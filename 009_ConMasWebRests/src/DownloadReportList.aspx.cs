@@ -5,9 +5,7 @@ using System.Web.UI.WebControls;
 
 using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.WebPage;
-using Wellarix.Standard.Common;
 using Wellarix.BrilaTra.API.Biz.Schedule;
-using Wellarix.Standard.Xml;
 using Wellarix.Standard.Auth;
 
 namespace ConMasWeb.Rests

@@ -1,4 +1,5 @@
 using Wellarix.BrilaTra.Biz.API;
+using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.WebPage;
 using System;
 using System.Web;

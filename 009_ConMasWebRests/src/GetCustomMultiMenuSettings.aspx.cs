@@ -3,7 +3,6 @@ using Wellarix.BrilaTra.Biz.API;
 using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.Standard.Auth;
-using Wellarix.Standard.io;
 using System;
 using System.Web;
 using System.Xml.Linq;

@@ -5,7 +5,6 @@ using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.Standard.Auth;
 using Wellarix.BrilaTra.Biz;
-using Wellarix.BrilaTra.Data;
 using Wellarix.Standard;
 
 namespace ConMasWeb.Rests

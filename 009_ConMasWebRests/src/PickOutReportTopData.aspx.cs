@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using Wellarix.Standard.Collections;
 
 using Wellarix.BrilaTra.API;
 using Wellarix.BrilaTra.Auth;

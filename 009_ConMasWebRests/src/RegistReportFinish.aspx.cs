@@ -8,7 +8,6 @@ using Wellarix.BrilaTra.Auth;
 using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.Standard.Auth;
-using Wellarix.Standard.Net;
 using Wellarix.Standard.Util;
 using System.Xml.Linq;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using log4net;
-using Wellarix.Standard.Common;
 using System.Configuration;
 using System.IO;
 using Wellarix.BrilaTra.Common;
@@ -19,6 +18,8 @@ namespace ConMasWeb
 
         protected void Application_Start(object sender, EventArgs e)
         {
+            // log4net の設定は Web.config の log4net セクションから読む
+            log4net.Config.XmlConfigurator.Configure();
 
             //TLS1.2を有効化
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls
