@@ -1,5 +1,9 @@
+-- 再適用できるよう、この領域のテーブルを先に削除する
+DROP TABLE IF EXISTS mst_holiday, rep_schedule_group, rep_schedule_user, rep_schedule, mst_task, rep_lock, rep_role, rep_cluster_refer, rep_cluster_role, rep_cluster, rep_sheet, rep_current, rep_top CASCADE;
+DROP SEQUENCE IF EXISTS rep_top_rep_top_id_seq, rep_sheet_rep_sheet_id_seq, rep_schedule_schedule_id_seq;
+
 -- 帳票定義・帳票のトップ情報 (002 Wellarix.ConMasCooperationTable: 連動テーブルの作成元)
-CREATE TABLE def_top
+CREATE TABLE IF NOT EXISTS def_top
 (
     def_top_id integer NOT NULL,
     def_top_org integer,
@@ -7,6 +11,7 @@ CREATE TABLE def_top
     CONSTRAINT def_top_pkey PRIMARY KEY (def_top_id)
 );
 
+CREATE SEQUENCE rep_top_rep_top_id_seq;
 CREATE TABLE rep_top
 (
     rep_top_id integer NOT NULL,
@@ -38,6 +43,30 @@ CREATE TABLE rep_top
     sys_update_user text,
     sys_update_time timestamp without time zone,
     xml_data text,
+    thumbnail_file bytea,
+    top_remarks_name1 text, top_remarks_name2 text, top_remarks_name3 text, top_remarks_name4 text, top_remarks_name5 text,
+    top_remarks_name6 text, top_remarks_name7 text, top_remarks_name8 text, top_remarks_name9 text, top_remarks_name10 text,
+    system_key1 text, system_key2 text, system_key3 text, system_key4 text, system_key5 text,
+    complete_mail text,
+    finish_output numeric(1,0) DEFAULT 1,
+    finish_output_files text,
+    edit_output numeric(1,0) DEFAULT 1,
+    edit_output_files text,
+    auto_gen numeric(1,0) DEFAULT 0,
+    auto_select_gen numeric(1,0) DEFAULT 0,
+    mobile_save numeric(1,0) DEFAULT 0,
+    mobile_report_save numeric(1,0) DEFAULT 1,
+    remarks_edit numeric(1,0) DEFAULT 0,
+    pic_original_resolution text,
+    image_size integer,
+    excel_output numeric(1,0) DEFAULT 1,
+    can_send_mail_as_attachment numeric(1,0) DEFAULT 1,
+    can_open_as_pdf numeric(1,0) DEFAULT 0,
+    workflow_lock numeric(1,0) DEFAULT 0,
+    auto_numbering_value text,
+    auto_numbering_message text,
+    auto_numbering_save_count integer,
+    auto_numbering_display_save_count text,
     CONSTRAINT rep_top_pkey PRIMARY KEY (rep_top_id)
 );
 
@@ -47,4 +76,111 @@ CREATE TABLE rep_current
     rep_top_id integer NOT NULL,
     rep_top_org integer,
     CONSTRAINT rep_current_pkey PRIMARY KEY (rep_top_id)
+);
+
+-- 帳票シート (API/Data/RepSheet.cs)
+CREATE SEQUENCE rep_sheet_rep_sheet_id_seq;
+CREATE TABLE rep_sheet
+(
+    rep_sheet_id integer NOT NULL, rep_top_id integer NOT NULL, def_sheet_id integer, rep_sheet_name text, rep_sheet_no integer,
+    background_image text, input_image text, thumbnail text, xml_data text,
+    sheet_remarks_name1 text, sheet_remarks_name2 text, sheet_remarks_name3 text, sheet_remarks_name4 text, sheet_remarks_name5 text,
+    sheet_remarks_name6 text, sheet_remarks_name7 text, sheet_remarks_name8 text, sheet_remarks_name9 text, sheet_remarks_name10 text,
+    sheet_remarks1 text, sheet_remarks2 text, sheet_remarks3 text, sheet_remarks4 text, sheet_remarks5 text,
+    sheet_remarks6 text, sheet_remarks7 text, sheet_remarks8 text, sheet_remarks9 text, sheet_remarks10 text,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    auto_select_gen numeric, image_url text, background_image_file bytea, thumbnail_file bytea, input_image_file bytea,
+    import_image numeric, sheet_no_org integer, copy_disable numeric,
+    CONSTRAINT rep_sheet_pkey PRIMARY KEY (rep_sheet_id)
+);
+
+-- 帳票クラスター (API/Data/RepCluster.cs)
+CREATE TABLE rep_cluster
+(
+    rep_sheet_id integer NOT NULL, cluster_id integer NOT NULL, cluster_name text, cluster_type text, input_parameter text,
+    left_position text, right_position text, top_position text, bottom_position text, input_value text, display_value text,
+    applicant text, applicant_name text, applicant_comment text, applicant_date timestamp without time zone,
+    approver text, approver_name text, approver_date timestamp without time zone, approver_comment text, approval_sign text,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    cluster_remarks1 text, cluster_remarks2 text, cluster_remarks3 text, cluster_remarks4 text, cluster_remarks5 text,
+    cluster_remarks6 text, cluster_remarks7 text, cluster_remarks8 text, cluster_remarks9 text, cluster_remarks10 text,
+    apply_mail text, approve_mail text, remand_mail text, change_mail text, cell_addr text, image_file bytea, binary_file bytea,
+    comment_value text, comment_input_parameters text, edit_user text, edit_user_name text, edit_time timestamp without time zone,
+    gps_lat text, gps_lon text, gps_alt text, change_reason text, verified text, binary_file_win bytea, binary_file_type text,
+    pin_value text, is_hidden text, recording_file bytea, recording_file_extension text,
+    CONSTRAINT rep_cluster_pkey PRIMARY KEY (rep_sheet_id, cluster_id)
+);
+
+-- クラスター単位の入力権限・参照権限 (グループ)
+CREATE TABLE rep_cluster_role
+(
+    rep_sheet_id integer NOT NULL, cluster_id integer NOT NULL, group_id integer NOT NULL,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT rep_cluster_role_pkey PRIMARY KEY (rep_sheet_id, cluster_id, group_id)
+);
+CREATE TABLE rep_cluster_refer
+(
+    rep_sheet_id integer NOT NULL, cluster_id integer NOT NULL, group_id integer NOT NULL,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT rep_cluster_refer_pkey PRIMARY KEY (rep_sheet_id, cluster_id, group_id)
+);
+
+-- 帳票の権限 (グループ単位)
+CREATE TABLE rep_role
+(
+    rep_top_id integer NOT NULL, group_id integer NOT NULL,
+    role_read numeric(1,0) DEFAULT 0, role_update numeric(1,0) DEFAULT 0, role_delete numeric(1,0) DEFAULT 0,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT rep_role_pkey PRIMARY KEY (rep_top_id, group_id)
+);
+
+-- 帳票の編集ロック (ReportBase.Lock/Unlock: baseQuery/other/lock, unLock)
+CREATE TABLE rep_lock
+(
+    rep_top_id integer NOT NULL, user_id text NOT NULL,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT rep_lock_pkey PRIMARY KEY (rep_top_id)
+);
+
+-- 予定 (カレンダー: GetCalendarListBiz / CalendarListBiz.xml、管理サイトの予定管理)
+CREATE TABLE mst_task
+(
+    task_id serial NOT NULL, task_name text, task_remark text,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT mst_task_pkey PRIMARY KEY (task_id)
+);
+CREATE SEQUENCE rep_schedule_schedule_id_seq;
+CREATE TABLE rep_schedule
+(
+    schedule_id integer NOT NULL DEFAULT nextval('rep_schedule_schedule_id_seq'), rep_top_id integer, task_id integer,
+    order_comment text, work_comment text, start_date date, end_date date, start_time text, end_time text,
+    finish_status numeric(1,0) DEFAULT 0,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT rep_schedule_pkey PRIMARY KEY (schedule_id)
+);
+CREATE TABLE rep_schedule_user
+(
+    schedule_id integer NOT NULL, user_id text NOT NULL,
+    CONSTRAINT rep_schedule_user_pkey PRIMARY KEY (schedule_id, user_id)
+);
+CREATE TABLE rep_schedule_group
+(
+    schedule_id integer NOT NULL, group_id integer NOT NULL,
+    CONSTRAINT rep_schedule_group_pkey PRIMARY KEY (schedule_id, group_id)
+);
+-- 休日
+CREATE TABLE mst_holiday
+(
+    holiday_id serial NOT NULL, holiday_name text, holiday_from date, holiday_to date,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT mst_holiday_pkey PRIMARY KEY (holiday_id)
 );

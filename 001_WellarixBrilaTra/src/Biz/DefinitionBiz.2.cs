@@ -80,10 +80,10 @@ namespace Wellarix.BrilaTra.Biz
 					xInputReport.Element("top").Element("updateUser").Value = page.AuthManager.UserInfo.UserId;
 
 					// ファイル書き込みは一旦無しにする
-					AddTemporaryImageFile(Convert.FromBase64String(xInputReport.Element("top").Element("thumbnail").Value), string.Format(this.tempTopThumbnail, nextTopId.ToString()));
+					AddTemporaryImageFile(Convert.FromBase64String(xInputReport.Element("top").Element("thumbnail").Value), string.Format(tempTopThumbnail, nextTopId.ToString()));
 					// The images are staged as temporary files under the new top ID. They are not
 					// yet written to their final place.
-					AddTemporaryImageFile(Convert.FromBase64String(xInputReport.Element("top").Element("backgroundImage").Value), string.Format(this.tempTopBackgroundImage, nextTopId.ToString()));
+					AddTemporaryImageFile(Convert.FromBase64String(xInputReport.Element("top").Element("backgroundImage").Value), string.Format(tempTopBackgroundImage, nextTopId.ToString()));
 					// The Base64 image text is blanked after staging, so the top row and any saved
 					// XML do not carry the image payload.
 					xInputReport.Element("top").Element("thumbnail").Value = string.Empty;
@@ -119,8 +119,8 @@ namespace Wellarix.BrilaTra.Biz
 					{
 						sht.Element("defSheetId").Value = this.GetNextSheetId().ToString();
 						// Sheet images are staged under the sheet number, not the new sheet ID.
-						AddTemporaryImageFile(Convert.FromBase64String(sht.Element("thumbnail").Value), string.Format(this.tempSheetThumbnail, sht.Element("sheetNo").Value));
-						AddTemporaryImageFile(Convert.FromBase64String(sht.Element("backgroundImage").Value), string.Format(this.tempSheetBackgroundImage, sht.Element("sheetNo").Value));
+						AddTemporaryImageFile(Convert.FromBase64String(sht.Element("thumbnail").Value), string.Format(tempSheetThumbnail, sht.Element("sheetNo").Value));
+						AddTemporaryImageFile(Convert.FromBase64String(sht.Element("backgroundImage").Value), string.Format(tempSheetBackgroundImage, sht.Element("sheetNo").Value));
 						sht.Element("thumbnail").Value = string.Empty;
 						sht.Element("backgroundImage").Value = string.Empty;
 					}

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using Wellarix.Standard.Db;
+using InputParametersDictionary = Wellarix.ConMasCooperationTable.InputParametersDictionary;
 using System.Configuration;
 
 namespace Wellarix.BrilaTra.Biz

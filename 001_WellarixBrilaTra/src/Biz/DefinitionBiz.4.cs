@@ -10,6 +10,7 @@ using log4net;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Trigger;
 using Wellarix.Standard.Db;
+using InputParametersDictionary = Wellarix.ConMasCooperationTable.InputParametersDictionary;
 using Wellarix.ConMasCooperationTable;
 using Wellarix.Standard;
 using System.Web.UI;

@@ -1,4 +1,3 @@
-using Wellarix.BrilaTra.DB;
 using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.Standard;

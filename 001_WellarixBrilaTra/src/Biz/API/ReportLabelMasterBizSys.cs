@@ -26,8 +26,28 @@ namespace Wellarix.BrilaTra.Biz.API
         /// リポートラベルServiceクラス
         /// </summary>
         public ReportLabelMasterBizSys()
+            : this("ReportLabelMasterBiz.xml", "rep", "reportLabelMaster")
         {
-            xmlFileName = "ReportLabelMasterBiz.xml";
+        }
+
+        /// <summary>
+        /// ラベル区分("rep" / "def")
+        /// </summary>
+        protected string labelType;
+
+        /// <summary>
+        /// 1レコードの要素名
+        /// </summary>
+        protected string recordElementName;
+
+        /// <summary>
+        /// ラベルマスタServiceクラス(区分ごとのクエリファイル・テーブル)
+        /// </summary>
+        protected ReportLabelMasterBizSys(string queryFileName, string labelType, string recordElementName)
+        {
+            this.labelType = labelType;
+            this.recordElementName = recordElementName;
+            xmlFileName = queryFileName;
             queryXml = XElement.Load(ConfigurationManager.AppSettings["ClientSettings"] + xmlFileName);
             // FIELDS_COUNT is a static field shared by every instance. It equals the number of
             // members in PutDataRow.Fields (10), and readers size each row with it.
@@ -71,7 +91,7 @@ namespace Wellarix.BrilaTra.Biz.API
                 // Each reportLabelMaster element becomes one row. Its values are taken from child
                 // elements named after the Fields members, in enum order, so row[i] always lines
                 // up with (int)Fields.i.
-                foreach (XElement xUploadDate in xUploadDatas.Elements("reportLabelMaster"))
+                foreach (XElement xUploadDate in xUploadDatas.Elements(recordElementName))
                 {
                     List<String> row = new List<String>(PutDataRow.FIELDS_COUNT);
 
@@ -144,6 +164,14 @@ namespace Wellarix.BrilaTra.Biz.API
             }
         }
         /// <summary>
+        /// labelId / upperLabelId 列がシステムキーか(systemKey=1 のときはラベルID)
+        /// </summary>
+        protected virtual bool IsSystemKeyMode(ConMasHttpContext httpContext)
+        {
+            return httpContext.Request.Params["systemKey"] != "1";
+        }
+
+        /// <summary>
         /// Regist
         /// </summary>
         /// <returns>結果メッセージ</returns>
@@ -175,7 +203,7 @@ namespace Wellarix.BrilaTra.Biz.API
             // When systemKey is not "1", the labelId and upperLabelId columns hold system keys
             // instead of numeric ids. They are translated into mst_label_id values here, before
             // PutDataRow validation parses those columns as integers.
-            if (httpContext.Request.Params["systemKey"] != "1")
+            if (IsSystemKeyMode(httpContext))
             {
                 foreach (List<String> row in listData)
                 {
@@ -185,7 +213,7 @@ namespace Wellarix.BrilaTra.Biz.API
                     using (DbCommand command = DbFactory.CreateCommand())
                     {
                         command.Connection = ConnectionManager.GetConnection();
-                        command.CommandText = "select mst_label_id from mst_label_rep where system_key = :system_key";
+                        command.CommandText = "select mst_label_id from mst_label_" + labelType + " where system_key = :system_key";
                         // binderを使用しているlabelはuploadできない。また、system_keyは必須入力
                         command.Parameters.Clear();
                         command.Parameters.Add(DbFactory.CreateParameter("system_key", row[1]));
@@ -360,20 +388,20 @@ namespace Wellarix.BrilaTra.Biz.API
                     using (DataSet dataSet = CommandUtility.GetDataSet(command))
                     {
                         dataSet.DataSetName = "conmas";
-                        dataSet.Tables[0].TableName = "reportLabelMaster";
+                        dataSet.Tables[0].TableName = recordElementName;
                         retVal = XElement.Parse(dataSet.GetXml());
 
                         // Role groups are attached only when the query returned labels. With no
                         // rows, the bare "conmas" element is returned.
-                        if (retVal != null && retVal.Element("reportLabelMaster") != null)
+                        if (retVal != null && retVal.Element(recordElementName) != null)
                         {
                             ConMasUtility conMasUtil = new ConMasUtility(ConnectionManager);
 
-                            using (DataTable tbLabelRole = conMasUtil.GetLabelRole(command, "rep", -1))
+                            using (DataTable tbLabelRole = conMasUtil.GetLabelRole(command, labelType, -1))
                             {
                                 string roleGroupIdList = string.Empty;
 
-                                foreach (XElement xReportLabel in retVal.Elements("reportLabelMaster"))
+                                foreach (XElement xReportLabel in retVal.Elements(recordElementName))
                                 {
                                     roleGroupIdList = string.Empty;
 
@@ -428,7 +456,7 @@ namespace Wellarix.BrilaTra.Biz.API
                         {
                             ConMasUtility conMasUtil = new ConMasUtility(ConnectionManager);
 
-                            using (DataTable tbLabelRole = conMasUtil.GetLabelRole(command, "rep", -1))
+                            using (DataTable tbLabelRole = conMasUtil.GetLabelRole(command, labelType, -1))
                             {
                                 string values = string.Empty;
                                 string roleGroupIdList = string.Empty;
@@ -1062,7 +1090,7 @@ namespace Wellarix.BrilaTra.Biz.API
             /// <param name="command"></param>
             private void UpdateChildPath(DbCommand command)
             {
-                string labelTypeKey = "rep";
+                string labelTypeKey = ((ReportLabelMasterBizSys)parentBiz).labelType;
                 LabelManager labelManager = new LabelManager();
 
                 // 配下の要素を取得
@@ -1164,7 +1192,7 @@ namespace Wellarix.BrilaTra.Biz.API
                     command.Parameters.Clear();
                     command.Parameters.Add(DbFactory.CreateParameter("mst_label_id", this.LabelId));
 
-                    command.CommandText = "DELETE FROM rep_label_role WHERE mst_label_id = :mst_label_id";
+                    command.CommandText = "DELETE FROM " + ((ReportLabelMasterBizSys)parentBiz).labelType + "_label_role WHERE mst_label_id = :mst_label_id";
 
                     command.ExecuteNonQuery();
                 }
@@ -1177,7 +1205,7 @@ namespace Wellarix.BrilaTra.Biz.API
                     command.Parameters.Clear();
 
                     StringBuilder commandText = new StringBuilder();
-                    commandText.Append(" INSERT INTO rep_label_role (");
+                    commandText.Append(" INSERT INTO " + ((ReportLabelMasterBizSys)parentBiz).labelType + "_label_role (");
                     commandText.Append("    mst_label_id");
                     commandText.Append("  , group_id");
                     commandText.Append("  , sys_regist_term");

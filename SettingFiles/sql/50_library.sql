@@ -1,0 +1,153 @@
+SET client_min_messages = warning;
+-- ライブラリ(文書)・FreeDraw (001 API/Biz/Library, Biz/LocalReferenceListBiz, API/Data/MstLabel*Document*, *DocumentLabelRoleManager,
+-- DocumentLockManager; 009 GetLocalReferenceList, GetLocalReference, GetDocumentList, GetDocumentInfo, DocumentRegistration,
+-- RegistDocumentMaster, UnlockDocument; 007 Library*)。
+-- 文書は共通(common)・帳票(report)・画像(image)の3つのライブラリに分かれ、文書IDは1つのシーケンスを共有する。
+-- document_save_kbn: 0=ファイル, 1=URL, 2=FreeDraw(FD)。ファイルの中身は document_file に入る。
+DROP TABLE IF EXISTS mst_common_document, mst_report_document, mst_image_document,
+  mst_common_document_role, mst_report_document_role, mst_image_document_role,
+  common_document_label, report_document_label, image_document_label,
+  mst_label_common_document, mst_label_report_document, mst_label_image_document,
+  common_document_label_role, report_document_label_role, image_document_label_role,
+  common_document_irfd_role, document_lock, log_library_download, log_library_refer CASCADE;
+DROP SEQUENCE IF EXISTS mst_document_document_id_seq, mst_label_common_document_mst_label_id_seq,
+  mst_label_report_document_mst_label_id_seq;
+
+CREATE SEQUENCE mst_document_document_id_seq;
+CREATE TABLE mst_common_document (
+  document_id integer PRIMARY KEY DEFAULT nextval('mst_document_document_id_seq'),
+  document_name text,
+  document_name_org text,
+  document_type text,
+  document_save_kbn numeric(1,0) DEFAULT 0,
+  document_path text,
+  document_mobile_save numeric(1,0) DEFAULT 0,
+  document_update_time timestamp,
+  use_end_time timestamp,
+  content_type text,
+  document_life_time integer,
+  document_manual_download numeric(1,0) DEFAULT 0,
+  is_other_app_open varchar(1) DEFAULT '1',
+  edit_status numeric(1,0),
+  gps_lat text, gps_lon text, gps_alt text,
+  lock_mode numeric(1,0),
+  remarks text,
+  document_file bytea,
+  irfd_file bytea,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  sys_regist_user_name varchar(200), sys_update_user_name varchar(200)
+);
+CREATE TABLE mst_report_document (LIKE mst_common_document INCLUDING DEFAULTS INCLUDING CONSTRAINTS INCLUDING INDEXES);
+CREATE TABLE mst_image_document (LIKE mst_common_document INCLUDING DEFAULTS INCLUDING CONSTRAINTS INCLUDING INDEXES);
+
+-- 文書の参照権限(行が無い文書は全グループが参照可)
+CREATE TABLE mst_common_document_role (
+  document_id integer NOT NULL,
+  group_id integer NOT NULL,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  PRIMARY KEY (document_id, group_id)
+);
+CREATE TABLE mst_report_document_role (LIKE mst_common_document_role INCLUDING ALL);
+CREATE TABLE mst_image_document_role (LIKE mst_common_document_role INCLUDING ALL);
+
+-- FD文書の権限(参照・編集)
+CREATE TABLE common_document_irfd_role (
+  document_id integer NOT NULL,
+  group_id integer NOT NULL,
+  role_irfd_read numeric(1,0) DEFAULT 0,
+  role_irfd_update numeric(1,0) DEFAULT 0,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  PRIMARY KEY (document_id, group_id)
+);
+
+-- 文書ラベル
+CREATE SEQUENCE mst_label_common_document_mst_label_id_seq;
+CREATE SEQUENCE mst_label_report_document_mst_label_id_seq;
+CREATE SEQUENCE IF NOT EXISTS mst_label_def_mst_label_id_seq;
+CREATE TABLE mst_label_common_document (
+  mst_label_id integer PRIMARY KEY DEFAULT nextval('mst_label_common_document_mst_label_id_seq'),
+  upper_label_id integer,
+  label_name text,
+  label_id_path text,
+  label_name_path text,
+  label_icon_id integer,
+  label_back_color varchar(20),
+  label_fore_color varchar(20),
+  label_remarks text,
+  diplay_number integer,
+  auto_delete integer DEFAULT 0,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now()
+);
+CREATE TABLE mst_label_report_document (LIKE mst_label_common_document INCLUDING ALL);
+ALTER TABLE mst_label_report_document ALTER COLUMN mst_label_id SET DEFAULT nextval('mst_label_report_document_mst_label_id_seq');
+CREATE TABLE mst_label_image_document (LIKE mst_label_common_document INCLUDING ALL);
+ALTER TABLE mst_label_image_document ALTER COLUMN mst_label_id SET DEFAULT nextval('mst_label_def_mst_label_id_seq');
+
+-- 文書とラベルの紐付け
+CREATE TABLE common_document_label (
+  document_id integer NOT NULL,
+  mst_label_id integer NOT NULL,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  PRIMARY KEY (document_id, mst_label_id)
+);
+CREATE TABLE report_document_label (LIKE common_document_label INCLUDING ALL);
+CREATE TABLE image_document_label (LIKE common_document_label INCLUDING ALL);
+
+-- ラベルの参照権限(行が無いラベルは全グループが参照可)
+CREATE TABLE common_document_label_role (
+  mst_label_id integer NOT NULL,
+  group_id integer NOT NULL,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  PRIMARY KEY (mst_label_id, group_id)
+);
+CREATE TABLE report_document_label_role (LIKE common_document_label_role INCLUDING ALL);
+CREATE TABLE image_document_label_role (LIKE common_document_label_role INCLUDING ALL);
+
+-- FD文書の編集ロック(1文書1ユーザー)
+CREATE TABLE document_lock (
+  document_id integer NOT NULL,
+  user_id varchar(100) NOT NULL,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now()
+);
+
+-- 文書のダウンロード・参照ログ
+CREATE TABLE log_library_download (
+  log_id serial PRIMARY KEY,
+  document_id integer,
+  document_name text,
+  document_kbn integer,
+  log_date timestamp,
+  log_user varchar(100), log_user_name varchar(200),
+  log_term varchar(100), log_term_name varchar(200),
+  log_gps_lat text, log_gps_lon text, log_gps_alt text,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now()
+);
+CREATE TABLE log_library_refer (LIKE log_library_download INCLUDING ALL);
+ALTER TABLE log_library_refer ADD COLUMN document_top_id integer;
+
+-- 帳票ライブラリ文書と帳票定義・帳票の紐付け (LocalReferenceListBiz.GetReportLibraryList)
+DROP TABLE IF EXISTS def_report_document, rep_report_document;
+CREATE TABLE def_report_document (
+  def_top_id integer NOT NULL,
+  document_id integer NOT NULL,
+  add_rep numeric(1,0),
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  PRIMARY KEY (def_top_id, document_id)
+);
+CREATE TABLE rep_report_document (
+  rep_top_id integer NOT NULL,
+  document_id integer NOT NULL,
+  add_rep numeric(1,0),
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  PRIMARY KEY (rep_top_id, document_id)
+);
