@@ -45,7 +45,7 @@ namespace ConMasClient
 				return;
 			}
 
-			var mainWindow = new MainWindow();
+			var mainWindow = new MainWindow(login);
 			MainWindow = mainWindow;
 			ShutdownMode = ShutdownMode.OnMainWindowClose;
 			mainWindow.Show();

@@ -296,6 +296,14 @@ namespace ConMasClient
 			get;
 			set;
 		}
+		/// <summary>
+		/// ログインしたセッションの通信クラス（メイン画面が使う）
+		/// </summary>
+		public ConMasWebClient Wc
+		{
+			get { return wc; }
+		}
+
 		public ServerCommon ServerSettings
 		{
 			get { return wc.ServerSettings; }
