@@ -13,7 +13,7 @@ using Wellarix.Standard.Util;
 using Wellarix.Standard.Auth;
 using System.Web.Configuration;
 using System.Web.Security;
-using Wellarix.BrilaTra.Common.OperationLogData;
+using static Wellarix.BrilaTra.Common.OperationLogData;
 using Wellarix.BrilaTra.Common;
 
 namespace ConMasAPI.Rests

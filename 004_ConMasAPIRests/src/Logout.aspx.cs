@@ -13,7 +13,7 @@ using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Util;
 using Wellarix.Standard.Auth;
 using System.Web.Configuration;
-using Wellarix.BrilaTra.Common.OperationLogData;
+using static Wellarix.BrilaTra.Common.OperationLogData;
 using Wellarix.BrilaTra.Common;
 
 namespace ConMasAPI.Rests

@@ -113,3 +113,24 @@ CREATE TABLE user_lock (
   sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp,
   sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp
 );
+
+-- 操作ログ (Common/OperationLog: ConMasWeb・ConMasAPI・ConMasManager のログイン/ログアウト)
+CREATE TABLE operation_log (
+  log_id serial PRIMARY KEY,
+  operation_type varchar(20),
+  operation_content varchar(100),
+  app_type varchar(20),
+  device_type varchar(50),
+  user_id varchar(100),
+  user_name varchar(200),
+  term_id varchar(100),
+  physical_id varchar(200),
+  term_name varchar(200),
+  app_version varchar(50),
+  client_host_name varchar(200),
+  client_ip_address varchar(100),
+  browser_name varchar(200),
+  session_id varchar(100),
+  log_remarks text,
+  log_time timestamp DEFAULT now()
+);

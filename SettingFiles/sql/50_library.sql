@@ -151,3 +151,17 @@ CREATE TABLE rep_report_document (
   sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
   PRIMARY KEY (rep_top_id, document_id)
 );
+
+-- FreeDraw シート (FreeDrawSheetInfoBiz: rep_top.fd_sheet_info の XML、ReportFreeDrawSheetBiz: シートごとの PDF・irfd ファイル)
+ALTER TABLE rep_top ADD COLUMN IF NOT EXISTS fd_sheet_info text;
+DROP TABLE IF EXISTS rep_fd_sheet;
+CREATE TABLE rep_fd_sheet (
+  top_id integer NOT NULL,
+  fd_sheet_no integer NOT NULL,
+  sheet_index integer,
+  pdf_file bytea,
+  irfd_file bytea,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  PRIMARY KEY (top_id, fd_sheet_no)
+);

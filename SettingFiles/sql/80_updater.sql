@@ -20,16 +20,3 @@ CREATE TABLE history_user_password (
   password varchar(200),
   sys_regist_time timestamp
 );
-
--- Read by the updater's probes and seeding; defined in full by the sign-in and master work. Only the
--- columns the updater reads, and only where no earlier file has made them.
-CREATE TABLE IF NOT EXISTS mst_common (
-  com_key varchar(100) NOT NULL,
-  com_name varchar(100) NOT NULL,
-  com_value text,
-  PRIMARY KEY (com_key, com_name)
-);
-CREATE TABLE IF NOT EXISTS mst_user (
-  user_id varchar(100) PRIMARY KEY,
-  password varchar(200)
-);

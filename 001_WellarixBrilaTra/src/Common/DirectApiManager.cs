@@ -1,5 +1,9 @@
+using Newtonsoft.Json.Linq;
 using System;
+using System.Net;
 using System.Security.Cryptography;
+using System.Text;
+using Wellarix.BrilaTra.Common.Linkage;
 
 namespace Wellarix.BrilaTra.Common
 {
@@ -8,6 +12,23 @@ namespace Wellarix.BrilaTra.Common
     /// </summary>
     public static class DirectApiManager
     {
+        /// <summary>API のURL(appSettings "OutsideServicesBaseUri" で置き換え可)</summary>
+        public const string API_BASE_URL = "https://api.direct4b.com/albero-app-server";
+
+        /// <summary>
+        /// API に JSON を POST し、応答の JSON を返します。
+        /// </summary>
+        public static JObject Post(string accessToken, string path, JObject body)
+        {
+            using (var client = new WebClient())
+            {
+                client.Headers[HttpRequestHeader.Authorization] = "Bearer " + accessToken;
+                client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                string json = Encoding.UTF8.GetString(client.UploadData(OutsideServicesUri.Resolve(API_BASE_URL + path), "POST", Encoding.UTF8.GetBytes(body.ToString())));
+                return string.IsNullOrEmpty(json) ? new JObject() : JObject.Parse(json);
+            }
+        }
+
         /// <summary>
         /// 認可要求の state / nonce に使う推測できないトークンを生成します。
         /// </summary>

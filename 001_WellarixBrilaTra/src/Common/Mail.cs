@@ -1,12 +1,22 @@
+using Wellarix.BrilaTra.API.Utility;
+using Wellarix.BrilaTra.Common.MailSend;
 using Wellarix.Standard.Db;
+using System;
+using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.Data.Common;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace Wellarix.BrilaTra.Common
 {
     /// <summary>
     /// メール通知
-    /// テンプレートは mst_mail(mail_file_name, xml_data) に FILE_MAIL_* の名前で格納されます。
+    /// 設定(Mail.xml)と種別ごとのテンプレート(MailXxx.xml)は mst_mail(mail_file_name, xml_data) に格納されます。
+    /// Mail.xml: server/port/user/pass/ssl/useOAuth/oauth*、managerRoot、signature、
+    ///   send/{宛先種別}(宛先メールアドレスを返すSQL)、formQuery/{クエリ名}(置換項目を返すSQL)。
+    /// MailXxx.xml: default 属性(既定テンプレートID)、template(id, priority)/name/form(subject, body)/formQuery(type)/send(to, cc, bcc)/address(type)。
     /// </summary>
     public class Mail
     {
@@ -28,27 +38,36 @@ namespace Wellarix.BrilaTra.Common
             DefApprove = TemplateKey.DefApprove,
         }
 
-        public const string FILE_MAIL_APPLY = "mail_apply.xml";
-        public const string FILE_MAIL_REMAND = "mail_remand.xml";
-        public const string FILE_MAIL_APPROVE = "mail_approve.xml";
-        public const string FILE_MAIL_EDIT = "mail_edit.xml";
-        public const string FILE_MAIL_COMPLETE = "mail_complete.xml";
-        public const string FILE_MAIL_CHANGE = "mail_change.xml";
-        public const string FILE_MAIL_TERMINAL = "mail_terminal.xml";
-        public const string FILE_MAIL_TERMINAL_APPROVE = "mail_terminal_approve.xml";
-        public const string FILE_MAIL_DEF_APPLY = "mail_def_apply.xml";
-        public const string FILE_MAIL_DEF_REMAND = "mail_def_remand.xml";
-        public const string FILE_MAIL_DEF_APPROVE = "mail_def_approve.xml";
+        public const string FILE_MAIL = "Mail.xml";
+        public const string FILE_MAIL_APPLY = "MailApply.xml";
+        public const string FILE_MAIL_REMAND = "MailRemand.xml";
+        public const string FILE_MAIL_APPROVE = "MailApprove.xml";
+        public const string FILE_MAIL_EDIT = "MailEdit.xml";
+        public const string FILE_MAIL_COMPLETE = "MailComplete.xml";
+        public const string FILE_MAIL_CHANGE = "MailChange.xml";
+        public const string FILE_MAIL_TERMINAL = "MailTerminal.xml";
+        public const string FILE_MAIL_TERMINAL_APPROVE = "MailTerminalApprove.xml";
+        public const string FILE_MAIL_DEF_APPLY = "MailDefApply.xml";
+        public const string FILE_MAIL_DEF_REMAND = "MailDefRemand.xml";
+        public const string FILE_MAIL_DEF_APPROVE = "MailDefApprove.xml";
 
         private readonly ConnectionManager cm;
         private readonly string userId;
+        private readonly string urlHost;
         private readonly string userName;
         private readonly MailReplaceInfomationTerminal terminalInfo;
 
-        public Mail(ConnectionManager cm, string userId, string mailAddress, string userName)
+        public Mail(ConnectionManager cm)
+        {
+            this.cm = cm;
+        }
+
+        /// <param name="urlHost">URL の {0} に入るホスト名(managerRoot)</param>
+        public Mail(ConnectionManager cm, string userId, string urlHost, string userName)
         {
             this.cm = cm;
             this.userId = userId;
+            this.urlHost = urlHost;
             this.userName = userName;
         }
 
@@ -60,11 +79,21 @@ namespace Wellarix.BrilaTra.Common
         }
 
         /// <summary>
-        /// 種別の既定テンプレートIDを返します。
+        /// 種別の順(申請, 差戻, 承認, 完了, 変更, 端末, 端末承認, 定義申請, 定義差戻, 定義承認, 修正)に並んだ値から、種別の値を返します。
         /// </summary>
-        public static int GetDefaultTempleteId(Type type)
+        public static object GetTypeToData(Type type, params object[] data)
         {
-            return (int)type;
+            Type[] order = { Type.Apply, Type.Remand, Type.Approve, Type.Complete, Type.Change, Type.Terminal,
+                Type.TerminalApprove, Type.DefApply, Type.DefRemand, Type.DefApprove, Type.Edit };
+            return data[Array.IndexOf(order, type)];
+        }
+
+        /// <summary>
+        /// 種別名から種別を返します。
+        /// </summary>
+        public static Type GetStrToType(string str)
+        {
+            return (Type)Enum.Parse(typeof(Type), str, true);
         }
 
         /// <summary>
@@ -72,43 +101,236 @@ namespace Wellarix.BrilaTra.Common
         /// </summary>
         public static string GetFileName(Type type)
         {
-            switch (type)
+            return (string)GetTypeToData(type, FILE_MAIL_APPLY, FILE_MAIL_REMAND, FILE_MAIL_APPROVE, FILE_MAIL_COMPLETE,
+                FILE_MAIL_CHANGE, FILE_MAIL_TERMINAL, FILE_MAIL_TERMINAL_APPROVE, FILE_MAIL_DEF_APPLY, FILE_MAIL_DEF_REMAND,
+                FILE_MAIL_DEF_APPROVE, FILE_MAIL_EDIT);
+        }
+
+        /// <summary>
+        /// 種別の既定テンプレートID(テンプレートファイルの default 属性)を返します。未設定は空文字。
+        /// </summary>
+        public static string GetDefaultTempleteId(Type type)
+        {
+            using (ConnectionManager manager = new ConnectionManager(ConfigurationManager.ConnectionStrings["db"].ConnectionString))
             {
-                case Type.Apply: return FILE_MAIL_APPLY;
-                case Type.Remand: return FILE_MAIL_REMAND;
-                case Type.Approve: return FILE_MAIL_APPROVE;
-                case Type.Edit: return FILE_MAIL_EDIT;
-                case Type.Complete: return FILE_MAIL_COMPLETE;
-                case Type.Change: return FILE_MAIL_CHANGE;
-                case Type.Terminal: return FILE_MAIL_TERMINAL;
-                case Type.TerminalApprove: return FILE_MAIL_TERMINAL_APPROVE;
-                case Type.DefApply: return FILE_MAIL_DEF_APPLY;
-                case Type.DefRemand: return FILE_MAIL_DEF_REMAND;
-                default: return FILE_MAIL_DEF_APPROVE;
+                XElement element = new Mail(manager).GetMailSetting(GetFileName(type));
+                return element?.Attribute("default")?.Value ?? string.Empty;
             }
         }
 
         /// <summary>
-        /// 通知メールを送信します。テンプレートが登録されていない種別は送信しません。
+        /// 設定ファイル(mst_mail)を読み込みます。登録されていない場合は null。
         /// </summary>
-        public void Send(Type type, int topId, int sheetId, int clusterId, int templateId)
+        public XElement GetMailSetting(string file)
         {
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 command.Connection = cm.GetConnection();
                 command.CommandText = "SELECT xml_data FROM mst_mail WHERE mail_file_name = :mail_file_name";
-                command.Parameters.Add(DbFactory.CreateParameter("mail_file_name", GetFileName(type)));
+                command.Parameters.Add(DbFactory.CreateParameter("mail_file_name", file));
                 using (DataTable dt = CommandUtility.GetDataSet(command).Tables[0])
                 {
-                    if (dt.Rows.Count == 0 || string.IsNullOrEmpty(dt.Rows[0][0].ToString()))
+                    if (dt.Rows.Count == 0 || string.IsNullOrEmpty(dt.Rows[0][0].ToString())) return null;
+                    return XElement.Parse(dt.Rows[0][0].ToString());
+                }
+            }
+        }
+
+        /// <summary>
+        /// 設定ファイル(mst_mail)を保存します。
+        /// </summary>
+        public void SaveFile(string file, XElement element, string user, string host, DateTime now)
+        {
+            using (DbCommand command = DbFactory.CreateCommand())
+            {
+                command.Connection = cm.GetConnection();
+                command.CommandText = "UPDATE mst_mail SET xml_data = :xml_data WHERE mail_file_name = :mail_file_name";
+                command.Parameters.Add(DbFactory.CreateParameter("xml_data", element.ToString()));
+                command.Parameters.Add(DbFactory.CreateParameter("mail_file_name", file));
+                if (command.ExecuteNonQuery() == 0)
+                {
+                    command.CommandText = "INSERT INTO mst_mail (mail_file_name, xml_data) VALUES (:mail_file_name, :xml_data)";
+                    command.ExecuteNonQuery();
+                }
+            }
+            Global.logger.Info(string.Format("mail setting saved: {0} ({1}@{2} {3:yyyy/MM/dd HH:mm:ss})", file, user, host, now));
+        }
+
+        /// <summary>
+        /// Mail.xml の送信設定を MailSetting に変換します。
+        /// </summary>
+        public MailSetting ConvertMailXml2MailSetting(XElement xml)
+        {
+            int port;
+            return new MailSetting
+            {
+                Server = xml.Element("server")?.Value,
+                Port = int.TryParse(xml.Element("port")?.Value, out port) ? port : (int?)null,
+                User = xml.Element("user")?.Value,
+                Pass = xml.Element("pass")?.Value,
+                Ssl = ToBool(xml.Element("ssl")?.Value),
+                UseOAuth = ToBool(xml.Element("useOAuth")?.Value),
+                OAuthProvider = xml.Element("oauthProvider")?.Value,
+                OAuthClientId = xml.Element("oauthClientId")?.Value,
+                OAuthClientSecret = xml.Element("oauthClientSecret")?.Value,
+                OAuthTenantId = xml.Element("oauthTenantId")?.Value,
+            };
+        }
+
+        private static bool ToBool(string value)
+        {
+            return value == "1" || string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// 通知メールを送信します。テンプレート(templateId、空なら既定)が無い種別や、宛先が無い場合は送信しません。
+        /// 送信結果は conmas_mail_send_log に記録され、送信エラーは呼び出し元に返ります。
+        /// </summary>
+        public void Send(Type type, int topId, int sheetId, int clusterId, string templateId)
+        {
+            XElement setting = GetMailSetting(FILE_MAIL);
+            XElement file = GetMailSetting(GetFileName(type));
+            if (setting == null || file == null)
+            {
+                Global.logger.Debug("mail setting not registered: " + type);
+                return;
+            }
+            if (string.IsNullOrEmpty(templateId)) templateId = file.Attribute("default")?.Value;
+            XElement template = file.Elements("template").FirstOrDefault(t => t.Attribute("id")?.Value == templateId);
+            if (template == null)
+            {
+                Global.logger.Debug(string.Format("mail template not found: {0} id={1}", type, templateId));
+                return;
+            }
+
+            string locale = SystemUtil.GetLocale(cm);
+            var parameters = new Dictionary<string, object>
+            {
+                { "user_id", userId },
+                { "rep_top_id", topId },
+                { "def_top_id", topId },
+                { "rep_sheet_id", sheetId },
+                { "cluster_id", clusterId },
+                { "term_id", terminalInfo == null || string.IsNullOrEmpty(terminalInfo.term_id) ? -1 : int.Parse(terminalInfo.term_id) },
+            };
+
+            // 置換項目: テンプレートの formQuery の結果(1行目) + URL・ログインユーザー・端末情報
+            var values = new Dictionary<string, string>();
+            string queryName = template.Element("formQuery")?.Attribute("type")?.Value;
+            string query = string.IsNullOrEmpty(queryName) ? null : setting.Element("formQuery")?.Element(queryName)?.Value;
+            if (!string.IsNullOrEmpty(query))
+            {
+                using (DataTable dt = Select(query, parameters))
+                {
+                    if (dt.Rows.Count > 0)
                     {
-                        Global.logger.Debug("mail template not registered: " + type);
-                        return;
+                        foreach (DataColumn column in dt.Columns) values[column.ColumnName] = dt.Rows[0][column].ToString();
                     }
                 }
             }
-            // 宛先の決定と送信(MailSend.MailSenderBase)は通知の作業で追加する
-            throw new System.NotSupportedException("mail notification: " + type);
+            values["url"] = string.Format(setting.Element("managerRoot")?.Value ?? string.Empty, urlHost);
+            values["user_id"] = userId;
+            values["user_name"] = string.IsNullOrEmpty(userName) ? SystemUtil.GetUserName(cm, userId) : userName;
+            if (terminalInfo != null)
+            {
+                values["terminal_id"] = terminalInfo.term_id;
+                values["terminal_name"] = terminalInfo.term_name;
+                values["terminal_physical_id"] = terminalInfo.physical_id;
+                values["terminal_remarks"] = terminalInfo.term_remarks;
+                values["applicant"] = terminalInfo.applicant;
+                values["applicant_name"] = terminalInfo.applicant_name;
+                values["applicant_time"] = terminalInfo.applicant_date;
+                values["applicant_comment"] = terminalInfo.applicant_comment;
+            }
+
+            string subject = Replace(Localized(template.Element("form"), "subject", locale), values);
+            string body = Replace(Localized(template.Element("form"), "body", locale), values) + (setting.Element("signature")?.Value ?? string.Empty);
+            string templateName = Localized(template, "name", locale);
+            string priority = template.Attribute("priority")?.Value;
+
+            XElement send = template.Element("send");
+            List<string> to = GetAddresses(setting, send?.Element("to"), parameters);
+            List<string> cc = GetAddresses(setting, send?.Element("cc"), parameters);
+            List<string> bcc = GetAddresses(setting, send?.Element("bcc"), parameters);
+            if (to.Count + cc.Count + bcc.Count == 0)
+            {
+                Global.logger.Debug(string.Format("mail has no destination: {0} id={1}", type, templateId));
+                return;
+            }
+
+            IMailSender sender = MailSenderBase.GetMailSender(cm, userId, ConvertMailXml2MailSetting(setting));
+            string errorMessage = null;
+            try
+            {
+                sender.Send(subject, body, priority, to, cc, bcc);
+            }
+            catch (Exception ex)
+            {
+                errorMessage = ex.Message;
+                throw;
+            }
+            finally
+            {
+                sender.InsertMailSendLog(type.ToString(), templateId, templateName, to, cc, bcc, subject, body, priority, errorMessage);
+            }
+        }
+
+        /// <summary>
+        /// 宛先を解決します。type="direct" は要素の値、それ以外は Mail.xml の send/{type} のSQLが返すアドレスです。
+        /// </summary>
+        private List<string> GetAddresses(XElement setting, XElement addresses, Dictionary<string, object> parameters)
+        {
+            var result = new List<string>();
+            if (addresses == null) return result;
+            foreach (XElement address in addresses.Elements("address"))
+            {
+                string type = address.Attribute("type")?.Value;
+                if (type == "direct")
+                {
+                    if (!string.IsNullOrEmpty(address.Value)) result.Add(address.Value);
+                    continue;
+                }
+                string query = string.IsNullOrEmpty(type) ? null : setting.Element("send")?.Element(type)?.Value;
+                if (string.IsNullOrEmpty(query)) continue;
+                using (DataTable dt = Select(query, parameters))
+                {
+                    foreach (DataRow row in dt.Rows)
+                    {
+                        if (!string.IsNullOrEmpty(row[0].ToString())) result.Add(row[0].ToString());
+                    }
+                }
+            }
+            return result.Distinct().ToList();
+        }
+
+        private DataTable Select(string query, Dictionary<string, object> parameters)
+        {
+            using (DbCommand command = DbFactory.CreateCommand())
+            {
+                command.Connection = cm.GetConnection();
+                command.CommandText = query;
+                foreach (var p in parameters)
+                {
+                    if (query.Contains(":" + p.Key)) command.Parameters.Add(DbFactory.CreateParameter(p.Key, p.Value));
+                }
+                return CommandUtility.GetDataSet(command).Tables[0];
+            }
+        }
+
+        private static string Localized(XElement parent, string name, string locale)
+        {
+            if (parent == null) return string.Empty;
+            XElement element = parent.Elements(name).FirstOrDefault(e => e.Attribute("locale")?.Value == locale) ?? parent.Element(name);
+            return element?.Value ?? string.Empty;
+        }
+
+        /// <summary>
+        /// {項目名} を値に置き換えます。項目に無い {…} はそのまま残ります。
+        /// </summary>
+        private static string Replace(string text, Dictionary<string, string> values)
+        {
+            foreach (var v in values) text = text.Replace("{" + v.Key + "}", v.Value ?? string.Empty);
+            return text;
         }
     }
 }

@@ -1,3 +1,11 @@
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Xml.Linq;
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.Standard.Db;
 
@@ -5,7 +13,8 @@ namespace Wellarix.BrilaTra.Common
 {
     /// <summary>
     /// Webhook 通知
-    /// 連携設定は mst_external_linkage の "webhook" 行です。
+    /// 連携設定は mst_external_linkage の "webhook" 行です: templates/template(NoticeTemplate)に
+    /// 属性 type(WebhookType: StandardWebhook / StandardWebhookForSlack / GeneralWebhook)、method(RequestType、既定 POST)と要素 url。
     /// </summary>
     public class Webhook
     {
@@ -15,6 +24,11 @@ namespace Wellarix.BrilaTra.Common
         private readonly ConnectionManager cm;
         private readonly string userId;
         private readonly string hostName;
+
+        public Webhook(ConnectionManager cm)
+        {
+            this.cm = cm;
+        }
 
         public Webhook(ConnectionManager cm, string userId, string hostName)
         {
@@ -33,11 +47,86 @@ namespace Wellarix.BrilaTra.Common
         }
 
         /// <summary>
-        /// 通知送信(送信処理は Webhook 連携の作業で追加する)
+        /// Webhook が連携されているか(接続設定 "db" のデータベース)
+        /// </summary>
+        public static bool isLinked()
+        {
+            using (var manager = new ConnectionManager(ConfigurationManager.ConnectionStrings["db"].ConnectionString))
+            {
+                return isLinked(manager);
+            }
+        }
+
+        /// <summary>
+        /// 帳票の指定テンプレートID(top の completeWebhook / editWebhook、未指定は既定)
+        /// </summary>
+        public string GetTemplateIds(XElement top, TemplateKey templateKey)
+        {
+            string element = templateKey == TemplateKey.Complete ? "completeWebhook" : templateKey == TemplateKey.Edit ? "editWebhook" : string.Empty;
+            return NoticeTemplate.TemplateIds(NoticeTemplate.GetSetting(cm, key), top, element, templateKey);
+        }
+
+        /// <summary>
+        /// 値が変わり、フィルター条件(management/webhook)に合うクラスターの変更通知を送信待ちリストに追加します。
+        /// </summary>
+        public void AppendSendData(string beforeValue, string currentValue, int topId, int sheetId, XElement xCluster, ref List<WebhookSendData> webhookSendDatas)
+        {
+            string ids = NoticeTemplate.ChangeTemplateIds(key, beforeValue, currentValue, xCluster);
+            if (ids != null) webhookSendDatas.Add(new WebhookSendData(TemplateKey.Change, topId, sheetId, int.Parse(xCluster.Element("clusterId").Value), ids));
+        }
+
+        /// <summary>
+        /// 種別の既定テンプレートで通知します。
         /// </summary>
         public void Send(TemplateKey templateKey, int topId)
         {
-            throw new System.NotSupportedException("webhook notification: " + templateKey);
+            Send(templateKey, topId, NoticeTemplate.DefaultIds(NoticeTemplate.GetSetting(cm, key), templateKey), "rep");
+        }
+
+        /// <summary>
+        /// テンプレート(カンマ区切りのID)ごとに、その URL へ通知します。target は "rep"(帳票)または "def"(定義)。
+        /// </summary>
+        public void Send(TemplateKey templateKey, int topId, string templateIds, string target)
+        {
+            XElement setting = NoticeTemplate.GetSetting(cm, key);
+            if (setting == null || string.IsNullOrEmpty(templateIds)) return;
+            var values = NoticeTemplate.Values(cm, target, topId, -1, -1, userId, hostName);
+            var ids = templateIds.Split(',');
+            foreach (XElement template in NoticeTemplate.Templates(setting, templateKey).Where(t => ids.Contains(t.Attribute("id").Value)))
+            {
+                string content = NoticeTemplate.Replace(template.Element("content")?.Value ?? string.Empty, values);
+                WebhookType type;
+                if (!Enum.TryParse(template.Attribute("type")?.Value, out type)) type = WebhookType.GeneralWebhook;
+                string body;
+                switch (type)
+                {
+                    case WebhookType.StandardWebhookForSlack:
+                        body = new JObject { ["text"] = content }.ToString();
+                        break;
+                    case WebhookType.StandardWebhook:
+                        body = new JObject { ["key"] = templateKey.ToString(), ["target"] = target, ["id"] = topId, ["text"] = content }.ToString();
+                        break;
+                    default:
+                        body = content;
+                        break;
+                }
+                RequestType method;
+                if (!Enum.TryParse(template.Attribute("method")?.Value, true, out method)) method = RequestType.POST;
+                using (var client = new WebClient())
+                {
+                    string url = template.Element("url").Value;
+                    if (method == RequestType.GET)
+                    {
+                        client.DownloadData(url);
+                    }
+                    else
+                    {
+                        client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                        client.UploadData(url, method.ToString(), Encoding.UTF8.GetBytes(body));
+                    }
+                }
+                Global.logger.Info(string.Format("webhook sent: {0} template={1} {2}", templateKey, template.Attribute("id").Value, template.Element("url").Value));
+            }
         }
     }
 }

@@ -37,6 +37,21 @@ namespace Wellarix.BrilaTra.Common
         /// <summary>
         /// リザーブ
         /// </summary>
-        Other
+        Other,
+
+        /// <summary>
+        /// 標準形式(JSON: key, target, id, text)
+        /// </summary>
+        StandardWebhook,
+
+        /// <summary>
+        /// 標準形式(Slack の Incoming Webhook: text)
+        /// </summary>
+        StandardWebhookForSlack,
+
+        /// <summary>
+        /// 汎用(テンプレートの本文をそのまま送信)
+        /// </summary>
+        GeneralWebhook
     }
 }

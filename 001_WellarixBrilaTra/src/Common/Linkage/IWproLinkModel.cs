@@ -25,7 +25,13 @@ namespace Wellarix.BrilaTra.Common.Linkage.IWpro
         /// </summary>
         Success,
         Retrying,
-        Failure
+        Failure,
+        /// <summary>失敗(上限未満): 次回に再送する</summary>
+        NG = Retrying,
+        Failed = Retrying,
+        /// <summary>失敗(上限到達): 再送しない</summary>
+        Error = Failure,
+        Aborted = Failure
     }
 
 

@@ -9,6 +9,8 @@ namespace Wellarix.BrilaTra.Common.MailSend
         /// Values start at 1, so a default of 0 matches no sender kind.
         /// </summary>
         OAuthGoogle        = 1,
-        OAuthMicrosoft     = 2
+        OAuthMicrosoft     = 2,
+        GOOGLE             = OAuthGoogle,
+        MICROSOFT          = OAuthMicrosoft
     }
 }

@@ -298,6 +298,14 @@ namespace Wellarix.BrilaTra.Biz
         /// </summary>
         public bool HasFdEditRole()
         {
+            return HasFdEditRole(documentId, userId);
+        }
+
+        /// <summary>
+        /// ユーザーがFD文書の編集権限(common_document_irfd_role.role_irfd_update)を持つかを判定します。管理者は常に true。
+        /// </summary>
+        public bool HasFdEditRole(int documentId, string userId)
+        {
             if (userId == ConMasUtility.GetConmasAdminUserId()) return true;
             using (DbCommand command = DbFactory.CreateCommand())
             {
@@ -351,7 +359,7 @@ namespace Wellarix.BrilaTra.Biz
                      log_gps_lat, log_gps_lon, log_gps_alt, sys_regist_term, sys_regist_user, sys_update_term, sys_update_user)
                 VALUES
                     (:document_id, :document_name, :document_kbn, {2} :log_date, :log_user,
-                     (SELECT user_name FROM mst_user WHERE user_id = :log_user), :log_term, NULL,
+                     (SELECT user_name FROM mst_user WHERE user_id = CAST(:log_user AS varchar)), :log_term, NULL,
                      :log_gps_lat, :log_gps_lon, :log_gps_alt, :sys_term, :log_user, :sys_term, :log_user)",
                 kbn == LogOutputKbn.Refer ? "log_library_refer" : "log_library_download",
                 kbn == LogOutputKbn.Refer ? "document_top_id," : string.Empty,

@@ -272,6 +272,21 @@ namespace Wellarix.BrilaTra.Common.Linkage.IWpro
         }
 
         /// <summary>
+        /// 出力先フォルダの設定でその場でアップロードします(失敗は再送しません)。
+        /// </summary>
+        public bool UploadFiles(List<string> filePathList, Func<string, string> replaceFolderNameFunc)
+        {
+            var uploadInfo = new UploadInfo
+            {
+                BaseFolderId = defExternalOutputFolder.BaseFolderId,
+                OutputFolderPath = replaceFolderNameFunc == null ? defExternalOutputFolder.OutputFolderPath : replaceFolderNameFunc(defExternalOutputFolder.OutputFolderPath),
+                Files = filePathList,
+                IReporterUserId = userId,
+            };
+            return UploadFiles(uploadInfo, 1) == IWproLinkStatus.Success;
+        }
+
+        /// <summary>
         /// Returns Success only when every file is logged; the first failure stops the loop and
         /// returns NG, or Error once the retry limit is reached.
         /// </summary>
