@@ -82,6 +82,8 @@ namespace ConMasClient
 			this.Title = La.LblAppTitle;
 			this.cbxChangeXlsx.Content = La.CbxImportDefinitionExcelCom;
 			this.cbxChangeXlsx.IsChecked = LibConMasConfig.Instance.ImportDefinitionExcelCom;
+			// Excel ライセンスが無い場合は Excel の取り込みを使えない
+			this.menuFromExcel.IsEnabled = login != null && login.ExcelLicense;
 			RefreshLocalList();
 		}
 
@@ -194,6 +196,38 @@ namespace ConMasClient
 				sheets.Add(br);
 			}
 			OpenDefinition(sheets, -1, dlg.ReportName);
+		}
+
+		/// <summary>
+		/// Excel 帳票定義（コメントでクラスターを指定したブック）から、作業フォルダー（ユーザー設定フォルダーの temp）に
+		/// 定義 XML と背景 PDF を作る
+		/// </summary>
+		private void menuFromExcel_Click(object sender, RoutedEventArgs e)
+		{
+			var ofd = new OpenFileDialog { Filter = "Excel|*.xlsx;*.xls" };
+			if (ofd.ShowDialog(this) != true)
+			{
+				return;
+			}
+			string xlsxFileName, settingXml;
+			if (!Common.ExcelProcessor.ExcelProcessorDevExpress.PreProcess(this, ofd.FileName, out xlsxFileName, out settingXml))
+			{
+				return;
+			}
+			try
+			{
+				string outputDirectory = Path.Combine(LibConMas.LibConMas.UserConfigDirectory, "temp");
+				new Common.ExcelProcessor.ExcelProcessorDevExpress(xlsxFileName, outputDirectory).ProcessExcelFile();
+			}
+			catch (Common.ExcelProcessor.ExcelProcessorException ex)
+			{
+				Common.MessageBox.Error(string.Join("\n", new[] { ex.Code.ToString() }.Concat(ex.Errors)));
+			}
+			catch (Exception ex)
+			{
+				Log.Error(Section, ex.ToString());
+				Common.MessageBox.Error(ex.Message);
+			}
 		}
 
 		private void menuSaveLocal_Click(object sender, RoutedEventArgs e)

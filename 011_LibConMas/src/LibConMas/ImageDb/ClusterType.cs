@@ -204,7 +204,13 @@ namespace LibConMas.ImageDb
 		Mask = 900,
 
 		/// <summary>不明999</summary>
-		Unknown = 999
+		Unknown = 999,
+
+		// 以下は Excel の計算式変換（014 AnalyzeExcelFunction）が参照先の判定に名前で使う、別版のクラスタ種別。
+		// この版では作られない（IsClusterEnabled は false）ので、比較は常に不一致になる。
+		CHA_INPUT = 1001, IMAGE_INPUT, CHECKMARK_INPUT, INPUT_SELECT, POWER_INPUT, POWER_SUM, POWER_SUM_PERCENTAGE,
+		IP_FREE_INPUT, WIDE_IMAGE_INPUT, REFLECTION, DIAGNOSIS_SEQ, BAR_GRAPH, LINE_GRAPH, COMBINATION_GRAPH, DONUT_GRAPH,
+		PIE_GRAPH, PLOT_GRAPH, SCATTER_CHART, BUBBLE_CHART, GANTT_CHART, RADAR_CHART, FUNNEL_CHART
 	}
 
 

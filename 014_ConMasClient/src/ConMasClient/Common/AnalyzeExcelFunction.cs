@@ -9,7 +9,7 @@
  * column letters and numbers. CreateDisplayCalculation and ChangeIfFunction are separate character
  * scanners that produce display text and IF conditions. TopReports, EditTopReportId and
  * EditSheetNo must be set before any conversion, and NoMessage latches so that a rejected
- * CAL_SLIDE formula reports its error only once.
+ * TimeCalculate formula reports its error only once.
  */
 using System;
 using System.Collections.Generic;
@@ -20,6 +20,7 @@ using ConMasClient.Data;
 
 
 using LibConMas.ImageDb;
+using TopReport = ConMasClient.Data.TopReport;
 
 namespace ConMasClient.Common
 {
@@ -88,7 +89,7 @@ namespace ConMasClient.Common
         /// DisplayFunction holds the form shown to users. stExcelCal may start with '=', and
         /// stMyCell is the A1 address of the formula's own cell, which serves as the origin for
         /// R[n]C[n] references. type selects which cluster kinds may be referenced and, for
-        /// CAL_SLIDE, applies the extra shape checks first.
+        /// TimeCalculate, applies the extra shape checks first.
         /// </summary>
         public CalculateFunction ChangeCalculation(string stExcelCal, string stMyCell, ClusterType type)
         {
@@ -115,7 +116,7 @@ namespace ConMasClient.Common
             //具体
             //SUM(),SUM()以外(+,-,*,/)
             //======制御式のとき======
-            if (type == ClusterType.CAL_SLIDE)
+            if (type == ClusterType.TimeCalculate)
             {
 
 
@@ -132,7 +133,7 @@ namespace ConMasClient.Common
                         NoMessage = true;
                     }
 
-                    // Any CAL_SLIDE formula that contains SUM is refused outright, and the result
+                    // Any TimeCalculate formula that contains SUM is refused outright, and the result
                     // keeps its empty Function.
                     return calculateFunction;
                 }
@@ -146,7 +147,7 @@ namespace ConMasClient.Common
                     //指定するセルに演算子のチェック
                     if (!NoMessage)
                     {
-                        // CAL_SLIDE formulas may not use +, * or /. Together with the two minus
+                        // TimeCalculate formulas may not use +, * or /. Together with the two minus
                         // checks that follow, only a single subtraction such as "B2-B1" is
                         // accepted.
                         MessageBox.Error(La.MainMessageEdit63);
@@ -165,7 +166,7 @@ namespace ConMasClient.Common
                     //指定するセルに演算子のチェック
                     if (!NoMessage)
                     {
-                        // A CAL_SLIDE formula without any minus sign, for example a bare "B2", is
+                        // A TimeCalculate formula without any minus sign, for example a bare "B2", is
                         // refused the same way.
                         MessageBox.Error(La.MainMessageEdit63);
 
@@ -1137,11 +1138,11 @@ namespace ConMasClient.Common
                                     // of other kinds inside the rectangle are left out of the sum.
                                     if (blankReport.Clusters[ee].ClusterType == ClusterType.CHA_INPUT
                                         || blankReport.Clusters[ee].ClusterType == ClusterType.IMAGE_INPUT
-                                        || blankReport.Clusters[ee].ClusterType == ClusterType.ROUND_INPUT
+                                        || blankReport.Clusters[ee].ClusterType == ClusterType.Calculate
                                         || blankReport.Clusters[ee].ClusterType == ClusterType.BAR_GRAPH
                                         || blankReport.Clusters[ee].ClusterType == ClusterType.LINE_GRAPH
                                         || blankReport.Clusters[ee].ClusterType == ClusterType.COMBINATION_GRAPH
-                                        || blankReport.Clusters[ee].ClusterType == ClusterType.CAL_SLIDE
+                                        || blankReport.Clusters[ee].ClusterType == ClusterType.TimeCalculate
                                         || blankReport.Clusters[ee].ClusterType == ClusterType.CHECKMARK_INPUT
                                         || blankReport.Clusters[ee].ClusterType == ClusterType.DONUT_GRAPH
 
@@ -1468,27 +1469,27 @@ namespace ConMasClient.Common
                     BlankReport mySheet = tr.Sheets[sheetNo - 1];
                     for (int i = 0; i < mySheet.Clusters.Count(); i++)
                     {
-                        // For ROUND_INPUT only the listed kinds can be referenced, and any other
+                        // For Calculate only the listed kinds can be referenced, and any other
                         // cluster at the same address is passed over.
-                        if (type == ClusterType.ROUND_INPUT)
+                        if (type == ClusterType.Calculate)
                         {
                             if (mySheet.Clusters[i].ClusterType != ClusterType.SCATTER_CHART
                                  && mySheet.Clusters[i].ClusterType != ClusterType.BUBBLE_CHART
                                  && mySheet.Clusters[i].ClusterType != ClusterType.CHA_INPUT
                                  && mySheet.Clusters[i].ClusterType != ClusterType.IMAGE_INPUT
-                                 && mySheet.Clusters[i].ClusterType != ClusterType.ROUND_INPUT
+                                 && mySheet.Clusters[i].ClusterType != ClusterType.Calculate
                                  && mySheet.Clusters[i].ClusterType != ClusterType.COMBINATION_GRAPH
                                  && mySheet.Clusters[i].ClusterType != ClusterType.CHECKMARK_INPUT
                                  && mySheet.Clusters[i].ClusterType != ClusterType.PIE_GRAPH
                                  && mySheet.Clusters[i].ClusterType != ClusterType.INPUT_SELECT
                                  && mySheet.Clusters[i].ClusterType != ClusterType.POWER_INPUT
-                                  && mySheet.Clusters[i].ClusterType != ClusterType.HORIZONTAL_GRAPH
+                                  && mySheet.Clusters[i].ClusterType != ClusterType.Time
                                   && mySheet.Clusters[i].ClusterType != ClusterType.PLOT_GRAPH
                                   && mySheet.Clusters[i].ClusterType != ClusterType.DONUT_GRAPH
                                   && mySheet.Clusters[i].ClusterType != ClusterType.LINE_GRAPH
                                   && mySheet.Clusters[i].ClusterType != ClusterType.BAR_GRAPH
                                   && mySheet.Clusters[i].ClusterType != ClusterType.GANTT_CHART
-                                  && mySheet.Clusters[i].ClusterType != ClusterType.CAL_SLIDE
+                                  && mySheet.Clusters[i].ClusterType != ClusterType.TimeCalculate
                                   && mySheet.Clusters[i].ClusterType != ClusterType.REFLECTION
                                   && mySheet.Clusters[i].ClusterType != ClusterType.RADAR_CHART
                                   && mySheet.Clusters[i].ClusterType != ClusterType.POWER_SUM
@@ -1519,10 +1520,10 @@ namespace ConMasClient.Common
                                 }
                             }
                         }
-                        else if (type == ClusterType.CAL_SLIDE)
+                        else if (type == ClusterType.TimeCalculate)
                         {
-                            // For CAL_SLIDE only HORIZONTAL_GRAPH clusters can be referenced.
-                            if (mySheet.Clusters[i].ClusterType != ClusterType.HORIZONTAL_GRAPH)
+                            // For TimeCalculate only Time clusters can be referenced.
+                            if (mySheet.Clusters[i].ClusterType != ClusterType.Time)
                             {
                                 continue;
                             }
@@ -1552,19 +1553,19 @@ namespace ConMasClient.Common
                                      || mySheet.Clusters[i].ClusterType == ClusterType.BUBBLE_CHART
                                      || mySheet.Clusters[i].ClusterType == ClusterType.CHA_INPUT
                                      || mySheet.Clusters[i].ClusterType == ClusterType.IMAGE_INPUT
-                                     || mySheet.Clusters[i].ClusterType == ClusterType.ROUND_INPUT
+                                     || mySheet.Clusters[i].ClusterType == ClusterType.Calculate
                                      || mySheet.Clusters[i].ClusterType == ClusterType.COMBINATION_GRAPH
                                      || mySheet.Clusters[i].ClusterType == ClusterType.CHECKMARK_INPUT
                                     || mySheet.Clusters[i].ClusterType == ClusterType.PIE_GRAPH
                                      || mySheet.Clusters[i].ClusterType == ClusterType.INPUT_SELECT
                                      || mySheet.Clusters[i].ClusterType == ClusterType.POWER_INPUT
-                                      || mySheet.Clusters[i].ClusterType == ClusterType.HORIZONTAL_GRAPH
+                                      || mySheet.Clusters[i].ClusterType == ClusterType.Time
                                       || mySheet.Clusters[i].ClusterType == ClusterType.PLOT_GRAPH
                                       || mySheet.Clusters[i].ClusterType == ClusterType.DONUT_GRAPH
                                       || mySheet.Clusters[i].ClusterType == ClusterType.LINE_GRAPH
                                       || mySheet.Clusters[i].ClusterType == ClusterType.BAR_GRAPH
                                       || mySheet.Clusters[i].ClusterType == ClusterType.GANTT_CHART
-                                      || mySheet.Clusters[i].ClusterType == ClusterType.CAL_SLIDE
+                                      || mySheet.Clusters[i].ClusterType == ClusterType.TimeCalculate
                                       || mySheet.Clusters[i].ClusterType == ClusterType.REFLECTION
                                       || mySheet.Clusters[i].ClusterType == ClusterType.RADAR_CHART
                                       || mySheet.Clusters[i].ClusterType == ClusterType.POWER_SUM
@@ -1589,20 +1590,20 @@ namespace ConMasClient.Common
                                      || mySheet.Clusters[i].ClusterType == ClusterType.BUBBLE_CHART
                                      || mySheet.Clusters[i].ClusterType == ClusterType.CHA_INPUT
                                      || mySheet.Clusters[i].ClusterType == ClusterType.IMAGE_INPUT
-                                     || mySheet.Clusters[i].ClusterType == ClusterType.ROUND_INPUT
-                                     || mySheet.Clusters[i].ClusterType == ClusterType.CAL_SLIDE
+                                     || mySheet.Clusters[i].ClusterType == ClusterType.Calculate
+                                     || mySheet.Clusters[i].ClusterType == ClusterType.TimeCalculate
                                      || mySheet.Clusters[i].ClusterType == ClusterType.COMBINATION_GRAPH
                                      || mySheet.Clusters[i].ClusterType == ClusterType.CHECKMARK_INPUT
                                     || mySheet.Clusters[i].ClusterType == ClusterType.PIE_GRAPH
                                      || mySheet.Clusters[i].ClusterType == ClusterType.INPUT_SELECT
                                      || mySheet.Clusters[i].ClusterType == ClusterType.POWER_INPUT
-                                      || mySheet.Clusters[i].ClusterType == ClusterType.HORIZONTAL_GRAPH
+                                      || mySheet.Clusters[i].ClusterType == ClusterType.Time
                                       || mySheet.Clusters[i].ClusterType == ClusterType.PLOT_GRAPH
                                       || mySheet.Clusters[i].ClusterType == ClusterType.DONUT_GRAPH
                                       || mySheet.Clusters[i].ClusterType == ClusterType.LINE_GRAPH
                                       || mySheet.Clusters[i].ClusterType == ClusterType.BAR_GRAPH
                                       || mySheet.Clusters[i].ClusterType == ClusterType.GANTT_CHART
-                                      || mySheet.Clusters[i].ClusterType == ClusterType.CAL_SLIDE
+                                      || mySheet.Clusters[i].ClusterType == ClusterType.TimeCalculate
                                       || mySheet.Clusters[i].ClusterType == ClusterType.REFLECTION
                                       || mySheet.Clusters[i].ClusterType == ClusterType.RADAR_CHART
                                       || mySheet.Clusters[i].ClusterType == ClusterType.POWER_SUM
@@ -1620,8 +1621,8 @@ namespace ConMasClient.Common
                         else
                         {
                             //Dia以外
-                            if (mySheet.Clusters[i].ClusterType == ClusterType.ROUND_INPUT
-                                || mySheet.Clusters[i].ClusterType == ClusterType.CAL_SLIDE
+                            if (mySheet.Clusters[i].ClusterType == ClusterType.Calculate
+                                || mySheet.Clusters[i].ClusterType == ClusterType.TimeCalculate
                                 || mySheet.Clusters[i].ClusterType == ClusterType.RADAR_CHART
                                 || mySheet.Clusters[i].ClusterType == ClusterType.POWER_SUM
                                  || mySheet.Clusters[i].ClusterType == ClusterType.FUNNEL_CHART
@@ -1673,9 +1674,9 @@ namespace ConMasClient.Common
         public string ChangeStringForCalculateArgument(string stCell, int sheetNo, ClusterType type, string funcName, int argument)
         {
             // Works like ChangeStringForCalculate, but the allowed cluster kinds depend on the
-            // function name and the argument position. Only type ROUND_INPUT is handled; any other
+            // function name and the argument position. Only type Calculate is handled; any other
             // type, function or position falls through to CheckClusterString. For EDATE argument
-            // 1, only ROUND_INPUT, INPUT_SELECT, POWER_INPUT, POWER_SUM and POWER_SUM_PERCENTAGE
+            // 1, only Calculate, INPUT_SELECT, POWER_INPUT, POWER_SUM and POWER_SUM_PERCENTAGE
             // clusters match.
             if (stCell == "")
             {
@@ -1703,13 +1704,13 @@ namespace ConMasClient.Common
                     BlankReport mySheet = tr.Sheets[sheetNo - 1];
                     for (int i = 0; i < mySheet.Clusters.Count(); i++)
                     {
-                        if (type == ClusterType.ROUND_INPUT)
+                        if (type == ClusterType.Calculate)
                         {
                             if (funcName == "EDATE")
                             {
                                 if (argument == 1)
                                 {
-                                    if (mySheet.Clusters[i].ClusterType != ClusterType.ROUND_INPUT
+                                    if (mySheet.Clusters[i].ClusterType != ClusterType.Calculate
                                      && mySheet.Clusters[i].ClusterType != ClusterType.INPUT_SELECT
                                      && mySheet.Clusters[i].ClusterType != ClusterType.POWER_INPUT
                                      && mySheet.Clusters[i].ClusterType != ClusterType.POWER_SUM
@@ -1739,7 +1740,7 @@ namespace ConMasClient.Common
                                     //セレクト以外
                                     if (mySheet.Clusters[i].ClusterType != ClusterType.CHA_INPUT
                                     && mySheet.Clusters[i].ClusterType != ClusterType.IMAGE_INPUT
-                                    && mySheet.Clusters[i].ClusterType != ClusterType.ROUND_INPUT
+                                    && mySheet.Clusters[i].ClusterType != ClusterType.Calculate
                                     && mySheet.Clusters[i].ClusterType != ClusterType.CHECKMARK_INPUT
                                     && mySheet.Clusters[i].ClusterType != ClusterType.DONUT_GRAPH
                                     && mySheet.Clusters[i].ClusterType != ClusterType.LINE_GRAPH
@@ -2674,10 +2675,10 @@ namespace ConMasClient.Common
                         {
                             parsedCell = ChangeRCparentToAlphabet(parentCell, stMyCell);
                         }
-                        // A single cell is resolved with the ROUND_INPUT rule. An empty result (a
+                        // A single cell is resolved with the Calculate rule. An empty result (a
                         // number, or no cluster at that address) keeps the argument as written, so
                         // "5" stays 5.
-                        var sumClusterNo = ChangeStringForCalculate(parsedCell, mySheetNo, ClusterType.ROUND_INPUT);
+                        var sumClusterNo = ChangeStringForCalculate(parsedCell, mySheetNo, ClusterType.Calculate);
 
                         if (sumClusterNo == "")
                         {
@@ -2772,9 +2773,9 @@ namespace ConMasClient.Common
                                 for (int ee = 0; ee < blankReport.Clusters.Count(); ee++)
                                 {
                                     if (blankReport.Clusters[ee].ClusterType == ClusterType.CHA_INPUT
-                                        || blankReport.Clusters[ee].ClusterType == ClusterType.IMAGE_INPUT || blankReport.Clusters[ee].ClusterType == ClusterType.ROUND_INPUT
+                                        || blankReport.Clusters[ee].ClusterType == ClusterType.IMAGE_INPUT || blankReport.Clusters[ee].ClusterType == ClusterType.Calculate
                                         || blankReport.Clusters[ee].ClusterType == ClusterType.BAR_GRAPH || blankReport.Clusters[ee].ClusterType == ClusterType.LINE_GRAPH || blankReport.Clusters[ee].ClusterType == ClusterType.COMBINATION_GRAPH
-                                         || blankReport.Clusters[ee].ClusterType == ClusterType.CAL_SLIDE
+                                         || blankReport.Clusters[ee].ClusterType == ClusterType.TimeCalculate
                                           || blankReport.Clusters[ee].ClusterType == ClusterType.DONUT_GRAPH
                                         || blankReport.Clusters[ee].ClusterType == ClusterType.CHECKMARK_INPUT
                                         )
@@ -3006,7 +3007,7 @@ namespace ConMasClient.Common
                         }
 
                         //R123C123 --> A123
-                        string errorString = ChangeStringForCalculate(dd, mySheetNo, ClusterType.ROUND_INPUT);
+                        string errorString = ChangeStringForCalculate(dd, mySheetNo, ClusterType.Calculate);
 
                         if (errorString == "")
                         {

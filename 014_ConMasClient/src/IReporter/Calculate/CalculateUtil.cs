@@ -20,6 +20,7 @@ using ConMasClient.Data;
 using ConMasClient.Common;
 using LibConMas;
 using LibConMas.ImageDb;
+using TopReport = ConMasClient.Data.TopReport;
 
 namespace IReporter.Calculate
 {
@@ -41,7 +42,7 @@ namespace IReporter.Calculate
         /// processed.
         /// </summary>
         private AnalyzeExcelFunction _aef = null;
-        private ClusterType _clusterType = null;
+        private ClusterType _clusterType;
         private string _sheetName = null;
         private string _cell = null;
         private string _cellFunc = null;

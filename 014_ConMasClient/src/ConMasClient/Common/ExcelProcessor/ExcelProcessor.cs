@@ -47,6 +47,12 @@ namespace ConMasClient.Common.ExcelProcessor
         {
             this.Code = errorCode;
         }
+        public ExcelProcessorException(ErrorCode errorCode, params string[] errors)
+               : base("")
+        {
+            this.Code = errorCode;
+            this.Errors = errors;
+        }
     }
 
 
@@ -92,6 +98,19 @@ namespace ConMasClient.Common.ExcelProcessor
         public string CarbonCopyCell { get; set; }
 
         public readonly string DefClusterType = "";
+
+        /// <summary>
+        /// シート番号・セル位置・セルアドレスとコメント文字列からクラスターを作る
+        /// </summary>
+        public Cluster(int sheetNo, int rowIndex, int colIndex, string cellAddress, string comment)
+        {
+            this.SheetNo = sheetNo;
+            this.RowIndex = rowIndex;
+            this.ColIndex = colIndex;
+            this.CellAddress = cellAddress;
+            this.RemarksValue = new string[10];
+            ParseCommentText(comment);
+        }
 
         private void ParseCommentText(String comment)
         {

@@ -18,7 +18,6 @@ using RalviZo.Lib;
 using PdfiumViewer;
 using System.Windows;
 using System.Linq;
-using ConMasClient.View.Explorer.Windows;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
 using System.ComponentModel;
@@ -73,7 +72,7 @@ public abstract class ExcelProcessorBase {
     public abstract T LoadWorkbook<T>() where T : class;
     public abstract void RegisterCommentCells<T>(ref T workbook) where T : class;
     public abstract void CloseWorkbook<T>(ref T workbook) where T : class;
-    protected abstract (string, string) GetCellAlignment<T>(T range) where T : class;
+    protected abstract (string horizontalAlignment, string verticalAlignment) GetCellAlignment<T>(T range) where T : class;
     public abstract void ModifyCells();
     public abstract void SaveAsPdf(string filePath, string pdfPath);
     public abstract void WipeClusterCells();

@@ -1011,7 +1011,7 @@ namespace ConMasClient.Common.ExcelProcessor
                         string fileName = string.Format(outputImageDir, i);
 
                         // Each bitmap is disposed right after it is saved as PNG.
-                        using (Image image = pro.CreateBitmap(i, param))
+                        using (System.Drawing.Image image = pro.CreateBitmap(i, param))
                         {
                             image.Save(fileName, System.Drawing.Imaging.ImageFormat.Png);
                         }
