@@ -8,7 +8,7 @@ namespace ConMasWeb.Rests
     using Wellarix.BrilaTra.Biz;
     using Wellarix.BrilaTra.Biz.API;
     using Wellarix.BrilaTra.Common;
-    using Wellarix.BrilaTra.Common.OperationLogData;
+    using static Wellarix.BrilaTra.Common.OperationLogData;
     using Wellarix.BrilaTra.Util;
     using Wellarix.BrilaTra.WebPage;
 

@@ -11,7 +11,7 @@ using Wellarix.BrilaTra.Auth;
 using Wellarix.BrilaTra.WebPage;
 using Wellarix.BrilaTra.Util;
 using Wellarix.BrilaTra.Common;
-using Wellarix.BrilaTra.Common.OperationLogData;
+using static Wellarix.BrilaTra.Common.OperationLogData;
 using Wellarix.BrilaTra.Biz.API;
 using Wellarix.BrilaTra.Auth.Azure;
 using Wellarix.Standard.Auth;

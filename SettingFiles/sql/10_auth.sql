@@ -101,6 +101,10 @@ CREATE TABLE mst_terminal (
   applicant_date timestamp,
   applicant_comment text,
   use_biometrics numeric(1,0) DEFAULT 0,
+  use_scandit numeric(1,0) DEFAULT 0,
+  use_edgeocr numeric(1,0) DEFAULT 0,
+  mobileiron_user_id varchar(100),
+  mobileiron_password varchar(200),
   deleted numeric(1,0) NOT NULL DEFAULT 0,
   sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
   sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now()
@@ -133,4 +137,20 @@ CREATE TABLE operation_log (
   session_id varchar(100),
   log_remarks text,
   log_time timestamp DEFAULT now()
+);
+
+-- ユーザーアカウント操作ログ (Common/UserAccountOperationLog: 項目ごとの登録・更新・削除、UserAccountOperationLogData の列)
+CREATE TABLE user_account_operation_log (
+  log_id serial PRIMARY KEY,
+  operation_type varchar(20),
+  operation_content varchar(100),
+  app_type varchar(20),
+  user_id varchar(100),
+  user_name varchar(200),
+  term_id varchar(100),
+  physical_id varchar(200),
+  term_name varchar(200),
+  client_ip_address varchar(100),
+  log_time timestamp DEFAULT now(),
+  update_user_id varchar(100)
 );

@@ -1,6 +1,9 @@
 -- 再適用できるよう、この領域のテーブルを先に削除する
-DROP TABLE IF EXISTS mst_holiday, rep_schedule_group, rep_schedule_user, rep_schedule, mst_task, rep_lock, rep_role, rep_cluster_refer, rep_cluster_role, rep_cluster, rep_sheet, rep_current, rep_top CASCADE;
-DROP SEQUENCE IF EXISTS rep_top_rep_top_id_seq, rep_sheet_rep_sheet_id_seq, rep_schedule_schedule_id_seq;
+DROP TABLE IF EXISTS rep_layer, rep_layer_draw_image, rep_cluster_draw_image, def_cluster_role, def_cluster_refer, rep_report_master,
+  def_auto_numbering_reset_setting, log_auto_numbering, binder_def, binder_def_dest, binder_def_mapping_cluster, binder_def_mapping_table,
+  binder_rep, binder_rep_src, binder_rep_dest,
+  mst_holiday, rep_schedule_group, rep_schedule_user, rep_schedule, mst_task, rep_lock, rep_role, rep_cluster_refer, rep_cluster_role, rep_cluster, rep_sheet, rep_current, rep_top CASCADE;
+DROP SEQUENCE IF EXISTS log_auto_numbering_log_id_seq, binder_def_binder_def_id_seq, binder_rep_binder_rep_id_seq, rep_top_rep_top_id_seq, rep_sheet_rep_sheet_id_seq, rep_schedule_schedule_id_seq;
 
 -- 帳票定義・帳票のトップ情報 (002 Wellarix.ConMasCooperationTable: 連動テーブルの作成元)
 CREATE TABLE IF NOT EXISTS def_top
@@ -184,3 +187,112 @@ CREATE TABLE mst_holiday
     sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
     CONSTRAINT mst_holiday_pkey PRIMARY KEY (holiday_id)
 );
+
+-- 帳票定義の設定で、報告書の保存・取得が読む列 (ReportBiz.xml getData/xmlData)
+ALTER TABLE def_top ADD COLUMN IF NOT EXISTS use_identification numeric(2,0);
+
+-- 報告書のレイヤー (ReportBiz.UpdateLayer、ConMasUtility.GetLeyerComment)
+CREATE TABLE rep_layer
+(
+    rep_sheet_id integer NOT NULL, layer_id integer NOT NULL, rep_top_id integer, rep_sheet_no integer,
+    image_file bytea, binary_file bytea, input_value text, input_parameters text,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT rep_layer_pkey PRIMARY KEY (rep_sheet_id, layer_id)
+);
+-- フリードローの描画画像 (一時画像 tempLayerDrawImage / tempClusterDrawImage の番号順)
+CREATE TABLE rep_layer_draw_image
+(
+    rep_sheet_id integer NOT NULL, layer_id integer NOT NULL, draw_no integer NOT NULL, image_file bytea,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT rep_layer_draw_image_pkey PRIMARY KEY (rep_sheet_id, layer_id, draw_no)
+);
+CREATE TABLE rep_cluster_draw_image
+(
+    rep_sheet_id integer NOT NULL, cluster_id integer NOT NULL, draw_no integer NOT NULL, image_file bytea,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT rep_cluster_draw_image_pkey PRIMARY KEY (rep_sheet_id, cluster_id, draw_no)
+);
+-- 帳票定義のクラスター入力権限・参照権限 (報告書作成時に rep_cluster_role / rep_cluster_refer へ写す)
+CREATE TABLE def_cluster_role
+(
+    def_sheet_id integer NOT NULL, cluster_id integer NOT NULL, group_id integer NOT NULL,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT def_cluster_role_pkey PRIMARY KEY (def_sheet_id, cluster_id, group_id)
+);
+CREATE TABLE def_cluster_refer (LIKE def_cluster_role INCLUDING ALL);
+-- 報告書のマスター (def_report_master から写す)
+CREATE TABLE rep_report_master
+(
+    rep_top_id integer NOT NULL, master_id integer NOT NULL,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT rep_report_master_pkey PRIMARY KEY (rep_top_id, master_id)
+);
+
+-- 通番自動採番: 連番は rep_auto_numbering_{定義原版ID}_{採番改訂番号}_seq (Common.AutoNumbering が作る)
+CREATE TABLE def_auto_numbering_reset_setting
+(
+    def_top_org integer NOT NULL, auto_numbering_rev_no integer NOT NULL, next_reset_time timestamp without time zone,
+    CONSTRAINT def_auto_numbering_reset_setting_pkey PRIMARY KEY (def_top_org, auto_numbering_rev_no)
+);
+CREATE SEQUENCE log_auto_numbering_log_id_seq;
+CREATE TABLE log_auto_numbering
+(
+    log_id integer NOT NULL DEFAULT nextval('log_auto_numbering_log_id_seq'),
+    def_top_id integer, def_top_org integer, auto_numbering_rev_no integer, action text, auto_numbering_setting text,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT log_auto_numbering_pkey PRIMARY KEY (log_id)
+);
+
+-- バインダー定義 (API/Data BinderDef*Manager) と、バインダー内の報告書 (Common.BinderMappingOperator の転記)
+CREATE SEQUENCE binder_def_binder_def_id_seq;
+CREATE TABLE binder_def
+(
+    binder_def_id integer NOT NULL, binder_name text, binder_type numeric(2,0), edit_status_type numeric(2,0), warning_flg numeric(1,0),
+    binder_create_condition text,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT binder_def_pkey PRIMARY KEY (binder_def_id)
+);
+CREATE TABLE binder_def_dest
+(
+    binder_def_id integer NOT NULL, def_top_org integer NOT NULL,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT binder_def_dest_pkey PRIMARY KEY (binder_def_id, def_top_org)
+);
+CREATE TABLE binder_def_mapping_cluster
+(
+    binder_def_id integer NOT NULL, src_def_top_org integer NOT NULL, src_def_sheet_no integer NOT NULL, src_def_cluster_id integer NOT NULL,
+    dest_def_top_org integer NOT NULL, dest_def_sheet_no integer NOT NULL, dest_def_cluster_id integer NOT NULL, read_only numeric(1,0) DEFAULT 0,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT binder_def_mapping_cluster_pkey PRIMARY KEY (binder_def_id, dest_def_top_org, dest_def_sheet_no, dest_def_cluster_id)
+);
+CREATE TABLE binder_def_mapping_table
+(
+    binder_def_id integer NOT NULL, src_def_top_org integer NOT NULL, src_def_sheet_no integer NOT NULL, src_def_cluster_id integer NOT NULL,
+    dest_def_top_org integer NOT NULL, dest_table_no integer NOT NULL, dest_column_key text NOT NULL, read_only numeric(1,0) DEFAULT 0,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT binder_def_mapping_table_pkey PRIMARY KEY (binder_def_id, dest_def_top_org, dest_table_no, dest_column_key)
+);
+CREATE SEQUENCE binder_rep_binder_rep_id_seq;
+CREATE TABLE binder_rep
+(
+    binder_rep_id integer NOT NULL DEFAULT nextval('binder_rep_binder_rep_id_seq'), binder_def_id integer NOT NULL, binder_rep_name text,
+    sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
+    sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
+    CONSTRAINT binder_rep_pkey PRIMARY KEY (binder_rep_id)
+);
+CREATE TABLE binder_rep_src
+(
+    binder_rep_id integer NOT NULL, rep_top_org integer NOT NULL,
+    CONSTRAINT binder_rep_src_pkey PRIMARY KEY (binder_rep_id, rep_top_org)
+);
+CREATE TABLE binder_rep_dest (LIKE binder_rep_src INCLUDING ALL);

@@ -165,3 +165,98 @@ CREATE TABLE rep_fd_sheet (
   sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
   PRIMARY KEY (top_id, fd_sheet_no)
 );
+
+-- お知らせメッセージ (Biz.API.MessageBiz; 009 GetMessageImage、帳票の messages 要素、007 メッセージ画面)
+DROP TABLE IF EXISTS mst_message_link, mst_message;
+DROP SEQUENCE IF EXISTS mst_message_message_id_seq;
+CREATE SEQUENCE mst_message_message_id_seq;
+CREATE TABLE mst_message (
+  message_id integer PRIMARY KEY DEFAULT nextval('mst_message_message_id_seq'),
+  icon integer DEFAULT 0,
+  message_header text, message_body text, image_header text, url text,
+  use_start_date timestamp, use_end_date timestamp,
+  image_file_name text, image_file bytea,
+  remarks text,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now()
+);
+-- メッセージを表示する帳票定義(message_type 0, def_top_org)・帳票(1, rep_top_org)
+CREATE TABLE mst_message_link (
+  message_type integer NOT NULL,
+  top_org_id integer NOT NULL,
+  message_id integer NOT NULL,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  PRIMARY KEY (message_type, top_org_id)
+);
+
+-- カスタムメニュー (Biz.API.CustomMenuBiz / CustomMultiMenuBiz; 009 GetCustomMenuSettings, GetCustomMultiMenuSettings)
+-- custom_id 0 が基本メニュー。custom_menu_role に行の無いメニューは全グループが使える。
+DROP TABLE IF EXISTS custom_menu_role, custom_menu_setting, custom_menu;
+CREATE TABLE custom_menu (
+  custom_id integer PRIMARY KEY,
+  display_number integer, layout_type integer, customize_type integer, logo_type integer,
+  menu_title text, font_size integer, button_font_size integer, bold integer, font_color varchar(20), remark text,
+  image_file bytea,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now()
+);
+-- メニューのボタン
+CREATE TABLE custom_menu_setting (
+  custom_id integer NOT NULL,
+  custom_menu_id integer NOT NULL,
+  display_number integer, customize_type integer,
+  menu_title text, font_size integer, bold integer, font_color varchar(20),
+  device_menu_title text, device_font_size integer, device_bold integer, device_font_color varchar(20),
+  mode integer, search_rule integer, def_top_id integer, decode_logic integer, device_type integer, encoding_type integer,
+  uuid text, distance text, nfc_use_field integer,
+  system_key1 text, system_key2 text, system_key3 text, system_key4 text, system_key5 text,
+  image_file bytea,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  PRIMARY KEY (custom_id, custom_menu_id)
+);
+CREATE TABLE custom_menu_role (
+  custom_id integer NOT NULL,
+  group_id integer NOT NULL,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  PRIMARY KEY (custom_id, group_id)
+);
+
+-- AmiVoice 音声入力の文法 (Common.AmiVoice; 009 GetVoiceGrammar, GetVoiceCommonGrammar; 帳票定義の登録)
+-- top_type: 'def' 帳票定義 / 'rep' 帳票
+DROP TABLE IF EXISTS voice_grammar_move, voice_grammar, voice_common_grammar;
+CREATE TABLE voice_grammar (
+  top_type varchar(3) NOT NULL,
+  top_id integer NOT NULL,
+  numeric_reading_mode integer DEFAULT 0,
+  zero_reading_mode integer DEFAULT 0,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  PRIMARY KEY (top_type, top_id)
+);
+-- クラスター移動の文法(言葉はカンマ区切り)
+CREATE TABLE voice_grammar_move (
+  top_type varchar(3) NOT NULL,
+  top_id integer NOT NULL,
+  sheet_no integer NOT NULL,
+  cluster_index integer NOT NULL,
+  voice_value text,
+  answer_back text,
+  input_answer_back integer DEFAULT 0,
+  answer_back_suffix text,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  PRIMARY KEY (top_type, top_id, sheet_no, cluster_index)
+);
+-- 共通コマンドの文法(言葉は管理サイトで設定)
+CREATE TABLE voice_common_grammar (
+  common_key varchar(20) PRIMARY KEY,
+  display_number integer,
+  voice_value text,
+  answer_back text,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now()
+);
+INSERT INTO voice_common_grammar (common_key, display_number) VALUES ('ok', 1), ('cancel', 2), ('retry', 3), ('undo', 4), ('redo', 5);

@@ -55,18 +55,16 @@ namespace ImageConverter.Tests
             var form = U.Form(null);
             bool seeded = U.Count("SELECT COUNT(1) FROM mst_common WHERE com_key = 'LOCK_SETTING' AND com_name = 'REPORT_STRICT_LOCK'") > 0;
             Assert.Equal(seeded, (bool)U.Call(form, "IsScriptLock"));
-            Assert.False((bool)U.Call(form, "ExistDataOutputLayout"));
             try
             {
                 if (!seeded) U.Exec("INSERT INTO mst_common (com_key, com_name, com_value) VALUES ('LOCK_SETTING', 'REPORT_STRICT_LOCK', '0')");
-                U.Exec("CREATE TABLE data_output_layout (id int)");
+                // data_output_layout is part of the schema (40_masters.sql)
                 Assert.True((bool)U.Call(form, "IsScriptLock"));
                 Assert.True((bool)U.Call(form, "ExistDataOutputLayout"));
             }
             finally
             {
                 if (!seeded) U.Exec("DELETE FROM mst_common WHERE com_key = 'LOCK_SETTING' AND com_name = 'REPORT_STRICT_LOCK'");
-                U.Exec("DROP TABLE IF EXISTS data_output_layout");
             }
         }
 

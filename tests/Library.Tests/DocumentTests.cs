@@ -152,5 +152,30 @@ namespace Library.Tests
             Assert.Equal(terminal, file.PhysicalId);
             Assert.Equal(new byte[] { 7 }, file.FileBinaryData);
         }
+
+        [Fact]
+        public void DocumentMasterRegistNeedsTheLibraryRoleAndLinksTheLabels()
+        {
+            int label = Convert.ToInt32(db.Scalar("INSERT INTO mst_label_common_document (label_name, sys_regist_user) VALUES ('図面', :u) RETURNING mst_label_id"));
+            var biz = db.Biz<DocumentMasterBiz>();
+            string query = "documentName=" + Uri.EscapeDataString("点検手順") + "&url=" + Uri.EscapeDataString("http://127.0.0.1/manual") + "&labelId=" + label;
+
+            Assert.Equal("0", biz.IsDocumentCreateUpdateRole(db.Context("")).Element("role").Value);
+            Assert.Equal("3", Code(biz.Regist(db.Context(query))));
+
+            db.Exec("UPDATE mst_group SET role_library_create = 1, role_library_update = 1 WHERE group_id = :g");
+            Assert.Equal("1", biz.IsDocumentCreateUpdateRole(db.Context("")).Element("role").Value);
+            XElement result = biz.Regist(db.Context(query));
+            Assert.Equal("0", Code(result));
+            int id = int.Parse(result.Element("documentId").Value);
+            Assert.Equal("1", db.Scalar("SELECT document_save_kbn FROM mst_common_document WHERE document_id = :p", id).ToString());
+            Assert.Equal(label, Convert.ToInt32(db.Scalar("SELECT mst_label_id FROM common_document_label WHERE document_id = :p", id)));
+
+            // API RegistDocument: the labels are replaced; an unknown document is refused
+            XElement relabel = XElement.Parse(biz.RegistLabelDocument(db.Context("documentId=" + id + "&labelId=")));
+            Assert.Equal("0", Code(relabel));
+            Assert.Equal(0L, Convert.ToInt64(db.Scalar("SELECT COUNT(*) FROM common_document_label WHERE document_id = :p", id)));
+            Assert.Equal("10060", Code(XElement.Parse(biz.RegistLabelDocument(db.Context("documentId=-1&labelId=" + label)))));
+        }
     }
 }

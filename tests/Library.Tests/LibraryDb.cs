@@ -51,7 +51,11 @@ namespace Library.Tests
                 Exec("DELETE FROM " + table + " WHERE document_id IN (SELECT document_id FROM mst_common_document WHERE sys_regist_user = :u UNION SELECT document_id FROM mst_report_document WHERE sys_regist_user = :u)");
             foreach (var sql in new[] { "DELETE FROM rep_fd_sheet WHERE top_id IN (SELECT rep_top_id FROM rep_top WHERE sys_regist_user = :u)",
                 "DELETE FROM rep_top WHERE sys_regist_user = :u", "DELETE FROM mst_label_common_document WHERE sys_regist_user = :u",
-                "DELETE FROM mst_group_affiation WHERE user_id = :u", "DELETE FROM mst_group WHERE group_name = :u", "DELETE FROM mst_user WHERE user_id = :u" })
+                "DELETE FROM mst_message_link WHERE message_id IN (SELECT message_id FROM mst_message WHERE sys_regist_user = :u)",
+                "DELETE FROM mst_message WHERE sys_regist_user = :u", "DELETE FROM custom_menu_setting WHERE sys_regist_user = :u",
+                "DELETE FROM custom_menu_role WHERE custom_id IN (SELECT custom_id FROM custom_menu WHERE sys_regist_user = :u)",
+                "DELETE FROM custom_menu WHERE sys_regist_user = :u", "DELETE FROM voice_grammar_move WHERE sys_regist_user = :u",
+                "DELETE FROM voice_grammar WHERE sys_regist_user = :u", "DELETE FROM mst_group_affiation WHERE user_id = :u", "DELETE FROM mst_group WHERE group_name = :u", "DELETE FROM mst_user WHERE user_id = :u" })
                 Exec(sql);
             Cm.Dispose();
         }
@@ -107,6 +111,13 @@ namespace Library.Tests
             am.UserInfo = am.GetUserInfo(User);
             page.AuthManager = am;
             return page;
+        }
+
+        /// <summary>The ConMasHttpContext the pages hand to the Biz classes.</summary>
+        public ConMasHttpContext Context(string query)
+        {
+            ConMasPage page = Page(query);
+            return new ConMasHttpContext(page.AuthManager.Context, page.AuthManager.UserInfo);
         }
 
         public T Biz<T>() where T : BaseBiz, new()

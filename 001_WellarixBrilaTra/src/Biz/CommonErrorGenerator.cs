@@ -170,6 +170,8 @@ namespace Wellarix.BrilaTra.Biz
         public const int STT_SERVER_ERROR = -1;
         /// <summary>パラメータ不正</summary>
         public const int STT_INVALID_PARAMETER = 2;
+        /// <summary>キーに対応する値なし</summary>
+        public const int STT_KEY_VALUE_ERROR = 2;
         /// <summary>未認証</summary>
         public const int STT_UN_AUTH = 3;
         /// <summary>セッションなし</summary>

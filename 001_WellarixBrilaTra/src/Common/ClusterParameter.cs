@@ -27,6 +27,8 @@ namespace Wellarix.BrilaTra.Common
         public bool IsUseKeyboard { get; private set; }
         /// <summary>選択項目(Items、カンマ区切り)</summary>
         public List<string> SelectItems { get; private set; }
+        /// <summary>アクションクラスターの動作(ActionType)</summary>
+        public string ActionType { get; private set; }
 
         public ClusterParameter()
         {
@@ -51,6 +53,14 @@ namespace Wellarix.BrilaTra.Common
             IsUseKeyboard = parameters.ValueOf("UseKeyboard") == "1";
             string items = parameters.ValueOf("Items");
             SelectItems = string.IsNullOrEmpty(items) ? new List<string>() : SplitConma(items).ToList();
+        }
+
+        /// <summary>
+        /// アクションクラスターの入力パラメータを読み、動作(ActionType)を設定する
+        /// </summary>
+        public void ParseActionParameter(string inputParameter)
+        {
+            ActionType = new InputParametersDictionary(inputParameter ?? string.Empty).ValueOf("ActionType");
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace Wellarix.BrilaTra.Common
     /// <summary>
     /// 操作ログ(ログイン・ログアウト)を表 operation_log に記録します。
     /// </summary>
-    public class OperationLog : IDisposable
+    public partial class OperationLog : IDisposable
     {
         /// <summary>コネクション</summary>
         private ConnectionManager cm;
@@ -165,7 +165,7 @@ namespace Wellarix.BrilaTra.Common
                     + " user_id, user_name, term_id, physical_id, term_name, app_version, client_host_name, client_ip_address,"
                     + " browser_name, session_id, log_time)"
                     + " VALUES (:operation_type, :operation_content, :app_type, :device_type, :user_id, :user_name, :term_id,"
-                    + " :physical_id, (SELECT MAX(term_name) FROM mst_terminal WHERE term_type = :device_type AND physical_id = :physical_id AND deleted = 0),"
+                    + " :physical_id, (SELECT MAX(term_name) FROM mst_terminal WHERE term_type = :term_type AND physical_id = :term_physical_id AND deleted = 0),"
                     + " :app_version, :client_host_name, :client_ip_address, :browser_name, :session_id, now())";
                 command.Parameters.Add(DbFactory.CreateParameter("operation_type", data.operation_type));
                 command.Parameters.Add(DbFactory.CreateParameter("operation_content", data.operation_content));
@@ -175,6 +175,8 @@ namespace Wellarix.BrilaTra.Common
                 command.Parameters.Add(DbFactory.CreateParameter("user_name", data.user_name));
                 command.Parameters.Add(DbFactory.CreateParameter("term_id", data.term_id));
                 command.Parameters.Add(DbFactory.CreateParameter("physical_id", data.physical_id));
+                command.Parameters.Add(DbFactory.CreateParameter("term_type", data.device_type));
+                command.Parameters.Add(DbFactory.CreateParameter("term_physical_id", data.physical_id));
                 command.Parameters.Add(DbFactory.CreateParameter("app_version", data.app_version));
                 command.Parameters.Add(DbFactory.CreateParameter("client_host_name", data.client_host_name));
                 command.Parameters.Add(DbFactory.CreateParameter("client_ip_address", data.client_ip_address));

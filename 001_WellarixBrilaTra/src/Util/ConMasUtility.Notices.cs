@@ -29,5 +29,13 @@ namespace Wellarix.BrilaTra.Util
             }
             return document.Root;
         }
+
+        /// <summary>
+        /// サーバーの言語(mst_common LOCALE にある現在のカルチャ、無ければ DefaultCulcure)
+        /// </summary>
+        public string GetServerLocale()
+        {
+            return Wellarix.BrilaTra.API.Utility.SystemUtil.GetLocale(connectionManager);
+        }
     }
 }

@@ -30,6 +30,14 @@ namespace Wellarix.BrilaTra.Auth.Azure
 
 		protected IAzureOidcAuthRepository azureOidcAuthRepository;
 
+		/// <summary>
+		/// Microsoft ID プラットフォームの接続先(appSettings MicrosoftLoginBaseUrl、未設定は https://login.microsoftonline.com)
+		/// </summary>
+		public static string LoginBaseUrl
+		{
+			get { return System.Configuration.ConfigurationManager.AppSettings["MicrosoftLoginBaseUrl"] ?? "https://login.microsoftonline.com"; }
+		}
+
 		public string ClientId { get; protected set; }
 		public string TenantId { get; protected set; }
 		/// <summary>
@@ -100,7 +108,7 @@ namespace Wellarix.BrilaTra.Auth.Azure
             var scope = Uri.EscapeDataString("openid profile");
             // Uses response_type=id_token with form_post, so the token arrives as a POST field to
             // LogOn rather than in the URL fragment.
-            var redirectUrlStr = $"https://login.microsoftonline.com/{TenantId}/oauth2/v2.0/authorize?"
+            var redirectUrlStr = $"{LoginBaseUrl}/{TenantId}/oauth2/v2.0/authorize?"
                 + $"client_id={ClientId}"
                 + "&response_type=id_token"
                 + $"&redirect_uri={redirectUrl}"
@@ -124,7 +132,7 @@ namespace Wellarix.BrilaTra.Auth.Azure
 			if (string.IsNullOrEmpty(TenantId)) return null;
 
 			var redirectUrl = request.Url.AbsoluteUri.Replace(request.Url.PathAndQuery, "") + returnUrl;
-			var redirectUrlStr = $"https://login.microsoftonline.com/{TenantId}/oauth2/logout?post_logout_redirect_uri={redirectUrl}";
+			var redirectUrlStr = $"{LoginBaseUrl}/{TenantId}/oauth2/logout?post_logout_redirect_uri={redirectUrl}";
 			return redirectUrlStr;
 		}
 

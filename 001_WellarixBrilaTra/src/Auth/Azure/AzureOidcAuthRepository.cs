@@ -62,7 +62,7 @@ namespace Wellarix.BrilaTra.Auth.Azure
 		{
 			string validIssuer = $"https://login.microsoftonline.com/{tenantId}/v2.0";
 			// Validate Tokenにより、署名、Issuer、nonce以外は検証してもらえる
-			var signingkeys = GetOidcSigningKeys($"https://login.microsoftonline.com/{tenantId}/.well-known/openid-configuration");
+			var signingkeys = GetOidcSigningKeys($"{AzureOidcAuth.LoginBaseUrl}/{tenantId}/.well-known/openid-configuration");
 			var tokenHandler = new JwtSecurityTokenHandler();
 			var validationParameters = new TokenValidationParameters()
 			{

@@ -135,6 +135,43 @@ namespace Wellarix.BrilaTra.Biz.API
             }
         }
 
+        /// <summary>
+        /// 承認者の確認(user, password)。利用期間内のユーザーでパスワードが一致すれば code 0 と氏名・印影、違えば code 1 を返す。
+        /// </summary>
+        public XElement IdentifyApprover(ConMasHttpContext httpContext)
+        {
+            this.httpContext = httpContext;
+            string userId = httpContext.Request.Params["user"];
+            if (string.IsNullOrEmpty(userId))
+            {
+                return CommonErrorGenerator.GenerateError(2);
+            }
+            var result = new XElement("identifyResult");
+            using (var cmd = DbFactory.CreateCommand())
+            {
+                cmd.Connection = ConnectionManager.GetConnection();
+                string password = ConMasUtility.GetUserPassEncryption(cmd, userId, httpContext.Request.Params["password"] ?? string.Empty);
+                cmd.Parameters.Clear();
+                cmd.Parameters.Add(DbFactory.CreateParameter("user_id", userId));
+                cmd.CommandText = queryXml.Element("baseQuery").Element("identify").Value;
+                using (var dt = cmd.GetDataSet().Tables[0])
+                {
+                    if (dt.Rows.Count == 0 || !password.Equals(dt.Rows[0]["password"].ToString()))
+                    {
+                        result.Add(new XElement("code", 1));
+                    }
+                    else
+                    {
+                        result.Add(new XElement("code", 0));
+                        result.Add(new XElement("userId", dt.Rows[0]["user_id"].ToString()));
+                        result.Add(new XElement("userName", dt.Rows[0]["user_name"].ToString()));
+                        result.Add(new XElement("approvalSign", dt.Rows[0]["approval_sign"].ToString()));
+                    }
+                }
+            }
+            return new XElement("conmas", result);
+        }
+
         #region Putのデータ
         protected class PutDataRow : APIBiz.ItemRow
         {

@@ -104,7 +104,7 @@ namespace Wellarix.BrilaTra.Common.Google
           list.Add( new ExternalOutputFileData() {
             Name = f.Name,
             Id = f.Id,
-            Type = ItemType.Folder,
+            Type = Linkage.ItemType.Folder,
             DriveId = driveId,
             Closed = true,
             Owner = f.Owners?[0].EmailAddress,
@@ -125,7 +125,7 @@ namespace Wellarix.BrilaTra.Common.Google
       foreach( var group in GetGoogleDriveFolders(request, null, null).GroupBy( f => f.Owner ) )
       {
         var localRoot = new ExternalOutputFileData()
-        { Name = string.Format("{0}({1})", IRResource.MyDrive, group.Key), Type = ItemType.Drive, DriveId = string.Empty, Closed = false, Owner = group.Key, Children = new List<ExternalOutputFileData>() };
+        { Name = string.Format("{0}({1})", Wellarix.BrilaTra.Biz.API.APIResources.BrilaTraResouces.MyDrive, group.Key), Type = Linkage.ItemType.Drive, DriveId = string.Empty, Closed = false, Owner = group.Key, Children = new List<ExternalOutputFileData>() };
         foreach (var item in group)
         {
           localRoot.Children.Add(item);
@@ -145,10 +145,7 @@ namespace Wellarix.BrilaTra.Common.Google
           if (!auth.ContainsKey(AUTH_RESULT_CREDENTIAL)) return string.Empty;
           var credential = (ICredential)auth[AUTH_RESULT_CREDENTIAL];
 
-          var service = new DriveService(new global::Google.Apis.Services.BaseClientService.Initializer()
-          {
-              HttpClientInitializer = (IConfigurableHttpClientInitializer)credential
-          });
+          var service = CreateDriveService(credential);
 
           var loop_folder_id = folderId;
           while (!string.IsNullOrEmpty(loop_folder_id))
@@ -192,10 +189,7 @@ namespace Wellarix.BrilaTra.Common.Google
           if (!auth.ContainsKey(AUTH_RESULT_CREDENTIAL)) return string.Empty;
           var credential = (ICredential)auth[AUTH_RESULT_CREDENTIAL];
 
-          var service = new DriveService(new global::Google.Apis.Services.BaseClientService.Initializer()
-          {
-              HttpClientInitializer = (IConfigurableHttpClientInitializer)credential
-          });
+          var service = CreateDriveService(credential);
 
           var loop_folder_id = folderId;
           while (!string.IsNullOrEmpty(loop_folder_id))

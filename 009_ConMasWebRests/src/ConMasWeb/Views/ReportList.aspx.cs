@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 using System.Data;
 using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.Biz.Manager;
+using ReportBiz = Wellarix.BrilaTra.Biz.Manager.ReportBiz;
 using Wellarix.BrilaTra.WebPage;
 
 namespace ConMasWeb.Views

@@ -13,6 +13,10 @@ namespace Wellarix.BrilaTra.API.Data
         public decimal? PublicStatus { get; set; }
         public decimal? EditReferStatus { get; set; }
         public string XmlData { get; set; }
+        /// <summary>完了時出力(0 しない、1 する、2 ファイル指定)</summary>
+        public decimal? FinishOutput { get; set; }
+        /// <summary>作成時出力(0 しない、1 する、2 ファイル指定)</summary>
+        public decimal? EditOutput { get; set; }
         public string TopRemarks1 { get; set; }
         public string TopRemarks2 { get; set; }
         public string TopRemarks3 { get; set; }
