@@ -35,7 +35,7 @@ nginx -p "$top/hosting/" -c nginx.conf -e local/logs/nginx-error.log
 # the first request starts each application (Mono compiles the .aspx on first use)
 for app in ConMasWeb ConMasAPI; do
   for _ in $(seq 120); do
-    code=$(curl -s -o /dev/null -w '%{http_code}' "http://127.0.0.1:8080/$app/Rests/Login.aspx" || true)
+    code=$(curl -s -o "$run/logs/first-$app.html" -w '%{http_code}' "http://127.0.0.1:8080/$app/Rests/Login.aspx" || true)
     case $code in 000|502|503|504) ;; *) break ;; esac
     kill -0 "$(cat "$run/fastcgi.pid")" 2>/dev/null || { echo "fastcgi-mono-server4 stopped: $run/logs/" >&2; exit 1; }
     sleep 1

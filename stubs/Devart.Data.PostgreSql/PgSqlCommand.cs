@@ -25,7 +25,7 @@ namespace Devart.Data.PostgreSql
         public override string CommandText
         {
             get { return _inner.CommandText; }
-            set { _inner.CommandText = value; }
+            set { _inner.CommandText = value ?? string.Empty; }
         }
 
         public override int CommandTimeout

@@ -80,6 +80,8 @@ namespace Devart.Data.PostgreSql
         {
             var p = new NpgsqlParameter { ParameterName = BareName(ParameterName), Direction = Direction };
             object value = Value ?? DBNull.Value;
+            // an enum goes out as its number
+            if (value is Enum) value = Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()));
             bool untyped = _type == null ? value is string || value is DBNull : _type == PgSqlType.VarChar;
             if (untyped)
             {

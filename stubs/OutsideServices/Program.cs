@@ -1,7 +1,7 @@
 // Stand-in for the outside services that the project's own client code calls: an SMTP relay (mail notices),
 // Google Drive v3 / Gmail / Google OAuth, the Microsoft identity platform (OpenID discovery, JWKS, authorize,
-// token, logout) and Graph mail, Box, and a plain REST store that receives what the chat service (Direct),
-// webhook receivers, IWpro, BIM360 and MotionBoard Cloud clients send. It listens on 127.0.0.1 only, answers from
+// token, logout) and Graph mail, Box, BIM360 (Autodesk data management), and a plain REST store that receives what the chat service (Direct),
+// webhook receivers, IWpro and MotionBoard Cloud clients send. It listens on 127.0.0.1 only, answers from
 // what it was sent, and writes each request and mail it receives to <data>/received/ (one file each).
 //   mono OutsideServices.exe [--http-port 8090] [--smtp-port 2525] [--data <folder>]
 using System;
@@ -36,6 +36,7 @@ namespace OutsideServices
                 new MailApiStandIn(recorder),
                 new DriveStandIn(baseUrl),
                 new BoxStandIn(),
+                new Bim360StandIn(),
                 new RestStore(),
             });
             var smtp = new SmtpStandIn(smtpPort, recorder);

@@ -1,5 +1,5 @@
 // Stand-in for the outside REST services with no handler of their own (the chat service Direct, webhook receivers,
-// IWpro, BIM360 / Autodesk data, MotionBoard Cloud): a plain store keyed by path. POST to a path adds an item to that
+// IWpro, MotionBoard Cloud): a plain store keyed by path. POST to a path adds an item to that
 // collection (JSON, form fields or multipart parts; uploaded files keep their bytes) and answers it with its new
 // "id"; GET lists a collection (filtered by query fields, with limit/offset) or answers one item, and
 // GET <item>/content its bytes; PUT/PATCH change (or create) an item; DELETE removes it.

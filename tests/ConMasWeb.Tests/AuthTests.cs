@@ -6,6 +6,9 @@ using System.Web;
 using System.Web.SessionState;
 using System.Xml.Linq;
 using Wellarix.BrilaTra.Auth;
+using Wellarix.BrilaTra.Biz.API;
+using Wellarix.BrilaTra.Common;
+using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Auth;
 using Wellarix.Standard.Db;
 using Xunit;
@@ -44,8 +47,10 @@ namespace ConMasWeb.Tests
         public void Dispose()
         {
             foreach (var sql in new[] { "DELETE FROM mst_terminal WHERE physical_id = :u", "DELETE FROM user_lock WHERE user_id = :u",
+                "DELETE FROM operation_log WHERE user_id = :u", "DELETE FROM user_account_operation_log WHERE user_id = :u",
+                "DELETE FROM history_user_password WHERE user_id = :u",
                 "DELETE FROM mst_group_affiation WHERE user_id = :u", "DELETE FROM mst_group WHERE group_name = :u", "DELETE FROM mst_user WHERE user_id = :u",
-                "DELETE FROM mst_common WHERE com_key IN ('ACCOUNT_LOCK_SETTING', 'TERMINAL_SETTING')" })
+                "DELETE FROM mst_common WHERE com_key IN ('ACCOUNT_LOCK_SETTING', 'TERMINAL_SETTING', 'PASSWORD_SETTING', 'PASSWORD_ENCRYPTION')" })
                 Exec(sql);
             cm.Dispose();
         }
@@ -57,6 +62,15 @@ namespace ConMasWeb.Tests
             com.CommandText = sql;
             com.Parameters.Add(DbFactory.CreateParameter("u", user));
             com.ExecuteNonQuery();
+        }
+
+        string Scalar(string sql)
+        {
+            DbCommand com = DbFactory.CreateCommand();
+            com.Connection = cm.GetConnection();
+            com.CommandText = sql;
+            com.Parameters.Add(DbFactory.CreateParameter("u", user));
+            return Convert.ToString(com.ExecuteScalar());
         }
 
         void Common(string key, string name, string value)
@@ -135,6 +149,81 @@ namespace ConMasWeb.Tests
             am.Session["physicalId"] = user;
             am.RegistTerminal("", "0");
             Assert.Equal(AuthManager.LoginResult.Success, am.CheckTerminal());
+        }
+    
+        [Fact]
+        public void PasswordChangeIsKeptInTheEncryptionModeWithHistoryLogAndExpiry()
+        {
+            Common("PASSWORD_ENCRYPTION", "PASSWORD_ENCRYPTION", "1");
+            Common("PASSWORD_SETTING", "PASSWORD_EXPIRATION", "30");
+            // encrypted mode: the stored plain 'pw' no longer matches
+            Assert.Throws<AuthFailureException>(() => am.AuthenticateUserID(user, "pw"));
+            var util = new ConMasUtility(cm);
+            Exec("UPDATE mst_user SET password_change_time = now() - interval '31 days' WHERE user_id = :u");
+            Assert.Equal("1", util.CheckExpiration(user));
+
+            var ual = new UserAccountOperationLog(cm);
+            UserInfo before = ual.GetUserInfo(user);
+            util.UpdateNewPasswordTran(user, "New-pw1", "term");
+            ual.UpdateUserWeb(before, "iPad", user, "1.0.0", "iOS", null);
+
+            Assert.NotEqual("New-pw1", Scalar("SELECT password FROM mst_user WHERE user_id = :u"));
+            am.AuthenticateUserID(user, "New-pw1");
+            Assert.Equal("0", util.CheckExpiration(user));
+            Assert.Equal(Scalar("SELECT password FROM mst_user WHERE user_id = :u"), Scalar("SELECT password FROM history_user_password WHERE user_id = :u"));
+            Assert.Equal("UpdatetUserPassWd Tablet", Scalar("SELECT string_agg(operation_content || ' ' || app_type, ',') FROM user_account_operation_log WHERE user_id = :u"));
+        }
+
+        [Fact]
+        public void PasswordStrengthFollowsThePasswordSettings()
+        {
+            var biz = new UserPasswordStrengthBiz(cm);
+            biz.CheckPasswordStrength(user, "abc", "pw");
+            Assert.Equal("000000", biz.IsMixedCase + biz.IsNumbers + biz.IsSymbols + biz.IsLength + biz.IsAllowSame + biz.IsSimilar);
+
+            foreach (var name in new[] { "INCLUDE_MIXED_CASE", "INCLUDE_NUMBERS", "INCLUDE_SYMBOLS", "SIMILAR_PASSWORD" })
+                Common("PASSWORD_SETTING", name, "1");
+            Common("PASSWORD_SETTING", "PASSWORD_LENGTH", "8");
+            Common("PASSWORD_SETTING", "ALLOW_SAME_PASSWORD", "0");
+            biz.CheckPasswordStrength(user, "abc", "pw");
+            Assert.Equal("111100", biz.IsMixedCase + biz.IsNumbers + biz.IsSymbols + biz.IsLength + biz.IsAllowSame + biz.IsSimilar);
+            biz.CheckPasswordStrength(user, "Ab1!Ab1!x", "pw");
+            Assert.Equal("000000", biz.IsMixedCase + biz.IsNumbers + biz.IsSymbols + biz.IsLength + biz.IsAllowSame + biz.IsSimilar);
+            // the current password again, and one that holds the old one
+            biz.CheckPasswordStrength(user, "pw", "");
+            Assert.Equal("1", biz.IsAllowSame);
+            biz.CheckPasswordStrength(user, "Xpw-1234", "PW");
+            Assert.Equal("1", biz.IsSimilar);
+            Assert.Equal("3", biz.SimilarityType);
+        }
+
+        [Fact]
+        public void ClientVersionMustReachTheRequiredOne()
+        {
+            Assert.True(ConMasUtility.IsValidClientVersion("1.9.0", "1.10.0"));
+            Assert.True(ConMasUtility.IsValidClientVersion("1.2.0", "1.2"));
+            Assert.False(ConMasUtility.IsValidClientVersion("1.2.1", "1.2.0"));
+            Assert.False(ConMasUtility.IsValidClientVersion("1.0.0", "1.x"));
+            // a client type with no Version<client> setting is not let in
+            Assert.False(ConMasUtility.IsValidClientVersion(null, "1.0.0"));
+            Assert.False(ConMasUtility.CompareVersion("7.0", "7.1"));
+        }
+
+        [Fact]
+        public void SignInAndSignOutAreLogged()
+        {
+            am.AuthenticateUserID(user, "pw");
+            using (var log = new OperationLog(cm))
+            {
+                log.LogOnWeb(am.UserInfo, "Designer", user, "1.0.0", "Windows", am.Session, null, OperationLogData.OperationLoginContent.Login);
+                am.Session["termType"] = "Designer";
+                am.Session["manualLogout"] = OperationLogData.OperationLogoutContent.Manual;
+                log.LogOffWeb(am.Session);
+                am.Session.Remove("UserInfo");
+                log.LogOffWeb(am.Session);
+            }
+            Assert.Equal("Login Login Designer,Logout Manual Designer",
+                Scalar("SELECT string_agg(operation_type || ' ' || operation_content || ' ' || app_type, ',' ORDER BY log_id) FROM operation_log WHERE user_id = :u"));
         }
     }
 }

@@ -6,15 +6,13 @@ using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Trigger;
 using Xunit;
 
-// ReportDb.Page swaps the process-wide configuration for a moment; tests running beside it would read no ClientSettings
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Reports.Tests
 {
     /// <summary>
     /// What report registration rests on: the report-table trigger (TriggerManager, as DefinitionBiz and the management site
     /// join it) and the cluster input checks of ReportUtils.ValidCluster (bulk generation and updates).
     /// </summary>
+    [Collection("db")]
     public class ReportCoreTests : System.IDisposable
     {
         readonly ReportDb db = new ReportDb();

@@ -29,10 +29,20 @@ namespace Wellarix.BrilaTra.Common
         public List<string> SelectItems { get; private set; }
         /// <summary>アクションクラスターの動作(ActionType)</summary>
         public string ActionType { get; private set; }
+        /// <summary>画像を原寸で表示する(IsOriginal=1)</summary>
+        public bool IsOriginal { get; private set; }
 
         public ClusterParameter()
         {
             SelectItems = new List<string>();
+        }
+
+        /// <summary>
+        /// 入力パラメータを読んで作成する
+        /// </summary>
+        public ClusterParameter(string inputParameter) : this()
+        {
+            getParameterValid(inputParameter);
         }
 
         /// <summary>
@@ -51,6 +61,7 @@ namespace Wellarix.BrilaTra.Common
             Default = parameters.ValueOf("Default");
             Selected = parameters.ValueOf("Selected");
             IsUseKeyboard = parameters.ValueOf("UseKeyboard") == "1";
+            IsOriginal = parameters.ValueOf("IsOriginal") == "1";
             string items = parameters.ValueOf("Items");
             SelectItems = string.IsNullOrEmpty(items) ? new List<string>() : SplitConma(items).ToList();
         }

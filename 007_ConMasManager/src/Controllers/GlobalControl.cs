@@ -6,6 +6,8 @@ using ConMasManager.Models;
 using System.Web;
 using System;
 using System.Web.SessionState;
+using Google.Apis.Auth.OAuth2.Mvc.Controllers;
+using Google.Apis.Auth.OAuth2.Mvc;
 using System.Threading;
 using System.Threading.Tasks;
 using ConMasManager;

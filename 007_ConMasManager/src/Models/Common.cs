@@ -515,4 +515,16 @@ namespace ConMasManager.Models
             }
         }
     }
+
+    /// <summary>
+    /// Common の入力検査を拡張メソッドの形で呼ぶためのクラス（値.IsNumber() など）
+    /// </summary>
+    public static class CommonExtensions
+    {
+        public static bool IsNumber(this string value) { return Common.IsNumber(value); }
+        public static bool IsDate(this string value) { return Common.IsDate(value); }
+        public static bool IsTime(this string value) { return Common.IsTime(value); }
+        public static Common.InvalidDateTimeFormats? ReturnInvalidDateTimeFormats(this string date, string time) { return Common.ReturnInvalidDateTimeFormats(date, time); }
+        public static string ReturnErrorMessageForInvalidDateTimeFormats(this Common.InvalidDateTimeFormats? format) { return Common.ReturnErrorMessageForInvalidDateTimeFormats(format); }
+    }
 }

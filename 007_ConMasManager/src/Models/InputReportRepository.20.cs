@@ -13,7 +13,6 @@ using Wellarix.Standard;
 using Ionic.Zip;
 
 using Wellarix.BrilaTra.Properties.IRResources;
-using IRResources = Wellarix.BrilaTra.Properties.IRResources;
 
 namespace ConMasManager.Models
 {

@@ -39,6 +39,25 @@ namespace ConMasManager.Models
             TotalPages = pageSize > 0 ? (int)Math.Ceiling(totalCount / (double)pageSize) : 0;
         }
 
+        /// <summary>このページの先頭行の位置（SQLのOFFSET）</summary>
+        public int FromIndex
+        {
+            get { return PageIndex * PageSize; }
+        }
+
+        /// <summary>このページの行数（SQLのLIMIT）。終了位置ではなく件数です。</summary>
+        public int ToIndex
+        {
+            get { return PageSize; }
+        }
+
+        /// <summary>DBから取得したページ分の行をセットする</summary>
+        public void SetDataSource(IQueryable<T> source)
+        {
+            this.Clear();
+            this.AddRange(source);
+        }
+
         public bool HasPreviousPage
         {
             get { return PageIndex > 0; }

@@ -89,7 +89,7 @@ namespace ConMasManager.Models
         /// ソート可能なカラムを追加
         /// </summary>
         /// <param name="columns"></param>
-        public void AddSpecificSortableColumns(string[] columns)
+        public void AddSpecificSortableColumns(params string[] columns)
         {
             // Appends to the current list without checking for duplicates. Duplicates have no
             // effect on the Contains check.
@@ -100,7 +100,7 @@ namespace ConMasManager.Models
         /// ソート可能なカラムをセット
         /// </summary>
         /// <param name="columns"></param>
-        public void SetSpecificSortableColumns(string[] columns)
+        public void SetSpecificSortableColumns(params string[] columns)
         {
             // Clears the base SYS_* columns first, so only the given columns remain allowed.
             this.sortableColumns.Clear();
