@@ -70,6 +70,7 @@ CREATE TABLE rep_top
     auto_numbering_message text,
     auto_numbering_save_count integer,
     auto_numbering_display_save_count text,
+    fd_sheet_info text,
     CONSTRAINT rep_top_pkey PRIMARY KEY (rep_top_id)
 );
 

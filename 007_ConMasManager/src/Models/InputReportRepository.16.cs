@@ -34,59 +34,59 @@ namespace ConMasManager.Models
                 {
                     // For an application (input_value "1"), the state still counts as a change
                     // unless the stored value is literally "2" and all applicant fields match.
-                    if ((("2" != xCluster.Element(ApproveCluster.XML_VALUE).Value)
-                       || (nullToString(cluster.applicant) != xCluster.Element(ApproveCluster.XML_APPLICANT).Value)
+                    if ((("2" != xCluster.Element(Models.ApproveCluster.XML_VALUE).Value)
+                       || (nullToString(cluster.applicant) != xCluster.Element(Models.ApproveCluster.XML_APPLICANT).Value)
                        || CompareDate(nullToString(cluster.applicant_date), xCluster.Element("applicationDate").Value) == false)
-                       || (nullToString(cluster.applicant_comment) != xCluster.Element(ApproveCluster.XML_APPLICANT_COMMENT).Value))
+                       || (nullToString(cluster.applicant_comment) != xCluster.Element(Models.ApproveCluster.XML_APPLICANT_COMMENT).Value))
                     {
                         iRet = 1;
                     }
                 }
                 else if (cluster.cluster_type == Cluster.TYPE_APPROVE && cluster.input_value == "2")
                 {
-                    if (((nullToString(cluster.input_value) != xCluster.Element(ApproveCluster.XML_VALUE).Value)
-                       || (nullToString(cluster.applicant) != xCluster.Element(ApproveCluster.XML_APPLICANT).Value)
+                    if (((nullToString(cluster.input_value) != xCluster.Element(Models.ApproveCluster.XML_VALUE).Value)
+                       || (nullToString(cluster.applicant) != xCluster.Element(Models.ApproveCluster.XML_APPLICANT).Value)
                        || CompareDate(nullToString(cluster.applicant_date), xCluster.Element("applicationDate").Value) == false
-                       || (nullToString(cluster.applicant_comment) != xCluster.Element(ApproveCluster.XML_APPLICANT_COMMENT).Value)
-                       || (nullToString(cluster.approver) != xCluster.Element(ApproveCluster.XML_APPROVER).Value)
-                       || CompareDate(nullToString(cluster.approver_date), xCluster.Element(ApproveCluster.XML_APPROVAL_DATE).Value) == false)
-                       || (nullToString(cluster.approver_comment) != xCluster.Element(ApproveCluster.XML_APPROVER_COMMENT).Value))
+                       || (nullToString(cluster.applicant_comment) != xCluster.Element(Models.ApproveCluster.XML_APPLICANT_COMMENT).Value)
+                       || (nullToString(cluster.approver) != xCluster.Element(Models.ApproveCluster.XML_APPROVER).Value)
+                       || CompareDate(nullToString(cluster.approver_date), xCluster.Element(Models.ApproveCluster.XML_APPROVAL_DATE).Value) == false)
+                       || (nullToString(cluster.approver_comment) != xCluster.Element(Models.ApproveCluster.XML_APPROVER_COMMENT).Value))
                     {
                         iRet = 1;
                     }
                 }
                 else if (cluster.cluster_type == Cluster.TYPE_APPROVE && cluster.input_value == "3")
                 {
-                    if (((nullToString(cluster.input_value) != xCluster.Element(ApproveCluster.XML_VALUE).Value)
-                       || (nullToString(cluster.applicant) != xCluster.Element(ApproveCluster.XML_APPLICANT).Value)
+                    if (((nullToString(cluster.input_value) != xCluster.Element(Models.ApproveCluster.XML_VALUE).Value)
+                       || (nullToString(cluster.applicant) != xCluster.Element(Models.ApproveCluster.XML_APPLICANT).Value)
                        || CompareDate(nullToString(cluster.applicant_date), xCluster.Element("applicationDate").Value) == false
-                       || (nullToString(cluster.applicant_comment) != xCluster.Element(ApproveCluster.XML_APPLICANT_COMMENT).Value)
-                       || (nullToString(cluster.approver) != xCluster.Element(ApproveCluster.XML_APPROVER).Value)
-                       || CompareDate(nullToString(cluster.approver_date), xCluster.Element(ApproveCluster.XML_APPROVAL_DATE).Value) == false)
-                       || (nullToString(cluster.approver_comment) != xCluster.Element(ApproveCluster.XML_APPROVER_COMMENT).Value))
+                       || (nullToString(cluster.applicant_comment) != xCluster.Element(Models.ApproveCluster.XML_APPLICANT_COMMENT).Value)
+                       || (nullToString(cluster.approver) != xCluster.Element(Models.ApproveCluster.XML_APPROVER).Value)
+                       || CompareDate(nullToString(cluster.approver_date), xCluster.Element(Models.ApproveCluster.XML_APPROVAL_DATE).Value) == false)
+                       || (nullToString(cluster.approver_comment) != xCluster.Element(Models.ApproveCluster.XML_APPROVER_COMMENT).Value))
                     {
                         iRet = 1;
                     }
                 }
                 else if (cluster.cluster_type == Cluster.TYPE_APPROVE && cluster.input_value == "4")
                 {
-                    if (((nullToString(cluster.input_value) != xCluster.Element(ApproveCluster.XML_VALUE).Value)
-                       || (nullToString(cluster.applicant) != xCluster.Element(ApproveCluster.XML_APPLICANT).Value)
+                    if (((nullToString(cluster.input_value) != xCluster.Element(Models.ApproveCluster.XML_VALUE).Value)
+                       || (nullToString(cluster.applicant) != xCluster.Element(Models.ApproveCluster.XML_APPLICANT).Value)
                        || CompareDate(nullToString(cluster.applicant_date), xCluster.Element("applicationDate").Value) == false
-                       || (nullToString(cluster.applicant_comment) != xCluster.Element(ApproveCluster.XML_APPLICANT_COMMENT).Value)
-                       || (nullToString(cluster.approver) != xCluster.Element(ApproveCluster.XML_APPROVER).Value)
-                       || CompareDate(nullToString(cluster.approver_date), xCluster.Element(ApproveCluster.XML_APPROVAL_DATE).Value) == false)
-                       || (nullToString(cluster.approver_comment) != xCluster.Element(ApproveCluster.XML_APPROVER_COMMENT).Value))
+                       || (nullToString(cluster.applicant_comment) != xCluster.Element(Models.ApproveCluster.XML_APPLICANT_COMMENT).Value)
+                       || (nullToString(cluster.approver) != xCluster.Element(Models.ApproveCluster.XML_APPROVER).Value)
+                       || CompareDate(nullToString(cluster.approver_date), xCluster.Element(Models.ApproveCluster.XML_APPROVAL_DATE).Value) == false)
+                       || (nullToString(cluster.approver_comment) != xCluster.Element(Models.ApproveCluster.XML_APPROVER_COMMENT).Value))
                     {
                         iRet = 1;
                     }
                 }
                 else if ((cluster.cluster_type == Cluster.TYPE_CREATE || cluster.cluster_type == Cluster.TYPE_INSPECT) && cluster.input_value == "4")
                 {
-                    if (((nullToString(cluster.input_value) != xCluster.Element(ApproveCluster.XML_VALUE).Value)
-                       || (nullToString(cluster.approver) != xCluster.Element(ApproveCluster.XML_APPROVER).Value)
-                       || CompareDate(nullToString(cluster.approver_date), xCluster.Element(ApproveCluster.XML_APPROVAL_DATE).Value) == false)
-                       || (nullToString(cluster.approver_comment) != xCluster.Element(ApproveCluster.XML_APPROVER_COMMENT).Value)
+                    if (((nullToString(cluster.input_value) != xCluster.Element(Models.ApproveCluster.XML_VALUE).Value)
+                       || (nullToString(cluster.approver) != xCluster.Element(Models.ApproveCluster.XML_APPROVER).Value)
+                       || CompareDate(nullToString(cluster.approver_date), xCluster.Element(Models.ApproveCluster.XML_APPROVAL_DATE).Value) == false)
+                       || (nullToString(cluster.approver_comment) != xCluster.Element(Models.ApproveCluster.XML_APPROVER_COMMENT).Value)
                        || (cluster.Verified != beforeCluster.Verified))
                     {
                         iRet = 1;

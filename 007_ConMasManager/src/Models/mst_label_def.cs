@@ -6,7 +6,7 @@ namespace ConMasManager.Models {
 	/// 帳票定義ラベル（MST_LABEL_DEF）
 	/// </summary>
 	[Serializable]
-	public class mst_label_def
+	public partial class mst_label_def
 	{
 		[Display(ResourceType = typeof(Wellarix.BrilaTra.Properties.IRResources.IRResource), Name = "mst_label_id")]
 		public int mst_label_id { get; set; }

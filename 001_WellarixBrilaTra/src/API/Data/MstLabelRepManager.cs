@@ -20,6 +20,11 @@ namespace Wellarix.BrilaTra.API.Data
         public static class FieldName
         {
             public static readonly string MstLabelId = "mst_label_id";
+            public static readonly string UpperLabelId = "upper_label_id";
+            public static readonly string LabelName = "label_name";
+            public static readonly string LabelIdPath = "label_id_path";
+            public static readonly string LabelIconId = "label_icon_id";
+            public static readonly string DiplayNumber = "diplay_number";
             public static readonly string BinderRepId = "binder_rep_id";
         }
 
@@ -54,7 +59,8 @@ namespace Wellarix.BrilaTra.API.Data
                 {
                     var property = properties.Single(p => p.Name == column.ColumnName.ToPascalFromSnake());
                     var value = dt.Rows[0][column];
-                    property.SetValue(record, value == DBNull.Value ? null : (object)Convert.ToInt32(value));
+                    property.SetValue(record, value == DBNull.Value ? null
+                        : property.PropertyType == typeof(string) ? value.ToString() : (object)Convert.ToInt32(value));
                 }
                 return record;
             }

@@ -19,7 +19,7 @@ namespace Wellarix.BrilaTra.Biz.API
     /// メニューを使えるグループ(custom_menu_role、行が無いメニューは全グループ)。
     /// 端末へはメニューの XML とロゴ・ボタンのイメージを customMenu.zip にまとめて渡します。
     /// </summary>
-    public class CustomMenuBiz : BaseBiz
+    public partial class CustomMenuBiz : BaseBiz
     {
         /// <summary>
         /// 読取デバイスの種類

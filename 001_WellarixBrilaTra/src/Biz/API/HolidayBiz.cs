@@ -9,7 +9,7 @@ namespace Wellarix.BrilaTra.Biz.API
     /// <summary>
     /// 休日マスタ(mst_holiday)のAPI Serviceクラス
     /// </summary>
-    public class HolidayBiz : MasterTableBiz
+    public partial class HolidayBiz : MasterTableBiz
     {
         private static readonly Field[] fields =
         {

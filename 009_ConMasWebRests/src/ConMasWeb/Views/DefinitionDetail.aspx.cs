@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 using System.Xml.Linq;
 using Wellarix.BrilaTra.Biz;
 using Wellarix.BrilaTra.Biz.Manager;
+using DefinitionBiz = Wellarix.BrilaTra.Biz.Manager.DefinitionBiz;
 using Wellarix.BrilaTra.WebPage;
 
 namespace ConMasWeb.Views
