@@ -81,7 +81,12 @@ namespace Devart.Data.PostgreSql
 
         public override void ChangeDatabase(string databaseName) => PgSqlException.Wrap(() => Inner.ChangeDatabase(databaseName));
 
-        public override void Open() => PgSqlException.Wrap(() => Inner.Open());
+        // the callers open a shared connection again without closing it: an open connection stays as it is
+        public override void Open()
+        {
+            if (Inner.State == ConnectionState.Open) return;
+            PgSqlException.Wrap(() => Inner.Open());
+        }
 
         public override void Close()
         {

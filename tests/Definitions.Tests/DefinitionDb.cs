@@ -102,7 +102,7 @@ namespace Definitions.Tests
                     new XElement("sheetNo", "1"), new XElement("defSheetId"), new XElement("sheetName", "表紙"),
                     new XElement("thumbnail"), new XElement("backgroundImage"),
                     new XElement("clusters", new XElement("cluster",
-                        new XElement("clusterId", "0"), new XElement("name", "点検者"), new XElement("type", "KeyboardText"),
+                        new XElement("sheetNo", "1"), new XElement("clusterId", "0"), new XElement("name", "点検者"), new XElement("type", "KeyboardText"),
                         new XElement("inputParameters", inputParameters)))))));
         }
 
@@ -114,7 +114,6 @@ namespace Definitions.Tests
             var configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
             object appConfig = configSystem.GetValue(null);
             var request = new HttpRequest("", "http://127.0.0.1/ConMasAPI/Rests/X.aspx", query);
-            configSystem.SetValue(null, appConfig);
             // the uploaded file (Files[0]) as Mono's System.Web holds a multipart upload
             var files = (HttpFileCollection)Activator.CreateInstance(typeof(HttpFileCollection), true);
             if (upload != null)
@@ -126,6 +125,7 @@ namespace Definitions.Tests
             }
             typeof(HttpRequest).GetField("files", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(request, files);
             var context = new HttpContext(request, new HttpResponse(new StringWriter()));
+            configSystem.SetValue(null, appConfig);
             SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("s" + User, new SessionStateItemCollection(),
                 new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
             context.Session["termId"] = "1";

@@ -48,14 +48,14 @@ namespace Definitions.Tests
             int open = db.AddDefinition("点検表A");
             int draft = db.AddDefinition("日報B", publicStatus: 0, update: false);
 
-            Assert.Equal(new[] { open.ToString() }, Ids(db.Biz<DefinitionListBiz>().GetList(db.Page("publicStatus=2&word=" + HttpUtilityEncode("点検表A") + "&wordTargetName=true"))));
+            Assert.Equal(new[] { open.ToString() }, Ids(db.Biz<DefinitionListBiz>().GetList(db.Page("publicStatus=2&word=" + Escape("点検表A") + "&wordTargetName=true"))));
             Assert.DoesNotContain(draft.ToString(), Ids(db.Biz<DefinitionListBiz>().GetList(db.Page("editStatus=1"))));
             Assert.Equal(new[] { draft.ToString() }, Ids(db.Biz<DefinitionListBiz>().GetList(db.Page("word=" + draft + "&wordTargetId=true"))));
         }
 
-        static string HttpUtilityEncode(string s)
+        static string Escape(string s)
         {
-            return System.Web.HttpUtility.UrlEncode(s);
+            return Uri.EscapeDataString(s);
         }
 
         [Fact]

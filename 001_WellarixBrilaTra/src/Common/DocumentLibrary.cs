@@ -13,7 +13,7 @@ namespace Wellarix.BrilaTra.Common
     /// ライブラリ文書のデータとファイルを扱います。
     /// ファイルは mst_common LIBRARY/FILE_LOCATION に従い、ライブラリフォルダ(ファイル名は文書ID)または document_file 列に保存します。
     /// </summary>
-    public class DocumentLibrary
+    public partial class DocumentLibrary
     {
         /// <summary>文書区分(document_kbn)：0 共通、1 帳票、2 画像</summary>
         private static readonly string[] DocumentTables = { "mst_common_document", "mst_report_document", "mst_image_document" };

@@ -35,7 +35,7 @@ namespace Wellarix.BrilaTra.Common
     /// <summary>
     /// 画像を登録するクラスターの情報(ClusterImageBiz がシートのクラスターごとに集める)
     /// </summary>
-    public class ClusterReportData
+    public partial class ClusterReportData
     {
     }
 }

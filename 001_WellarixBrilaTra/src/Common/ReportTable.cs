@@ -12,7 +12,7 @@ namespace Wellarix.BrilaTra.Common
     /// 帳票の連携テーブル(現場記録一覧・ピン貼り/テーブル帳票)処理
     /// 帳票の登録・更新で変わった行とクラスタを集め、登録後に連携インターフェースへ渡します。
     /// </summary>
-    public class ReportTable : IDisposable
+    public partial class ReportTable : IDisposable
     {
         /// <summary>現場記録一覧のヘッダ行クラスタ(remarksValue1)</summary>
         public const string IR_HEADER = "{ir_header}";

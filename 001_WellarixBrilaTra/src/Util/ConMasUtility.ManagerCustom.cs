@@ -86,5 +86,35 @@ namespace Wellarix.BrilaTra.Util
         {
             return value == null ? null : new string(value.Where(c => !char.IsControl(c)).ToArray());
         }
+
+        /// <summary>
+        /// マスタの基準日時(mst_common IPAD_SETTING/LAST_UPDATE_MASTER、端末がログイン時に受け取ってマスタの更新を知る)を更新します。
+        /// </summary>
+        public static void SetMasterVersion(DbConnection connection, string term, string userId, DateTime now)
+        {
+            using (DbCommand command = DbFactory.CreateCommand())
+            {
+                command.Connection = connection;
+                command.Parameters.Add(DbFactory.CreateParameter("com_value", now.ToString("yyyy/MM/dd HH:mm:ss")));
+                command.Parameters.Add(DbFactory.CreateParameter("term", term));
+                command.Parameters.Add(DbFactory.CreateParameter("user_id", userId));
+                command.Parameters.Add(DbFactory.CreateParameter("now", now));
+                command.CommandText = "UPDATE mst_common SET com_value = :com_value, sys_update_term = :term, sys_update_user = :user_id, sys_update_time = :now"
+                    + " WHERE com_key = 'IPAD_SETTING' AND com_name = 'LAST_UPDATE_MASTER'";
+                if (command.ExecuteNonQuery() > 0) return;
+                command.CommandText = "INSERT INTO mst_common (com_key, com_name, com_value, sys_regist_term, sys_regist_user, sys_regist_time, sys_update_term, sys_update_user, sys_update_time)"
+                    + " VALUES ('IPAD_SETTING', 'LAST_UPDATE_MASTER', :com_value, :term, :user_id, :now, :term, :user_id, :now)";
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// ファイル名の拡張子が許可された拡張子(".csv" など)のどれかかどうか。
+        /// </summary>
+        public static bool IsAllowedExtention(string fileName, string[] extensions, bool ignoreCase)
+        {
+            string extension = Path.GetExtension(fileName ?? string.Empty);
+            return extensions.Any(allowed => string.Equals(extension, allowed, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal));
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Data.Common;
 using Wellarix.Standard.Db;
 
@@ -41,6 +42,61 @@ namespace Wellarix.BrilaTra.Util
                 command.Parameters.Add(DbFactory.CreateParameter("user_id", userId));
                 return CommandUtility.GetDataSet(command).Tables[0];
             }
+        }
+
+        /// <summary>
+        /// 本人確認コードがユーザーの識別コード(mst_user.identification_code)と一致するかを判定します。
+        /// </summary>
+        public static bool IsValidIdentificationCode(ConnectionManager cm, string userId, string identificationCode)
+        {
+            using (DbCommand command = DbFactory.CreateCommand())
+            {
+                command.Connection = cm.GetConnection();
+                command.CommandText = "SELECT COUNT(*) FROM mst_user WHERE user_id = :user_id AND identification_code = :identification_code";
+                command.Parameters.Add(DbFactory.CreateParameter("user_id", userId));
+                command.Parameters.Add(DbFactory.CreateParameter("identification_code", identificationCode));
+                return Convert.ToInt32(command.ExecuteScalar()) > 0;
+            }
+        }
+
+        /// <summary>
+        /// 日時を報告書XMLの日時書式(yyyy/MM/dd HH:mm:ss)にします。null は空文字です。
+        /// </summary>
+        public static string ConvertNullableDateTimeToFormattedStr(DateTime? value)
+        {
+            return value.HasValue ? value.Value.ToString("yyyy/MM/dd HH:mm:ss") : string.Empty;
+        }
+
+        /// <summary>
+        /// 複数選択の値(カンマ区切り)が順序に関係なく同じかを判定します。
+        /// </summary>
+        public static bool EqualsMultiSelectValue(string value1, string value2)
+        {
+            Func<string, string[]> split = v => (v ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).OrderBy(x => x).ToArray();
+            return split(value1).SequenceEqual(split(value2));
+        }
+
+        /// <summary>
+        /// 録音ファイルの拡張子から Content-Type を返します。
+        /// </summary>
+        public static string GetAudioContentType(string extension)
+        {
+            switch (GetAudioSuffix(extension))
+            {
+                case "wav": return "audio/wav";
+                case "mp3": return "audio/mpeg";
+                case "aac": return "audio/aac";
+                default: return "audio/mp4";
+            }
+        }
+
+        /// <summary>
+        /// 録音ファイルの拡張子(先頭の "." を除く小文字、無ければ m4a)を返します。
+        /// </summary>
+        public static string GetAudioSuffix(string extension)
+        {
+            string suffix = (extension ?? string.Empty).Trim().TrimStart('.').ToLowerInvariant();
+            return suffix.Length == 0 ? "m4a" : suffix;
         }
     }
 }

@@ -257,15 +257,15 @@ namespace ConMasManager.Controllers
                     {
                         if (model.Clusters[0].ClusterRoleEditGroup.Where(child => child.group_id == group.group_id).Count() > 0)
                         {
-                            clusgerRoleList = ((int)SelectedRole.EDIT).ToString();
+                            clusgerRoleList = ((int)SelectListData.SELECTED_ROLE_STATE.SELECTED_ROLE_STATE_EDIT).ToString();
                         }
                         else if (model.Clusters[0].ClusterRoleReferGroup.Where(child => child.group_id == group.group_id).Count() > 0)
                         {
-                            clusgerRoleList = ((int)SelectedRole.REFER).ToString();
+                            clusgerRoleList = ((int)SelectListData.SELECTED_ROLE_STATE.SELECTED_ROLE_STATE_REFER).ToString();
                         }
                         else if (model.Clusters[0].ClusterRoleNoReferGroup.Where(child => child.group_id == group.group_id).Count() > 0)
                         {
-                            clusgerRoleList = ((int)SelectedRole.NO_REFER).ToString();
+                            clusgerRoleList = ((int)SelectListData.SELECTED_ROLE_STATE.SELECTED_ROLE_STATE_UNREFER).ToString();
                         }
                     }
                     ClusterGroup clusterGroup = new ClusterGroup();

@@ -53,6 +53,7 @@ namespace ConMasManager.Models {
             /// </summary>
             public void IncrementSaveCount() {
                 autoNumbering.IncrementSaveCount();
+                saveCountIncremented = true;
             }
 
             /// <summary>

@@ -2654,9 +2654,9 @@ namespace ConMasManager.Models
                 cmd.Connection = this.cm.GetConnection();
 
                 var documentRoles = CommonDocumentIrfdRoleManager.SelectByDocumentId(cmd, documentId);
-                var groups = MstGroupManager.Select(cmd
-                    , selectFields: new[] { MstGroupManager.FieldName.GroupName, MstGroupManager.FieldName.GroupNamePath }
-                    , orderBy: $"{MstGroupManager.FieldName.GroupNamePath}, {MstGroupManager.FieldName.GroupId}"
+                var groups = MstGroupManager.Select(cmd, null, null
+                    , outputFields: new[] { MstGroupManager.FieldName.GroupName, MstGroupManager.FieldName.GroupNamePath }
+                    , sort: $"{MstGroupManager.FieldName.GroupNamePath}, {MstGroupManager.FieldName.GroupId}"
                 );
                 return groups.Select(group =>
                 {
@@ -2907,9 +2907,9 @@ namespace ConMasManager.Models
                 var mstGroups = new PaginatedList<mst_group>(recordCount, pageData.PageIndex, pageData.PageSize);
                 var documentRoles = CommonDocumentIrfdRoleManager.SelectByDocumentId(cmd, documentId);
                 var groups = MstGroupManager.Select(cmd, whereGroup, conditionParameters
-                    , selectFields: new[] { MstGroupManager.FieldName.GroupName, MstGroupManager.FieldName.GroupNamePath }
-                    , orderBy: $"{MstGroupManager.FieldName.GroupNamePath}, {MstGroupManager.FieldName.GroupId}"
-                    , from: mstGroups.FromIndex, to: mstGroups.ToIndex
+                    , outputFields: new[] { MstGroupManager.FieldName.GroupName, MstGroupManager.FieldName.GroupNamePath }
+                    , sort: $"{MstGroupManager.FieldName.GroupNamePath}, {MstGroupManager.FieldName.GroupId}"
+                    , offset: mstGroups.FromIndex, limit: mstGroups.ToIndex
                 );
                 var groupList = groups.Select(group =>
                 {

@@ -24,7 +24,7 @@ namespace ConMasManager.Models
         /// <summary>
         /// ログGoogleDriveアップロード一覧
         /// </summary>
-        public PaginatedList<LogExternalOutput> LogUploadList { get; set; }
+        public PaginatedList<LogExternalUpload> LogUploadList { get; set; }
 
         /// <summary>
         /// ページングデータ

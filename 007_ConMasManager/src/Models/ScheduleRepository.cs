@@ -45,7 +45,7 @@ namespace ConMasManager.Models
             DateTime toDate = new DateTime();
             // Only the last week is used. toDate becomes its last non-null day, and the loop
             // breaks at once.
-            foreach (var week in calMonth.Weeks.Reverse())
+            foreach (var week in Enumerable.Reverse(calMonth.Weeks))
             {
                 var lastday = week.Days.Where(child => child != null).Reverse().First();
                 toDate = new DateTime(lastday.Year, lastday.Month, lastday.Day);

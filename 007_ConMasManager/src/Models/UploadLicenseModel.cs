@@ -1,5 +1,6 @@
 using System;
 using System.Web;
+using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Util;
 
 namespace ConMasManager.Models
