@@ -12,7 +12,7 @@ if [ ! -f "$data/PG_VERSION" ]; then
   run "'$bin/initdb' -D '$data' -U postgres -A trust -E UTF8 --locale=C.UTF-8" >/dev/null
 fi
 if ! run "'$bin/pg_ctl' -D '$data' status" >/dev/null 2>&1; then
-  run "'$bin/pg_ctl' -D '$data' -l '$data/log' -w -o \"-h 127.0.0.1 -p $port -k /tmp\" start" >/dev/null
+  run "'$bin/pg_ctl' -D '$data' -l '$data/log' -w -o \"-h 127.0.0.1 -p $port -k '$data'\" start" >/dev/null
 fi
 psql() { PGOPTIONS="-c client_min_messages=warning" command psql -h 127.0.0.1 -p "$port" -U postgres -v ON_ERROR_STOP=1 -q "$@"; }
 psql -d postgres -c "DROP DATABASE IF EXISTS irepodb" -c "DO \$\$BEGIN IF NOT EXISTS (SELECT 1 FROM pg_roles WHERE rolname='conmas') THEN CREATE ROLE conmas LOGIN SUPERUSER PASSWORD 'conmas'; END IF; END\$\$" -c "CREATE DATABASE irepodb OWNER conmas ENCODING 'UTF8'"
