@@ -1,15 +1,22 @@
 #!/usr/bin/env bash
-# Builds every part in ConMas.slnx and runs every test project under Mono; ends with "N passed, N failed".
+# Builds every part in ConMas.slnx and runs every test project under Mono, one project at a time (a project whose
+# test host crashed is run once more); ends with "N passed, N failed".
 set -uo pipefail
 top=$(cd "$(dirname "$0")/.." && pwd)
 cd "$top"
 export MONO_IOMAP=all
 dotnet build ConMas.slnx -nologo -v:q -clp:ErrorsOnly || exit 1
-log=$(mktemp)
-dotnet test ConMas.slnx --no-build -nologo 2>&1 | tee "$log"
-rc=${PIPESTATUS[0]}
-passed=$(grep -oE 'Passed: +[0-9]+' "$log" | awk '{s+=$2} END {print s+0}')
-failed=$(grep -oE 'Failed: +[0-9]+' "$log" | awk '{s+=$2} END {print s+0}')
-rm -f "$log"
+passed=0 failed=0 rc=0
+for proj in $(grep -o 'tests/[^"]*\.csproj' ConMas.slnx); do
+  for try in 1 2; do
+    out=$(dotnet test "$proj" --no-build -nologo 2>&1)
+    summary=$(grep -E '^(Passed|Failed)!' <<<"$out")
+    [ -n "$summary" ] && break
+  done
+  echo "$out"
+  if [ -z "$summary" ]; then rc=1; continue; fi
+  passed=$((passed + $(grep -oE 'Passed: +[0-9]+' <<<"$summary" | awk '{print $2}')))
+  failed=$((failed + $(grep -oE 'Failed: +[0-9]+' <<<"$summary" | awk '{print $2}')))
+done
 echo "$passed passed, $failed failed"
 [ "$rc" = 0 ] && [ "$failed" = 0 ]

@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Starts the web applications on http://127.0.0.1:8080/: PostgreSQL through scripts/db.sh (only when irepodb does not
-# answer), one fastcgi-mono-server4 serving /ConMasWeb (009) and /ConMasAPI (004) (hosting/fastcgi-mono-server4.xml;
-# /ConMasManager (007) joins there) and nginx in front of it (hosting/nginx.conf). Run files and logs: hosting/local/.
+# answer), one fastcgi-mono-server4 serving /ConMasWeb (009), /ConMasAPI (004) and /ConMasManager (007)
+# (hosting/fastcgi-mono-server4.xml) and nginx in front of it (hosting/nginx.conf). Run files and logs: hosting/local/.
 # `scripts/start-web.sh stop` stops fastcgi and nginx (the database keeps running).
 set -euo pipefail
 top=$(cd "$(dirname "$0")/.." && pwd)
@@ -32,10 +32,12 @@ setsid fastcgi-mono-server4 --configfile="$top/hosting/fastcgi-mono-server4.xml"
 echo $! > "$run/fastcgi.pid"
 nginx -p "$top/hosting/" -c nginx.conf -e local/logs/nginx-error.log
 
-# the first request starts each application (Mono compiles the .aspx on first use)
-for app in ConMasWeb ConMasAPI; do
+# the first request starts each application (Mono compiles the .aspx on first use; /ConMasManager reads the licence
+# in Application_Start and, with none, answers its start error)
+for page in ConMasWeb/Rests/Login.aspx ConMasAPI/Rests/Login.aspx ConMasManager/Account/LogOn; do
+  app=${page%%/*}
   for _ in $(seq 120); do
-    code=$(curl -s -o "$run/logs/first-$app.html" -w '%{http_code}' "http://127.0.0.1:8080/$app/Rests/Login.aspx" || true)
+    code=$(curl -s -o "$run/logs/first-$app.html" -w '%{http_code}' "http://127.0.0.1:8080/$page" || true)
     case $code in 000|502|503|504) ;; *) break ;; esac
     kill -0 "$(cat "$run/fastcgi.pid")" 2>/dev/null || { echo "fastcgi-mono-server4 stopped: $run/logs/" >&2; exit 1; }
     sleep 1

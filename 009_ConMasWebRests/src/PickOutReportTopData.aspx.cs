@@ -43,7 +43,7 @@ namespace ConMasWeb.Rests
                 var commandName = new Wellarix.BrilaTra.API.Biz.InputReport.TopDetailInquiry(Request, connectionManager, AuthManager);
                 // The general process writes the response for the command; errors only reach the
                 // handlers below if it throws.
-                Wellarix.BrilaTra.API.GeneralProcess.Execute(Request, Response, commandName);
+                GeneralProcess.Execute(Request, Response, commandName);
             }
             catch (Wellarix.Standard.Auth.NoSessionException ex)
             {

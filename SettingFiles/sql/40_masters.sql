@@ -19,6 +19,10 @@ CREATE TABLE mst_label_rep (
   auto_delete numeric(1,0) DEFAULT 0,
   system_key varchar(100),
   binder_rep_id integer,
+  auto_creation numeric(1,0) DEFAULT 0,
+  auto_label_name text,
+  auto_sheet_no integer,
+  auto_cluster_index integer,
   sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
   sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now()
 );

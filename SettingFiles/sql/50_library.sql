@@ -153,7 +153,6 @@ CREATE TABLE rep_report_document (
 );
 
 -- FreeDraw シート (FreeDrawSheetInfoBiz: rep_top.fd_sheet_info の XML、ReportFreeDrawSheetBiz: シートごとの PDF・irfd ファイル)
-ALTER TABLE rep_top ADD COLUMN IF NOT EXISTS fd_sheet_info text;
 DROP TABLE IF EXISTS rep_fd_sheet;
 CREATE TABLE rep_fd_sheet (
   top_id integer NOT NULL,

@@ -1,5 +1,5 @@
 // Stand-in for the Autodesk Data Management API as the BIM360 output calls it (developer.api.autodesk.com): a
-// folder (get, contents, create), storage for a new file, the object upload (PUT /oss/v2/buckets/{b}/objects/{o}) and
+// project's top folders (GET /project/v1/hubs/{hub}/projects/{project}/topFolders), a folder (get, contents, create), storage for a new file, the object upload (PUT /oss/v2/buckets/{b}/objects/{o}) and
 // the item made from it. Each project has a top folder "root.{project}"; what is uploaded is kept in memory.
 using System;
 using System.Collections.Generic;
@@ -25,8 +25,15 @@ namespace OutsideServices
             var p = r.Path.TrimEnd('/');
             var oss = Regex.Match(p, @"^/oss/v2/buckets/([^/]+)/objects/([^/]+)$");
             var dm = Regex.Match(p, @"^/data/v1/projects/([^/]+)/(folders|storage|items)(?:/([^/]+))?(?:/(contents))?$");
-            if (!oss.Success && !dm.Success) return null;
+            var top = Regex.Match(p, @"^/project/v1/hubs/[^/]+/projects/([^/]+)/topFolders$");
+            if (!oss.Success && !dm.Success && !top.Success) return null;
             if (OAuthStandIn.UserOf(r) == null) return Error(401, "no valid bearer token");
+
+            if (top.Success)
+            {
+                var projectId = Uri.UnescapeDataString(top.Groups[1].Value);
+                return Resp.Json(new JObject { ["data"] = new JArray(Data(Folder(projectId, "root." + projectId))) });
+            }
 
             if (oss.Success)
             {

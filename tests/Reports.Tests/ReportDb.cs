@@ -57,6 +57,9 @@ namespace Reports.Tests
                 "DELETE FROM mst_group_affiation WHERE user_id = :u", "DELETE FROM mst_group WHERE group_name = :u", "DELETE FROM mst_user WHERE user_id = :u" })
                 Exec(sql);
             Cm.Dispose();
+            // the session's temporary files (split download and upload)
+            foreach (string file in new[] { "get_", "set_", "image_" }) File.Delete(Settings + "temp/" + file + "s" + User + ".xml");
+            if (Directory.Exists(Settings + "temp/s" + User)) Directory.Delete(Settings + "temp/s" + User, true);
         }
 
         public int Exec(string sql)

@@ -8,7 +8,7 @@ namespace Wellarix.BrilaTra.Biz
     /// <summary>
     /// 帳票定義登録時の承認設定(承認モードと承認申請)を保持します。
     /// </summary>
-    public class DefinitionApproveInfo
+    public partial class DefinitionApproveInfo
     {
         /// <summary>承認状態：申請中</summary>
         public const int APPROVE_STATUS_APPLICATION = 2;

@@ -26,6 +26,9 @@ namespace Wellarix.BrilaTra.Common
 
         public string Mode { get; set; }
 
+        /// <summary>フィルター入力の検証エラー(画面表示用)</summary>
+        public string ErrorMessage { get; set; }
+
         public string Keyword01 { get; set; }
         public string Keyword02 { get; set; }
         public string Keyword03 { get; set; }
@@ -95,8 +98,16 @@ namespace Wellarix.BrilaTra.Common
         /// </summary>
         public void SetClusterMailFilter(XElement xCluster)
         {
-            XElement mail = xCluster?.Element("management")?.Element("mail");
-            ReadFilter(xCluster, "mail").CopyFilterTo(this);
+            SetClusterFilter(xCluster, "mail");
+        }
+
+        /// <summary>
+        /// クラスターの management/{kind} からフィルターとテンプレートIDを読み込みます。
+        /// </summary>
+        protected void SetClusterFilter(XElement xCluster, string kind)
+        {
+            XElement mail = xCluster?.Element("management")?.Element(kind);
+            ReadFilter(xCluster, kind).CopyFilterTo(this);
             apply_mail = mail?.Element("apply")?.Value;
             approve_mail = mail?.Element("approve")?.Value;
             remand_mail = mail?.Element("remand")?.Value;
@@ -108,9 +119,17 @@ namespace Wellarix.BrilaTra.Common
         /// </summary>
         public virtual XElement UpdateClusterFilter(XElement xCluster, ClusterMailFilter filter)
         {
+            return UpdateClusterFilter(xCluster, filter, "mail");
+        }
+
+        /// <summary>
+        /// クラスターの management/{kind} にフィルターとテンプレートIDを書き込み、そのクラスターを返します。
+        /// </summary>
+        protected XElement UpdateClusterFilter(XElement xCluster, ClusterMailFilter filter, string kind)
+        {
             if (xCluster.Element("management") == null) xCluster.Add(new XElement("management"));
-            if (xCluster.Element("management").Element("mail") == null) xCluster.Element("management").Add(new XElement("mail"));
-            XElement mail = xCluster.Element("management").Element("mail");
+            if (xCluster.Element("management").Element(kind) == null) xCluster.Element("management").Add(new XElement(kind));
+            XElement mail = xCluster.Element("management").Element(kind);
             // 書き込みは webhook と同じ形式なので、作業用の要素に書いて mail に移す
             var work = new XElement("cluster", xCluster.Element("type"), new XElement("management", new XElement("webhook", mail.Elements())));
             new ClusterWebhookFilter().UpdateClusterFilter(work, filter);

@@ -90,7 +90,9 @@ namespace Wellarix.BrilaTra.Common
             Numeric = 1,
             Date = 2,
             Text = 3,
-            Interval = 4
+            Interval = 4,
+            Decimal = 5,
+            Time = 6
         }
         public enum ReportViewItemType
         {
@@ -132,6 +134,30 @@ namespace Wellarix.BrilaTra.Common
 
         [XmlElement("dataStorageName")]
         public string DataStorageName { get; set; }
+
+        [XmlElement("dateTimeFormat")]
+        public string DateTimeFormat { get; set; }
+
+        /// <summary>
+        /// "1" sends the physical field names as item names, anything else the display names.
+        /// </summary>
+        [XmlElement("itemNameType")]
+        public string ItemNameType { get; set; }
+
+        /// <summary>
+        /// Screen state only: overwrite an existing snapshot definition of the same name.
+        /// </summary>
+        [XmlIgnore]
+        public bool Overwrite { get; set; }
+
+        [XmlIgnore]
+        public bool OpenDetailSetting { get; set; }
+
+        [XmlIgnore]
+        public bool ExistsSnapshot { get; set; }
+
+        [XmlIgnore]
+        public string MessageConfirmOverwrite { get; set; }
 
     }
 }

@@ -71,6 +71,46 @@ namespace Wellarix.BrilaTra.Common
         }
 
         /// <summary>
+        /// 帳票(topId)に指定されたテンプレートID(完了・修正依頼、未指定は既定)
+        /// </summary>
+        public string GetTemplateIds(int topId, TemplateKey templateKey)
+        {
+            return GetTemplateIds(NoticeTemplate.ReportTop(cm, topId), templateKey);
+        }
+
+        /// <summary>
+        /// 帳票のクラスターに指定されたテンプレートID(申請・承認・差戻・変更、設定が無ければ既定)
+        /// </summary>
+        public string GetTemplateIds(int topId, int sheetId, int clusterId, TemplateKey templateKey)
+        {
+            return NoticeTemplate.ClusterTemplateIds(cm, NoticeTemplate.GetSetting(cm, key), key, topId, sheetId, clusterId, templateKey);
+        }
+
+        /// <summary>
+        /// 種別のテンプレートの選択肢(Value: テンプレートID、Text: テンプレート名)
+        /// </summary>
+        public List<SelectListExItem> GetDirectTemplateSelectItems(TemplateKey templateKey)
+        {
+            return NoticeTemplate.SelectItems(NoticeTemplate.GetSetting(cm, key), templateKey);
+        }
+
+        /// <summary>
+        /// テンプレート名(無ければ空文字)
+        /// </summary>
+        public string GetTemplateName(TemplateKey templateKey, string templateId)
+        {
+            return NoticeTemplate.Find(NoticeTemplate.GetSetting(cm, key), templateKey, templateId)?.Element("name")?.Value ?? string.Empty;
+        }
+
+        /// <summary>
+        /// 種別にテンプレートがあるか
+        /// </summary>
+        public bool IsExistTemplate(TemplateKey templateKey, string templateId)
+        {
+            return NoticeTemplate.Find(NoticeTemplate.GetSetting(cm, key), templateKey, templateId) != null;
+        }
+
+        /// <summary>
         /// 値が変わり、フィルター条件(management/direct)に合うクラスターの変更通知を送信待ちリストに追加します。
         /// </summary>
         public void AppendSendData(string beforeValue, string currentValue, int topId, int sheetId, XElement xCluster, ref List<DirectSendData> directSendDatas)

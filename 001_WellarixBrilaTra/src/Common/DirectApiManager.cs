@@ -1,5 +1,7 @@
 using Newtonsoft.Json.Linq;
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -27,6 +29,43 @@ namespace Wellarix.BrilaTra.Common
                 string json = Encoding.UTF8.GetString(client.UploadData(OutsideServicesUri.Resolve(API_BASE_URL + path), "POST", Encoding.UTF8.GetBytes(body.ToString())));
                 return string.IsNullOrEmpty(json) ? new JObject() : JObject.Parse(json);
             }
+        }
+
+        /// <summary>
+        /// API から JSON を GET します。
+        /// </summary>
+        public static JObject Get(string accessToken, string path)
+        {
+            using (var client = new WebClient())
+            {
+                client.Headers[HttpRequestHeader.Authorization] = "Bearer " + accessToken;
+                client.Encoding = Encoding.UTF8;
+                string json = client.DownloadString(OutsideServicesUri.Resolve(API_BASE_URL + path));
+                return string.IsNullOrEmpty(json) ? new JObject() : JObject.Parse(json);
+            }
+        }
+
+        /// <summary>
+        /// 組織(domainId)のユーザーを offset から limit 件返します(id, name, email)。
+        /// </summary>
+        public static List<Dictionary<string, string>> GetMembers(string accessToken, string domainId, int limit, int offset)
+        {
+            return Items(Get(accessToken, "/domains/" + Uri.EscapeDataString(domainId) + "/users?limit=" + limit + "&offset=" + offset), "id", "name", "email");
+        }
+
+        /// <summary>
+        /// 組織(domainId)のグループトークを返します(id, name)。
+        /// </summary>
+        public static List<Dictionary<string, string>> GetGroupTalks(string accessToken, string domainId)
+        {
+            return Items(Get(accessToken, "/domains/" + Uri.EscapeDataString(domainId) + "/talks?type=group"), "id", "name");
+        }
+
+        /// <summary>応答の items の各要素から、指定した項目を文字列で取り出します(無い項目は空文字)。</summary>
+        private static List<Dictionary<string, string>> Items(JObject response, params string[] names)
+        {
+            return ((response["items"] as JArray) ?? new JArray()).OfType<JObject>()
+                .Select(item => names.ToDictionary(n => n, n => (string)item[n] ?? string.Empty)).ToList();
         }
 
         /// <summary>

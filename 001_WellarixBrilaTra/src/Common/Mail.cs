@@ -36,6 +36,29 @@ namespace Wellarix.BrilaTra.Common
             DefApply = TemplateKey.DefApply,
             DefRemand = TemplateKey.DefRemand,
             DefApprove = TemplateKey.DefApprove,
+
+            // 呼び出し元(管理サイト)での別名。値は上の種別と同じです。
+            // 帳票の承認・差戻・完了・申請(ワークフロー)
+            APPROVE = Approve, SectionApproval = Approve,
+            NOT_APPROVE = Remand, SectionReject = Remand, NOTPHYSICAL_CLUSTERRE = Remand,
+            COMPLETE = Complete, CheckRepTop = Complete,
+            WorkflowSet = Apply,
+            // 定義の申請・差戻・承認(送信先は定義申請者・承認者など)
+            DefApproveAsk = DefApply, DefApplyA = DefApply, TypeSender = DefApply,
+            DefReject = DefRemand, TerminalA = DefRemand, TypeSendAfter = DefRemand,
+            DefUpdateA = DefApprove, TypeContent = DefApprove,
+            // 端末申請(置換項目 user_id, user_name, url)と端末承認(送信先は申請者)
+            TypeApproveCompleteCancel = Terminal,
+            TypeTerminal = TerminalApprove,
+            // クラスター単位の通知(置換項目は Mail.xml の最初の formQuery)
+            TypeSendDef = Apply, TypeReject = Remand, TypeApprove = Approve, TypeSendDefAfter = Change,
+            // 帳票単位の通知(置換項目は Mail.xml の最後の formQuery)
+            TypeReplace = Complete, TerminalR = Complete, TypeRemand = Edit, DefApplyR = Edit,
+            // メール設定画面の一覧(テンプレートファイルの順: GetTypeToData)
+            REQUEST_INVITATION_EXTERNAL = Apply, USER_ADD = Remand, REQUEST_INVITATION_EXISTING_USER = Approve,
+            USER_CHANGE_ROLE_MANAGER = Complete, APPEND_USER_TO_GROUP = Change, CHANGE_PERMISSION_ATTRIBUTE = Terminal,
+            MESSAGE_SELECT = TerminalApprove, MESSAGE_REWRITE = DefApply, MESSAGE_APPROVAL = DefRemand,
+            MESSAGE_REMAND = DefApprove, MESSAGE_REJECTIONAL = Edit,
         }
 
         public const string FILE_MAIL = "Mail.xml";
@@ -86,6 +109,21 @@ namespace Wellarix.BrilaTra.Common
             Type[] order = { Type.Apply, Type.Remand, Type.Approve, Type.Complete, Type.Change, Type.Terminal,
                 Type.TerminalApprove, Type.DefApply, Type.DefRemand, Type.DefApprove, Type.Edit };
             return data[Array.IndexOf(order, type)];
+        }
+
+        /// <summary>
+        /// 帳票が完了(edit_refer_status 4)しているか
+        /// </summary>
+        public bool IsComplete(int topId)
+        {
+            using (DbCommand command = DbFactory.CreateCommand())
+            {
+                command.Connection = cm.GetConnection();
+                command.CommandText = "SELECT edit_refer_status FROM rep_top WHERE rep_top_id = :rep_top_id";
+                command.Parameters.Add(DbFactory.CreateParameter("rep_top_id", topId));
+                object status = command.ExecuteScalar();
+                return status != null && status != DBNull.Value && Convert.ToInt32(status) == 4;
+            }
         }
 
         /// <summary>
@@ -271,7 +309,7 @@ namespace Wellarix.BrilaTra.Common
             }
             finally
             {
-                sender.InsertMailSendLog(type.ToString(), templateId, templateName, to, cc, bcc, subject, body, priority, errorMessage);
+                sender.InsertMailSendLog(NoticeTemplate.KeyName(type), templateId, templateName, to, cc, bcc, subject, body, priority, errorMessage);
             }
         }
 

@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.API.Utility;
@@ -24,8 +26,18 @@ namespace Wellarix.BrilaTra.Common
 
         public static IEnumerable<XElement> Templates(XElement setting, TemplateKey key)
         {
-            return setting?.Element("templates")?.Elements("template").Where(t => t.Attribute("key")?.Value == key.ToString())
+            TemplateKey templateKey;
+            return setting?.Element("templates")?.Elements("template")
+                .Where(t => Enum.TryParse(t.Attribute("key")?.Value, out templateKey) && templateKey == key)
                 ?? Enumerable.Empty<XElement>();
+        }
+
+        /// <summary>
+        /// 種別の名前。別名のある値は最初に宣言された名前です(ToString はどの別名を返すか決まらないため)。
+        /// </summary>
+        public static string KeyName(Enum value)
+        {
+            return value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static).First(f => f.GetValue(null).Equals(value)).Name;
         }
 
         /// <summary>種別の既定テンプレートID(カンマ区切り)</summary>
@@ -39,7 +51,8 @@ namespace Wellarix.BrilaTra.Common
         /// </summary>
         public static string TemplateIds(XElement setting, XElement top, string elementName, TemplateKey key)
         {
-            string ids = top?.Element(elementName)?.Value;
+            // 管理サイトが top/management/{completeDirect, editDirect, completeWebhook, editWebhook} に保存します
+            string ids = top?.Element("management")?.Element(elementName)?.Value;
             return string.IsNullOrEmpty(ids) ? DefaultIds(setting, key) : ids;
         }
 
@@ -73,6 +86,64 @@ namespace Wellarix.BrilaTra.Common
                 }
             }
             return values;
+        }
+
+        /// <summary>
+        /// 帳票(rep_top.xml_data)の top 要素。帳票が無ければ null。
+        /// </summary>
+        public static XElement ReportTop(ConnectionManager cm, int topId)
+        {
+            XElement xml = ReportXml(cm, topId, -1, out _);
+            return xml?.Element("top");
+        }
+
+        /// <summary>
+        /// 帳票のクラスターに指定されたテンプレートID(management/{kind}/{apply|approve|remand|change})。
+        /// 設定要素が無ければ種別の既定、空なら通知しません(空文字)。
+        /// </summary>
+        public static string ClusterTemplateIds(ConnectionManager cm, XElement setting, string kind, int topId, int sheetId, int clusterId, TemplateKey key)
+        {
+            string sheetNo;
+            XElement xml = ReportXml(cm, topId, sheetId, out sheetNo);
+            XElement cluster = xml?.Element("top")?.Element("sheets")?.Elements("sheet").FirstOrDefault(s => s.Element("sheetNo")?.Value == sheetNo)
+                ?.Element("clusters")?.Elements("cluster").FirstOrDefault(c => c.Element("clusterId")?.Value == clusterId.ToString());
+            string element = key == TemplateKey.Apply ? "apply" : key == TemplateKey.Approve ? "approve" : key == TemplateKey.Remand ? "remand" : "change";
+            string ids = cluster?.Element("management")?.Element(kind)?.Element(element)?.Value;
+            return ids ?? DefaultIds(setting, key);
+        }
+
+        private static XElement ReportXml(ConnectionManager cm, int topId, int sheetId, out string sheetNo)
+        {
+            sheetNo = null;
+            using (DbCommand command = DbFactory.CreateCommand())
+            {
+                command.Connection = cm.GetConnection();
+                command.CommandText = "SELECT t.xml_data, s.rep_sheet_no FROM rep_top t LEFT JOIN rep_sheet s ON s.rep_top_id = t.rep_top_id AND s.rep_sheet_id = :rep_sheet_id WHERE t.rep_top_id = :rep_top_id";
+                command.Parameters.Add(DbFactory.CreateParameter("rep_sheet_id", sheetId));
+                command.Parameters.Add(DbFactory.CreateParameter("rep_top_id", topId));
+                using (DataTable dt = CommandUtility.GetDataSet(command).Tables[0])
+                {
+                    if (dt.Rows.Count == 0 || string.IsNullOrEmpty(dt.Rows[0][0].ToString())) return null;
+                    sheetNo = dt.Rows[0][1].ToString();
+                    return XElement.Parse(dt.Rows[0][0].ToString());
+                }
+            }
+        }
+
+        /// <summary>
+        /// 種別のテンプレートの選択肢(Value: テンプレートID、Text: テンプレート名)
+        /// </summary>
+        public static List<SelectListExItem> SelectItems(XElement setting, TemplateKey key)
+        {
+            return Templates(setting, key).Select(t => new SelectListExItem { Value = t.Attribute("id").Value, Text = t.Element("name")?.Value }).ToList();
+        }
+
+        /// <summary>
+        /// 種別のテンプレート(無ければ null)
+        /// </summary>
+        public static XElement Find(XElement setting, TemplateKey key, string id)
+        {
+            return Templates(setting, key).FirstOrDefault(t => t.Attribute("id")?.Value == id);
         }
 
         public static string Replace(string text, Dictionary<string, string> values)

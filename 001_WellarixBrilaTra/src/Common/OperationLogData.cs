@@ -58,6 +58,87 @@ namespace Wellarix.BrilaTra.Common
         /// <summary>ログ時刻</summary>
         public DateTime? log_time { get; set; }
 
+        /// <summary>ログ種別(様式編集・入力帳票編集のログ)</summary>
+        public string log_type { get; set; }
+
+        /// <summary>帳票定義ID・帳票ID(様式編集・入力帳票編集のログ)</summary>
+        public int? FormId { get; set; }
+
+        /// <summary>帳票定義名・帳票名(様式編集・入力帳票編集のログ)</summary>
+        public string FormName { get; set; }
+
+        /// <summary>自動採番の値(入力帳票編集のログ)</summary>
+        public string AutoNumberingValue { get; set; }
+
+        /// <summary>自動採番のメッセージ(入力帳票編集のログ)</summary>
+        public string AutoNumberingMessage { get; set; }
+
+        /// <summary>検索条件</summary>
+        public SearchData SearchChild { get; set; }
+
+        /// <summary>
+        /// コンストラクタ(検索条件はすべて選択された状態で作成)
+        /// </summary>
+        public OperationLogData()
+        {
+            SearchChild = new SearchData();
+        }
+
+        /// <summary>
+        /// 検索条件データクラスです。選択を外した操作タイプ・アプリ種別・デバイス種別のログは除かれます。
+        /// </summary>
+        [Serializable()]
+        public class SearchData
+        {
+            /// <summary>操作タイプ(ログイン)</summary>
+            public bool OperationTypeLogin { get; set; } = true;
+
+            /// <summary>操作タイプ(ログアウト)</summary>
+            public bool OperationTypeLogout { get; set; } = true;
+
+            /// <summary>アプリケーションタイプ(デザイナー)</summary>
+            public bool AppTypeDesigner { get; set; } = true;
+
+            /// <summary>アプリケーションタイプ(タブレット)</summary>
+            public bool AppTypeTablet { get; set; } = true;
+
+            /// <summary>アプリケーションタイプ(管理ツール)</summary>
+            public bool AppTypeManager { get; set; } = true;
+
+            /// <summary>アプリケーションタイプ(連携API)</summary>
+            public bool AppTypeApi { get; set; } = true;
+
+            /// <summary>デバイス種別(iPad)</summary>
+            public bool DeviceTypeiPad { get; set; } = true;
+
+            /// <summary>デバイス種別(Windows)</summary>
+            public bool DeviceTypeWindows { get; set; } = true;
+
+            /// <summary>ユーザID(部分一致)</summary>
+            public string UserId { get; set; }
+
+            /// <summary>ユーザ名(部分一致)</summary>
+            public string UserName { get; set; }
+
+            /// <summary>端末名(部分一致)</summary>
+            public string TermName { get; set; }
+
+            /// <summary>ログ種別(様式編集・入力帳票編集のログ)</summary>
+            public string LogType { get; set; }
+
+            /// <summary>帳票定義ID・帳票ID(様式編集・入力帳票編集のログ)</summary>
+            public int? FormId { get; set; }
+
+            /// <summary>帳票定義名・帳票名(部分一致、様式編集・入力帳票編集のログ)</summary>
+            public string FormName { get; set; }
+
+            /// <summary>ログ時刻From</summary>
+            public DateTime? TimeFrom { get; set; }
+
+            /// <summary>ログ時刻To</summary>
+            public DateTime? TimeTo { get; set; }
+        }
+
         /// <summary>操作タイプ</summary>
         public enum OperationType
         {

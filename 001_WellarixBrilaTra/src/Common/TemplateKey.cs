@@ -64,7 +64,23 @@ namespace Wellarix.BrilaTra.Common
         /// <summary>
         /// スケジュール通知
         /// </summary>
-        Schedule = 11
+        Schedule = 11,
+
+        /// <summary>
+        /// テスト通知(Webhook 設定画面のテスト送信)
+        /// </summary>
+        TestNotification = 12,
+
+        // 呼び出し元(管理サイト)での別名。値は上の種別と同じです。
+        申請 = Apply, APPLY = Apply, ApplyDirect = Apply, CreateCluster = Apply, WorkFlowApply = Apply, SelectDirectNotification = Apply,
+        差戻 = Remand, REMAND = Remand, RemandDirect = Remand, RemandCluster = Remand, WorkFlowRemand = Remand, SectionNg = Remand,
+        ApproveClusterCancel = Remand, ConMasRedoSendMail = Remand,
+        承認 = Approve, APPROVAL = Approve, ApproveDirect = Approve, ApproveCluster = Approve, WorkFlowApprove = Approve, SectionOk = Approve,
+        Direct = Edit, DemandEntry = Edit, DefEdit = Edit,
+        ReportComplete = Complete, rep_complete = Complete, AllOk = Complete, CompleteDirect = Complete, DefComplete = Complete, Verification = Complete,
+        変更 = Change, CHANGE = Change, ChangeDirect = Change, ChangeCluster = Change, WorkFlowChange = Change,
+        DefApproveAsking = DefApply,
+        DefApprovalRejection = DefRemand,
     }
 
 }

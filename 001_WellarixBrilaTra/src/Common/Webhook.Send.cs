@@ -16,7 +16,7 @@ namespace Wellarix.BrilaTra.Common
     /// 連携設定は mst_external_linkage の "webhook" 行です: templates/template(NoticeTemplate)に
     /// 属性 type(WebhookType: StandardWebhook / StandardWebhookForSlack / GeneralWebhook)、method(RequestType、既定 POST)と要素 url。
     /// </summary>
-    public class Webhook
+    public partial class Webhook
     {
         /// <summary>連携キー</summary>
         public const string key = "webhook";
@@ -104,7 +104,7 @@ namespace Wellarix.BrilaTra.Common
                         body = new JObject { ["text"] = content }.ToString();
                         break;
                     case WebhookType.StandardWebhook:
-                        body = new JObject { ["key"] = templateKey.ToString(), ["target"] = target, ["id"] = topId, ["text"] = content }.ToString();
+                        body = new JObject { ["key"] = NoticeTemplate.KeyName(templateKey), ["target"] = target, ["id"] = topId, ["text"] = content }.ToString();
                         break;
                     default:
                         body = content;
@@ -122,7 +122,7 @@ namespace Wellarix.BrilaTra.Common
                     else
                     {
                         client.Headers[HttpRequestHeader.ContentType] = "application/json";
-                        client.UploadData(url, method.ToString(), Encoding.UTF8.GetBytes(body));
+                        client.UploadData(url, NoticeTemplate.KeyName(method), Encoding.UTF8.GetBytes(body));
                     }
                 }
                 Global.logger.Info(string.Format("webhook sent: {0} template={1} {2}", templateKey, template.Attribute("id").Value, template.Element("url").Value));

@@ -11,7 +11,12 @@ namespace Wellarix.BrilaTra.Common
         GET,
         POST,
         PUT,
-        DELETE
+        DELETE,
+        PATCH,
+
+        // 呼び出し元での別名
+        Get = GET,
+        Post = POST
     }
 
     /// <summary>

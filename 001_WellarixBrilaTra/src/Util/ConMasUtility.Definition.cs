@@ -2,6 +2,9 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Reflection;
+using System.Text;
+using System.Xml.Linq;
+using Wellarix.BrilaTra.API.Data;
 using Wellarix.Standard.Db;
 
 namespace Wellarix.BrilaTra.Util
@@ -67,6 +70,45 @@ namespace Wellarix.BrilaTra.Util
                 command.Parameters.Add(DbFactory.CreateParameter("sys_time", now));
                 command.ExecuteNonQuery();
             }
+        }
+
+        /// <summary>
+        /// 帳票定義・帳票の定義XML(xml_data)を取得します。
+        /// </summary>
+        /// <param name="topId">トップID</param>
+        /// <param name="type">"def"(def_top) または "rep"(rep_top)</param>
+        /// <returns>定義XML(該当なし・XML無しは null)</returns>
+        public XElement GetTopXml(int topId, string type)
+        {
+            string table = type == "rep" ? "rep_top" : "def_top";
+            using (DbCommand command = DbFactory.CreateCommand())
+            {
+                command.Connection = connectionManager.GetConnection();
+                command.CommandText = "SELECT xml_data FROM " + table + " WHERE " + table + "_id = :top_id";
+                command.Parameters.Add(DbFactory.CreateParameter("top_id", topId));
+                object xml = command.ExecuteScalar();
+                if (xml == null || xml is DBNull || string.IsNullOrEmpty(xml.ToString())) return null;
+                return XElement.Parse(xml.ToString());
+            }
+        }
+
+        /// <summary>
+        /// 列挙型の値を表示名(OptionExtensions.Text)に変える CASE 式を作ります。
+        /// 例: CASE t1.auto_gen WHEN 0 THEN '無効' WHEN 1 THEN '有効' ELSE '' END
+        /// </summary>
+        /// <param name="enumType">列挙型</param>
+        /// <param name="column">列(式)</param>
+        /// <param name="elseEmpty">どの値にも当たらないとき空文字にするか(false なら NULL)</param>
+        public static string GenerateCaseClauseFromEnum(Type enumType, string column, bool elseEmpty = true)
+        {
+            var sb = new StringBuilder("CASE " + column);
+            foreach (Enum value in Enum.GetValues(enumType))
+            {
+                sb.AppendFormat(" WHEN {0} THEN '{1}'", Convert.ToInt64(value), value.Text().Replace("'", "''"));
+            }
+            if (elseEmpty) sb.Append(" ELSE ''");
+            sb.Append(" END");
+            return sb.ToString();
         }
     }
 }

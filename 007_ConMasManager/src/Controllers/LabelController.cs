@@ -886,13 +886,13 @@ namespace ConMasManager.Controllers
 
                 ViewBag.Message = string.Format(Wellarix.BrilaTra.Properties.IRResources.IRResource.deleteLabelMessage);
 
-                return View("Index", new { mode = mode });
+                return View("Index", new LabelIndexModel { mode = mode });
             }
             catch (Exception ex)
             {
                 MvcApplication.logger.Error(Request.UserHostName, ex);
                 ModelState.AddModelError("", string.Format(Wellarix.BrilaTra.Properties.IRResources.IRResource.notDeleteLabelMessage));
-                return PartialView("Edit", new { mode = mode, id = id });
+                return PartialView("Edit", new LabelEditModel { mode = mode, mst_label = new mst_label_def { mst_label_id = id } });
             }
             finally
             {

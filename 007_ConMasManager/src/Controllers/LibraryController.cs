@@ -1139,7 +1139,7 @@ namespace ConMasManager.Controllers
                 {
                     Wellarix.BrilaTra.Common.DocumentLibrary docLibrary = new Wellarix.BrilaTra.Common.DocumentLibrary(cm, "mst_common_document");
 
-                    using (System.Data.DataTable docData = docLibrary.GetDocumentData(documentId))
+                    using (System.Data.DataTable docData = docLibrary.GetDocumentData(documentId, true))
                     {
                         if (docData.Rows.Count > 0)
                         {

@@ -48,11 +48,10 @@ namespace ConMasManager.Models
                     var index = 0;
                     foreach (var orgBinder in model.ReportBinders)
                     {
-                        // Work-report periods are matched on the organisation of the first source
-                        // form only; the list is then read by the binder's position in
-                        // model.ReportBinders, so for binder types other than 0 it must hold at
-                        // least index + 1 entries or the initializer throws.
-                        var _FromDates = model.WorkReports.Where(x => x.OrgCode.Equals(orgBinder.SrcRepTops[0].rep_top_org)).ToList();
+                        // The work reports that have dates (as PrepareGenerate takes them) are read
+                        // by the binder's position in model.ReportBinders, so for binder types other
+                        // than 0 the list must hold at least index + 1 entries or the initializer throws.
+                        var _FromDates = model.WorkReports.Where(x => x.Dates != null).ToList();
 
                         // 該当する帳票バインダー作成資格のデータを出力帳票として登録
                         var binderRep = new BinderRep()
@@ -149,12 +148,12 @@ namespace ConMasManager.Models
 
                             var mappingClusters = new List<BinderRepMappingCluster>();
                             // The binder definition's cluster mappings are copied once per source
-                            // form whose rep_def_id matches SrcDefId, so a definition shared by
+                            // form whose def_top_org matches SrcDefTopOrg, so a definition shared by
                             // two source forms yields two sets of rows.
                             var defMappingClusters = BinderDefMappingClusterManager.SelectByBinderDefId(cmd, model.BinderDefId);
                             foreach (var srcRepTop in orgBinder.SrcRepTops)
                             {
-                                foreach (var defMappingCluster in defMappingClusters.Where(x => x.SrcDefId == srcRepTop.rep_def_id))
+                                foreach (var defMappingCluster in defMappingClusters.Where(x => x.SrcDefTopOrg == srcRepTop.def_top_org))
                                 {
                                     mappingClusters.Add(new BinderRepMappingCluster()
                                     {
@@ -182,7 +181,7 @@ namespace ConMasManager.Models
                             var rowNo = 1;
                             foreach (var srcRepTop in orgBinder.SrcRepTops)
                             {
-                                foreach (var defMappingTable in defMappingTables.Where(x => x.SrcDefId == srcRepTop.rep_def_id))
+                                foreach (var defMappingTable in defMappingTables.Where(x => x.SrcDefTopOrg == srcRepTop.def_top_org))
                                 {
                                     mappingTables.Add(new BinderRepMappingTable()
                                     {

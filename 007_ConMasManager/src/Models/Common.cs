@@ -22,7 +22,7 @@ namespace ConMasManager.Models
     /// <summary>
     /// 管理画面共通処理
     /// </summary>
-    public class Common
+    public partial class Common
     {
         #region 定数
 

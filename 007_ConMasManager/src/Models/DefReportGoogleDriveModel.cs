@@ -51,7 +51,7 @@ namespace ConMasManager.Models
         /// <summary>
         /// 出力フォルダ内ファイルリスト
         /// </summary>
-        public List<ConMasGoogleDriveFileData> FileDataList { get; set; }
+        public List<ExternalOutputFileData> FileDataList { get; set; }
 
         /// <summary>
         /// 取得モード
@@ -80,7 +80,7 @@ namespace ConMasManager.Models
         public DefReportGoogleDriveModel()
         {
             // Files in the currently browsed Drive folder; stays empty when the folder has none.
-            this.FileDataList = new List<ConMasGoogleDriveFileData>();
+            this.FileDataList = new List<ExternalOutputFileData>();
             // A fresh role manager per model keeps role state from leaking between requests.
             this.RoleManager = new GroupRoleManager();
         }

@@ -242,7 +242,7 @@ namespace ConMasManager.Models
         /// </summary>
         public DefReportIndexModel()
         {
-            this.Labels = new List<Wellarix.BrilaTra.Common.Label>();
+            this.Labels = new List<Label>();
             this.ReportTypeSheet = true;
             this.ReportTypeSet = true;
             this.ReportTypeBook = true;

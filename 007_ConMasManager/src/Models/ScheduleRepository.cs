@@ -104,7 +104,7 @@ namespace ConMasManager.Models
                             // makes string order match date order, so dt is formatted the same way
                             // here. The sort string repeats the SQL ORDER BY so that each day's
                             // list keeps the same order.
-                            DataRow[] schRow = schTable.Select(" start_date <= '" + dt.ToString("yyyy/MM/dd") +
+                            DataRow[] schRow = schTable.Rows.Count == 0 ? null : schTable.Select(" start_date <= '" + dt.ToString("yyyy/MM/dd") +
                                 "' AND end_date >= '" + dt.ToString("yyyy/MM/dd") + "'", "start_date, start_date_hm, end_date, display_number, task_id, schedule_id");
                             if (schRow != null && schRow.Length > 0)
                             {

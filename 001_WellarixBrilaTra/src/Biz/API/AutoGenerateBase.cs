@@ -979,8 +979,8 @@ namespace Wellarix.BrilaTra.Biz.API
                 // null.
                 if (eleCountOfXEditUser > 1)
                 {
-                    var errMsgFmt = IRResource.MustBeOnlyOneElementMessageFormat;
-                    var targetName = IRResource.ClusterEditUserId;
+                    var errMsgFmt = Biz.API.APIResources.BrilaTraResouces.MustBeOnlyOneElementMessageFormat;
+                    var targetName = Biz.API.APIResources.BrilaTraResouces.ClusterEditUserId;
                     var errMsg = String.Format(errMsgFmt, targetName);
                     ErrorRemarks.Add(errMsg);
                 }
@@ -1006,8 +1006,8 @@ namespace Wellarix.BrilaTra.Biz.API
                 var eleCountOfXEditUserName = xSrcCluster.Elements(UploadedEditUserName.Name).Count();
                 if (eleCountOfXEditUserName > 1)
                 {
-                    var errMsgFmt = IRResource.MustBeOnlyOneElementMessageFormat;
-                    var targetName = IRResource.ClusterEditUserName;
+                    var errMsgFmt = Biz.API.APIResources.BrilaTraResouces.MustBeOnlyOneElementMessageFormat;
+                    var targetName = Biz.API.APIResources.BrilaTraResouces.ClusterEditUserName;
                     var errMsg = String.Format(errMsgFmt, targetName);
                     ErrorRemarks.Add(errMsg);
                 }
@@ -1031,8 +1031,8 @@ namespace Wellarix.BrilaTra.Biz.API
                 var eleCountOfXEditTime = xSrcCluster.Elements(UploadedEditTime.Name).Count();
                 if (eleCountOfXEditTime > 1)
                 {
-                    var errMsgFmt = IRResource.MustBeOnlyOneElementMessageFormat;
-                    var targetName = IRResource.ClusterEditTime;
+                    var errMsgFmt = Biz.API.APIResources.BrilaTraResouces.MustBeOnlyOneElementMessageFormat;
+                    var targetName = Biz.API.APIResources.BrilaTraResouces.ClusterEditTime;
                     var errMsg = String.Format(errMsgFmt, targetName);
                     ErrorRemarks.Add(errMsg);
                 }
@@ -1056,7 +1056,7 @@ namespace Wellarix.BrilaTra.Biz.API
                 var eleCountOfXGps = xSrcCluster.Elements(UploadedGps.Name).Count();
                 if (eleCountOfXGps > 1)
                 {
-                    String errMsgFmt = IRResource.MustBeOnlyOneElementMessageFormat, targetName = IRResource.BizBrilaTraResouces_GPS;
+                    String errMsgFmt = Biz.API.APIResources.BrilaTraResouces.MustBeOnlyOneElementMessageFormat, targetName = IRResource.BizBrilaTraResouces_GPS;
                     String errMsg = String.Format(errMsgFmt, targetName);
                     ErrorRemarks.Add(errMsg);
                 }
@@ -1142,7 +1142,7 @@ namespace Wellarix.BrilaTra.Biz.API
                     if (!ClusterEditTime.TryParse(xSrcEditTime.Value, out value))
                     {
                         var errMsgFmt = IRResource.InvalidValueMessageFormat;
-                        var targetName = IRResource.ClusterEditTime;
+                        var targetName = Biz.API.APIResources.BrilaTraResouces.ClusterEditTime;
                         var errMsg = String.Format(errMsgFmt, targetName);
                         ErrorRemarks.Add(errMsg);
                     }
@@ -1182,7 +1182,7 @@ namespace Wellarix.BrilaTra.Biz.API
                 // two or more gives "only one".
                 if (eleCountOfXLat != 1)
                 {
-                    var errMsgFmt = eleCountOfXLat == 0 ? IRResource.RequiredElementMessageFormat : IRResource.MustBeOnlyOneElementMessageFormat;
+                    var errMsgFmt = eleCountOfXLat == 0 ? IRResource.RequiredElementMessageFormat : Biz.API.APIResources.BrilaTraResouces.MustBeOnlyOneElementMessageFormat;
                     var targetName = IRResource.Latitude;
                     var errMsg = String.Format(errMsgFmt, targetName);
                     ErrorRemarks.Add(errMsg);
@@ -1204,7 +1204,7 @@ namespace Wellarix.BrilaTra.Biz.API
                 var eleCountOfXLon = xSrcGps.Elements(UploadedLon.Name).Count();
                 if (eleCountOfXLon != 1)
                 {
-                    var errMsgFmt = eleCountOfXLon == 0 ? IRResource.RequiredElementMessageFormat : IRResource.MustBeOnlyOneElementMessageFormat;
+                    var errMsgFmt = eleCountOfXLon == 0 ? IRResource.RequiredElementMessageFormat : Biz.API.APIResources.BrilaTraResouces.MustBeOnlyOneElementMessageFormat;
                     var targetName = IRResource.Longitude;
                     var errMsg = String.Format(errMsgFmt, targetName);
                     ErrorRemarks.Add(errMsg);
@@ -1225,7 +1225,7 @@ namespace Wellarix.BrilaTra.Biz.API
                 var eleCountOfXAlt = xSrcGps.Elements(UploadedAlt.Name).Count();
                 if (eleCountOfXAlt != 1)
                 {
-                    String errMsgFmt = eleCountOfXAlt == 0 ? IRResource.RequiredElementMessageFormat : IRResource.MustBeOnlyOneElementMessageFormat, targetName = IRResource.Altitude;
+                    String errMsgFmt = eleCountOfXAlt == 0 ? IRResource.RequiredElementMessageFormat : Biz.API.APIResources.BrilaTraResouces.MustBeOnlyOneElementMessageFormat, targetName = IRResource.Altitude;
                     String errMsg = String.Format(errMsgFmt, targetName);
                     ErrorRemarks.Add(errMsg);
                 }
@@ -1393,7 +1393,7 @@ namespace Wellarix.BrilaTra.Biz.API
                 if (!TryParse(s, out result))
                 {
                     var errMsgFmt = IRResource.InvalidValueMessageFormat;
-                    var targetName = IRResource.ClusterEditTime;
+                    var targetName = Biz.API.APIResources.BrilaTraResouces.ClusterEditTime;
                     var errMsg = String.Format(errMsgFmt, targetName);
                     throw new ArgumentException(errMsg);
                 }

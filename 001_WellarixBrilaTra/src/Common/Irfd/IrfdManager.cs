@@ -69,7 +69,7 @@ namespace Wellarix.BrilaTra.Common.Irfd
                                 Name = Path.GetFileNameWithoutExtension(parts[1]),
                                 Format = format,
                                 ByteData = data,
-                                TextData = format == FORMAT_TEXT ? Encoding.UTF8.GetString(data) : null,
+                                TextData = format == FORMAT_TEXT ? new StreamReader(new MemoryStream(data), Encoding.UTF8, true).ReadToEnd() : null,
                             });
                         }
                         return list.OrderBy(d => d.PageNumber).ToList();

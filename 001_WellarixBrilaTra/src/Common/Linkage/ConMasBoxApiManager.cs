@@ -20,7 +20,7 @@ namespace Wellarix.BrilaTra.Common.Linkage
     /// アクセストークンはクライアント資格情報(エンタープライズ)で取得します。
     /// 接続先は appSettings OutsideServicesBaseUri が設定されていればそちら(OutsideServicesUri)です。
     /// </summary>
-    public class ConMasBoxApiManager
+    public partial class ConMasBoxApiManager
     {
         /// <summary>連携キー</summary>
         public const string key = "box";

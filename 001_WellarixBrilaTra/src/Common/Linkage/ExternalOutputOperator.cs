@@ -347,7 +347,7 @@ namespace Wellarix.BrilaTra.Common.Linkage
         { }
     }
 
-    public class MbCloudConstants
+    public partial class MbCloudConstants
     {
         public static readonly string MB_CLOUD_SETTING_KEY = "mbcloud";
     }

@@ -15,6 +15,9 @@ namespace Wellarix.BrilaTra.Common.Linkage.Bim360
   /// </summary>
   public class Bim360OutputOperator : IOutputOperator
   {
+    /// <summary>フォルダ名に使えない文字(出力設定画面で出力フォルダパスを確かめます)</summary>
+    public static readonly char[] INVALID_CHARS = { '\\', ':', '*', '?', '"', '<', '>', '|' };
+
     private ConnectionManager cm;
 
     private int repTopId;

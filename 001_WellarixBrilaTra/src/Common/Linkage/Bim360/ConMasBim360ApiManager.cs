@@ -10,6 +10,7 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Xml.Linq;
 using Wellarix.BrilaTra.API.Data;
+using Wellarix.BrilaTra.Common.Linkage.Bim360.Entity;
 using Wellarix.Standard.Db;
 
 namespace Wellarix.BrilaTra.Common.Linkage.Bim360
@@ -18,6 +19,7 @@ namespace Wellarix.BrilaTra.Common.Linkage.Bim360
     /// BIM360(Autodesk Data Management API、developer.api.autodesk.com)の呼び出し
     /// 連携設定は mst_external_linkage の "bim360" 行です: clientId、clientSecret(2-legged 認証)。
     /// 出力先フォルダは "プロジェクトID|フォルダID" で指定します。
+    /// 出力先に使うハブとプロジェクトも同じ行にあります: hubId、hubName、projects/project(id、name)。
     /// 接続先は appSettings OutsideServicesBaseUri が設定されていればそちら(OutsideServicesUri)です。
     /// </summary>
     public class ConMasBim360ApiManager
@@ -34,6 +36,11 @@ namespace Wellarix.BrilaTra.Common.Linkage.Bim360
         private readonly string clientSecret;
         private string accessToken;
 
+        /// <summary>
+        /// 出力先に使うハブとプロジェクト(連携設定のもの)
+        /// </summary>
+        public Bim360Hub TargetHubAndProjects { get; } = new Bim360Hub();
+
         public ConMasBim360ApiManager(ConnectionManager cm, string userId, string termId)
         {
             this.cm = cm;
@@ -45,6 +52,10 @@ namespace Wellarix.BrilaTra.Common.Linkage.Bim360
                 var xml = XElement.Parse(linkage.XmlData);
                 clientId = xml.Element("clientId")?.Value;
                 clientSecret = xml.Element("clientSecret")?.Value;
+                TargetHubAndProjects.HubId = xml.Element("hubId")?.Value;
+                TargetHubAndProjects.HubName = xml.Element("hubName")?.Value;
+                TargetHubAndProjects.Projects = xml.Elements("projects").Elements("project")
+                    .Select(p => new Bim360Hub.Bim360Project { ProjectId = p.Element("id")?.Value, ProjectName = p.Element("name")?.Value }).ToList();
             }
         }
 
@@ -64,6 +75,51 @@ namespace Wellarix.BrilaTra.Common.Linkage.Bim360
         public bool IsExistFolder(string projectId, string folderId)
         {
             return GetFolder(projectId, folderId) != null;
+        }
+
+        /// <summary>
+        /// ツリーの最上位: 出力先のプロジェクト(閉じた状態、子は未取得)。DriveId はプロジェクトIDです。
+        /// </summary>
+        public IEnumerable<ExternalOutputFileData> GetRootFolders()
+        {
+            return TargetHubAndProjects.Projects.Select(p => new ExternalOutputFileData
+            {
+                Id = p.ProjectId, Name = p.ProjectName, Type = ItemType.Drive, DriveId = p.ProjectId, Closed = true, Children = new List<ExternalOutputFileData>(),
+            }).ToList();
+        }
+
+        /// <summary>
+        /// プロジェクトならその最上位フォルダ、フォルダなら直下のフォルダを取得して、子に設定します。
+        /// </summary>
+        public void AddChildFolders(ExternalOutputFileData folder)
+        {
+            var data = folder.Type == ItemType.Drive
+                ? Call(HttpMethod.Get, "/project/v1/hubs/" + Uri.EscapeDataString(TargetHubAndProjects.HubId ?? string.Empty) + "/projects/" + Uri.EscapeDataString(folder.DriveId) + "/topFolders", null, false)["data"]
+                : Call(HttpMethod.Get, Project(folder.DriveId) + "/folders/" + Uri.EscapeDataString(folder.Id) + "/contents?filter[type]=folders", null, false)["data"];
+            folder.Children = data.Cast<JObject>().Where(d => (string)d["type"] == "folders").Select(d => new ExternalOutputFileData
+            {
+                Id = (string)d["id"],
+                Name = (string)d.SelectToken("attributes.displayName") ?? (string)d.SelectToken("attributes.name"),
+                Type = ItemType.Folder,
+                DriveId = folder.DriveId,
+                Closed = true,
+                Children = new List<ExternalOutputFileData>(),
+            }).ToList();
+        }
+
+        /// <summary>
+        /// 最上位からフォルダまでのキー("プロジェクトID|フォルダID")のパス。フォルダが無ければ null。
+        /// </summary>
+        public string GetFolderIdPath(string projectId, string folderId)
+        {
+            var keys = new List<string>();
+            for (var folder = GetFolder(projectId, folderId); folder != null; )
+            {
+                keys.Insert(0, projectId + "|" + (string)folder["id"]);
+                var parentId = (string)folder.SelectToken("relationships.parent.data.id");
+                folder = string.IsNullOrEmpty(parentId) ? null : GetFolder(projectId, parentId);
+            }
+            return keys.Count == 0 ? null : string.Join("/", keys);
         }
 
         /// <summary>
