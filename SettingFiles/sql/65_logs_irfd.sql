@@ -36,3 +36,16 @@ CREATE TABLE mst_irfd_template (
 );
 INSERT INTO mst_irfd_template (template_name, document_mobile_save, is_other_app_open, sys_regist_user, sys_update_user)
   VALUES ('DefaultIrfdRole', 0, 0, 'system', 'system');
+
+-- 音声入力の選択肢の文法 (Common/AmiVoice.Grammar: 帳票定義の選択肢ごとの言葉(カンマ区切り)と応答文)
+DROP TABLE IF EXISTS voice_grammar_select;
+CREATE TABLE voice_grammar_select (
+  top_type varchar(3) NOT NULL,
+  top_id integer NOT NULL,
+  item text NOT NULL,
+  voice_value text,
+  answer_back text,
+  sys_regist_term varchar(100), sys_regist_user varchar(100), sys_regist_time timestamp DEFAULT now(),
+  sys_update_term varchar(100), sys_update_user varchar(100), sys_update_time timestamp DEFAULT now(),
+  PRIMARY KEY (top_type, top_id, item)
+);

@@ -16,7 +16,7 @@ namespace Wellarix.BrilaTra.Common
     /// 定義 XML の top/numericReadingMode・top/zeroReadingMode と sheets/sheet/grammars/cluster
     /// (sheetNo, clusterId, words, answerBack, inputAnswerback, answerBackSuffix) から登録し、端末へ同じ形で返します。
     /// </summary>
-    public class AmiVoice : BaseBiz
+    public partial class AmiVoice : BaseBiz
     {
         private const string TOP_TYPE_DEF = "def";
 

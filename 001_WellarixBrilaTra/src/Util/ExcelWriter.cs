@@ -42,7 +42,7 @@ namespace Wellarix.BrilaTra.Util
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 command.Connection = cm.GetConnection();
-                command.CommandText = "SELECT d.def_file, COALESCE(d.def_file_type, t.def_file_type) AS def_file_type FROM rep_top t"
+                command.CommandText = "SELECT d.def_file, d.def_file_type FROM rep_top t"
                     + " LEFT JOIN def_top d ON d.def_top_id = t.def_top_id WHERE t.rep_top_id = :rep_top_id";
                 command.Parameters.Add(DbFactory.CreateParameter("rep_top_id", repTopId));
                 byte[] defFile = null;
@@ -75,9 +75,7 @@ namespace Wellarix.BrilaTra.Util
                         {
                             workbook.CreateSheet(workbook.NumberOfSheets == sheetIndex ? row["rep_sheet_name"].ToString() : null);
                         }
-                        string value = row["display_value"] is DBNull || string.IsNullOrEmpty(row["display_value"].ToString())
-                            ? row["input_value"].ToString() : row["display_value"].ToString();
-                        SetCellValue(workbook.GetSheetAt(sheetIndex), row["cell_addr"].ToString(), value);
+                        SetCellValue(workbook.GetSheetAt(sheetIndex), row["cell_addr"].ToString(), row["input_value"].ToString(), row["display_value"].ToString());
                     }
                 }
                 if (workbook.NumberOfSheets == 0) workbook.CreateSheet();
@@ -108,15 +106,15 @@ namespace Wellarix.BrilaTra.Util
             return tempFilePath;
         }
 
-        /// <summary>セル("B3"、"$B$3")に値を書きます(数値は数値として)。</summary>
-        private static void SetCellValue(ISheet sheet, string cellAddr, string value)
+        /// <summary>セル("B3"、"$B$3")に値を書きます(入力値が数値なら数値、そうでなければ表示値、表示値が無ければ入力値)。</summary>
+        private static void SetCellValue(ISheet sheet, string cellAddr, string inputValue, string displayValue)
         {
             CellReference reference = new CellReference(cellAddr.Replace("$", string.Empty));
             IRow row = sheet.GetRow(reference.Row) ?? sheet.CreateRow(reference.Row);
             ICell cell = row.GetCell(reference.Col) ?? row.CreateCell(reference.Col);
             double number;
-            if (double.TryParse(value, out number)) cell.SetCellValue(number);
-            else cell.SetCellValue(value);
+            if (double.TryParse(inputValue, out number)) cell.SetCellValue(number);
+            else cell.SetCellValue(string.IsNullOrEmpty(displayValue) ? inputValue : displayValue);
         }
     }
 }

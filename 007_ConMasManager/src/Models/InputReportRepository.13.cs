@@ -296,7 +296,7 @@ namespace ConMasManager.Models
                 util.OutputExternalCooperationFile(writer, interfaces, repTopId);
                 var interfaceOperator = new ExternalOutputOperator(this.cm, repTopId, userId, Environment.MachineName, updateDate);
 
-                if (interfaceOperator.UploadFiles(writer))
+                if (interfaceOperator.UploadFiles(writer, true))
                 {
                     if (interfaceOperator.DeleteServerFiles)
                     {

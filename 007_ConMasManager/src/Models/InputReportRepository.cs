@@ -1,5 +1,6 @@
 using Wellarix.BrilaTra.API.Data;
 using Wellarix.BrilaTra.API.Xml;
+using ReportXmlData = Wellarix.BrilaTra.API.Xml.ReportXmlData;
 using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Properties;
 using Wellarix.BrilaTra.Util;
