@@ -137,7 +137,7 @@ CREATE TABLE rep_cluster_refer
 CREATE TABLE rep_role
 (
     rep_top_id integer NOT NULL, group_id integer NOT NULL,
-    role_read numeric(1,0) DEFAULT 0, role_update numeric(1,0) DEFAULT 0, role_delete numeric(1,0) DEFAULT 0,
+    role_rep_read numeric(1,0) DEFAULT 0, role_rep_update numeric(1,0) DEFAULT 0, role_rep_delete numeric(1,0) DEFAULT 0,
     sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
     sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
     CONSTRAINT rep_role_pkey PRIMARY KEY (rep_top_id, group_id)

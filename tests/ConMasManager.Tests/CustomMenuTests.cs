@@ -12,7 +12,7 @@ namespace ConMasManager.Tests
     /// <summary>Custom menus (CustomMenu/Input, Details, DetailsButtons, DeleteMenu): the CustomMenuBiz calls the actions make after the role check.</summary>
     public class CustomMenuTests : IDisposable
     {
-        readonly ConnectionManager cm = new ConnectionManager(ConfigurationManager.ConnectionStrings["db"].ConnectionString);
+        readonly ConnectionManager cm = new ConnectionManager(ManagerDb.ConnectionString);
         readonly DbCommand command = DbFactory.CreateCommand();
         readonly CustomMenuBiz biz;
         readonly CustomMenuParameter param = new CustomMenuParameter { UserId = "custom-menu-test", Now = DateTime.Now, Term = "test" };

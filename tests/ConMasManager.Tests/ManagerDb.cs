@@ -13,17 +13,21 @@ namespace ConMasManager.Tests
     /// </summary>
     internal static class ManagerDb
     {
-        public static readonly string ConnectionString = ConfigurationManager.ConnectionStrings["db"].ConnectionString;
-
         private static readonly string Settings = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../SettingFiles/xml")) + "/";
 
-        static ManagerDb()
+        // 設定を最初に読む前に書く(静的フィールドは書かれた順に初期化される)
+        private static readonly bool LocalConfigWritten = WriteLocalConfig();
+
+        public static readonly string ConnectionString = ConfigurationManager.ConnectionStrings["db"].ConnectionString;
+
+        private static bool WriteLocalConfig()
         {
             // Biz のクエリファイルは ClientSettings(リポジトリの SettingFiles/xml/)から読む: app.config の appSettings file= で読み込ませる
             // (内容が同じなら書かない: Mono は設定ファイルが変わると読み直す)
             string local = Path.Combine(Path.GetDirectoryName(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile), "tests.local.config");
             string text = new XElement("appSettings", new XElement("add", new XAttribute("key", "ClientSettings"), new XAttribute("value", Settings))).ToString();
             if (!File.Exists(local) || File.ReadAllText(local) != text) File.WriteAllText(local, text);
+            return true;
         }
 
         /// <summary>

@@ -139,7 +139,7 @@ namespace Reports.Tests
             Exec("INSERT INTO rep_sheet (rep_sheet_id, rep_top_id, rep_sheet_no, rep_sheet_name, def_sheet_id) VALUES (:t, :t, 1, '表紙', :t)");
             Exec("INSERT INTO rep_cluster (rep_sheet_id, cluster_id, cluster_name, cluster_type) VALUES (:t, 0, '点検者', 'KeyboardText'), (:t, 1, '温度', 'InputNumeric')");
             Exec("INSERT INTO rep_current (rep_top_id, rep_top_org) VALUES (:t, :t)");
-            Exec("INSERT INTO rep_role (rep_top_id, group_id, role_read, role_update) VALUES (:t, :g, 1, 1)");
+            Exec("INSERT INTO rep_role (rep_top_id, group_id, role_rep_read, role_rep_update) VALUES (:t, :g, 1, 1)");
         }
 
         /// <summary>The page the Biz class is given: request parameters, a session with termId, the signed-in user.</summary>

@@ -115,7 +115,7 @@ namespace Reports.Tests
             Assert.Equal("日常点検", x.Element("reports").Elements("report").Single(r => r.Element("repTopId").Value == db.TopId.ToString()).Element("repTopName").Value);
             Assert.DoesNotContain(list.GetList(db.Page("labelId=0")).Element("reports").Elements("report"), r => r.Element("repTopId").Value == db.TopId.ToString());
 
-            db.Exec("UPDATE rep_role SET role_read = 0 WHERE rep_top_id = :t");
+            db.Exec("UPDATE rep_role SET role_rep_read = 0 WHERE rep_top_id = :t");
             Assert.DoesNotContain(list.GetList(db.Page("")).Element("reports").Elements("report"), r => r.Element("repTopId").Value == db.TopId.ToString());
         }
 

@@ -7,7 +7,7 @@ namespace Wellarix.BrilaTra.Common
     /// <summary>
     /// クラスターの入力パラメータ("key1=value1;key2=value2;…")を読み、入力値の検証に使う値を持つ
     /// </summary>
-    public class ClusterParameter
+    public partial class ClusterParameter
     {
         /// <summary>最大文字数(MaxLength、未設定は 0)</summary>
         public int MaxLength { get; private set; }

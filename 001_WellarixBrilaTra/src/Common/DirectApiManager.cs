@@ -12,7 +12,7 @@ namespace Wellarix.BrilaTra.Common
     /// <summary>
     /// Direct(ビジネスチャット) API 連携
     /// </summary>
-    public static class DirectApiManager
+    public static partial class DirectApiManager
     {
         /// <summary>API のURL(appSettings "OutsideServicesBaseUri" で置き換え可)</summary>
         public const string API_BASE_URL = "https://api.direct4b.com/albero-app-server";

@@ -60,6 +60,16 @@ namespace Wellarix.BrilaTra.Common
         /// <summary>本文({項目名} を置換)</summary>
         public string content { get; set; }
         public List<Destination> destinations { get; set; } = new List<Destination>();
+
+        public DirectTemplate()
+        {
+        }
+
+        /// <summary>編集画面用: 空の送信先を count 行用意します。</summary>
+        public DirectTemplate(int count)
+        {
+            for (int i = 0; i < count; i++) destinations.Add(new Destination());
+        }
     }
 
     /// <summary>
@@ -73,6 +83,8 @@ namespace Wellarix.BrilaTra.Common
         /// <summary>直接指定(メールアドレス、またはトークID)</summary>
         public string destinationDirect { get; set; }
         public string domainId { get; set; }
+        /// <summary>組織名(画面表示用)</summary>
+        public string domainName { get; set; }
     }
 
     /// <summary>

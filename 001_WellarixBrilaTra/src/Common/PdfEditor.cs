@@ -14,7 +14,7 @@ namespace Wellarix.BrilaTra.Common
     /// シートごとに背景画像の大きさのページを作り、背景画像を敷いて、クラスターの値(表示値、無ければ入力値)と画像をその位置に描きます。
     /// クラスターの位置(left/top/right/bottom)はシートに対する比率です。背景画像の無いシートは A4 です。
     /// </summary>
-    public class PdfEditor : IDisposable
+    public partial class PdfEditor : IDisposable
     {
         private readonly ConnectionManager cm;
         private readonly int repTopId;
@@ -32,6 +32,7 @@ namespace Wellarix.BrilaTra.Common
 
         public PdfEditor(ConnectionManager cm, string locale, string userId, int defTopId, int repTopId) : this(repTopId, cm, locale, userId)
         {
+            this.defTopId = defTopId;
         }
 
         /// <summary>出力するレイヤー(null はすべて)</summary>

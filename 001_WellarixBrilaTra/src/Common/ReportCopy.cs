@@ -12,7 +12,7 @@ namespace Wellarix.BrilaTra.Common
     /// コピー元の報告書と、コピー先を作る帳票定義(コピー方法で決まる)を読み、
     /// 定義から作った報告書XMLにコピー元のクラスターの値を写します。
     /// </summary>
-    public class ReportCopy
+    public partial class ReportCopy
     {
         /// <summary>コピー方法</summary>
         public enum CopyMode

@@ -9,6 +9,8 @@ namespace Wellarix.BrilaTra.Common
     [Serializable]
     public class WebhookSetting
     {
+        /// <summary>一覧画面の選択</summary>
+        public bool IsSelect { get; set; }
         public int webhookId { get; set; }
         /// <summary>連携先(WebhookType 名)</summary>
         public string webhookTo { get; set; }

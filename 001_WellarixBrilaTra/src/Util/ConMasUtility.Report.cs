@@ -235,7 +235,7 @@ namespace Wellarix.BrilaTra.Util
             {
                 command.Connection = connectionManager.GetConnection();
                 command.CommandText =
-                    "INSERT INTO rep_role (rep_top_id, group_id, role_read, role_update, role_delete, sys_regist_term, sys_regist_user, sys_regist_time, sys_update_term, sys_update_user, sys_update_time)" +
+                    "INSERT INTO rep_role (rep_top_id, group_id, role_rep_read, role_rep_update, role_rep_delete, sys_regist_term, sys_regist_user, sys_regist_time, sys_update_term, sys_update_user, sys_update_time)" +
                     " SELECT :rep_top_id, aff.group_id, 1, 1, 0, :term, :user_id, :now, :term, :user_id, :now" +
                     "   FROM mst_group_affiation aff" +
                     "  WHERE aff.user_id = :user_id" +

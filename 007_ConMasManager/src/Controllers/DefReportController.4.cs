@@ -695,7 +695,6 @@ namespace ConMasManager.Controllers
 
                     // 帳票シートリスト
                     primaryMode.def_sheets = new PaginatedList<def_sheet>(drr.FindSheet(defTopId, Common.getLocal(Session), -1, false).AsQueryable(), pageIndex, 1);
-                    primaryMode.def_sheets.PageIndex = pageIndex;
 
                     // 帳票トップの取得
                     primaryMode.defTop = drr.FindTop(defTopId, Common.GetUserID(User.Identity.Name),

@@ -33,7 +33,7 @@ namespace ConMasManager.Controllers
                     {
                         //選択されていません。
                         var ErrorMessage = string.Format(IRResource.SelectDataMessage, IRResource.EditRoleCluster);
-                        return RedirectToAction("DetailsCluster", new { topId = model.def_sheets[0].def_top_id, pageIndex = model.def_sheets[0].rownum, ErrorMessage = ErrorMessage });
+                        return RedirectToAction("DetailsCluster", new { defTopId = model.def_sheets[0].def_top_id, pageIndex = model.def_sheets[0].rownum, message = ErrorMessage });
                     }
 
                     // 一応明細権があるかを調べユーザ権限エラーハンドリング
@@ -50,7 +50,7 @@ namespace ConMasManager.Controllers
                     // Cancel skips every check and only returns to the list page.
                     if (!string.IsNullOrEmpty(model.isCanceled))
                     {
-                        return RedirectToAction("DetailsCluster", new { topId = model.def_sheets[0].def_top_id, pageIndex = model.def_sheets[0].rownum });
+                        return RedirectToAction("DetailsCluster", new { defTopId = model.def_sheets[0].def_top_id, pageIndex = model.def_sheets[0].rownum });
                     }
 
                     // ユーザ権限チェック
@@ -96,7 +96,7 @@ namespace ConMasManager.Controllers
                     //罫線更新処理
                     drr.UpdateClusterRole(model, Common.GetUserID(User.Identity.Name));
 
-                    return RedirectToAction("DetailsCluster", new { topId = model.def_sheets[0].def_top_id, pageIndex = model.def_sheets[0].rownum });
+                    return RedirectToAction("DetailsCluster", new { defTopId = model.def_sheets[0].def_top_id, pageIndex = model.def_sheets[0].rownum });
                 }
 
                 return PartialView(model);
@@ -285,7 +285,7 @@ namespace ConMasManager.Controllers
             // Cancel redirects before any model or rights check.
             if (!string.IsNullOrEmpty(model.isCanceled))
             {
-                return RedirectToAction("DetailsCluster", new { topId = model.def_sheets[0].def_top_id, pageIndex = model.def_sheets[0].rownum });
+                return RedirectToAction("DetailsCluster", new { defTopId = model.def_sheets[0].def_top_id, pageIndex = model.def_sheets[0].rownum });
             }
 
             if (ModelState.IsValid)
@@ -314,7 +314,7 @@ namespace ConMasManager.Controllers
                     // ViewBag does not survive the redirect that follows, so this message does not
                     // reach the list page.
                     ViewBag.Message = string.Format(IRResource.updateDefClusterRoleMessage, model.def_sheets[0].def_sheet_id + ":" + model.def_sheets[0].def_sheet_name);
-                    return RedirectToAction("DetailsCluster", new { topId = model.def_sheets[0].def_top_id, pageIndex = model.def_sheets[0].rownum });
+                    return RedirectToAction("DetailsCluster", new { defTopId = model.def_sheets[0].def_top_id, pageIndex = model.def_sheets[0].rownum });
                 }
                 catch (Exception Ex)
                 {

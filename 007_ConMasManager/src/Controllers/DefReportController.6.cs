@@ -38,7 +38,7 @@ namespace ConMasManager.Controllers
                 // The message type is mapped to the "def"/"rep" key that IsValidMessageId uses to
                 // check that the message really belongs to ReportTopId. This stops a message ID
                 // from another form being deleted.
-                string callingReportType = model.Message.Type == Models.mst_message.MessageType.def ? "def" : "rep";
+                string callingReportType = model.Message.Type == Models.mst_message.MessageType.DEF ? "def" : "rep";
 
                 //不正アクセス監視
                 if (!messageBiz.IsValidMessageId(this.cm, model.Message.MessageId.Value, callingReportType, model.ReportTopId))
@@ -47,13 +47,13 @@ namespace ConMasManager.Controllers
                 }
 
                 ConMasUtility.DefRepType roleDefRepType =
-                    model.Message.Type == Models.mst_message.MessageType.def
+                    model.Message.Type == Models.mst_message.MessageType.DEF
                     ? ConMasUtility.DefRepType.Def : ConMasUtility.DefRepType.Rep;
 
                 // Besides the row-level role, the user must also have the refer right for the
                 // matching kind, definition or report.
                 bool isReferer =
-                    model.Message.Type == Models.mst_message.MessageType.def
+                    model.Message.Type == Models.mst_message.MessageType.DEF
                     ? model.RoleManager.IsReferDef : model.RoleManager.IsReferRep;
 
                 using (var dt = new ConMasUtility(this.cm).GetReportRole(model.ReportTopId, roleDefRepType, Common.GetUserID(User.Identity.Name)))

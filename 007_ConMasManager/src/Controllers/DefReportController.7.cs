@@ -193,7 +193,7 @@ namespace ConMasManager.Controllers
 
             duplicates.ForEach(duplicate =>
             {
-                var duplicateString = Common.Workbook.GetCellString(sheetNo, 3);
+                var duplicateString = sheetNo.ToString();
                 model.ErrorDetails.Add(new AmiVoice.ErrorInfo()
                 {
                     Message = string.Format(IRResource.MessageIsDuplicateExcelMemo, duplicateString, duplicate),

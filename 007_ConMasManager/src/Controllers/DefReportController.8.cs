@@ -419,7 +419,7 @@ namespace ConMasManager.Controllers
                 if (defExternalOutput != null)
                 {
                     // 数値から外部出力規約のフラグを取得する
-                    int eInt = defExternalOutput.EnabledSystemTypes;
+                    int eInt = defExternalOutput.EnabledSystemTypes ?? 0;
                     ExternalOutputConstants.ExternalSystemType e;
                     // TryParse on the numeric string of the stored value succeeds for any int,
                     // including combinations and undefined values, so each HasFlag below reads its

@@ -319,7 +319,7 @@ namespace ConMasManager.Controllers
 
                     case "DELETE_PHYSICAL":
                         List<string> id3 = model.ChkDefTopID.Split(',').ToList();
-                        List<int> deletedIdList = drr.Truncate(id3, Common.GetUserID(User.Identity.Name), locale);
+                        List<string> deletedIdList = drr.Truncate(id3, Common.GetUserID(User.Identity.Name), locale);
                         model.WrongIdList = drr.GetDefReportIdNames(deletedIdList);
                         break;
 

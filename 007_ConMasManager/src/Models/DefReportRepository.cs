@@ -16,6 +16,7 @@ using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;
 using Wellarix.Standard.Util;
+using ReportXmlData = Wellarix.BrilaTra.API.Xml.ReportXmlData;
 
 namespace ConMasManager.Models
 {

@@ -343,7 +343,7 @@ namespace ConMasManager.Models
 				// parameters, not from the request. That setting decides which form fields are
 				// checked.
 				string xmlClusterInputParameter = ConMasUtility.GetClusterInputParameter(cm, cluster.rep_sheet_id, cluster.cluster_id, false);
-				cluster.UseTime = Common.ClusterParameter.UseTime(xmlClusterInputParameter);
+				cluster.UseTime = Wellarix.BrilaTra.Common.ClusterParameter.UseTime(xmlClusterInputParameter);
 				if (cluster.UseTime)
 				{
 					// With time in use, FromValue and ToValue are rebuilt from their separate date

@@ -400,7 +400,7 @@ namespace ConMasManager.Models
                             // 最小値
                             if (cp.Minimum > 0)
                             {
-                                if (decimal.Parse(cl.input_value) < cp.Minimum)
+                                if ((double)decimal.Parse(cl.input_value) < cp.Minimum)
                                 {
                                     errorClusterId = cl.cluster_id;
                                     errorMessage = string.Format(IRResource.errorBelowLengthMessage, cp.Minimum.ToString());
@@ -411,7 +411,7 @@ namespace ConMasManager.Models
                             // 最大値
                             if (cp.Maximum > 0)
                             {
-                                if (decimal.Parse(cl.input_value) > cp.Maximum)
+                                if ((double)decimal.Parse(cl.input_value) > cp.Maximum)
                                 {
                                     errorClusterId = cl.cluster_id;
                                     errorMessage = string.Format(IRResource.errorNumberBelowLengthMessage, cp.Maximum.ToString());

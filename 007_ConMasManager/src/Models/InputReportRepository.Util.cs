@@ -125,7 +125,7 @@ namespace ConMasManager.Models
 					// シートサイズを取得
 					PdfEditor pdfEditor = new PdfEditor(this.cm, locale, userId, rep_Sheet.def_top_id, rep_Sheet.rep_top_id);
 
-					Size size = pdfEditor.GetSheetSize(white_sheet_no);
+					Size size = Size.Round(pdfEditor.GetSheetSize(white_sheet_no));
 					int white_size_x = size.Width;
 					int white_size_y = size.Height;
 

@@ -63,6 +63,10 @@ namespace ConMasManager.Models
         /// 認識した時に確認用に発声するユーザータイプ
         /// </summary>
         public string ConfirmVoiceUserType { get; set; }
+        /// <summary>
+        /// 音声の重複などのエラー
+        /// </summary>
+        public List<AmiVoice.ErrorInfo> ErrorDetails { get; set; }
 
         /// <summary>
         /// SearchInfo is declared as AmiVoiceBaseData but starts as an AmiVoiceMoveData, so code
@@ -72,6 +76,7 @@ namespace ConMasManager.Models
         {
             RoleManager = new GroupRoleManager();
             SearchInfo = new AmiVoiceMoveData();
+            ErrorDetails = new List<AmiVoice.ErrorInfo>();
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Wellarix.BrilaTra.Common;
 using Wellarix.BrilaTra.Util;
 using System;
 using System.Collections.Generic;

@@ -429,31 +429,31 @@ namespace ConMasManager.Models
 
                 // Every output type offers CSV and XML and resets type to csv. For a value not
                 // listed here, the file type list stays empty and type is left unchanged.
-                if (model.DataOutputType == (int)DataOutputType.User)
+                if (model.DataOutputType == (int)SelectListData.DATA_OUTPUT_TYPE.OutputUser)
                 {
                     lstFileType.Add(objFileType1);
                     lstFileType.Add(objFileType2);
                     model.type = "csv";
                 }
-                else if (model.DataOutputType == (int)DataOutputType.Group)
+                else if (model.DataOutputType == (int)SelectListData.DATA_OUTPUT_TYPE.OutputGroup)
                 {
                     lstFileType.Add(objFileType1);
                     lstFileType.Add(objFileType2);
                     model.type = "csv";
                 }
-                else if (model.DataOutputType == (int)DataOutputType.GroupAffiliation)
+                else if (model.DataOutputType == (int)SelectListData.DATA_OUTPUT_TYPE.OutputGroupAffiliation)
                 {
                     lstFileType.Add(objFileType1);
                     lstFileType.Add(objFileType2);
                     model.type = "csv";
                 }
-                else if (model.DataOutputType == (int)DataOutputType.Terminal)
+                else if (model.DataOutputType == (int)SelectListData.DATA_OUTPUT_TYPE.OutputTerminal)
                 {
                     lstFileType.Add(objFileType1);
                     lstFileType.Add(objFileType2);
                     model.type = "csv";
                 }
-                else if (model.DataOutputType == (int)DataOutputType.MeId)
+                else if (model.DataOutputType == (int)SelectListData.DATA_OUTPUT_TYPE.OutputUserMeId)
                 {
                     lstFileType.Add(objFileType1);
                     lstFileType.Add(objFileType2);
@@ -502,35 +502,35 @@ namespace ConMasManager.Models
                 }
 
                 //ユーザー情報
-                if (model.DataOutputType == (int)DataOutputType.User)
+                if (model.DataOutputType == (int)SelectListData.DATA_OUTPUT_TYPE.OutputUser)
                 {
                     UserBiz objUserBiz = new UserBiz();
                     objUserBiz.Initialize(cm);
                     Obj = objUserBiz.GetList(objConMasHttpContext);
                 }
                 //グループ情報
-                else if (model.DataOutputType == (int)DataOutputType.Group)
+                else if (model.DataOutputType == (int)SelectListData.DATA_OUTPUT_TYPE.OutputGroup)
                 {
                     GroupBiz objGroupBiz = new GroupBiz();
                     objGroupBiz.Initialize(cm);
                     Obj = objGroupBiz.GetList(objConMasHttpContext);
                 }
                 //所属情報
-                else if (model.DataOutputType == (int)DataOutputType.GroupAffiliation)
+                else if (model.DataOutputType == (int)SelectListData.DATA_OUTPUT_TYPE.OutputGroupAffiliation)
                 {
                     GroupAffiliationBiz objGroupAffiliationBiz = new GroupAffiliationBiz();
                     objGroupAffiliationBiz.Initialize(cm);
                     Obj = objGroupAffiliationBiz.GetList(objConMasHttpContext);
                 }
                 //端末情報
-                else if (model.DataOutputType == (int)DataOutputType.Terminal)
+                else if (model.DataOutputType == (int)SelectListData.DATA_OUTPUT_TYPE.OutputTerminal)
                 {
                     TerminalBIz objTerminalBiz = new TerminalBIz();
                     objTerminalBiz.Initialize(cm);
                     Obj = objTerminalBiz.GetList(objConMasHttpContext);
                 }
                 //MeId（DM）情報
-                else if (model.DataOutputType == (int)DataOutputType.MeId)
+                else if (model.DataOutputType == (int)SelectListData.DATA_OUTPUT_TYPE.OutputUserMeId)
                 {
                     MeIdBiz objMeIdBiz = new MeIdBiz();
                     objMeIdBiz.Initialize(cm);
@@ -538,7 +538,7 @@ namespace ConMasManager.Models
                 }
 
                 //XML出力
-                if (model.type == APIBiz.FileType.XML.ToString())
+                if (model.type == APIBiz.FileType.xml.ToString())
                 {
                     // byteに変換して返す
                     xmlText = (XElement)Obj;
@@ -547,7 +547,7 @@ namespace ConMasManager.Models
                     return System.Text.Encoding.GetEncoding((int)EncodingType.UTF8).GetBytes(xmlText.ToString());
                 }
                 //CSV出力
-                else if(model.type == APIBiz.FileType.CSV.ToString())
+                else if(model.type == APIBiz.FileType.csv.ToString())
                 {
                     // For CSV, the string form of the GetList result is what gets encoded.
                     encodeText = Obj.ToString();

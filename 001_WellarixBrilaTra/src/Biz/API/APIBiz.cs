@@ -752,6 +752,15 @@ namespace Wellarix.BrilaTra.Biz.API
             csvZip = 3,
             csvSimple = 4,
             csvZipSimple = 5,
+            // 管理サイトの一括作成・データ出力が名前で指定する種別
+            Xml = 6,
+            Csv = 7,
+            XmlZip = 8,
+            CsvZip = 9,
+            CsvSimple = 10,
+            CsvZipSimple = 11,
+            XML = 12,
+            CSV = 13,
         }
 
 

@@ -19,6 +19,21 @@ namespace Wellarix.BrilaTra.Common.Linkage
       /// ID入力
       /// </summary>
       InputId = 1,
+
+      /// <summary>
+      /// 新しいフォルダのパスを指定
+      /// </summary>
+      NewFolderPath = 2,
+
+      // 画面ごとの別名
+      Tree = SelectTree,
+      TREE_SELECT = SelectTree,
+      FolderSelect = SelectTree,
+      /// <summary>未指定(既定のツリー選択)</summary>
+      Unspecified = SelectTree,
+      Input = InputId,
+      INPUT_ID = InputId,
+      FolderId = InputId,
     }
 
     /// <summary>
@@ -41,6 +56,7 @@ namespace Wellarix.BrilaTra.Common.Linkage
       /// Bim360
       /// </summary>
       Bim360 = 4,
+      BIM360 = Bim360,
 
       /// <summary>
       /// IWpro

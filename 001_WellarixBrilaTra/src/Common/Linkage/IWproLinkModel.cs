@@ -9,7 +9,9 @@ namespace Wellarix.BrilaTra.Common.Linkage
         Cabinet,  // キャビネット
         Drawer,   // ドロワー
         Folder,   // フォルダ
-        File      // ファイル
+        File,     // ファイル
+        Item = Drawer,    // ドロワー(フォルダツリーの項目)
+        Sheet = Folder    // フォルダ(フォルダツリーの項目)
     }
 }
 

@@ -51,7 +51,7 @@ namespace Wellarix.BrilaTra.API.Biz.InputReport
                     + " t.sys_regist_time, t.sys_regist_user, t.sys_update_time, t.sys_update_user"
                     + " FROM rep_top t WHERE t.rep_top_id = :rep_top_id AND t.deleted = 0"
                     + " AND EXISTS (SELECT 1 FROM rep_role r INNER JOIN mst_group_affiation a ON a.group_id = r.group_id"
-                    + " WHERE r.rep_top_id = t.rep_top_id AND a.user_id = :user_id AND (r.role_read = 1 OR r.role_update = 1))";
+                    + " WHERE r.rep_top_id = t.rep_top_id AND a.user_id = :user_id AND (r.role_rep_read = 1 OR r.role_rep_update = 1))";
                 int id;
                 command.Parameters.Add(DbFactory.CreateParameter("rep_top_id", int.TryParse(topId, out id) ? id : 0));
                 command.Parameters.Add(DbFactory.CreateParameter("user_id", authManager.UserInfo.UserId));

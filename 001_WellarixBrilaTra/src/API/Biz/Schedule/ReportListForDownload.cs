@@ -47,7 +47,7 @@ namespace Wellarix.BrilaTra.API.Biz.Schedule
                     + "  OR EXISTS (SELECT 1 FROM rep_schedule_group sg INNER JOIN mst_group_affiation ga ON sg.group_id = ga.group_id"
                     + "   WHERE sg.schedule_id = s.schedule_id AND ga.user_id = :user_id))"
                     + " AND EXISTS (SELECT 1 FROM rep_role r INNER JOIN mst_group_affiation a ON a.group_id = r.group_id"
-                    + "  WHERE r.rep_top_id = t.rep_top_id AND a.user_id = :user_id AND (r.role_read = 1 OR r.role_update = 1))"
+                    + "  WHERE r.rep_top_id = t.rep_top_id AND a.user_id = :user_id AND (r.role_rep_read = 1 OR r.role_rep_update = 1))"
                     + " ORDER BY t.rep_top_id";
                 command.Parameters.Add(DbFactory.CreateParameter("from_date", fromDate));
                 command.Parameters.Add(DbFactory.CreateParameter("to_date", toDate));

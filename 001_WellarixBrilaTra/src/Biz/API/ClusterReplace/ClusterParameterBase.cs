@@ -24,7 +24,7 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
         /// </summary>
         /// <param name="text">ingredient.input_parameter</param>
         /// <returns>";" で分割した内容</returns>
-        protected Dictionary<string, string> ParseParameterText(string text)
+        protected static Dictionary<string, string> ParseParameterText(string text)
         {
             Dictionary<string, string> result = new Dictionary<string, string>();
             List<string> parameterList = new List<string>();

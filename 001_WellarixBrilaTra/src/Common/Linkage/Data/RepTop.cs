@@ -5,7 +5,7 @@ namespace Wellarix.BrilaTra.API.Data
     /// <summary>
     /// 帳票(rep_top)の1行。外部出力で使う列です。
     /// </summary>
-    public class RepTop
+    public partial class RepTop
     {
         public int RepTopId { get; set; }
         public string RepTopName { get; set; }

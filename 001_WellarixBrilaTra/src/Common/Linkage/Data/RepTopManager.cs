@@ -12,7 +12,7 @@ namespace Wellarix.BrilaTra.API.Data
     /// <summary>
     /// rep_top (帳票トップ) のテーブルアクセスです。DefTopManager と同じ形で、列名は FieldName から選びます。
     /// </summary>
-    public static class RepTopManager
+    public static partial class RepTopManager
     {
         private static readonly PropertyInfo[] properties = typeof(RepTop).GetProperties();
 
@@ -72,7 +72,7 @@ namespace Wellarix.BrilaTra.API.Data
             }
         }
 
-        public static class FieldName
+        public static partial class FieldName
         {
             public static readonly string RepTopId = "rep_top_id";
             public static readonly string RepTopName = "rep_top_name";

@@ -19,7 +19,7 @@ namespace Wellarix.BrilaTra.Common.Linkage.IWpro
     /// 文書はオフィス/キャビネット配下のフォルダに置かれます: {apiUrl}/offices/{office}/cabinets/{cabinet}/folders, …/documents。
     /// 失敗した呼び出しは IWproApiFailureException になります。
     /// </summary>
-    public class ConMasIWproApiManager
+    public partial class ConMasIWproApiManager
     {
         /// <summary>連携キー</summary>
         public const string key = "iwpro";

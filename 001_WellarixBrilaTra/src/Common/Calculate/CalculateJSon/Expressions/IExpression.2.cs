@@ -5,9 +5,9 @@ namespace Wellarix.BrilaTra.Common.Calculate.CalculateJSon.Expressions
     /// <summary>
     /// One node of the expression tree; Eval yields the value of this node and its children.
     /// </summary>
-    public interface IExpression
+    public partial interface IExpression
     {
-        object Eval();
+        dynamic Eval();
 
         bool IsUpdate { get; set; }
         IExpression ParentExpression { get; }

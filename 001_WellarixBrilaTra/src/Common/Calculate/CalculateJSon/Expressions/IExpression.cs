@@ -3,7 +3,7 @@ namespace Wellarix.BrilaTra.Common.Calculate.CalculateJSon.Expressions {
     /// An expression that can be evaluated against an environment, reporting failure instead of
     /// throwing.
     /// </summary>
-    public interface IExpression {
+    public partial interface IExpression {
 #nullable enable
         bool TryEvaluate(IExpressionEnviroment enviroment, out object? value);
     }

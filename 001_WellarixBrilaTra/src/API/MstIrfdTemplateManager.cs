@@ -2,9 +2,10 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
 using System.Reflection;
+using Wellarix.BrilaTra.API.Data;
 using Wellarix.Standard.Db;
 
-namespace Wellarix.BrilaTra.API.Data
+namespace Wellarix.BrilaTra.API
 {
     /// <summary>
     /// mst_irfd_template(文書のみ編集可能設定)のデータマネージャです。

@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ConMasManager.Models;
+using Wellarix.BrilaTra.API.Data;
+using Wellarix.BrilaTra.Common;
+using Wellarix.Standard.Db;
+using Xunit;
+
+namespace ConMasManager.Tests
+{
+    /// <summary>
+    /// システム設定画面(SystemController)が呼ぶ SystemRepository を CI のデータベースで(ライセンスチェックの後ろから)
+    /// </summary>
+    public class SystemTests
+    {
+        private static ConnectionManager Open()
+        {
+            var cm = new ConnectionManager(ManagerDb.ConnectionString);
+            cm.GetConnection().Open();
+            return cm;
+        }
+
+        private static void Exec(ConnectionManager cm, string sql, params object[] values)
+        {
+            using (var command = DbFactory.CreateCommand())
+            {
+                command.Connection = cm.GetConnection();
+                command.CommandText = sql;
+                for (int i = 0; i < values.Length; i++) command.Parameters.Add(DbFactory.CreateParameter("p" + i, values[i]));
+                command.ExecuteNonQuery();
+            }
+        }
+
+        [Fact]
+        public void UserIsCreatedEditedAndFound()
+        {
+            using (var cm = Open())
+            {
+                var sr = new SystemRepository(cm);
+                string id = "systest" + DateTime.Now.Ticks % 100000;
+                try
+                {
+                    var user = new mst_user { user_id = id, password = "Pass1234", user_name = "テスト", use_start_time = DateTime.Today, use_end_time = DateTime.Today.AddYears(1) };
+                    sr.InsertUser(new SystemUserCreateModel { mst_user = user }, "conmasadmin");
+                    user.user_name = "変更後";
+                    user.IrchatEnable = true;
+                    sr.UpdateUser(new SystemUserEditModel { mst_user = user }, "conmasadmin");
+
+                    var found = sr.SearchUser(new SearchUserModel { searchId = id }).Single();
+                    Assert.Equal("変更後", found.user_name);
+                    Assert.True(found.IrchatEnable);
+                }
+                finally
+                {
+                    Exec(cm, "DELETE FROM history_user_password WHERE user_id = :p0", id);
+                    Exec(cm, "DELETE FROM mst_user WHERE user_id = :p0", id);
+                }
+            }
+        }
+
+        [Fact]
+        public void TerminalIsCountedOnlyOnceApproved()
+        {
+            using (var cm = Open())
+            {
+                var sr = new SystemRepository(cm);
+                long termId = -1;
+                try
+                {
+                    int before = sr.SelectTermCount("iPad");
+                    var model = new SystemTermEditModel { term_type = "iPad", mst_terminal = new mst_terminal { physical_id = "SYS-TEST", term_name = "test", applicant = "conmasadmin", applicant_name = "admin" } };
+                    sr.InsertTerm(model, "conmasadmin", ref termId);
+                    Assert.Equal(before, sr.SelectTermCount("iPad"));
+
+                    sr.ApproveTerm(new List<mst_terminal> { new mst_terminal { term_id = (int)termId } }, "conmasadmin");
+                    Assert.Equal(before + 1, sr.SelectTermCount("iPad"));
+                    Assert.Equal("conmasadmin", sr.SelectTerm((int)termId).Single().approver);
+
+                    sr.DeleteTerm((int)termId);
+                    Assert.Empty(sr.SelectTerm((int)termId));
+                    Assert.Equal(before, sr.SelectTermCount("iPad"));
+                }
+                finally
+                {
+                    Exec(cm, "DELETE FROM mst_terminal WHERE term_id = :p0", (int)termId);
+                }
+            }
+        }
+
+        [Fact]
+        public void WebhookSettingIsWhatTheNoticeSenderReads()
+        {
+            using (var cm = Open())
+            {
+                var saved = MstExternalLinkageManager.SelectByKey(cm, Webhook.key);
+                var sr = new SystemRepository(cm);
+                try
+                {
+                    Exec(cm, "DELETE FROM mst_external_linkage WHERE linkage_key = :p0", Webhook.key);
+                    var model = new SystemWebhookSettingModel { webhook_name = "完了通知", webhook_url = "http://127.0.0.1:9/hook", webhook_request = "POST", webhook_to = "StandardWebhook" };
+                    sr.InsertWebhook(model, "conmasadmin");
+                    sr.UpdateWebhookNotification(new SystemWebhookNotificationModel { webhook_id = model.webhook_id, complete = true }, "conmasadmin");
+
+                    var items = new Webhook(cm).GetWebhookTemplateSelectItems(TemplateKey.Complete);
+                    Assert.Equal("完了通知", items.Single().Text);
+                    Assert.Empty(new Webhook(cm).GetWebhookTemplateSelectItems(TemplateKey.Apply));
+
+                    sr.DeleteWebhook(new List<int> { model.webhook_id });
+                    Assert.Null(sr.SelectWebhookBaseSetting(model.webhook_id));
+                }
+                finally
+                {
+                    Exec(cm, "DELETE FROM mst_external_linkage WHERE linkage_key = :p0", Webhook.key);
+                    if (saved != null) Exec(cm, "INSERT INTO mst_external_linkage (linkage_key, xml_data) VALUES (:p0, :p1)", saved.LinkageKey, saved.XmlData);
+                }
+            }
+        }
+
+        [Fact]
+        public void MailSendLogIsListedFilteredAndDeleted()
+        {
+            using (var cm = Open())
+            {
+                var sr = new SystemRepository(cm);
+                string ok = "99990101000000000001", ng = "99990101000000000002";
+                try
+                {
+                    Exec(cm, "INSERT INTO conmas_mail_send_log (log_id, notification_type, subject, destination, send_time, error_message) VALUES (:p0, 'Complete', 'ok', '{\"to\":[\"a@b\"],\"cc\":[],\"bcc\":[]}', now(), NULL)", ok);
+                    Exec(cm, "INSERT INTO conmas_mail_send_log (log_id, notification_type, subject, send_time, error_message) VALUES (:p0, 'Complete', 'ng', now(), 'smtp down')", ng);
+                    var model = new SystemMailSendLogModel();
+                    model.PageData.PageSize = 100;
+                    model.WhereData.StatusSuccess = false;
+                    var failed = sr.GetMailSendLogPaginatedList(model);
+                    Assert.Contains(failed, l => l.LogId == ng && l.Status == "Failure");
+                    Assert.DoesNotContain(failed, l => l.LogId == ok);
+                    Assert.Equal("a@b", sr.GetMailSendLogData(ok).Destination.To.Single());
+
+                    sr.DeleteMailSendLog(new List<string> { ok, ng });
+                    Assert.Null(sr.GetMailSendLogData(ok));
+                }
+                finally
+                {
+                    Exec(cm, "DELETE FROM conmas_mail_send_log WHERE log_id IN (:p0, :p1)", ok, ng);
+                }
+            }
+        }
+    }
+}
