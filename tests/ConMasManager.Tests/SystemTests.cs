@@ -145,5 +145,68 @@ namespace ConMasManager.Tests
                 }
             }
         }
+
+        [Fact]
+        public void GroupWithRolesIsCreatedUnderItsParentAndDeleted()
+        {
+            using (var cm = Open())
+            {
+                var sr = new SystemRepository(cm);
+                long parentId = -1, childId = -1;
+                try
+                {
+                    var parent = new SystemGroupEditModel();
+                    parent.mst_group.group_name = "systest親";
+                    parent.mst_group.upper_group_id = Common.PATH_ROOT;
+                    parent.mst_group.role_rep_read = true;
+                    sr.InsertGroup(parent, "conmasadmin", ref parentId, new List<GroupUser>());
+                    var child = new SystemGroupEditModel();
+                    child.mst_group.group_name = "systest子";
+                    child.mst_group.upper_group_id = (int)parentId;
+                    sr.InsertGroup(child, "conmasadmin", ref childId, new List<GroupUser>());
+
+                    var saved = sr.SelectGroup((int)childId, false).Single();
+                    Assert.Equal("systest親" + Common.PATH_SEPARATE + "systest子", saved.group_name_path);
+                    Assert.True(sr.SelectGroup((int)parentId, false).Single().role_rep_read);
+                    Assert.Contains(sr.SelectGroup(-1, false), g => g.group_id == childId);
+                }
+                finally
+                {
+                    Exec(cm, "DELETE FROM def_role WHERE group_id IN (:p0, :p1)", (int)parentId, (int)childId);
+                    Exec(cm, "DELETE FROM mst_group WHERE group_id IN (:p0, :p1)", (int)parentId, (int)childId);
+                }
+            }
+        }
+
+        [Fact]
+        public void CommonSettingKeepsNumericSettingsNumeric()
+        {
+            using (var cm = Open())
+            {
+                var sr = new SystemRepository(cm);
+                long comId = -1;
+                try
+                {
+                    var model = new SystemComEditModel { mst_common = new mst_common { com_key = "SYSTEST", com_index = 0, com_name = "SIZE", com_value = "10", com_locale = "-1" } };
+                    sr.InsertCom(model, "conmasadmin", ref comId);
+                    Assert.Equal("10", sr.SelectCom((int)comId, false).Single().com_value);
+
+                    string key = null, message = null;
+                    model.mst_common.com_id = (int)comId;
+                    model.mst_common.com_value = "ten";
+                    Assert.False(sr.ValidSystemComEditModel(model, ref key, ref message));
+                    Assert.Equal("mst_common.com_value", key);
+
+                    model.mst_common.com_value = "20";
+                    Assert.True(sr.ValidSystemComEditModel(model, ref key, ref message));
+                    sr.UpdateCom(model, "conmasadmin");
+                    Assert.Equal("20", sr.SelectCom((int)comId, false).Single().com_value);
+                }
+                finally
+                {
+                    Exec(cm, "DELETE FROM mst_common WHERE com_id = :p0", (int)comId);
+                }
+            }
+        }
     }
 }

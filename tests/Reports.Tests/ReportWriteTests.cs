@@ -1,3 +1,4 @@
+using System.Data;
 using System.Linq;
 using System.Xml.Linq;
 using Wellarix.BrilaTra.Biz;
@@ -104,6 +105,20 @@ namespace Reports.Tests
             Assert.Empty(top.Element("top").Element("sheets").Elements());
             XElement sheet = biz.MakeReportFromDefinitionSheet(db.Page("sheetNo=1"));
             Assert.Equal(db.TopId.ToString(), sheet.Descendants("sheet").Single().Element("defSheetId").Value);
+        }
+
+        [Fact]
+        public void TheDefinitionsExcelIsHandedBackWithItsType()
+        {
+            db.AddDefinition();
+            db.Exec("UPDATE def_top SET def_file = decode('504b0304', 'hex'), def_file_type = 'xlsx' WHERE def_top_id = " + db.TopId);
+            var biz = db.Biz<ReportBiz>();
+            using (DataTable tbl = biz.GetBackgroundExcel(db.Page("topId=" + db.TopId)))
+            {
+                Assert.Equal(new byte[] { 0x50, 0x4b, 3, 4 }, (byte[])tbl.Rows[0]["def_file"]);
+                Assert.Equal("xlsx", tbl.Rows[0]["def_file_type"]);
+            }
+            Assert.Null(biz.GetBackgroundExcel(db.Page("topId=x")));
         }
 
         [Fact]

@@ -74,8 +74,9 @@ namespace ConMasManager.Models
 		/// </summary>
 		private string GetGroupLimitWhere(DbCommand command, bool isLimitMode)
 		{
+			if (!isLimitMode) return string.Empty;
 			string userId = Common.GetUserID(HttpContext.Current.User.Identity.Name);
-			if (!isLimitMode || userId == ConMasUtility.GetConmasAdminUserId() || Common.IsSystemManagerAdmin(userId)) return string.Empty;
+			if (userId == ConMasUtility.GetConmasAdminUserId() || Common.IsSystemManagerAdmin(userId)) return string.Empty;
 
 			command.Parameters.Add(DbFactory.CreateParameter("login_user_id", userId));
 			return " AND A.GROUP_ID IN (WITH RECURSIVE r AS (SELECT * FROM mst_group WHERE group_id IN (SELECT group_id FROM mst_group_affiation WHERE user_id = :login_user_id)"
