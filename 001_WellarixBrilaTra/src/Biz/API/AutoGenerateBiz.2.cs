@@ -691,7 +691,7 @@ namespace Wellarix.BrilaTra.Biz.API
                                         {
                                             if (sheetDictionary[xSrcCluster.Element("sheetNo").Value].Contains(xSrcCluster.Element("clusterId").Value))
                                             {
-                                                string errorMessage = Wellarix.BrilaTra.Properties.IRResources.IRResource.MessageReplaceClusterFailedByCarbonCopy;
+                                                string errorMessage = Wellarix.BrilaTra.Biz.API.APIResources.BrilaTraResouces.MessageReplaceClusterFailedByCarbonCopy;
                                                 Global.logger.Error(errorMessage);
                                                 return CommonErrorGenerator.GenerateError(2, errorMessage);
                                             }
@@ -715,7 +715,7 @@ namespace Wellarix.BrilaTra.Biz.API
                                                             {
                                                                 if (p.Element("replaceParam").Value == "Items" || p.Element("replaceParam").Value == "Labels" || p.Element("replaceParam").Value == "Selected")
                                                                 {
-                                                                    string errorMessage = Wellarix.BrilaTra.Properties.IRResources.IRResource.MessageModifySelectorFailedByCarbonCopy;
+                                                                    string errorMessage = Wellarix.BrilaTra.Biz.API.APIResources.BrilaTraResouces.MessageModifySelectorFailedByCarbonCopy;
                                                                     Global.logger.Error(string.Format("ResultCode:{0} {1}", 2, errorMessage));
                                                                     return CommonErrorGenerator.GenerateError(2, errorMessage);
                                                                 }
@@ -773,7 +773,7 @@ namespace Wellarix.BrilaTra.Biz.API
                                         else
                                         {
                                             Global.logger.Error(string.Format("ResultCode:{0} {1}", 2, "invalid input data."));
-                                            return CommonErrorGenerator.GenerateError(2, Wellarix.BrilaTra.Properties.IRResources.IRResource.MessageInvalidInputData);
+                                            return CommonErrorGenerator.GenerateError(2, Wellarix.BrilaTra.Biz.API.APIResources.BrilaTraResouces.MessageInvalidInputData);
                                         }
                                     }
                                 }
