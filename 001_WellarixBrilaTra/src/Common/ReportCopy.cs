@@ -47,6 +47,7 @@ namespace Wellarix.BrilaTra.Common
         public ReportCopy(ConnectionManager cm, CopyMode copyMode, int repTopId)
         {
             SourceRepTopId = repTopId;
+            copyConnection = cm;
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 command.Connection = cm.GetConnection();

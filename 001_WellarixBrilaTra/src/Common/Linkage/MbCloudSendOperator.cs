@@ -14,7 +14,7 @@ namespace Wellarix.BrilaTra.Common.Linkage
     /// editOutput(1 なら作成(編集)時も送る)。送り先は {apiUrl}/datasources/{dataStorageName}/records です。
     /// 送信の失敗はログに残し、帳票の登録は止めません。
     /// </summary>
-    public class MbCloudSendOperator
+    public partial class MbCloudSendOperator
     {
         private readonly ConnectionManager cm;
         private readonly string userId;
