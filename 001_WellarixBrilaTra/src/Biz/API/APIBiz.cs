@@ -217,7 +217,7 @@ namespace Wellarix.BrilaTra.Biz.API
         /// <param name="isReplaceIssueString">XML不正文字を置換するか</param>
         /// <returns> 引用符で囲まれているテキストを閉じ引用符で始まり、
         /// さらに文章は終了する２つの連続引用符は、テキスト内の引用符としてカウント</returns>
-        List<string> ConvertCsvToXml(string line, StreamReader r, bool isReplaceIssueString = false)
+        protected List<string> ConvertCsvToXml(string line, StreamReader r, bool isReplaceIssueString = false)
         {
             try
             {
