@@ -29,6 +29,8 @@ namespace Wellarix.BrilaTra.Common
         public List<string> SelectItems { get; private set; }
         /// <summary>アクションクラスターの動作(ActionType)</summary>
         public string ActionType { get; private set; }
+        /// <summary>資料を開くアクションの文書ID(DocumentId)</summary>
+        public string DocumentId { get; private set; }
         /// <summary>画像を原寸で表示する(IsOriginal=1)</summary>
         public bool IsOriginal { get; private set; }
 
@@ -71,7 +73,9 @@ namespace Wellarix.BrilaTra.Common
         /// </summary>
         public void ParseActionParameter(string inputParameter)
         {
-            ActionType = new InputParametersDictionary(inputParameter ?? string.Empty).ValueOf("ActionType");
+            var parameters = new InputParametersDictionary(inputParameter ?? string.Empty);
+            ActionType = parameters.ValueOf("ActionType");
+            DocumentId = parameters.ValueOf("DocumentId");
         }
 
         /// <summary>
