@@ -18,3 +18,8 @@ CREATE INDEX history_rep_cluster_sheet_idx ON history_rep_cluster (rep_sheet_id,
 
 -- 承認時の本人確認コード (ConMasUtility.IsValidIdentificationCode、システム画面のユーザー編集)
 ALTER TABLE mst_user ADD COLUMN IF NOT EXISTS identification_code text;
+
+-- 全角英数記号・全角空白を半角にする(検索条件 ReportSearch の convert_full2half、値側は SearchValueUtility.ReplaceStringToHalfWidth と同じ変換)
+CREATE OR REPLACE FUNCTION convert_full2half(text) RETURNS text AS $$
+    SELECT translate($1, '！＂＃＄％＆＇（）＊＋，－．／０１２３４５６７８９：；＜＝＞？＠ＡＢＣＤＥＦＧＨＩＪＫＬＭＮＯＰＱＲＳＴＵＶＷＸＹＺ［＼］＾＿｀ａｂｃｄｅｆｇｈｉｊｋｌｍｎｏｐｑｒｓｔｕｖｗｘｙｚ｛｜｝～　', '!"#$%&''()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\]^_`abcdefghijklmnopqrstuvwxyz{|}~ ')
+$$ LANGUAGE sql IMMUTABLE;

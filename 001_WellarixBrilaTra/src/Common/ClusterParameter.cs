@@ -64,6 +64,8 @@ namespace Wellarix.BrilaTra.Common
             Selected = parameters.ValueOf("Selected");
             IsUseKeyboard = parameters.ValueOf("UseKeyboard") == "1";
             IsOriginal = parameters.ValueOf("IsOriginal") == "1";
+            AutoNumber = parameters.ValueOf("AutoNumber") == "1";
+            UseTimeParam = parameters.ValueOf("UseTime") == "1";
             string items = parameters.ValueOf("Items");
             SelectItems = string.IsNullOrEmpty(items) ? new List<string>() : SplitConma(items).ToList();
         }
