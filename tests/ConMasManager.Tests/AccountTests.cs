@@ -17,8 +17,17 @@ namespace ConMasManager.Tests
 
             // MVC builds the controller for GET and POST LogOn alike; its constructor reads the licence,
             // so no sign-in runs and the request ends in the error.
-            var ex = Assert.Throws<FileNotFoundException>(() => new AccountController());
-            Assert.EndsWith(Utility.FILE_LICENSE, ex.FileName);
+            // the constructor reads the signed-in user's roles (HttpContext.Current.User) before the licence
+            ManagerDb.SignIn("accounttest");
+            try
+            {
+                var ex = Assert.Throws<FileNotFoundException>(() => new AccountController());
+                Assert.EndsWith(Utility.FILE_LICENSE, ex.FileName);
+            }
+            finally
+            {
+                ManagerDb.SignOut();
+            }
         }
     }
 }
