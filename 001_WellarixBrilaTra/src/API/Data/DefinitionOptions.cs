@@ -5,9 +5,9 @@ namespace Wellarix.BrilaTra.API.Data
     /// </summary>
     public enum ReportTypeOptions
     {
-        Sheet = 0,
-        Set = 1,
-        Book = 2,
+        Sheet = 1,
+        Set = 2,
+        Book = 3,
     }
 
     /// <summary>
