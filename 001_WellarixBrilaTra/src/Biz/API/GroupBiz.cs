@@ -1,4 +1,5 @@
 using System.Data.Common;
+using System.Linq;
 using System.Xml.Linq;
 
 using Wellarix.Standard.Db;
@@ -11,13 +12,9 @@ namespace Wellarix.BrilaTra.Biz.API
     /// </summary>
     public class GroupBiz : MasterTableBiz
     {
-        private static readonly Field[] fields =
+        /// <summary>権限の項目(グループIDモードとシステムキーモードで共通)</summary>
+        protected static readonly Field[] RoleFields =
         {
-            new Field("groupId", Kind.Int, key: true, auto: true),
-            new Field("groupName", required: true),
-            new Field("upperGroupId", Kind.Int),
-            new Field("groupRemarks"),
-            new Field("deleted", Kind.Int),
             new Field("roleMstRead", Kind.Int),
             new Field("roleMstUpdate", Kind.Int),
             new Field("roleMstCreate", Kind.Int),
@@ -82,8 +79,22 @@ namespace Wellarix.BrilaTra.Biz.API
             new Field("roleIrfdUpdate", Kind.Int)
         };
 
+        private static readonly Field[] fields = new[]
+        {
+            new Field("groupId", Kind.Int, key: true, auto: true),
+            new Field("groupName", required: true),
+            new Field("upperGroupId", Kind.Int),
+            new Field("groupRemarks"),
+            new Field("deleted", Kind.Int),
+        }.Concat(RoleFields).ToArray();
+
         public GroupBiz()
-            : base("GroupBiz.xml")
+            : this("GroupBiz.xml")
+        {
+        }
+
+        protected GroupBiz(string queryFileName)
+            : base(queryFileName)
         {
         }
 
