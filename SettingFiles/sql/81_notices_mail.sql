@@ -29,12 +29,12 @@ ConMas</signature>
     <def_applicant>SELECT u.e_mail FROM def_top d JOIN mst_user u ON u.user_id = d.def_applicant WHERE d.def_top_id = :def_top_id</def_applicant>
     <def_approver>SELECT u.e_mail FROM def_top d JOIN mst_user u ON u.user_id = d.def_approver WHERE d.def_top_id = :def_top_id</def_approver>
   </send>
-  <!-- 置換項目({列名})を返すSQL。テンプレートの formQuery type で選びます -->
+  <!-- 置換項目({列名})を返すSQL。テンプレートの formQuery type で選びます(管理画面: クラスター単位の通知は最初、帳票単位は最後) -->
   <formQuery>
-    <queryReport>SELECT rep_top_id, rep_top_name, def_top_id, sys_regist_user, sys_update_user, to_char(sys_update_time, ''YYYY/MM/DD HH24:MI:SS'') AS sys_update_time FROM rep_top WHERE rep_top_id = :rep_top_id</queryReport>
     <queryCluster>SELECT t.rep_top_id, t.rep_top_name, c.cluster_id, c.cluster_name, c.input_value AS cluster_value, c.display_value AS cluster_display_value, c.applicant_name, c.approver_name FROM rep_top t JOIN rep_sheet s ON s.rep_top_id = t.rep_top_id JOIN rep_cluster c ON c.rep_sheet_id = s.rep_sheet_id WHERE t.rep_top_id = :rep_top_id AND c.rep_sheet_id = :rep_sheet_id AND c.cluster_id = :cluster_id</queryCluster>
     <queryDefinition>SELECT def_top_id, def_top_name, def_applicant, def_applicant_name, def_applicant_comment, def_approver, def_approver_name, def_approver_comment FROM def_top WHERE def_top_id = :def_top_id</queryDefinition>
     <queryTerminal>SELECT term_id AS terminal_id, term_name AS terminal_name, physical_id AS terminal_physical_id FROM mst_terminal WHERE term_id = :term_id</queryTerminal>
+    <queryReport>SELECT rep_top_id, rep_top_name, def_top_id, sys_regist_user, sys_update_user, to_char(sys_update_time, ''YYYY/MM/DD HH24:MI:SS'') AS sys_update_time FROM rep_top WHERE rep_top_id = :rep_top_id</queryReport>
   </formQuery>
 </mail>'),
 ('MailApply.xml', '<mail default="1">

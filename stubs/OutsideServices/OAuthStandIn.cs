@@ -1,6 +1,6 @@
 // Stand-in for the identity providers the project's code talks to: the Microsoft identity platform (OpenID
 // discovery, JWKS, authorize with id_token/form_post, token, logout), Google OAuth (auth, token, userinfo), Graph's
-// /me, and the token endpoints of Box, Autodesk (BIM360), Direct and IWpro. Codes and tokens are issued for the
+// /me (and Direct's users/me), and the token endpoints of Box, Autodesk (BIM360), Direct and IWpro. Codes and tokens are issued for the
 // user named at the authorize step (login_hint, or the form it shows) and are checked when they come back.
 using System;
 using System.Collections.Generic;
@@ -107,14 +107,14 @@ namespace OutsideServices
                 return r["post_logout_redirect_uri"] != null ? Resp.Redirect(r["post_logout_redirect_uri"]) : Resp.Html("<p>signed out</p>");
             if (s.Length > 0 && (s.Last() == "authorize" || p == "/o/oauth2/v2/auth" || p == "/o/oauth2/auth")) return Authorize(r, tenant);
             if (r.Method == "POST" && s.Length > 0 && (s.Last() == "token" || p == "/authentication/v1/authenticate")) return Token(r, tenant);
-            if (p == "/oauth2/v2/userinfo" || p == "/oauth2/v3/userinfo" || p == "/v1/userinfo" || p == "/v1.0/me" || p == "/userinfo")
+            if (p == "/oauth2/v2/userinfo" || p == "/oauth2/v3/userinfo" || p == "/v1/userinfo" || p == "/v1.0/me" || p == "/userinfo" || p.EndsWith("/albero-app-server/users/me"))
             {
                 var user = UserOf(r);
                 if (user == null) return Resp.Error(401, "invalid_token", "no valid bearer token");
                 return Resp.Json(new JObject
                 {
                     ["id"] = Oid(user), ["sub"] = Oid(user), ["email"] = user, ["verified_email"] = true, ["email_verified"] = true,
-                    ["mail"] = user, ["userPrincipalName"] = user, ["displayName"] = user, ["name"] = user,
+                    ["mail"] = user, ["userPrincipalName"] = user, ["displayName"] = user, ["name"] = user, ["display_name"] = user,
                 });
             }
             return null;

@@ -12,7 +12,7 @@ namespace Wellarix.BrilaTra.Common
     /// Direct(ビジネスチャット)連携通知
     /// 連携設定は mst_external_linkage の "direct" 行です: accessToken、talkId(送信先トーク)、templates/template(NoticeTemplate)。
     /// </summary>
-    public class Direct
+    public partial class Direct
     {
         /// <summary>連携キー</summary>
         public const string key = "direct";
@@ -150,7 +150,8 @@ namespace Wellarix.BrilaTra.Common
         /// </summary>
         public void SendByTalkId(TemplateKey templateKey, string templateId, string templateName, string destinationType, string talkId, string content, string accessToken)
         {
-            DirectApiManager.Post(accessToken, "/talks/" + talkId + "/messages", new JObject { ["type"] = "text", ["text"] = content });
+            Logged(templateKey, templateId, templateName, destinationType, null, null, talkId, content,
+                () => DirectApiManager.Post(accessToken, "/talks/" + talkId + "/messages", new JObject { ["type"] = "text", ["text"] = content }));
             Global.logger.Info(string.Format("direct sent: {0} template={1}({2}) {3}={4}", templateKey, templateId, templateName, destinationType, talkId));
         }
 
@@ -159,7 +160,8 @@ namespace Wellarix.BrilaTra.Common
         /// </summary>
         public void SendByMailAddress(TemplateKey templateKey, string templateId, string templateName, string destinationType, string domainId, string mailAddress, string content, string accessToken)
         {
-            DirectApiManager.Post(accessToken, "/domains/" + domainId + "/users/" + mailAddress + "/messages", new JObject { ["type"] = "text", ["text"] = content });
+            Logged(templateKey, templateId, templateName, destinationType, domainId, mailAddress, null, content,
+                () => DirectApiManager.Post(accessToken, "/domains/" + domainId + "/users/" + mailAddress + "/messages", new JObject { ["type"] = "text", ["text"] = content }));
             Global.logger.Info(string.Format("direct sent: {0} template={1}({2}) {3}={4}", templateKey, templateId, templateName, destinationType, mailAddress));
         }
     }

@@ -179,6 +179,7 @@ namespace Wellarix.BrilaTra.Common
         /// </summary>
         public void SaveFile(string file, XElement element, string user, string host, DateTime now)
         {
+            if (cm.GetConnection().State != ConnectionState.Open) cm.GetConnection().Open();
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 command.Connection = cm.GetConnection();

@@ -20,6 +20,7 @@ namespace Wellarix.BrilaTra.Common
             if (template == null) return;
             int statusCode;
             TestSend(template.Element("url").Value, template.Attribute("method")?.Value, item, 0, out statusCode);
+            InsertSendLog(templateKey, webhookId, Newtonsoft.Json.JsonConvert.SerializeObject(item), statusCode, null);
             Global.logger.Info(string.Format("webhook resent: {0} template={1} status={2}", templateKey, webhookId, statusCode));
         }
 
@@ -34,6 +35,7 @@ namespace Wellarix.BrilaTra.Common
             foreach (var value in values ?? new Dictionary<string, string>()) body[value.Key] = value.Value;
             var headers = new Dictionary<string, string>();
             int statusCode = Request(template.Element("url").Value, template.Attribute("method")?.Value, headers, "application/json", Encoding.UTF8.GetBytes(body.ToString()), 0);
+            InsertSendLog(templateKey, webhookId, body.ToString(), statusCode, null);
             Global.logger.Info(string.Format("webhook resent: {0} template={1} status={2}", templateKey, webhookId, statusCode));
         }
 

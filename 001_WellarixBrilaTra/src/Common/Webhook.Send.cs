@@ -112,19 +112,31 @@ namespace Wellarix.BrilaTra.Common
                 }
                 RequestType method;
                 if (!Enum.TryParse(template.Attribute("method")?.Value, true, out method)) method = RequestType.POST;
-                using (var client = new WebClient())
+                int webhookId;
+                int.TryParse(template.Attribute("id").Value, out webhookId);
+                string paramContent = type == WebhookType.GeneralWebhook ? new JObject { ["text"] = body }.ToString() : body;
+                try
                 {
-                    string url = template.Element("url").Value;
-                    if (method == RequestType.GET)
+                    using (var client = new WebClient())
                     {
-                        client.DownloadData(url);
-                    }
-                    else
-                    {
-                        client.Headers[HttpRequestHeader.ContentType] = "application/json";
-                        client.UploadData(url, NoticeTemplate.KeyName(method), Encoding.UTF8.GetBytes(body));
+                        string url = template.Element("url").Value;
+                        if (method == RequestType.GET)
+                        {
+                            client.DownloadData(url);
+                        }
+                        else
+                        {
+                            client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                            client.UploadData(url, NoticeTemplate.KeyName(method), Encoding.UTF8.GetBytes(body));
+                        }
                     }
                 }
+                catch (WebException e)
+                {
+                    InsertSendLog(templateKey, webhookId, paramContent, (int)((e.Response as HttpWebResponse)?.StatusCode ?? 0), e.Message);
+                    throw;
+                }
+                InsertSendLog(templateKey, webhookId, paramContent, 200, null);
                 Global.logger.Info(string.Format("webhook sent: {0} template={1} {2}", templateKey, template.Attribute("id").Value, template.Element("url").Value));
             }
         }

@@ -60,6 +60,7 @@ namespace Wellarix.BrilaTra.Common
             var headers = new Dictionary<string, string>();
             if (!string.IsNullOrEmpty(token)) headers["Authorization"] = "Bearer " + token;
             statusCode = Request(url, request, headers, "application/json", Encoding.UTF8.GetBytes(body.ToString()), retryCount);
+            InsertSendLog(templateKey, null, body.ToString(), statusCode, null);
         }
 
         /// <summary>

@@ -29,6 +29,7 @@ namespace ConMasManager.Models
 
         private void SaveLinkage(string key, XElement xml)
         {
+            if (cm.GetConnection().State != ConnectionState.Open) cm.GetConnection().Open();
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 command.Connection = cm.GetConnection();
@@ -88,9 +89,33 @@ namespace ConMasManager.Models
                 notification_def_apply = flag("defApply"),
                 notification_def_approve = flag("defApprove"),
                 notification_def_remand = flag("defRemand"),
-                legendQuerys = new List<MailLegendQuery>(),
-                sends = new List<SendAddress>(),
+                // 置換項目は formQuery の各 SQL の列と、送信時に必ず入る url, user_id, user_name(001 Mail)。宛先種別は send の要素名
+                legendQuerys = (xml.Element("formQuery")?.Elements() ?? Enumerable.Empty<XElement>()).Select(q => new MailLegendQuery
+                {
+                    queryName = q.Name.LocalName,
+                    legends = QueryColumns(q.Value).Concat(new[] { "url", "user_id", "user_name" }).Distinct().Select(c => new MailLegend(c, c)).ToList(),
+                }).ToList(),
+                sends = (xml.Element("send")?.Elements() ?? Enumerable.Empty<XElement>())
+                    .Select(a => new SendAddress { type = a.Name.LocalName, name = a.Name.LocalName }).ToList(),
             };
+        }
+
+        /// <summary>
+        /// 置換項目の SQL が返す列名(行は読まない)
+        /// </summary>
+        private List<string> QueryColumns(string query)
+        {
+            using (DbCommand command = DbFactory.CreateCommand())
+            {
+                command.Connection = cm.GetConnection();
+                command.CommandText = "SELECT * FROM (" + query + ") q LIMIT 0";
+                foreach (string name in new[] { "rep_top_id", "def_top_id", "rep_sheet_id", "cluster_id", "term_id" })
+                {
+                    if (query.Contains(":" + name)) command.Parameters.Add(DbFactory.CreateParameter(name, -1));
+                }
+                if (query.Contains(":user_id")) command.Parameters.Add(DbFactory.CreateParameter("user_id", string.Empty));
+                return CommandUtility.GetDataSet(command).Tables[0].Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToList();
+            }
         }
 
         /// <summary>
@@ -122,7 +147,7 @@ namespace ConMasManager.Models
                 new XAttribute("terminal", v(b.notification_terminal)), new XAttribute("terminalApprove", v(b.notification_terminal_approve)),
                 new XAttribute("defApply", v(b.notification_def_apply)), new XAttribute("defApprove", v(b.notification_def_approve)),
                 new XAttribute("defRemand", v(b.notification_def_remand))));
-            mail.SaveFile(Mail.FILE_MAIL, xml, null, System.Web.HttpContext.Current?.Request.UserHostName, DateTime.Now);
+            mail.SaveFile(Mail.FILE_MAIL, xml, null, System.Web.HttpContext.Current?.Request?.UserHostName, DateTime.Now);
         }
 
         /// <summary>
@@ -136,7 +161,7 @@ namespace ConMasManager.Models
             SetElement(xml, "oauthAccessToken", accessToken);
             SetElement(xml, "oauthExpires", expires);
             SetElement(xml, "oauthRefreshToken", refreshToken);
-            mail.SaveFile(Mail.FILE_MAIL, xml, user, System.Web.HttpContext.Current?.Request.UserHostName, DateTime.Now);
+            mail.SaveFile(Mail.FILE_MAIL, xml, user, System.Web.HttpContext.Current?.Request?.UserHostName, DateTime.Now);
         }
 
         /// <summary>
@@ -213,6 +238,7 @@ namespace ConMasManager.Models
 
         private PaginatedList<T> SelectPage<T>(DbCommand command, string select, string from, PageIndexModel page, Func<DataRow, T> read)
         {
+            if (cm.GetConnection().State != ConnectionState.Open) cm.GetConnection().Open();
             command.CommandText = "SELECT COUNT(*) " + from;
             int totalCount = Convert.ToInt32(command.ExecuteScalar());
             int pageSize = page.PageSize != 0 ? page.PageSize : int.Parse(Common.GetMstCommon("DEFAULT_PAGE_SIZE").First().com_value);
@@ -303,6 +329,7 @@ namespace ConMasManager.Models
 
         private void DeleteLogs(string table, IEnumerable<object> logIds)
         {
+            if (cm.GetConnection().State != ConnectionState.Open) cm.GetConnection().Open();
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 command.Connection = cm.GetConnection();
