@@ -104,27 +104,27 @@ namespace ConMasManager.Models
             // xml解析する
             XElement xeTop = XElement.Parse(defTop.XmlData);
 
-            // One inner list is added per copy-work-report mapping that matches a table, in
-            // mapping order; mappings with no matching table add nothing, so indexes here need not
-            // line up with the mapping list.
+            // One inner list is added per mapping from the daily report cluster that matches a
+            // table, in mapping order; mappings with no matching table add nothing, so indexes here
+            // need not line up with the mapping list.
             model.DailyReporDestClusters = new List<List<WorkReportClusterInfo>>();
-            // 対象のバインダー様式で登録されているすべての転記先マッピングテーブルを取得して、ループ
-            foreach (var mapping in BinderDefMappingTableManager.SelectByBinderDefId(cm, model.BinderDefId).Where(x => x.AppCtgS2 == (int)CommonConst.AppCtgS2s.CopyWorkReport))
+            // 対象のバインダー様式で日報クラスターを転記元とする転記先マッピングテーブルを取得して、ループ
+            foreach (var mapping in BinderDefMappingTableManager.SelectByBinderDefId(cm.GetConnection().CreateCommand(), model.BinderDefId).Where(x => model.DailyReportCluster != null && x.SrcDefSheetNo == model.DailyReportCluster.SheetNo && x.SrcDefClusterId == model.DailyReportCluster.ClusterId))
             {
                 // 取得した転記先マッピングテーブルにひもづく率の値を取得
                 List<WorkReportClusterInfo> wrClusterList = new List<WorkReportClusterInfo>();
 
                 // 対象シートの行マッピングテーブルを取得
-                XElement xeTable = xeTop.Element("top").Element("tables").Elements("table").FirstOrDefault(xe => int.Parse(xe.Element(CommonConst.SheetNo).Value) == mapping.SheetNo && int.Parse(xe.Element(CommonConst.TableNo).Value) == mapping.TableNo);
+                XElement xeTable = xeTop.Element("top").Element("tables").Elements("table").FirstOrDefault(xe => xe.Element("no").Value == mapping.DestTableNo.ToString());
 
-                // A mapping whose sheet and table number are not in the target form is skipped.
+                // A mapping whose table number is not in the target form is skipped.
                 if (xeTable == null) continue;
 
-                // 行マッピングテーブルを#row_typeで昇順にする
-                var xeRows = xeTable.Elements("rows").Elements("row").OrderBy(xe => int.Parse(xe.Attribute(CommonConst.RowType).Value));
+                // 行マッピングテーブルの行 (様式の行の順)
+                var xeRows = xeTable.Elements("rows").Elements("row");
 
-                // 転記先名称の列エイリアス、行タイプを認識している項目を取得
-                foreach (XElement xeCluster in xeRows.Elements("clusters").Elements("cluster").Where(xe => int.Parse(xe.Element(CommonConst.ClusterSubtype).Value) == 0))
+                // 転記先の列(DestColumnKey)にある各行の項目を取得
+                foreach (XElement xeCluster in xeRows.Elements("clusters").Elements("cluster").Where(xe => xe.Element("columnKey").Value == mapping.DestColumnKey))
                 {
                     // Modelに格納
                     wrClusterList.Add(new WorkReportClusterInfo() { SheetNo = int.Parse(xeCluster.Element("sheetNo").Value), ClusterId = int.Parse(xeCluster.Element("clusterId").Value) });

@@ -283,6 +283,7 @@ using Ionic.Zip;
 
             XElement top = new XElement("top");
             top.Add(new XElement("defTopId", defTop.def_top_id));
+            top.Add(new XElement("repTopName")); // 帳票名は空 (作成時に様式名になる)
             XElement sheetsXElement = new XElement("sheets");
             // Every sheet of the definition is emitted in sheet-number order, including sheets
             // without clusters, which get an empty <clusters> element.
@@ -330,6 +331,7 @@ using Ionic.Zip;
 
 
             top.Add(new XElement("defTopId", defTop.def_top_id));
+            top.Add(new XElement("repTopName")); // 帳票名は空 (作成時に様式名になる)
             XElement sheetsXElement = new XElement("sheets");
             foreach (DefSheet s in DefSheetManager.SelectByDefTopId(cm, defTop.def_top_id, new string[] { DefSheetManager.FieldName.DefSheetNo }).OrderBy(s => s.DefSheetNo))
             {
