@@ -1,63 +1,63 @@
 using System;
-using System.Collections.Generic;
+using System.Collections;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
+using System.Security.Principal;
 using System.Text;
-using System.Xml.Linq;
+using System.Web;
+using System.Web.Mvc;
+using ConMasManager.Controllers;
 using ConMasManager.Models;
-using Wellarix.BrilaTra.Biz.API;
 using Wellarix.Standard.Db;
 using Xunit;
 
 namespace ConMasManager.Tests
 {
-    /// <summary>Custom masters (CustomMaster/Upload, IndexList, DownloadFile): the repository and Biz calls the actions make after the role check.</summary>
+    /// <summary>カスタムマスタ画面(CustomMasterController): CSV の取込み、一覧、ダウンロード、詳細・権限・ログ。CI のデータベースで、ライセンス確認の後ろから。</summary>
     public class CustomMasterTests : IDisposable
     {
-        const string User = "custom-master-test";
+        const string User = "cmtest-user";
+        const int GroupId = 990176;
         const string Key = "cmtest";
         readonly ConnectionManager cm = new ConnectionManager(ManagerDb.ConnectionString);
+        readonly ControllerHost.Session session = new ControllerHost.Session();
 
         public CustomMasterTests()
         {
             ManagerDb.SignIn(User);
             cm.GetConnection().Open();
+            Cleanup();
+            Exec("INSERT INTO mst_user (user_id, password, user_name) VALUES ('" + User + "', 'pw', 'テスト')");
+            Exec("INSERT INTO mst_group (group_id, group_name, group_id_path, group_name_path, role_custom_table_read, role_custom_table_update) VALUES (" + GroupId + ", 'cmtest', '" + GroupId + "', 'cmtest', 1, 1)");
+            Exec("INSERT INTO mst_group_affiation (group_id, user_id) VALUES (" + GroupId + ", '" + User + "')");
+            Common.setLocaleSession(session, cm);   // サインインで設定されるロケール
         }
 
         public void Dispose()
         {
-            Exec("DELETE FROM custom_record_field WHERE record_id IN (SELECT record_id FROM custom_record WHERE master_id IN (SELECT master_id FROM mst_custom_table WHERE master_key = 'cmtest'))");
-            Exec("DELETE FROM custom_record WHERE master_id IN (SELECT master_id FROM mst_custom_table WHERE master_key = 'cmtest')");
-            Exec("DELETE FROM custom_record_delete WHERE sys_regist_user = 'custom-master-test'");
-            Exec("DELETE FROM mst_custom_table_field WHERE master_id IN (SELECT master_id FROM mst_custom_table WHERE master_key = 'cmtest')");
-            Exec("DELETE FROM mst_custom_table WHERE master_key = 'cmtest'");
+            Cleanup();
             cm.Dispose();
             ManagerDb.SignOut();
+        }
+
+        void Cleanup()
+        {
+            const string masters = "(SELECT master_id FROM mst_custom_table WHERE master_key = 'cmtest')";
+            Exec("DELETE FROM custom_record_field WHERE record_id IN (SELECT record_id FROM custom_record WHERE master_id IN " + masters + ")");
+            Exec("DELETE FROM custom_record WHERE master_id IN " + masters);
+            Exec("DELETE FROM custom_record_delete WHERE sys_regist_user = '" + User + "'");
+            Exec("DELETE FROM mst_custom_table_role WHERE master_id IN " + masters);
+            Exec("DELETE FROM mst_custom_table_field WHERE master_id IN " + masters);
+            Exec("DELETE FROM mst_custom_table WHERE master_key = 'cmtest'");
+            Exec("DELETE FROM mst_group_affiation WHERE user_id = '" + User + "'");
+            Exec("DELETE FROM mst_group WHERE group_id = " + GroupId);
+            Exec("DELETE FROM mst_user WHERE user_id = '" + User + "'");
         }
 
         void Exec(string sql)
         {
             using (var cmd = DbFactory.CreateCommand()) { cmd.Connection = cm.GetConnection(); cmd.CommandText = sql; cmd.ExecuteNonQuery(); }
-        }
-
-        /// <summary>Upload[POST] then the AutoRequest posts: the file is split, then each CSV is imported row by row.</summary>
-        XElement Upload(string csv)
-        {
-            var biz = new ImportCustomMasterBiz { ConnectionManager = cm };
-            Assert.Equal("0", biz.Import("Csv", new MemoryStream(Encoding.UTF8.GetBytes(csv)), 65001, User, "host", "ConMasManager").Element("error").Element("code").Value);
-            string file = biz._csvSplitFiles.Single();
-            try
-            {
-                using (var reader = new StreamReader(file, biz.GetEncoding(biz._pageCode))) return biz.ImportXml("csv", reader.BaseStream);
-            }
-            finally { Directory.Delete(Path.GetDirectoryName(file), true); }
-        }
-
-        void UploadSample()
-        {
-            var result = Upload("\"master\",\"A\",\"cmtest\",\"cm name\",\"0\",\"1\",\"\",\"code\",\"name\",\"\",\"size\",\"number\"\r\n"
-                + "\"record\",\"A\",\"cmtest\",\"r1\",\"one\",\"10\"\r\n\"record\",\"A\",\"cmtest\",\"r2\",\"two\",\"20\"\r\n");
-            Assert.Equal("0", result.Element("error").Element("code").Value);
         }
 
         int MasterId()
@@ -70,37 +70,148 @@ namespace ConMasManager.Tests
             }
         }
 
-        [Fact]
-        public void Upload_registers_the_master_and_its_rows_which_details_shows()
+        CustomMasterController Controller(NameValueCollection form = null) => ControllerHost.Attach(new CustomMasterController(), form, session);
+
+        static void AssertNoError(Controller controller) =>
+            Assert.True(controller.ModelState.IsValid, string.Join(";", controller.ModelState.Values.SelectMany(v => v.Errors).Select(e => e.ErrorMessage + e.Exception)) + ControllerHost.LoggedErrors());
+
+        /// <summary>Upload[POST] にファイルを付けて送り、分割した CSV を画面と同じく AutoRequest の POST で取り込む</summary>
+        void Upload(string csv)
         {
-            UploadSample();
-            var master = new CustomMasterRepository(cm).GetMasterData(MasterId(), "ja", "", "", User, false);
-            Assert.Equal("cm name", master.master_name);
-            Assert.Equal(2, master.RecordCount);
+            var controller = WithFile(Controller(), "master.csv", Encoding.UTF8.GetBytes(csv));
+            var model = (CustomMasterUploadModel)Assert.IsType<ViewResult>(controller.Upload(new CustomMasterUploadModel { FileType = "csv", EncodingType = "65001" })).Model;
+            AssertNoError(controller);
+            Assert.Null(model.FileError);
+            Assert.Equal("AutoRequest", model.act);
+            controller = Controller();
+            model = (CustomMasterUploadModel)Assert.IsType<ViewResult>(controller.Upload(new CustomMasterUploadModel { act = "AutoRequest", FileType = "csv", EncodingType = "65001" })).Model;
+            AssertNoError(controller);
+            Assert.Equal("0", model.XConMas.Element("error").Element("code").Value);
+            Assert.Equal("AutoRequestFinish", model.act);
         }
 
+        void UploadSample() =>
+            Upload("\"master\",\"A\",\"cmtest\",\"cm name\",\"0\",\"1\",\"\",\"code\",\"name\",\"\",\"size\",\"number\"\r\n"
+                + "\"record\",\"A\",\"cmtest\",\"r1\",\"one\",\"10\"\r\n\"record\",\"A\",\"cmtest\",\"r2\",\"two\",\"20\"\r\n");
+
         [Fact]
-        public void IndexList_lists_the_uploaded_master()
+        public void Uploaded_master_is_listed_and_downloaded_as_csv()
         {
             UploadSample();
-            var model = new CustomMasterIndexModel { Mode = LabelList.ReportMode.ComMas, PageSize = 100, SortColumn = "MASTER_ID", SortDirection = "DESC", SearchMasterKey = Key };
-            var row = new CustomMasterRepository(cm).GetMasterList(model, User, "ja").Single(m => m.master_key == Key);
+
+            // 一覧は Ajax 要求でだけ返る
+            var controller = Controller(new NameValueCollection { { "X-Requested-With", "XMLHttpRequest" } });
+            var list = Assert.IsType<PartialViewResult>(controller.IndexList(new CustomMasterIndexModel { Mode = LabelList.ReportMode.ComMas, PageSize = 100, SearchMasterKey = Key }));
+            AssertNoError(controller);
+            var row = ((CustomMasterIndexModel)list.Model).CustomMasterList.Single(m => m.master_key == Key);
             Assert.Equal("cm name", row.master_name);
             Assert.Equal(1, row.mobile_save);
+
+            controller = Controller();
+            var download = controller.DownloadFile(MasterId().ToString());
+            AssertNoError(controller);
+            var file = Assert.IsType<FilePathResult>(download);
+            Assert.Equal("text/csv", file.ContentType);
+            string[] lines = File.ReadAllLines(file.FileName, Encoding.UTF8);
+            Directory.Delete(Path.GetDirectoryName(file.FileName), true);
+            Assert.StartsWith("\"master\",\"M\",\"cmtest\",\"cm name\"", lines[0]);
+            Assert.Equal(new[] { "r1", "r2" }, lines.Skip(1).Select(l => l.Split(',')[3].Trim('"')).ToArray());
         }
 
         [Fact]
-        public void DownloadFile_gives_the_master_and_record_rows_as_csv()
+        public void Details_roles_and_log_of_the_uploaded_master_are_shown()
         {
             UploadSample();
-            var param = new CustomUserMasterParameter { MasterType = CustomMasterBiz.CustomMasterType.UserType, PageCode = Encoding.UTF8, IsRoleEnable = true, UserId = User, WithImage = true, MasterIdList = new List<int> { MasterId() } };
-            bool isZip = false;
-            string path = new CustomMasterBiz(cm).GetCumstomMasterCSVMain(param, ref isZip);
-            Assert.False(isZip);
-            string[] lines = File.ReadAllLines(path, Encoding.UTF8);
-            Directory.Delete(Path.GetDirectoryName(path), true);
-            Assert.StartsWith("\"master\",\"M\",\"cmtest\",\"cm name\"", lines[0]);
-            Assert.Equal(new[] { "r1", "r2" }, lines.Skip(1).Select(l => l.Split(',')[3].Trim('"')).ToArray());
+            int masterId = MasterId();
+
+            var controller = Controller();
+            var result = controller.Details(masterId, LabelList.ReportMode.ComMas, CustomMasterEditModel.DetailModeType.Search);
+            AssertNoError(controller);
+            var details = Assert.IsType<ViewResult>(result);
+            var master = ((CustomMasterEditModel)details.Model).Master;
+            Assert.Equal("cm name", master.master_name);
+            Assert.Equal(2, master.RecordCount);
+
+            controller = Controller();
+            result = controller.Role(masterId, LabelList.ReportMode.ComMas, CustomMasterEditModel.DetailModeType.Search);
+            AssertNoError(controller);
+            var role = Assert.IsType<ViewResult>(result);
+            Assert.Contains(GroupId, ((CustomMasterEditModel)role.Model).GroupRolePage.Select(g => g.group_id));
+
+            controller = Controller();
+            var log = Assert.IsType<ViewResult>(controller.Log(new CustomMasterLogModel { Master = new mst_custom_master { master_id = masterId } }));
+            AssertNoError(controller);
+            Assert.NotNull(((CustomMasterLogModel)log.Model).logList);
+        }
+
+        [Fact]
+        public void User_without_the_custom_table_role_is_refused()
+        {
+            Exec("UPDATE mst_group SET role_custom_table_read = 0 WHERE group_id = " + GroupId);
+            var view = Assert.IsType<ViewResult>(Controller().Index(null, new CustomMasterIndexModel(), LabelList.ReportMode.ComMas));
+            Assert.Equal("RoleError", view.ViewName);
+        }
+
+        /// <summary>要求にファイルを1つ付ける(ControllerHost の要求はファイルを持たない)</summary>
+        static T WithFile<T>(T controller, string name, byte[] content) where T : Controller
+        {
+            var context = controller.ControllerContext;
+            controller.ControllerContext = new ControllerContext(new FileContext(context.HttpContext, new PostedFile(name, content)), context.RouteData, controller);
+            return controller;
+        }
+
+        class FileContext : HttpContextBase
+        {
+            readonly HttpContextBase inner;
+            readonly HttpRequestBase request;
+            public FileContext(HttpContextBase inner, HttpPostedFileBase file) { this.inner = inner; request = new FileRequest(inner.Request, file); }
+            public override HttpSessionStateBase Session => inner.Session;
+            public override HttpRequestBase Request => request;
+            public override HttpResponseBase Response => inner.Response;
+            public override IDictionary Items => inner.Items;
+            public override IPrincipal User { get => inner.User; set { } }
+        }
+
+        class FileRequest : HttpRequestBase
+        {
+            readonly HttpRequestBase inner;
+            readonly Files files;
+            public FileRequest(HttpRequestBase inner, HttpPostedFileBase file) { this.inner = inner; files = new Files(file); }
+            public override HttpFileCollectionBase Files => files;
+            public override NameValueCollection Form => inner.Form;
+            public override NameValueCollection QueryString => inner.QueryString;
+            public override NameValueCollection Params => inner.Params;
+            public override string this[string key] => inner[key];
+            public override NameValueCollection Headers => inner.Headers;
+            public override HttpCookieCollection Cookies => inner.Cookies;
+            public override string UserHostName => inner.UserHostName;
+            public override string UserHostAddress => inner.UserHostAddress;
+            public override string HttpMethod => inner.HttpMethod;
+            public override string ApplicationPath => inner.ApplicationPath;
+            public override string AppRelativeCurrentExecutionFilePath => inner.AppRelativeCurrentExecutionFilePath;
+            public override string PathInfo => inner.PathInfo;
+            public override Uri Url => inner.Url;
+        }
+
+        class Files : HttpFileCollectionBase
+        {
+            readonly HttpPostedFileBase file;
+            public Files(HttpPostedFileBase file) { this.file = file; }
+            public override int Count => 1;
+            public override HttpPostedFileBase this[int index] => file;
+            public override HttpPostedFileBase this[string name] => file;
+            public override string[] AllKeys => new[] { "file" };
+        }
+
+        class PostedFile : HttpPostedFileBase
+        {
+            readonly string name;
+            readonly MemoryStream stream;
+            public PostedFile(string name, byte[] content) { this.name = name; stream = new MemoryStream(content); }
+            public override string FileName => name;
+            public override int ContentLength => (int)stream.Length;
+            public override Stream InputStream => stream;
+            public override string ContentType => "text/csv";
         }
     }
 }

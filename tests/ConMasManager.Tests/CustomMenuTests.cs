@@ -1,76 +1,125 @@
 using System;
-using System.Configuration;
-using System.Data;
-using System.Data.Common;
+using System.Collections.Specialized;
 using System.Linq;
+using System.Web.Mvc;
+using ConMasManager.Controllers;
+using ConMasManager.Models;
 using Wellarix.BrilaTra.Biz.API;
 using Wellarix.Standard.Db;
 using Xunit;
 
 namespace ConMasManager.Tests
 {
-    /// <summary>Custom menus (CustomMenu/Input, Details, DetailsButtons, DeleteMenu): the CustomMenuBiz calls the actions make after the role check.</summary>
+    /// <summary>カスタムメニュー画面(CustomMenuController): メニューをボタン付きで作り、詳細・ボタン追加・権限を見て、削除する。CI のデータベースで、ライセンス確認の後ろから。</summary>
     public class CustomMenuTests : IDisposable
     {
+        const string User = "cmenu-user";
+        const int GroupId = 990177;
+        const string Title = "cmenu-test";
         readonly ConnectionManager cm = new ConnectionManager(ManagerDb.ConnectionString);
-        readonly DbCommand command = DbFactory.CreateCommand();
-        readonly CustomMenuBiz biz;
-        readonly CustomMenuParameter param = new CustomMenuParameter { UserId = "custom-menu-test", Now = DateTime.Now, Term = "test" };
-        int customId;
+        readonly ControllerHost.Session session = new ControllerHost.Session();
 
         public CustomMenuTests()
         {
-            biz = new CustomMenuBiz(cm, CustomMenuBiz.DeviceType.EVO_F);
-            command.Connection = cm.GetConnection();
+            ManagerDb.SignIn(User);
+            cm.GetConnection().Open();
+            Cleanup();
+            Exec("INSERT INTO mst_user (user_id, password, user_name) VALUES ('" + User + "', 'pw', 'テスト')");
+            Exec("INSERT INTO mst_group (group_id, group_name, group_id_path, group_name_path, role_custom_menu_read, role_custom_menu_update) VALUES (" + GroupId + ", 'cmenu', '" + GroupId + "', 'cmenu', 1, 1)");
+            Exec("INSERT INTO mst_group_affiation (group_id, user_id) VALUES (" + GroupId + ", '" + User + "')");
+            Common.setLocaleSession(session, cm);   // サインインで設定されるロケール
         }
 
         public void Dispose()
         {
-            if (customId > 0) biz.DeleteMenu(command, customId, param);
-            command.Dispose();
+            Cleanup();
             cm.Dispose();
+            ManagerDb.SignOut();
         }
 
-        CustomMenuSettingData Button(int id, string title) =>
-            new CustomMenuSettingData { custom_id = customId, custom_menu_id = id, display_number = id, menu_title = title, font_size = 16, font_color = "0,0,0", system_key1 = "1", device_type = 1 };
+        void Cleanup()
+        {
+            const string menus = "(SELECT custom_id FROM custom_menu WHERE menu_title = '" + Title + "')";
+            Exec("DELETE FROM custom_menu_role WHERE custom_id IN " + menus);
+            Exec("DELETE FROM custom_menu_setting WHERE custom_id IN " + menus);
+            Exec("DELETE FROM custom_menu WHERE custom_id IN " + menus);
+            Exec("DELETE FROM mst_group_affiation WHERE user_id = '" + User + "'");
+            Exec("DELETE FROM mst_group WHERE group_id = " + GroupId);
+            Exec("DELETE FROM mst_user WHERE user_id = '" + User + "'");
+        }
 
-        DataRow[] Buttons() => biz.GetMenuSettingsData(command, false).Select("custom_id = " + customId, "display_number");
+        void Exec(string sql)
+        {
+            using (var cmd = DbFactory.CreateCommand()) { cmd.Connection = cm.GetConnection(); cmd.CommandText = sql; cmd.ExecuteNonQuery(); }
+        }
+
+        int? CustomId()
+        {
+            using (var cmd = DbFactory.CreateCommand())
+            {
+                cmd.Connection = cm.GetConnection();
+                cmd.CommandText = "SELECT custom_id FROM custom_menu WHERE menu_title = '" + Title + "'";
+                object id = cmd.ExecuteScalar();
+                return id == null ? (int?)null : Convert.ToInt32(id);
+            }
+        }
+
+        CustomMenuController Controller() => ControllerHost.Attach(new CustomMenuController(), new NameValueCollection(), session);
+
+        static void AssertNoError(Controller controller) =>
+            Assert.True(controller.ModelState.IsValid, string.Join(";", controller.ModelState.Values.SelectMany(v => v.Errors).Select(e => e.ErrorMessage + e.Exception)) + ControllerHost.LoggedErrors());
+
+        string[] Buttons(int customId)
+        {
+            var controller = Controller();
+            var result = controller.Details(CustomMenuParameter.CustomMenuType.Button, ModelBase.ActionConMasType.ReferType, customId);
+            AssertNoError(controller);
+            var menu = ((CustomMenuModel)Assert.IsType<ViewResult>(result).Model).CustomMenu.Single();
+            Assert.Equal(Title, menu.menu_title);
+            return menu.CustomMenuSettings.OrderBy(b => b.display_number).Select(b => b.custom_menu_id + ":" + b.menu_title).ToArray();
+        }
 
         [Fact]
-        public void Input_then_button_operations_keep_ids_and_display_order()
+        public void Menu_is_created_with_buttons_shown_extended_and_deleted()
         {
-            // Input[POST]: a new menu with two default buttons
-            customId = biz.GetNewCustomId(command, 1);
-            biz.SaveMenu(new CustomMenuData { custom_id = customId, menu_title = "menu", layout_type = 6, font_size = 50, font_color = "0,0,0",
-                button_font_size = biz.GetDefaultButtonSize(command, 6), display_number = biz.GetMenuDisplayNumber(command) }, param, command);
-            biz.SaveMenu(Button(1, "button1"), param, command);
-            biz.SaveMenu(Button(2, "button2"), param, command);
+            // Input[POST]: 2 ボタンのメニュー
+            var controller = Controller();
+            var input = controller.Input(new CustomMenuInputModel { Menu = new custom_menu { menu_title = Title, layout_type = 6, ButtonCount = 2 } });
+            AssertNoError(controller);
+            Assert.Equal(1, ((CustomMenuInputModel)Assert.IsType<PartialViewResult>(input).Model).ConMasStatus);
+            int customId = CustomId().Value;
+            Assert.Equal(new[] { "1:button1", "2:button2" }, Buttons(customId));
 
-            DataRow menu = biz.GetMenuData(command, false).Select("custom_id = " + customId).Single();
-            Assert.Equal(30, Convert.ToInt32(menu["button_font_size"]));
-            Assert.Equal("0", menu["image_file"].ToString());
-            Assert.Equal(2, biz.GetButtonCount(command, customId));
+            // DetailsButtons ButtonAdd
+            controller = Controller();
+            Assert.IsType<RedirectToRouteResult>(controller.DetailsButtons(new CustomMenuModel { CustomId = customId, SubActionMethod = "ButtonAdd" }));
+            AssertNoError(controller);
+            Assert.Equal(new[] { "1:button1", "2:button2", "3:button3" }, Buttons(customId));
 
-            // Details[POST] of a button with an image, then again without: the image stays
-            biz.SaveMenu(new CustomMenuSettingData { custom_id = customId, custom_menu_id = 2, display_number = 2, menu_title = "two", customize_type = 1,
-                image_file = new byte[] { 1, 2, 3 }, image_file_name = "b.png" }, param, command);
-            biz.SaveMenu(Button(2, "two again"), param, command);
-            string name = null;
-            int imageType = -1;
-            Assert.Equal(new byte[] { 1, 2, 3 }, biz.GetCustomMenuImage(ref name, ref imageType, customId, 2));
-            Assert.Equal("b.png", name);
-
-            // DetailsButtons ButtonAdd, then ButtonDelete of the first: ids go on, display numbers close up
-            Assert.Equal(3, biz.GetButtonId(command, customId));
-            biz.SaveMenu(Button(biz.GetButtonId(command, customId), "button3"), param, command);
-            biz.DeleteButton(command, param, customId, 1);
-            biz.UpdateButtonDisplayValue(command, customId);
-            Assert.Equal(new[] { "2:1", "3:2" }, Buttons().Select(r => r["custom_menu_id"] + ":" + r["display_number"]).ToArray());
+            // 権限画面: 利用者のグループが並ぶ
+            controller = Controller();
+            var role = Assert.IsType<PartialViewResult>(controller.Role(customId));
+            AssertNoError(controller);
+            var roleModel = (CustomMenuRoleModel)role.Model;
+            Assert.False(roleModel.IsCurrentRoleNone);
+            Assert.Contains(GroupId, roleModel.GroupRolePage.Select(g => g.group_id));
 
             // DeleteMenu
-            biz.DeleteMenu(command, customId, param);
-            Assert.Empty(biz.GetMenuData(command, false).Select("custom_id = " + customId));
-            Assert.Empty(Buttons());
+            controller = Controller();
+            Assert.IsType<RedirectToRouteResult>(controller.DeleteMenu(new CustomMenuIndexModel { IndexPostString = customId.ToString() }));
+            AssertNoError(controller);
+            Assert.Null(CustomId());
+        }
+
+        [Fact]
+        public void User_without_the_custom_menu_roles_is_refused()
+        {
+            Exec("UPDATE mst_group SET role_custom_menu_read = 0, role_custom_menu_update = 0 WHERE group_id = " + GroupId);
+            var view = Assert.IsType<ViewResult>(Controller().Index());
+            Assert.Equal("RoleError", view.ViewName);
+            var input = (CustomMenuInputModel)Assert.IsType<PartialViewResult>(Controller().Input(new CustomMenuInputModel { Menu = new custom_menu { menu_title = Title, layout_type = 6, ButtonCount = 2 } })).Model;
+            Assert.False(string.IsNullOrEmpty(input.ErrorMessage));
+            Assert.Null(CustomId());
         }
     }
 }

@@ -378,7 +378,7 @@ namespace Wellarix.BrilaTra.Common
         }
 
         /// <summary>全シート・全クラスターを出力するレイアウト(帳票ID・帳票名と、シートごとのクラスター)</summary>
-        private static XElement DefaultLayout(DbCommand command, int defTopId, bool isClusterDetail)
+        public static XElement DefaultLayout(DbCommand command, int defTopId, bool isClusterDetail)
         {
             command.Parameters.Clear();
             command.CommandText = "SELECT s.def_sheet_no, c.cluster_id, c.cluster_name FROM def_sheet s INNER JOIN def_cluster c ON c.def_sheet_id = s.def_sheet_id"

@@ -52,7 +52,8 @@ namespace ConMasManager.Controllers
             if (this.cm == null)
             {
                 this.cm = new ConnectionManager(System.Configuration.ConfigurationManager.ConnectionStrings[ConMasManager.Models.Common.DB_CONNECTION_NAME].ConnectionString);
-                this.cm.GetConnection();
+                // 件数の取得などは開いた接続で命令を実行する
+                this.cm.GetConnection().Open();
             }
             if (Cmr == null) Cmr = new CustomMasterRepository(cm);
         }
@@ -501,11 +502,12 @@ namespace ConMasManager.Controllers
                 {
                     //拡張子チェック
                     string[] extList = new string[0];
-                    if (model.FileType == ImportCustomMasterBiz.FileType.Csv.ToString())
+                    // 画面の種別の値は "csv" / "csvZip"
+                    if (string.Equals(model.FileType, ImportCustomMasterBiz.FileType.Csv.ToString(), StringComparison.OrdinalIgnoreCase))
                     {
                         extList = extList.Append(".csv").ToArray();
                     }
-                    else if (model.FileType == ImportCustomMasterBiz.FileType.CsvZip.ToString())
+                    else if (string.Equals(model.FileType, ImportCustomMasterBiz.FileType.CsvZip.ToString(), StringComparison.OrdinalIgnoreCase))
                     {
                         extList = extList.Append(".zip").ToArray();
                     }

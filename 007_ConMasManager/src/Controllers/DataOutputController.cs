@@ -40,7 +40,8 @@ namespace ConMasManager.Controllers
             if (cm == null)
             {
                 cm = new ConnectionManager(System.Configuration.ConfigurationManager.ConnectionStrings[Common.DB_CONNECTION_NAME].ConnectionString);
-                cm.GetConnection();
+                // 出力レイアウトの保存・データ出力は開いた接続で命令を実行する
+                cm.GetConnection().Open();
             }
             dor = new DataOutputRepository(cm);
         }
@@ -202,11 +203,16 @@ namespace ConMasManager.Controllers
                 if (reps.Count == 0) return RedirectToAction("RepIndex");
                 List<int> defTopIds = dor.GetSelectRepDefList(reps);
                 Session[DataOutputSessionConst.SESSION_SELECT_REP_DEF_ID] = defTopIds;
+                // 出力項目設定(Edit)へのリンクは版の元のIDで開く
+                var defTopOrgs = new List<int>();
                 foreach (int defTopOrg in ToDefTopOrgs(defTopIds))
                 {
                     ResultCsvInfo info = dor.GetResultCsvInfo(defTopOrg, reps.Where(id => RepDefTopOrg(id) == defTopOrg).ToList());
-                    if (info.TargetReportList != null) model.CsvInfo.Add(info);
+                    if (info.TargetReportList == null) continue;
+                    model.CsvInfo.Add(info);
+                    defTopOrgs.Add(defTopOrg);
                 }
+                ViewBag.DefTopOrgs = defTopOrgs;
                 return View(model);
             }
             catch (Exception ex)
@@ -244,14 +250,19 @@ namespace ConMasManager.Controllers
         }
 
         /// <summary>
-        /// 保存済みの出力レイアウト(無ければ空の conmas)
+        /// 保存済みの出力レイアウト(無ければデータ出力と同じ、全シート・全クラスターを出すレイアウト)
         /// </summary>
-        private XElement LoadLayout(int defTopOrg, bool isAuto)
+        private XElement LoadLayout(int defTopOrg, int defTopId, bool isAuto)
         {
             string field = isAuto ? DataOutputLayoutManager.FieldName.AutoOutputLayout : DataOutputLayoutManager.FieldName.ManagerOutputLayout;
             DataOutputLayout layout = DataOutputLayoutManager.Select(cm, defTopOrg, new[] { field });
             string xml = layout == null ? null : (isAuto ? layout.AutoOutputLayout : layout.ManagerOutputLayout);
-            return string.IsNullOrEmpty(xml) ? new XElement("conmas") : XElement.Parse(xml);
+            if (!string.IsNullOrEmpty(xml)) return XElement.Parse(xml);
+            using (var command = DbFactory.CreateCommand())
+            {
+                command.Connection = cm.GetConnection();
+                return DataOutput.DefaultLayout(command, defTopId, false);
+            }
         }
 
         /// <summary>
@@ -267,8 +278,9 @@ namespace ConMasManager.Controllers
                 model.IsAutoOutput = isAuto;
                 DataRow current = dor.GetCurrentDefRow(defTopOrg);
                 if (current == null) return RedirectToAction("Confirm");
-                model.def_tops = new List<def_top> { dor.FindTop(Convert.ToInt32(current["def_top_id"]), UserId, Common.getLocal(Session)) };
-                model.outputSelectData = dor.FromLayoutXml(defTopOrg, LoadLayout(defTopOrg, isAuto));
+                int defTopId = Convert.ToInt32(current["def_top_id"]);
+                model.def_tops = new List<def_top> { dor.FindTop(defTopId, UserId, Common.getLocal(Session)) };
+                model.outputSelectData = dor.FromLayoutXml(defTopOrg, LoadLayout(defTopOrg, defTopId, isAuto));
                 model.SelectedRepNames = dor.GetRepIdAndNameList(SelectedReps.Where(id => RepDefTopOrg(id) == defTopOrg));
                 return View(model);
             }
@@ -316,11 +328,11 @@ namespace ConMasManager.Controllers
                 if (reps.Count == 0) return RedirectToAction("RepIndex");
                 DataOutput dw = new DataOutput(cm, UserId, Common.GetLocale());
                 dw.SetEncoding(Common.getLocal(Session));
-                foreach (int defTopOrg in ToDefTopOrgs(dor.GetSelectRepDefList(reps)))
+                // 定義ごとに保存した出力レイアウト(無ければ全シート・全クラスター)で出力する
+                dw.CustomDesign(reps, false);
+                foreach (DataOutput.ProductDesign design in dw.ProductDesigns)
                 {
-                    DataOutputItemSelect layout = dor.FromLayoutXml(defTopOrg, LoadLayout(defTopOrg, false));
-                    DataOutput.ProductDesign design = dor.GetProductDesign(layout, reps);
-                    dw.OutputData(design, string.Empty, "report_" + defTopOrg, true);
+                    dw.OutputData(design, string.Empty, "report_" + design.DefTopOrg, true);
                 }
                 string path = dw.GetZip();
                 return File(System.IO.File.ReadAllBytes(path), "application/zip", string.Format("CSV_{0:yyyyMMddHHmmss}.zip", DateTime.Now));
@@ -381,15 +393,6 @@ namespace ConMasManager.Controllers
 
         #region 共同分析ビュー
         /// <summary>
-        /// 保存済みの共同分析ビューのレイアウト(無ければ空の conmas)
-        /// </summary>
-        private XElement LoadCooperationLayout(int defTopOrg)
-        {
-            DataOutputLayout layout = DataOutputLayoutManager.Select(cm, defTopOrg, new[] { DataOutputLayoutManager.FieldName.CooperationViewOutputLayout });
-            return layout == null || string.IsNullOrEmpty(layout.CooperationViewOutputLayout) ? new XElement("conmas") : XElement.Parse(layout.CooperationViewOutputLayout);
-        }
-
-        /// <summary>
         /// 定義書の共同分析ビュー一覧
         /// </summary>
         public ActionResult CooperationViewList(DataOutputCooperationViewListModel model)
@@ -398,8 +401,14 @@ namespace ConMasManager.Controllers
             {
                 if (!model.RoleManager.role_data_output) return View("RoleError");
                 DataRow current = dor.GetCurrentDefRow(model.DefTopId);
-                if (current != null) model.DefTopName = current["def_top_name"].ToString();
-                model.CooperationViewList = dor.GetCooperationViewList(model, LoadCooperationLayout(model.DefTopId));
+                if (current == null) return RedirectToAction("Index", new { act = "BACK_INDEX" });
+                model.DefTopName = current["def_top_name"].ToString();
+                if (model.Act != "PAGE") model.PageIndex = 0;
+                model.PageSize = model.PageSize != 0 ? model.PageSize : int.Parse(Common.GetMstCommon("DEFAULT_PAGE_SIZE", string.Empty, string.Empty, string.Empty).First().com_value);
+                model.PageSizeList = new SelectListEx(new SelectListData(cm).GetList(SelectListData.Target.PAGE_SIZE, true, ""), "Value", "Text", model.PageSize);
+                // ビューの一覧は定義書の XML(top/defTopId、テーブル・PIN の設定)で種類を決める
+                using (DataTable dt = Select("SELECT xml_data FROM def_top WHERE def_top_id = " + Convert.ToInt32(current["def_top_id"])))
+                    model.CooperationViewList = dor.GetCooperationViewList(model, XElement.Parse(dt.Rows[0][0].ToString()));
                 Session[DataOutputSessionConst.SESSION_COOPERATION_VIEW_LIST_MODEL] = model;
                 return View(model);
             }
@@ -412,6 +421,23 @@ namespace ConMasManager.Controllers
         }
 
         /// <summary>
+        /// ビューの全列の項目に、保存した項目(名前・出力するか・並び順)を当てる。保存に無い列は初期値のまま後ろに並ぶ。
+        /// </summary>
+        private static List<DataOutputReportViewField> SavedFields(List<DataOutputReportViewField> fields, XElement xConMas, string physicalName)
+        {
+            XElement xFields = xConMas.Element("top").Element("views").Elements("view").First(x => x.Element("name").Value == physicalName).Element("fields");
+            if (xFields == null) return fields;
+            List<XElement> saved = xFields.Elements("field").ToList();
+            for (int i = 0; i < fields.Count; i++)
+            {
+                int index = saved.FindIndex(x => x.Value == fields[i].FieldPhysicalName);
+                if (index >= 0) fields[i].IsOutput = (bool?)saved[index].Attribute("isOutput") ?? false;
+                fields[i].Order = index >= 0 ? index : saved.Count + i;
+            }
+            return fields.OrderBy(f => f.Order).ToList();
+        }
+
+        /// <summary>
         /// 共同分析ビューの詳細(データの一覧)。act が CSV / SQL のときはファイルで返します。
         /// </summary>
         public ActionResult CooperationViewDetail(int defTopOrg, DataOutputCooperationViewDetailModel model)
@@ -419,8 +445,11 @@ namespace ConMasManager.Controllers
             try
             {
                 if (!new GroupRoleManager().role_data_output) return View("RoleError");
-                dor.SetSavedCooperationViewItems(model, dor.GetCooperationViewXElement(model));
                 var output = new ReportViewOutput(cm, model.PhysicalName);
+                XElement xConMas = dor.GetCooperationViewXElement(model);
+                model.Fields = SavedFields(output.Fields, xConMas, model.PhysicalName);
+                dor.SetSavedCooperationViewItems(model, xConMas);
+                model.PageData.UpdatePage(cm);
                 if (model.Act == "CSV")
                     return File(dor.GetGetCooperationViewCsv(model, output), "text/csv", model.PhysicalName + ".csv");
                 if (model.Act == "SQL")
