@@ -327,6 +327,8 @@ namespace ConMasManager.Models
                     .Append("  ,sys_regist_user")
                     .Append("  ,sys_update_term")
                     .Append("  ,sys_update_user")
+                    .Append("  ,sys_regist_time")
+                    .Append("  ,sys_update_time")
                     .Append(" ) VALUES (")
                     .Append("   :task_id")
                     .Append("  ,:task_name")
@@ -336,6 +338,8 @@ namespace ConMasManager.Models
                     .Append("  ,:sys_regist_user")
                     .Append("  ,:sys_update_term")
                     .Append("  ,:sys_update_user")
+                    .AppendFormat("  ,{0}", Common.GetNowSqlYYYYMMDDHHMISS(this.cm))
+                    .AppendFormat("  ,{0}", Common.GetNowSqlYYYYMMDDHHMISS(this.cm))
                     .Append(" )")
                     .ToString();
 
@@ -680,17 +684,16 @@ namespace ConMasManager.Models
                 }
                 catch (Exception e)
                 {
-                    // Rollback and Commit go through command.Transaction, which is expected to be
-                    // attached by the TransactionManager begun earlier, not through tm.
-                    command.Transaction.Rollback();
+                    tm.AbortTransaction(this.cm);
                     throw e;
                 }
-                command.Transaction.Commit();
+                tm.CommitTransaction(this.cm);
             }
         }
 
         public PaginatedList<OperationLogData> GetOperationLog(OperationLogData whereData, PageIndexModel pageModel)
         {
+            if (this.cm.GetConnection().State != ConnectionState.Open) this.cm.GetConnection().Open();
             // DB接続用コマンドオブジェクトを作成
             using (DbCommand command = DbFactory.CreateCommand())
             {
@@ -724,6 +727,7 @@ namespace ConMasManager.Models
         /// <returns>csvファイルのパス</returns>
         public string GetOperationLogCsvFilePath(OperationLogData whereData, PageIndexModel pageModel)
         {
+            if (this.cm.GetConnection().State != ConnectionState.Open) this.cm.GetConnection().Open();
             ConMasUtility cu = new ConMasUtility(cm);
 
             // DB接続用コマンドオブジェクトを作成

@@ -28,6 +28,7 @@ namespace ConMasManager.Models
         /// <returns>取得結果</returns>
         public PaginatedList<UserAccountOperationLogData> GetUserAccountOperationLog(UserAccountOperationLogData whereData, PageIndexModel pageModel)
         {
+            if (this.cm.GetConnection().State != ConnectionState.Open) this.cm.GetConnection().Open();
             ConMasUtility utility = new ConMasUtility(this.cm);
             using (var dbCommand = DbFactory.CreateCommand())
             {
@@ -171,6 +172,7 @@ namespace ConMasManager.Models
         /// <returns>取得結果</returns>
         public PaginatedList<OperationLogData> GetDefinitionFormOperationLog(OperationLogData whereData, PageIndexModel pageModel)
         {
+            if (this.cm.GetConnection().State != ConnectionState.Open) this.cm.GetConnection().Open();
             ConMasUtility utility = new ConMasUtility(this.cm);
             using (var dbCommand = DbFactory.CreateCommand())
             {
@@ -200,6 +202,7 @@ namespace ConMasManager.Models
         /// <returns>CSVファイルパス</returns>
         public string GetDefinitionFormOperationCsvPath(OperationLogData whereData, PageIndexModel pageModel)
         {
+            if (this.cm.GetConnection().State != ConnectionState.Open) this.cm.GetConnection().Open();
             ConMasUtility utility = new ConMasUtility(this.cm);
             using (var dbCommand = DbFactory.CreateCommand())
             {
@@ -279,6 +282,7 @@ namespace ConMasManager.Models
         /// <returns>取得結果</returns>
         public PaginatedList<OperationLogData> GetInputReportOperationLog(OperationLogData whereData, PageIndexModel pageModel)
         {
+            if (this.cm.GetConnection().State != ConnectionState.Open) this.cm.GetConnection().Open();
             ConMasUtility utility = new ConMasUtility(this.cm);
             using (var dbCommand = DbFactory.CreateCommand())
             {
@@ -308,6 +312,7 @@ namespace ConMasManager.Models
         /// <returns>CSVファイルパス</returns>
         public string GetInputReportOperationCsvPath(OperationLogData whereData, PageIndexModel pageModel)
         {
+            if (this.cm.GetConnection().State != ConnectionState.Open) this.cm.GetConnection().Open();
             ConMasUtility utility = new ConMasUtility(this.cm);
             using (var dbCommand = DbFactory.CreateCommand())
             {
@@ -601,6 +606,7 @@ namespace ConMasManager.Models
         /// <returns>処理件数</returns>
         public int DeleteOperationLog(int delDays)
         {
+            if (this.cm.GetConnection().State != ConnectionState.Open) this.cm.GetConnection().Open();
             OperationLog logObj = new OperationLog(cm);
             return logObj.DeleteOperationLog(delDays);
         }
@@ -611,6 +617,7 @@ namespace ConMasManager.Models
         /// <returns>処理件数</returns>
         public int DeleteDefinitionFormOperationLog(int delDays)
         {
+            if (this.cm.GetConnection().State != ConnectionState.Open) this.cm.GetConnection().Open();
             DefinitionFormOperationLog logObj = new DefinitionFormOperationLog(cm);
             return logObj.DeleteOperationLog(delDays);
         }
@@ -621,6 +628,7 @@ namespace ConMasManager.Models
         /// <returns>処理件数</returns>
         public int DeleteInputReportOperationLog(int delDays)
         {
+            if (this.cm.GetConnection().State != ConnectionState.Open) this.cm.GetConnection().Open();
             InputReportOperationLog logObj = new InputReportOperationLog(cm);
             return logObj.DeleteOperationLog(delDays);
         }

@@ -873,6 +873,7 @@ namespace ConMasManager.Models
         /// </summary>
         public void ResendMbCloud(string logId)
         {
+            if (cm.GetConnection().State != ConnectionState.Open) cm.GetConnection().Open();
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 command.Connection = cm.GetConnection();
@@ -974,6 +975,7 @@ namespace ConMasManager.Models
         /// </summary>
         public void RerunIWpro(string logId)
         {
+            if (cm.GetConnection().State != ConnectionState.Open) cm.GetConnection().Open();
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 command.Connection = cm.GetConnection();

@@ -36,6 +36,7 @@ namespace Wellarix.BrilaTra.API.Data
         /// </summary>
         public static int Delete(ConnectionManager cm, string key)
         {
+            if (cm.GetConnection().State != ConnectionState.Open) cm.GetConnection().Open();
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 command.Connection = cm.GetConnection();

@@ -61,6 +61,7 @@ namespace Wellarix.BrilaTra.Common.Linkage.IWpro
             xml.Add(new XElement(oauth));
             xml.SetElementValue("apiUrl", ApiUrl);
             xml.SetElementValue("accessToken", (string)oauth.Element("accessToken"));
+            if (cm.GetConnection().State != System.Data.ConnectionState.Open) cm.GetConnection().Open();
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 command.Connection = cm.GetConnection();
