@@ -86,7 +86,9 @@ namespace Wellarix.BrilaTra.Util
                 command.Connection = connectionManager.GetConnection();
                 command.CommandText = "SELECT xml_data FROM " + table + " WHERE " + table + "_id = :top_id";
                 command.Parameters.Add(DbFactory.CreateParameter("top_id", topId));
-                object xml = command.ExecuteScalar();
+                // 閉じた接続のままでも読めるようにアダプター(CommandUtility)で読む
+                DataTable dt = CommandUtility.GetDataSet(command).Tables[0];
+                object xml = dt.Rows.Count > 0 ? dt.Rows[0][0] : null;
                 if (xml == null || xml is DBNull || string.IsNullOrEmpty(xml.ToString())) return null;
                 return XElement.Parse(xml.ToString());
             }

@@ -56,8 +56,10 @@ namespace Wellarix.BrilaTra.Util
                 command.Connection = cm.GetConnection();
                 command.CommandText = "SELECT COALESCE(use_init_input_judge, 0) FROM rep_top WHERE rep_top_id = :rep_top_id";
                 command.Parameters.Add(DbFactory.CreateParameter("rep_top_id", repTopId));
-                object value = command.ExecuteScalar();
-                return value != null && !(value is DBNull) && Convert.ToInt32(value) == 1;
+                using (DataTable dt = CommandUtility.GetDataSet(command).Tables[0])
+                {
+                    return dt.Rows.Count > 0 && dt.Rows[0][0].ToString() == "1";
+                }
             }
         }
 
@@ -144,7 +146,10 @@ namespace Wellarix.BrilaTra.Util
                 command.CommandText = "SELECT COUNT(*) FROM mst_user WHERE user_id = :user_id AND identification_code = :identification_code";
                 command.Parameters.Add(DbFactory.CreateParameter("user_id", userId));
                 command.Parameters.Add(DbFactory.CreateParameter("identification_code", identificationCode));
-                return Convert.ToInt32(command.ExecuteScalar()) > 0;
+                using (DataTable dt = CommandUtility.GetDataSet(command).Tables[0])
+                {
+                    return Convert.ToInt32(dt.Rows[0][0]) > 0;
+                }
             }
         }
 

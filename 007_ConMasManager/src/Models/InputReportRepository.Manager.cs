@@ -119,7 +119,7 @@ namespace ConMasManager.Models
             {
                 command.Connection = cm.GetConnection();
                 command.CommandText = "SELECT DISTINCT r.rep_top_id FROM rep_role r INNER JOIN mst_group_affiation a ON a.group_id = r.group_id"
-                    + " WHERE a.user_id = :user_id AND r.role_update = 1 AND r.rep_top_id IN (" + string.Join(",", repTopIds) + ")";
+                    + " WHERE a.user_id = :user_id AND r.role_rep_update = 1 AND r.rep_top_id IN (" + string.Join(",", repTopIds) + ")";
                 command.Parameters.Add(DbFactory.CreateParameter("user_id", userId));
                 using (DataTable dt = CommandUtility.GetDataSet(command).Tables[0])
                 {
@@ -202,7 +202,10 @@ namespace ConMasManager.Models
                 if (!string.IsNullOrEmpty(setting) && setting != "-1") return setting == "1";
                 command.Parameters.Clear();
                 command.CommandText = "SELECT COUNT(*) FROM rep_top r INNER JOIN def_top d ON d.def_top_id = r.def_top_id WHERE COALESCE(d.use_identification, 0) = 1 AND r.rep_top_id IN (" + string.Join(",", ids) + ")";
-                return Convert.ToInt32(command.ExecuteScalar()) > 0;
+                using (DataTable dt = CommandUtility.GetDataSet(command).Tables[0])
+                {
+                    return Convert.ToInt32(dt.Rows[0][0]) > 0;
+                }
             }
         }
 
@@ -508,7 +511,10 @@ namespace ConMasManager.Models
                     command.Connection = connectionManager.GetConnection();
                     command.CommandText = "SELECT xml_data FROM rep_top WHERE rep_top_id = :rep_top_id";
                     command.Parameters.Add(DbFactory.CreateParameter("rep_top_id", repTopId));
-                    xmlData = Convert.ToString(command.ExecuteScalar());
+                    using (DataTable dt = CommandUtility.GetDataSet(command).Tables[0])
+                    {
+                        xmlData = dt.Rows.Count > 0 ? Convert.ToString(dt.Rows[0][0]) : null;
+                    }
                 }
                 if (!string.IsNullOrEmpty(xmlData))
                 {
@@ -546,6 +552,8 @@ namespace ConMasManager.Models
             /// </summary>
             public void UpdateData()
             {
+                // 連番の発行・更新はコマンドを直接実行するので、閉じた接続なら開く
+                if (connectionManager.GetConnection().State != ConnectionState.Open) connectionManager.GetConnection().Open();
                 DateTime now = DateTime.Now;
                 numbering.Issue(now, userId);
                 if (numbering.HasToSetClusterValue)
