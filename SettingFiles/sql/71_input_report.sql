@@ -23,3 +23,17 @@ ALTER TABLE mst_user ADD COLUMN IF NOT EXISTS identification_code text;
 CREATE OR REPLACE FUNCTION convert_full2half(text) RETURNS text AS $$
     SELECT translate($1, '！＂＃＄％＆＇（）＊＋，－．／０１２３４５６７８９：；＜＝＞？＠ＡＢＣＤＥＦＧＨＩＪＫＬＭＮＯＰＱＲＳＴＵＶＷＸＹＺ［＼］＾＿｀ａｂｃｄｅｆｇｈｉｊｋｌｍｎｏｐｑｒｓｔｕｖｗｘｙｚ｛｜｝～　', '!"#$%&''()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\]^_`abcdefghijklmnopqrstuvwxyz{|}~ ')
 $$ LANGUAGE sql IMMUTABLE;
+
+-- 帳票一覧の初期値 (InputReportController.MakeIndexData / IndexList: 公開状態 -1 = すべて、新着表示の時間と間隔。既定の表示件数は 78_input_report_details.sql)
+INSERT INTO mst_common (com_key, com_index, com_name, com_value, sys_regist_user, sys_update_user)
+SELECT v.k, v.i, v.n, v.val, 'system', 'system'
+FROM (VALUES ('DEFAULT_PUBLIC_STATUS_REPORT', 1, 'DEFAULT_PUBLIC_STATUS_REPORT', '-1'),
+             ('NEW_DISPLAY_TIME', 1, 'DisplayTime', '24'),
+             ('NEW_DISPLAY_TIME', 2, 'Interval', '60')) AS v(k, i, n, val)
+WHERE NOT EXISTS (SELECT 1 FROM mst_common m WHERE m.com_key = v.k AND m.com_name = v.n);
+
+-- 帳票の見出し編集で保存する帳票コピーの可否 (InputReportRepository.UpdateRepTop、定義の def_top.report_copy_enable と同じ)
+ALTER TABLE rep_top ADD COLUMN IF NOT EXISTS report_copy_enable numeric(2,0);
+
+-- Excel 一括入力: ダウンロード時に残す定義 Excel の控え (InputReportRepository.DownloadExcel / GetExcelBackUp / CreateExcelBackUp)
+ALTER TABLE def_top ADD COLUMN IF NOT EXISTS def_file_backup bytea;
