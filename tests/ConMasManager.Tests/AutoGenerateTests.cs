@@ -1,4 +1,16 @@
+using System;
+using System.Collections;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security.Principal;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
+using System.Web.Mvc;
 using System.Xml.Linq;
+using ConMasManager.Controllers;
 using ConMasManager.Models;
 using Wellarix.BrilaTra.Properties.IRResources;
 using Wellarix.Standard.Db;
@@ -6,19 +18,167 @@ using Xunit;
 
 namespace ConMasManager.Tests
 {
-    /// <summary>Auto-generation (AutoGenerate): report registration through AutoGenerateRepository, and the API message text.</summary>
-    public class AutoGenerateTests
+    /// <summary>
+    /// 自動生成画面(AutoGenerateController)を CI のデータベースで動かす(ライセンス確認の後ろ)。定義(1シート1項目)・グループ・利用者を作り、Dispose で消す。
+    /// 報告書の作成は報告書数ライセンスで止まる(11050)。
+    /// </summary>
+    public class AutoGenerateTests : IDisposable
     {
-        [Fact]
-        public void RegistReport_is_refused_by_the_report_licence()
+        private const int TopId = 990301;
+        private const string UserId = "autogentest";
+        private static readonly byte[] Jpeg = { 0xFF, 0xD8, 0xFF, 0xD9 };
+        private readonly ConnectionManager cm = new ConnectionManager(ManagerDb.ConnectionString);
+
+        public AutoGenerateTests()
         {
-            using (var cm = new ConnectionManager(ManagerDb.ConnectionString))
+            ManagerDb.SignIn(UserId);
+            // ラベルの一覧は HttpContext.Current.Session も読む
+            System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, new System.Web.SessionState.HttpSessionStateContainer("test",
+                new System.Web.SessionState.SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false));
+            cm.GetConnection().Open();
+            Cleanup();
+            Exec("INSERT INTO mst_user (user_id, password, user_name, use_start_time, use_end_time) VALUES (:u, 'pw', 'autogen test', now(), now() + interval '1 year')");
+            Exec("INSERT INTO mst_group (group_id, group_name, group_id_path, group_name_path, role_auto_generate) VALUES (:t, :u, :tp, 'autogentest', 1)");
+            Exec("INSERT INTO mst_group_affiation (group_id, user_id) VALUES (:t, :u)");
+            var top = new XElement("conmas", new XElement("top", new XElement("defTopId", TopId), new XElement("defTopName", "日常点検"),
+                new XElement("sheets", new XElement("sheet", new XElement("sheetNo", 1), new XElement("defSheetName", "表紙"), new XElement("clusters",
+                    new XElement("cluster", new XElement("clusterId", 0), new XElement("name", "点検者"), new XElement("type", "KeyboardText"),
+                        new XElement("inputParameters", ""), new XElement("external", 1)))))));
+            Exec("INSERT INTO def_top (def_top_id, def_top_org, rev_no, def_top_name, public_status, report_type, auto_gen, def_sheet_count, xml_data, deleted, sys_regist_user, sys_regist_time, sys_update_user, sys_update_time) " +
+                 "VALUES (:t, :t, 1, '日常点検', 1, 1, 1, 1, '" + top + "', 0, :u, now(), :u, now())");
+            Exec("INSERT INTO def_current (def_top_id, def_top_org) VALUES (:t, :t)");
+            Exec("INSERT INTO def_role (def_top_id, group_id, role_def_read, role_rep_create, role_rep_read, role_rep_update) VALUES (:t, :t, 1, 1, 1, 1)");
+            Exec("INSERT INTO def_sheet (def_sheet_id, def_top_id, def_sheet_no, def_sheet_name, background_image) VALUES (:t, :t, 1, '表紙', '" + Convert.ToBase64String(Jpeg) + "')");
+        }
+
+        public void Dispose()
+        {
+            Cleanup();
+            cm.Dispose();
+            ManagerDb.SignOut();
+        }
+
+        private void Cleanup()
+        {
+            foreach (string table in new[] { "def_sheet", "def_role", "def_current", "def_top" }) Exec("DELETE FROM " + table + " WHERE def_top_id = :t");
+            Exec("DELETE FROM mst_group_affiation WHERE user_id = :u");
+            Exec("DELETE FROM mst_group WHERE group_id = :t");
+            Exec("DELETE FROM mst_user WHERE user_id = :u");
+        }
+
+        private void Exec(string sql)
+        {
+            using (var cmd = DbFactory.CreateCommand())
             {
-                var repXml = new XElement("conmas", new XElement("top", new XElement("defTopId", "0"), new XElement("repTopName", "autogen-test")));
-                XElement result = new AutoGenerateRepository(cm).RegistReport(repXml, "autogen-test", "autogen-test", "localhost");
-                // no licence here: nothing is registered
-                Assert.Equal("11050", result.Element("error").Element("code").Value);
+                cmd.Connection = cm.GetConnection();
+                cmd.CommandText = sql;
+                if (Regex.IsMatch(sql, ":t\\b")) cmd.Parameters.Add(DbFactory.CreateParameter("t", TopId));
+                if (sql.Contains(":tp")) cmd.Parameters.Add(DbFactory.CreateParameter("tp", TopId.ToString()));
+                if (sql.Contains(":u")) cmd.Parameters.Add(DbFactory.CreateParameter("u", UserId));
+                cmd.ExecuteNonQuery();
             }
+        }
+
+        private static NameValueCollection Ajax() => new NameValueCollection { { "X-Requested-With", "XMLHttpRequest" } };
+
+        [Fact]
+        public void Index_and_IndexList_list_the_definitions_and_the_selection_goes_on_to_details_and_FileSelect()
+        {
+            var controller = ControllerHost.Attach(new AutoGenerateController(), Ajax());
+            Assert.IsType<ViewResult>(controller.Index(null, new AutoGenerateIndexModel()));
+            Assert.True(controller.ModelState.IsValid, ControllerHost.LoggedErrors());
+
+            var list = Assert.IsType<PartialViewResult>(controller.IndexList(new AutoGenerateIndexModel()));
+            Assert.Contains(((AutoGenerateIndexModel)list.Model).defTopSelect, d => d.defTops.def_top_id == TopId);
+
+            var details = Assert.IsType<RedirectToRouteResult>(controller.DetailInfo(TopId, "def", null));
+            Assert.Equal("DefReport", details.RouteValues["controller"]);
+            var next = Assert.IsType<RedirectToRouteResult>(controller.NextFileSelect(TopId + ":true"));
+            Assert.Equal("FileSelect", next.RouteValues["action"]);
+            var fileSelect = Assert.IsType<ViewResult>(controller.FileSelect((string)null));
+            Assert.Equal(TopId, Assert.Single(((AutoGenerateFileSelectModel)fileSelect.Model).SelectedDefTopList).def_top_id);
+        }
+
+        [Fact]
+        public void Template_downloads_hold_the_selected_definition()
+        {
+            var controller = ControllerHost.Attach(new AutoGenerateController());
+            var csv = Assert.IsType<CsvResult>(controller.DownloadCsvFile(TopId + ":true"));
+            Assert.Contains("\"T\",\"" + TopId + "\",\"日常点検\"", csv.Data);
+            Assert.Contains("\"C\",\"0\",\"点検者\"", csv.Data);
+            var simple = Assert.IsType<CsvResult>(controller.DownloadSimpleCsvFile(null));
+            Assert.Equal("\"H\",\"defTopId\",\"S1C0\"" + Environment.NewLine + "\"R\",\"" + TopId + "\",\"\"" + Environment.NewLine, simple.Data);
+            var xml = Assert.IsType<XmlResult>(controller.DownloadXmlFile(null));
+            var cluster = XElement.Parse(xml.Data).Element("top").Element("sheets").Element("sheet").Element("clusters").Element("cluster");
+            Assert.Equal("点検者", (string)cluster.Element("clusterName"));
+        }
+
+        [Fact]
+        public void A_csv_is_confirmed_then_generation_stops_at_the_report_licence_and_the_failed_file_comes_back()
+        {
+            var session = new ControllerHost.Session();
+            session["SESSION_AUTO_GENERATE_SELECT_DEF_ID"] = new System.Collections.Generic.List<int> { TopId };
+            // 定義の CSV 雛形に報告書名と値を入れたもの
+            string csv = new AutoGenerateRepository(cm).CreateTempleteCsvString(new System.Collections.Generic.List<int> { TopId })
+                .Replace("\"T\",\"" + TopId + "\",\"日常点検\",\"\"", "\"T\",\"" + TopId + "\",\"日常点検\",\"点検 1\"")
+                .Replace("\"C\",\"0\",\"点検者\",\"\"", "\"C\",\"0\",\"点検者\",\"山田\"");
+
+            var upload = Upload(new AutoGenerateController(), session, csv);
+            var redirect = Assert.IsType<RedirectToRouteResult>(upload.FileSelect(new AutoGenerateFileSelectModel { type = "csv", encoding = "65001", IsShowResultOnlyError = false }));
+            Assert.Equal("Confirm", redirect.RouteValues["action"]);
+
+            var confirm = Upload(new AutoGenerateController(), session, null);
+            var checkedModel = (AutoGenerateConfirmModel)Assert.IsType<ViewResult>(confirm.Confirm((string)null)).Model;
+            Assert.False(checkedModel.IsError, checkedModel.ErrorMessage + ControllerHost.LoggedErrors());
+            var row = Assert.Single(checkedModel.GenerateResult);
+            Assert.Equal("点検 1", row.RepTopName);
+            Assert.Equal("山田", Assert.Single(Assert.Single(row.Sheets).Clusters).InputValue);
+            Assert.Equal(1, checkedModel.ProcessingModalModel.TotalCount);
+
+            var next = Upload(new AutoGenerateController(), session, null);
+            var progress = (ProcessingModalModel)Assert.IsType<PartialViewResult>(next.GenerateNext()).Model;
+            Assert.True(progress.Finished, ControllerHost.LoggedErrors());
+
+            var result = Upload(new AutoGenerateController(), session, null);
+            var resultModel = (AutoGenerateConfirmModel)Assert.IsType<ViewResult>(result.Confirm(new AutoGenerateConfirmModel())).Model;
+            var refusal = Assert.Single(resultModel.DataInputResult);
+            Assert.Equal("11050", refusal.Code);
+            Assert.StartsWith(IRResource.LicenseReportError, refusal.Remark);
+
+            var failed = Assert.IsType<CsvResult>(Upload(new AutoGenerateController(), session, null).DownloadFailedFile());
+            Assert.Equal(csv, failed.Data);
+            Assert.StartsWith("upload.", failed.FileDownloadName);
+        }
+
+        [Fact]
+        public void A_simple_csv_is_read_by_its_template_columns()
+        {
+            var session = new ControllerHost.Session();
+            session["SESSION_AUTO_GENERATE_SELECT_DEF_ID"] = new System.Collections.Generic.List<int> { TopId };
+            string csv = new AutoGenerateRepository(cm).CreateTempleteSimpleCsvString(new System.Collections.Generic.List<int> { TopId })
+                .Replace("\"R\",\"" + TopId + "\",\"\"", "\"R\",\"" + TopId + "\",\"佐藤\"");
+            Upload(new AutoGenerateController(), session, csv).FileSelect(new AutoGenerateFileSelectModel { type = "csvSimple", encoding = "65001", IsShowResultOnlyError = false });
+
+            var model = (AutoGenerateConfirmModel)Assert.IsType<ViewResult>(Upload(new AutoGenerateController(), session, null).Confirm((string)null)).Model;
+            Assert.False(model.IsError, model.ErrorMessage + ControllerHost.LoggedErrors());
+            Assert.Equal("佐藤", Assert.Single(Assert.Single(Assert.Single(model.GenerateResult).Sheets).Clusters).InputValue);
+        }
+
+        [Fact]
+        public void GetThumbnail_serves_the_sheet_image()
+        {
+            var controller = ControllerHost.Attach(new AutoGenerateController());
+            var image = Assert.IsType<FileContentResult>(controller.GetThumbnail(TopId, TopId, "def"));
+            Assert.Equal(Jpeg, image.FileContents);
+        }
+
+        [Fact]
+        public void A_user_without_the_auto_generate_role_is_refused()
+        {
+            Exec("UPDATE mst_group SET role_auto_generate = 0 WHERE group_id = :t");
+            var controller = ControllerHost.Attach(new AutoGenerateController());
+            Assert.Equal("RoleError", Assert.IsType<ViewResult>(controller.Index(null, new AutoGenerateIndexModel())).ViewName);
+            Assert.Equal("RoleError", Assert.IsType<ViewResult>(controller.DownloadCsvFile(TopId + ":true")).ViewName);
         }
 
         [Fact]
@@ -27,6 +187,66 @@ namespace ConMasManager.Tests
             Assert.Equal(IRResource.CsvAutoType, Common.ReplaceAutoGenerateResouce("CsvAutoType"));
             Assert.NotEqual("CsvAutoType", IRResource.CsvAutoType);
             Assert.Equal("not a resource key {0}", Common.ReplaceAutoGenerateResouce("not a resource key {0}"));
+        }
+
+        /// <summary>ControllerHost の要求に、アップロードしたファイル(text があれば)と、画面が GetService で取る HttpApplication を足す</summary>
+        private static AutoGenerateController Upload(AutoGenerateController controller, ControllerHost.Session session, string text)
+        {
+            ControllerHost.Attach(controller, Ajax(), session);
+            var file = text == null ? null : new PostedFile(Encoding.UTF8.GetBytes(text));
+            controller.ControllerContext = new ControllerContext(new UploadContext(controller.HttpContext, file), controller.RouteData, controller);
+            return controller;
+        }
+
+        private class UploadContext : HttpContextBase
+        {
+            private readonly HttpContextBase inner;
+            private readonly HttpRequestBase request;
+            public UploadContext(HttpContextBase inner, HttpPostedFileBase file) { this.inner = inner; request = new UploadRequest(inner.Request, file); }
+            public override HttpSessionStateBase Session => inner.Session;
+            public override HttpRequestBase Request => request;
+            public override HttpResponseBase Response => inner.Response;
+            public override IDictionary Items => inner.Items;
+            public override IPrincipal User { get => inner.User; set { } }
+            public override object GetService(Type serviceType)
+            {
+                var application = new HttpApplication();
+                typeof(HttpApplication).GetField("context", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(application, HttpContext.Current);
+                return application;
+            }
+        }
+
+        private class UploadRequest : HttpRequestBase
+        {
+            private readonly HttpRequestBase inner;
+            private readonly Files files;
+            public UploadRequest(HttpRequestBase inner, HttpPostedFileBase file) { this.inner = inner; files = file == null ? null : new Files(file); }
+            public override HttpFileCollectionBase Files => files;
+            public override NameValueCollection Form => inner.Form;
+            public override NameValueCollection QueryString => inner.QueryString;
+            public override NameValueCollection Params => inner.Params;
+            public override string this[string key] => inner[key];
+            public override NameValueCollection Headers => inner.Headers;
+            public override string UserHostName => inner.UserHostName;
+            public override string UserHostAddress => inner.UserHostAddress;
+        }
+
+        private class Files : HttpFileCollectionBase
+        {
+            private readonly HttpPostedFileBase file;
+            public Files(HttpPostedFileBase file) { this.file = file; }
+            public override int Count => 1;
+            public override HttpPostedFileBase this[int index] => file;
+        }
+
+        private class PostedFile : HttpPostedFileBase
+        {
+            private readonly byte[] content;
+            public PostedFile(byte[] content) { this.content = content; }
+            public override string FileName => "upload.csv";
+            public override int ContentLength => content.Length;
+            public override string ContentType => "text/csv";
+            public override void SaveAs(string filename) => File.WriteAllBytes(filename, content);
         }
     }
 }

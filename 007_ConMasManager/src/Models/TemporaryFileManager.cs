@@ -130,7 +130,8 @@ namespace ConMasManager.Models
             // with the list of valid names.
             if (!enumMemberNames.Contains(type)) throw new ArgumentException("'type' must be one of the following: '" + string.Join("', '", enumMemberNames) + "'.");
 
-            fileType = (FileType)Enum.Parse(typeof(FileType), type);
+            // 画面の種別名(csv, xmlZip …)は同じ並びの名前(Csv, XmlZip …)と同じ種別
+            fileType = (FileType)((int)(FileType)Enum.Parse(typeof(FileType), type) % 6 + (int)FileType.Xml);
             // Encoding.GetEncoding throws if the code page is unknown. The divider runs only after
             // this lookup has succeeded.
             mainFileEncoding = Encoding.GetEncoding(codepage);

@@ -101,9 +101,29 @@ namespace Wellarix.BrilaTra.Biz.API
             return xConmas;
         }
 
+        /// <summary>CSVの各レコード(T:報告書 D:資料 P:予定 M:通知 S:シート C:クラスター V:音声)の列の要素名(管理サイトのCSV雛形の列の並び)</summary>
+        private static readonly Dictionary<string, string[]> csvColumns = new Dictionary<string, string[]>
+        {
+            { "T", new[] { "defTopId", "defTopName", "repTopName" }.Concat(Numbered("remarksValue", 10))
+                .Concat(new[] { "addLabels", "createRoleMode", "createUserId", "pdfReplacePage", "pdfFileName" }).Concat(Numbered("systemKey", 5)).ToArray() },
+            { "D", new[] { "documentName", "documentDisplayName", "documentIcon", "documentSaveType", "documentMobileSave", "useEndTime", "addLabels", "referRole" } },
+            { "P", new[] { "taskId", "user", "startDate", "endDate", "comment1", "comment2", "autoDownload" } },
+            { "M", new[] { "icon", "messageHeader", "messageBody", "imageHeader", "url", "useStartDate", "useEndDate", "imageFileName" } },
+            { "S", new[] { "sheetNo", "defSheetName", "sheetName" }.Concat(Numbered("remarksValue", 10))
+                .Concat(Enumerable.Range(1, 10).SelectMany(i => new[] { "referenceType" + i, "referenceName" + i, "referenceValue" + i })).ToArray() },
+            { "C", new[] { "clusterId", "clusterName", "value" }.Concat(Numbered("remarksValue", 10)).Concat(new[] { "comment", "clusterNameChange", "mobileListDisplayNo",
+                "mobileDisplay", "maximum", "minimum", "allowMaxValue", "allowMinValue", "editUser", "editUserName", "editTime", "gps/lat", "gps/lon", "gps/alt" }).ToArray() },
+            { "V", new[] { "clusterId", "clusterName", "words", "answerBack", "inputAnswerback" } },
+        };
+
+        private static IEnumerable<string> Numbered(string name, int count)
+        {
+            return Enumerable.Range(1, count).Select(i => name + i);
+        }
+
         /// <summary>
         /// CSVを1レコード読み、報告書XMLに反映します。
-        /// H,種別,項目名… のヘッダーで、その種別(T:報告書 S:シート C:クラスター D:資料 P:予定 M:通知 V:音声)のレコードの項目名を決めます。
+        /// H(見出し)は読み飛ばし、ほかのレコードは種別ごとの列の並び(csvColumns)で要素にします。C・V はシート番号を持ちます。
         /// 次の T で前の報告書を conmas に加えます。
         /// </summary>
         public void ConvertCsvToXml(string line, ref XElement xConmas, ref XElement xTop, ref XElement xDocument, ref XElement xSchedule
@@ -112,11 +132,7 @@ namespace Wellarix.BrilaTra.Biz.API
             List<string> fields = ConvertCsvToXml(line, reader);
             if (fields.Count == 0 || string.IsNullOrEmpty(fields[0])) return;
             string recordType = fields[0];
-            if (recordType == "H")
-            {
-                if (fields.Count > 1) csvHeaders[fields[1]] = fields.Skip(2).ToList();
-                return;
-            }
+            if (recordType == "H") return;
             XElement xRecord;
             switch (recordType)
             {
@@ -139,11 +155,11 @@ namespace Wellarix.BrilaTra.Biz.API
                     break;
                 case "C":
                     if (xCluster.Element("sheetNo") != null) xSheet.Element("clusters").Add(xCluster);
-                    xCluster = xRecord = new XElement("cluster");
+                    xCluster = xRecord = new XElement("cluster", xSheet.Element("sheetNo") == null ? null : new XElement("sheetNo", xSheet.Element("sheetNo").Value));
                     break;
                 case "V":
                     if (xGrammar.Element("sheetNo") != null) xSheet.Element("grammars").Add(xGrammar);
-                    xGrammar = xRecord = new XElement("cluster");
+                    xGrammar = xRecord = new XElement("cluster", xSheet.Element("sheetNo") == null ? null : new XElement("sheetNo", xSheet.Element("sheetNo").Value));
                     break;
                 case "D":
                     AddCsvChild(xTop, "documents", xDocument, "documentName");
@@ -159,17 +175,32 @@ namespace Wellarix.BrilaTra.Biz.API
                 default:
                     throw new InvalidDataException("unknown record: " + recordType);
             }
-            List<string> names;
-            if (!csvHeaders.TryGetValue(recordType, out names)) throw new InvalidDataException("no header: " + recordType);
-            for (int i = 0; i < names.Count && i + 1 < fields.Count; i++)
+            string[] names = csvColumns[recordType];
+            for (int i = 0; i < names.Length && i + 1 < fields.Count; i++)
             {
-                xRecord.SetElementValue(names[i], fields[i + 1]);
+                string value = fields[i + 1];
+                if (names[i] == "addLabels")
+                {
+                    if (!string.IsNullOrEmpty(value)) xRecord.Add(new XElement("addLabels", new XElement("label", new XElement("name", value))));
+                    continue;
+                }
+                XElement xParent = xRecord;
+                string name = names[i];
+                if (name.Contains("/"))
+                {
+                    // gps/lat → <gps><lat>
+                    string parentName = name.Split('/')[0];
+                    if (xRecord.Element(parentName) == null) xRecord.Add(new XElement(parentName));
+                    xParent = xRecord.Element(parentName);
+                    name = name.Split('/')[1];
+                }
+                xParent.SetElementValue(name, value);
             }
         }
 
         /// <summary>
         /// 簡易CSVを1レコード読み、報告書XMLに反映します。
-        /// H,項目名… のヘッダーの項目名は報告書の要素名か「シート番号-クラスターID」(クラスター値)、R,値… がその値です。
+        /// H,項目名… のヘッダーの項目名は報告書の要素名か「S シート番号 C クラスターID」(S1C0 …、クラスター値。管理サイトの簡易CSV雛形の列名)、R,値… がその値です。
         /// folderNo・fileName 列は画像ファイルの場所として控えます。
         /// </summary>
         public void ConvertCsvSimpleToXml(string line, ref XElement xConmas, ref XElement xTop, StreamReader reader, ref string folderNo, ref string fileName, ref List<ClusterData> clusters)
@@ -182,10 +213,9 @@ namespace Wellarix.BrilaTra.Biz.API
                 clusters = new List<ClusterData>();
                 foreach (string name in csvHeaders["H"])
                 {
-                    string[] ids = name.Split('-');
-                    int sheetNo, clusterId;
-                    if (ids.Length == 2 && int.TryParse(ids[0], out sheetNo) && int.TryParse(ids[1], out clusterId))
-                        clusters.Add(new ClusterData { SheetNo = sheetNo, ClusterId = clusterId, Name = name });
+                    var ids = System.Text.RegularExpressions.Regex.Match(name, @"^S(\d+)C(\d+)$");
+                    if (ids.Success)
+                        clusters.Add(new ClusterData { SheetNo = int.Parse(ids.Groups[1].Value), ClusterId = int.Parse(ids.Groups[2].Value), Name = name });
                 }
                 return;
             }
