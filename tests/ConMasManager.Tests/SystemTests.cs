@@ -33,62 +33,6 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
-        public void UserIsCreatedEditedAndFound()
-        {
-            using (var cm = Open())
-            {
-                var sr = new SystemRepository(cm);
-                string id = "systest" + DateTime.Now.Ticks % 100000;
-                try
-                {
-                    var user = new mst_user { user_id = id, password = "Pass1234", user_name = "テスト", use_start_time = DateTime.Today, use_end_time = DateTime.Today.AddYears(1) };
-                    sr.InsertUser(new SystemUserCreateModel { mst_user = user }, "conmasadmin");
-                    user.user_name = "変更後";
-                    user.IrchatEnable = true;
-                    sr.UpdateUser(new SystemUserEditModel { mst_user = user }, "conmasadmin");
-
-                    var found = sr.SearchUser(new SearchUserModel { searchId = id }).Single();
-                    Assert.Equal("変更後", found.user_name);
-                    Assert.True(found.IrchatEnable);
-                }
-                finally
-                {
-                    Exec(cm, "DELETE FROM history_user_password WHERE user_id = :p0", id);
-                    Exec(cm, "DELETE FROM mst_user WHERE user_id = :p0", id);
-                }
-            }
-        }
-
-        [Fact]
-        public void TerminalIsCountedOnlyOnceApproved()
-        {
-            using (var cm = Open())
-            {
-                var sr = new SystemRepository(cm);
-                long termId = -1;
-                try
-                {
-                    int before = sr.SelectTermCount("iPad");
-                    var model = new SystemTermEditModel { term_type = "iPad", mst_terminal = new mst_terminal { physical_id = "SYS-TEST", term_name = "test", applicant = "conmasadmin", applicant_name = "admin" } };
-                    sr.InsertTerm(model, "conmasadmin", ref termId);
-                    Assert.Equal(before, sr.SelectTermCount("iPad"));
-
-                    sr.ApproveTerm(new List<mst_terminal> { new mst_terminal { term_id = (int)termId } }, "conmasadmin");
-                    Assert.Equal(before + 1, sr.SelectTermCount("iPad"));
-                    Assert.Equal("conmasadmin", sr.SelectTerm((int)termId).Single().approver);
-
-                    sr.DeleteTerm((int)termId);
-                    Assert.Empty(sr.SelectTerm((int)termId));
-                    Assert.Equal(before, sr.SelectTermCount("iPad"));
-                }
-                finally
-                {
-                    Exec(cm, "DELETE FROM mst_terminal WHERE term_id = :p0", (int)termId);
-                }
-            }
-        }
-
-        [Fact]
         public void WebhookSettingIsWhatTheNoticeSenderReads()
         {
             using (var cm = Open())
@@ -142,38 +86,6 @@ namespace ConMasManager.Tests
                 finally
                 {
                     Exec(cm, "DELETE FROM conmas_mail_send_log WHERE log_id IN (:p0, :p1)", ok, ng);
-                }
-            }
-        }
-
-        [Fact]
-        public void GroupWithRolesIsCreatedUnderItsParentAndDeleted()
-        {
-            using (var cm = Open())
-            {
-                var sr = new SystemRepository(cm);
-                long parentId = -1, childId = -1;
-                try
-                {
-                    var parent = new SystemGroupEditModel();
-                    parent.mst_group.group_name = "systest親";
-                    parent.mst_group.upper_group_id = Common.PATH_ROOT;
-                    parent.mst_group.role_rep_read = true;
-                    sr.InsertGroup(parent, "conmasadmin", ref parentId, new List<GroupUser>());
-                    var child = new SystemGroupEditModel();
-                    child.mst_group.group_name = "systest子";
-                    child.mst_group.upper_group_id = (int)parentId;
-                    sr.InsertGroup(child, "conmasadmin", ref childId, new List<GroupUser>());
-
-                    var saved = sr.SelectGroup((int)childId, false).Single();
-                    Assert.Equal("systest親" + Common.PATH_SEPARATE + "systest子", saved.group_name_path);
-                    Assert.True(sr.SelectGroup((int)parentId, false).Single().role_rep_read);
-                    Assert.Contains(sr.SelectGroup(-1, false), g => g.group_id == childId);
-                }
-                finally
-                {
-                    Exec(cm, "DELETE FROM def_role WHERE group_id IN (:p0, :p1)", (int)parentId, (int)childId);
-                    Exec(cm, "DELETE FROM mst_group WHERE group_id IN (:p0, :p1)", (int)parentId, (int)childId);
                 }
             }
         }

@@ -68,14 +68,22 @@ namespace ConMasManager.Controllers
 
         /// <summary>
         /// 所属グループ一覧の1ページ分を作ります(グループID・名称で絞り込み)。
+        /// 画面から届いていないときは全グループ(userId の所属に印、作成できるグループに限る)を読み、他のページで付けた印を写します。
         /// </summary>
         private PaginatedList<UserGroup> SetUserGroupModel(List<UserGroup> userGroups, PageIndexModel pageData, GropuSearchModel search, string userId)
         {
-            IEnumerable<UserGroup> groups = userGroups ?? new List<UserGroup>();
+            if (userGroups == null || userGroups.Count == 0)
+            {
+                userGroups = sr.SelectUserGroup(false, string.IsNullOrEmpty(userId) ? null : userId);
+                LimitedGroup(userGroups);
+            }
+            IEnumerable<UserGroup> groups = userGroups;
             if (search != null && search.GroupId.HasValue) groups = groups.Where(g => g.group_id == search.GroupId.Value);
             if (search != null && !string.IsNullOrEmpty(search.GroupName)) groups = groups.Where(g => g.group_name != null && g.group_name.Contains(search.GroupName));
             int pageSize = pageData.PageSize != 0 ? pageData.PageSize : int.Parse(Common.GetMstCommon("DEFAULT_PAGE_SIZE", "", "", "").First().com_value);
-            return new PaginatedList<UserGroup>(groups.AsQueryable(), pageData.PageIndex, pageSize);
+            PaginatedList<UserGroup> page = new PaginatedList<UserGroup>(groups.AsQueryable(), pageData.PageIndex, pageSize);
+            LoadRoleInfoSession(page);
+            return page;
         }
 
         /// <summary>

@@ -41,6 +41,7 @@ namespace ConMasManager.Models
 		/// </summary>
 		public PaginatedList<mst_group2> SelectGroup(PageIndexModel pageData, GropuSearchModel search, bool isLimitMode)
 		{
+			if (this.cm.GetConnection().State != System.Data.ConnectionState.Open) this.cm.GetConnection().Open();
 			using (DbCommand command = DbFactory.CreateCommand())
 			{
 				command.Connection = this.cm.GetConnection();

@@ -53,6 +53,7 @@ namespace ConMasManager.Models
         /// </summary>
         public void UpdateEdgeOCRInfoAndEdgeOCRUseTerminals(EdgeOCRCredentialImportFileModel importModel, ConnectionManager connection)
         {
+            if (connection.GetConnection().State != ConnectionState.Open) connection.GetConnection().Open();
             using (DbTransaction tran = connection.GetConnection().BeginTransaction())
             using (DbCommand command = DbFactory.CreateCommand())
             {

@@ -14,6 +14,15 @@ namespace ConMasManager.Models
     /// </summary>
     public partial class SystemRepository
     {
+        /// <summary>
+        /// 画面の接続(まだ開いていなければ開く)
+        /// </summary>
+        private DbConnection OpenConnection()
+        {
+            if (this.cm.GetConnection().State != ConnectionState.Open) this.cm.GetConnection().Open();
+            return this.cm.GetConnection();
+        }
+
         #region USER
 
         /// <summary>
@@ -38,7 +47,7 @@ namespace ConMasManager.Models
         /// </summary>
         public void InsertUser(SystemUserCreateModel model, string userId)
         {
-            using (DbTransaction tran = this.cm.GetConnection().BeginTransaction())
+            using (DbTransaction tran = OpenConnection().BeginTransaction())
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 try
@@ -75,7 +84,7 @@ namespace ConMasManager.Models
         /// </summary>
         public void UpdateUser(SystemUserEditModel model, string userId)
         {
-            using (DbTransaction tran = this.cm.GetConnection().BeginTransaction())
+            using (DbTransaction tran = OpenConnection().BeginTransaction())
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 try
@@ -130,7 +139,7 @@ namespace ConMasManager.Models
             command.Parameters.Add(DbFactory.CreateParameter("irchat_enable", user.IrchatEnable ? 1 : 0));
             command.Parameters.Add(DbFactory.CreateParameter("meid_upn", user.MeIdUpn));
             command.Parameters.Add(DbFactory.CreateParameter("meid_oid", user.MeIdOid));
-            command.Parameters.Add(DbFactory.CreateParameter("term", System.Web.HttpContext.Current?.Request.UserHostName));
+            command.Parameters.Add(DbFactory.CreateParameter("term", System.Environment.MachineName));
             command.Parameters.Add(DbFactory.CreateParameter("login_user", userId));
         }
 
@@ -154,7 +163,7 @@ namespace ConMasManager.Models
                 command.Parameters.Add(DbFactory.CreateParameter("use_start_time", group.use_start_time));
                 command.Parameters.Add(DbFactory.CreateParameter("use_end_time", group.use_end_time));
                 command.Parameters.Add(DbFactory.CreateParameter("group_admin", group.group_admin ? 1 : 0));
-                command.Parameters.Add(DbFactory.CreateParameter("term", System.Web.HttpContext.Current?.Request.UserHostName));
+                command.Parameters.Add(DbFactory.CreateParameter("term", System.Environment.MachineName));
                 command.Parameters.Add(DbFactory.CreateParameter("login_user", userId));
                 command.ExecuteNonQuery();
             }
@@ -168,7 +177,7 @@ namespace ConMasManager.Models
         {
             using (DbCommand command = DbFactory.CreateCommand())
             {
-                command.Connection = this.cm.GetConnection();
+                command.Connection = OpenConnection();
                 string where = " WHERE mst.user_id <> :admin_id" + (enable ? GetWhereNoneSystemManagerUser() : string.Empty);
                 command.Parameters.Add(DbFactory.CreateParameter("admin_id", ConMasUtility.GetConmasAdminUserId()));
                 command.Parameters.Add(DbFactory.CreateParameter("group_id", model.mst_group == null ? -1 : model.mst_group.group_id));
@@ -260,7 +269,7 @@ namespace ConMasManager.Models
         {
             using (DbCommand command = DbFactory.CreateCommand())
             {
-                command.Connection = this.cm.GetConnection();
+                command.Connection = OpenConnection();
                 command.CommandText = TERM_SELECT + " WHERE deleted = 0 AND term_id = :term_id";
                 command.Parameters.Add(DbFactory.CreateParameter("term_id", termId));
                 return SetTermList(command);
@@ -274,7 +283,7 @@ namespace ConMasManager.Models
         {
             using (DbCommand command = DbFactory.CreateCommand())
             {
-                command.Connection = this.cm.GetConnection();
+                command.Connection = OpenConnection();
                 List<int> ids = termIds ?? new List<int>();
                 command.CommandText = TERM_SELECT + " WHERE deleted = 0 AND term_id IN (" + (ids.Any() ? string.Join(",", ids) : "-1") + ") ORDER BY term_id";
                 List<mst_terminal> terms = SetTermList(command);
@@ -289,7 +298,7 @@ namespace ConMasManager.Models
         {
             using (DbCommand command = DbFactory.CreateCommand())
             {
-                command.Connection = this.cm.GetConnection();
+                command.Connection = OpenConnection();
                 command.CommandText = "SELECT COUNT(*) FROM mst_terminal WHERE deleted = 0 AND COALESCE(approver, '') <> '' AND term_type = :term_type";
                 command.Parameters.Add(DbFactory.CreateParameter("term_type", termType));
                 return Convert.ToInt32(command.ExecuteScalar());
@@ -303,7 +312,7 @@ namespace ConMasManager.Models
         {
             using (DbCommand command = DbFactory.CreateCommand())
             {
-                command.Connection = this.cm.GetConnection();
+                command.Connection = OpenConnection();
                 StringBuilder where = new StringBuilder(" WHERE deleted = 0 AND term_type <> 'Manager'");
                 Action<string, string, object> add = (condition, name, value) =>
                 {
@@ -345,7 +354,7 @@ namespace ConMasManager.Models
         {
             using (DbCommand command = DbFactory.CreateCommand())
             {
-                command.Connection = this.cm.GetConnection();
+                command.Connection = OpenConnection();
                 mst_terminal term = model.mst_terminal;
                 command.CommandText = "INSERT INTO mst_terminal (term_type, physical_id, term_name, term_remarks, applicant, applicant_name, applicant_date,"
                     + " applicant_comment, approver, approver_name, approver_date, use_scandit, use_edgeocr, mobileiron_user_id, mobileiron_password, deleted,"
@@ -371,7 +380,7 @@ namespace ConMasManager.Models
         {
             using (DbCommand command = DbFactory.CreateCommand())
             {
-                command.Connection = this.cm.GetConnection();
+                command.Connection = OpenConnection();
                 mst_terminal term = model.mst_terminal;
                 string password = string.IsNullOrEmpty(term.MobileIronUserPassword) ? string.Empty : ", mobileiron_password = :mobileiron_password";
                 command.CommandText = "UPDATE mst_terminal SET term_name = :term_name, term_remarks = :term_remarks, use_scandit = :use_scandit,"
@@ -396,7 +405,7 @@ namespace ConMasManager.Models
             command.Parameters.Add(DbFactory.CreateParameter("mobileiron_password", term.MobileIronUserPassword));
             command.Parameters.Add(DbFactory.CreateParameter("approver", userId));
             command.Parameters.Add(DbFactory.CreateParameter("approver_name", Common.GetUserName(userId)));
-            command.Parameters.Add(DbFactory.CreateParameter("term", System.Web.HttpContext.Current?.Request.UserHostName));
+            command.Parameters.Add(DbFactory.CreateParameter("term", System.Environment.MachineName));
             command.Parameters.Add(DbFactory.CreateParameter("login_user", userId));
         }
 
@@ -415,7 +424,7 @@ namespace ConMasManager.Models
         {
             using (DbCommand command = DbFactory.CreateCommand())
             {
-                command.Connection = this.cm.GetConnection();
+                command.Connection = OpenConnection();
                 command.CommandText = "UPDATE mst_terminal SET deleted = 1, sys_update_time = now() WHERE term_id = :term_id";
                 DbParameter id = DbFactory.CreateParameter("term_id", 0);
                 command.Parameters.Add(id);
@@ -434,7 +443,7 @@ namespace ConMasManager.Models
         {
             using (DbCommand command = DbFactory.CreateCommand())
             {
-                command.Connection = this.cm.GetConnection();
+                command.Connection = OpenConnection();
                 command.CommandText = "UPDATE mst_terminal SET approver = :approver, approver_name = :approver_name, approver_date = now(),"
                     + " sys_update_user = :approver, sys_update_time = now() WHERE term_id = :term_id AND COALESCE(approver, '') = ''";
                 command.Parameters.Add(DbFactory.CreateParameter("approver", userId));
@@ -456,7 +465,7 @@ namespace ConMasManager.Models
         {
             using (DbCommand command = DbFactory.CreateCommand())
             {
-                command.Connection = this.cm.GetConnection();
+                command.Connection = OpenConnection();
                 command.CommandText = "SELECT COUNT(*) FROM mst_terminal WHERE deleted = 0 AND COALESCE(" + column + ", 0) = 1"
                     + (exceptTermId.HasValue ? " AND term_id <> :term_id" : string.Empty);
                 if (exceptTermId.HasValue) command.Parameters.Add(DbFactory.CreateParameter("term_id", exceptTermId.Value));
@@ -496,7 +505,7 @@ namespace ConMasManager.Models
         {
             using (DbCommand command = DbFactory.CreateCommand())
             {
-                command.Connection = this.cm.GetConnection();
+                command.Connection = OpenConnection();
                 command.CommandText = "SELECT term_id FROM mst_terminal WHERE deleted = 0 AND COALESCE(use_edgeocr, 0) = 1 ORDER BY term_id";
                 return CommandUtility.GetDataSet(command).Tables[0].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[0])).ToList();
             }
@@ -509,7 +518,7 @@ namespace ConMasManager.Models
         {
             using (DbCommand command = DbFactory.CreateCommand())
             {
-                command.Connection = this.cm.GetConnection();
+                command.Connection = OpenConnection();
                 command.CommandText = "SELECT term_id, physical_id FROM mst_terminal WHERE deleted = 0 AND COALESCE(approver, '') <> '' AND term_type = :term_type";
                 command.Parameters.Add(DbFactory.CreateParameter("term_type", termType));
                 return CommandUtility.GetDataSet(command).Tables[0].Rows.Cast<DataRow>().ToDictionary(r => Convert.ToInt32(r[0]), r => r[1].ToString());
