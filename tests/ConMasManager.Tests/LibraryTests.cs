@@ -23,6 +23,9 @@ namespace ConMasManager.Tests
             ManagerDb.SignIn(User);
             cm.GetConnection().Open();
             repository = new LibraryRepository(cm);
+            Exec("DELETE FROM mst_group_affiation WHERE group_id = :g");
+            Exec("DELETE FROM mst_group WHERE group_id = :g");
+            Exec("DELETE FROM mst_common_document WHERE document_id = :d");
             Exec("INSERT INTO mst_group (group_id, group_name, group_id_path, group_name_path) VALUES (:g, 'library test', :g, 'library test')");
             Exec("INSERT INTO mst_group_affiation (group_id, user_id) VALUES (:g, :u)");
             Exec("INSERT INTO mst_common_document (document_id, document_name, document_name_org, document_type, document_save_kbn, document_file, content_type, sys_regist_user, sys_update_user)"

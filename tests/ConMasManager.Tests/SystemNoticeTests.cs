@@ -41,7 +41,7 @@ namespace ConMasManager.Tests
             Exec("INSERT INTO mst_user (user_id, password, user_name, e_mail) VALUES (:u, 'pw', 'テスト', 'sntest@example.test')");
             Exec("INSERT INTO mst_group (group_id, group_name, group_id_path, group_name_path, role_mst_system_read, role_mst_system_update, role_mst_system_create, role_mst_system_delete) VALUES (:g, :u, :gp, 'sntest', 1, 1, 1, 1)");
             Exec("INSERT INTO mst_group_affiation (group_id, user_id) VALUES (:g, :u)");
-            foreach (string file in new[] { "Mail.xml" })
+            foreach (string file in new[] { "Mail.xml", "MailComplete.xml" })
             {
                 savedMail[file] = Scalar("SELECT xml_data FROM mst_mail WHERE mail_file_name = '" + file + "'");
             }
@@ -53,6 +53,7 @@ namespace ConMasManager.Tests
             Cleanup();
             cm.Dispose();
             ManagerDb.SignOut();
+            System.Web.HttpContext.Current = null;
         }
 
         private void Cleanup()
@@ -252,6 +253,71 @@ namespace ConMasManager.Tests
             Assert.Equal("Success", sent.Status);
             Assert.Equal("TestNotification", sent.NotificationType);
             Assert.Equal("ReportId", sent.ParamContentDic["rep_top_id"]);
+        }
+
+        /// <summary>
+        /// SignIn の利用者に要求と応答を持たせる(雛形の保存は HttpContext.Current.Request.UserHostName を読む)。
+        /// Mono は HttpRequest を作ると設定の読み先を Web アプリのものに切り替える(app.config が読めなくなる)ので、作った後で戻す
+        /// </summary>
+        private static void GiveTheContextARequest()
+        {
+            const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            var configSystem = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            object appConfig = configSystem.GetValue(null);
+            var request = new System.Web.HttpRequest("", "http://127.0.0.1/ConMasManager/System", "");
+            configSystem.SetValue(null, appConfig);
+            typeof(System.Web.HttpContext).GetField("request", Hidden).SetValue(System.Web.HttpContext.Current, request);
+            typeof(System.Web.HttpContext).GetField("response", Hidden).SetValue(System.Web.HttpContext.Current, new System.Web.HttpResponse(TextWriter.Null));
+        }
+
+        [Fact]
+        public void AMailTemplateIsCreatedShownEditedAndDeletedWithThePlaceholdersOfItsQuery()
+        {
+            GiveTheContextARequest();
+            var session = NewSession();
+            var open = Screen(session);
+            var form = ModelOf<SystemMailTemplateEditModel>(open.CreateMailTemplate("Complete"), open);
+            // 置換項目は帳票単位の通知の問い合わせ(Mail.xml の最後の formQuery)の列
+            Assert.Equal("queryReport", form.mailTemp.formQuery);
+            var legends = form.mailBase.legendQuerys.Single(q => q.queryName == form.mailTemp.formQuery).legends.Select(l => l.column).ToList();
+            Assert.Contains("rep_top_name", legends);
+            Assert.Contains("sys_update_time", legends);
+
+            form.mailTemp.name = "sntest";
+            form.mailTemp.priority = "High";
+            form.mailTemp.subject = "sntest {rep_top_nmae}";
+            form.mailTemp.body = "{rep_top_id} {url}";
+            form.mailTemp.tos[0] = new SendAddress { type = "direct", value = "sntest@example.test" };
+            form.mailTemp.ccs[0] = new SendAddress { type = "rep_regist_user" };
+            var misspelt = Screen(session);
+            Assert.IsType<PartialViewResult>(misspelt.CreateMailTemplate(form));
+            Assert.Equal(string.Format(Wellarix.BrilaTra.Properties.IRResources.IRResource.MSG_SPELL_MISS, "rep_top_nmae"), Assert.Single(misspelt.ModelState[""].Errors).ErrorMessage);
+
+            form.mailTemp.subject = "sntest {rep_top_name}";
+            var create = Screen(session);
+            string id = (string)Assert.IsType<RedirectToRouteResult>(create.CreateMailTemplate(form)).RouteValues["id"];
+            var details = Screen(session);
+            var shown = ModelOf<SystemMailTemplateDetailsModel>(details.DetailsMailTemplate(id), details).mailTemp;
+            Assert.Equal("sntest {rep_top_name}", shown.subject);
+            Assert.Equal("High", shown.priority);
+            Assert.Equal("sntest@example.test", shown.tos.Single().value);
+            Assert.Equal("rep_regist_user", shown.ccs.Single().type);
+
+            var edit = Screen(session);
+            var edited = ModelOf<SystemMailTemplateEditModel>(edit.EditMailTemplate(Wellarix.BrilaTra.Common.Mail.Type.Complete, shown.id), edit);
+            edited.mailTemp.body = "{rep_top_name} {sys_update_time}";
+            edited.mailTemp.tos[0].value = "sntest2@example.test";
+            var save = Screen(session);
+            Assert.Equal(id, Assert.IsType<RedirectToRouteResult>(save.EditMailTemplate(edited)).RouteValues["Id"]);
+            var read = Screen(session);
+            var after = ModelOf<SystemMailTemplateDetailsModel>(read.DetailsMailTemplate(id), read).mailTemp;
+            Assert.Equal("{rep_top_name} {sys_update_time}", after.body);
+            Assert.Equal("sntest2@example.test", after.tos.Single().value);
+            Assert.Equal("queryReport", after.formQuery);
+
+            var delete = Screen(session);
+            Assert.Equal("BackIndex", Assert.IsType<PartialViewResult>(delete.DetailsMailTemplate(new SystemMailTemplateDetailsModel { id = id, act = "delete" })).ViewName);
+            Assert.DoesNotContain(shown.id, Scalar("SELECT xml_data FROM mst_mail WHERE mail_file_name = 'MailComplete.xml'"));
         }
     }
 }
