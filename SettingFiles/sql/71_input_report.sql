@@ -37,3 +37,10 @@ ALTER TABLE rep_top ADD COLUMN IF NOT EXISTS report_copy_enable numeric(2,0);
 
 -- Excel 一括入力: ダウンロード時に残す定義 Excel の控え (InputReportRepository.DownloadExcel / GetExcelBackUp / CreateExcelBackUp)
 ALTER TABLE def_top ADD COLUMN IF NOT EXISTS def_file_backup bytea;
+
+-- 帳票の複写 (InputReportRepository.CopyTop: 元の rep_top の列をそのまま写す。定義 def_top と同じ列)
+ALTER TABLE rep_top ADD COLUMN IF NOT EXISTS thumbnail text;
+ALTER TABLE rep_top ADD COLUMN IF NOT EXISTS def_file bytea;
+ALTER TABLE rep_top ADD COLUMN IF NOT EXISTS def_file_name text;
+ALTER TABLE rep_top ADD COLUMN IF NOT EXISTS background_image_file bytea;
+ALTER TABLE rep_top ADD COLUMN IF NOT EXISTS mobile_edit_type numeric(2,0);

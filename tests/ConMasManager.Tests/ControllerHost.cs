@@ -33,9 +33,9 @@ namespace ConMasManager.Tests
             return string.Join("\n", Array.ConvertAll(events, e => e.RenderedMessage + " " + e.ExceptionObject));
         }
 
-        public static T Attach<T>(T controller, NameValueCollection form = null, HttpSessionStateBase session = null) where T : Controller
+        public static T Attach<T>(T controller, NameValueCollection form = null, HttpSessionStateBase session = null, IDictionary<string, HttpPostedFileBase> files = null) where T : Controller
         {
-            var context = new Context(session ?? new Session(), new Request(form ?? new NameValueCollection()));
+            var context = new Context(session ?? new Session(), new Request(form ?? new NameValueCollection(), files == null ? null : new Files(files)));
             controller.ControllerContext = new ControllerContext(context, new RouteData(), controller);
             controller.Url = new UrlHelper(new RequestContext(context, new RouteData()), new RouteCollection());
             return controller;
@@ -54,6 +54,14 @@ namespace ConMasManager.Tests
             public override HttpResponseBase Response => response;
             public override IDictionary Items => items;
             public override IPrincipal User { get => HttpContext.Current?.User; set { } }
+            // 画面が ConMasHttpContext に渡すアプリケーション: HttpContext.Current(ManagerDb.SignInWithRequest で要求を持つ)のもの
+            public override object GetService(Type serviceType)
+            {
+                if (serviceType != typeof(HttpApplication)) return null;
+                var application = new HttpApplication();
+                typeof(HttpApplication).GetField("context", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(application, HttpContext.Current);
+                return application;
+            }
         }
 
         public class Session : HttpSessionStateBase
@@ -71,14 +79,15 @@ namespace ConMasManager.Tests
         private class Request : HttpRequestBase
         {
             private readonly NameValueCollection form;
-            public Request(NameValueCollection form) { this.form = form; }
+            private readonly HttpFileCollectionBase files;
+            public Request(NameValueCollection form, HttpFileCollectionBase files) { this.form = form; this.files = files; }
             public override NameValueCollection Form => form;
             public override NameValueCollection QueryString => form;
             public override NameValueCollection Params => form;
             public override string this[string key] => form[key];
             public override NameValueCollection Headers { get; } = new NameValueCollection();
             public override HttpCookieCollection Cookies { get; } = new HttpCookieCollection();
-            public override HttpFileCollectionBase Files => null;
+            public override HttpFileCollectionBase Files => files;
             public override string UserHostName => "127.0.0.1";
             public override string UserHostAddress => "127.0.0.1";
             public override string HttpMethod => "POST";
@@ -87,6 +96,31 @@ namespace ConMasManager.Tests
             public override string PathInfo => "";
             public override Uri Url => new Uri("http://127.0.0.1:8080/ConMasManager/");
             public override bool IsLocal => true;
+            public override HttpBrowserCapabilitiesBase Browser { get; } = new HttpBrowserCapabilitiesWrapper(new HttpBrowserCapabilities { Capabilities = new Hashtable { { "browser", "Chrome" }, { "majorversion", "120" } } });
+        }
+
+        /// <summary>送信されたファイル(名前・種類・中身)</summary>
+        public class PostedFile : HttpPostedFileBase
+        {
+            private readonly byte[] content;
+            public PostedFile(string fileName, string contentType, byte[] content) { FileName = fileName; ContentType = contentType; this.content = content; InputStream = new MemoryStream(content); }
+            public override string FileName { get; }
+            public override string ContentType { get; }
+            public override int ContentLength => content.Length;
+            public override Stream InputStream { get; }
+            public override void SaveAs(string filename) => File.WriteAllBytes(filename, content);
+        }
+
+        private class Files : HttpFileCollectionBase
+        {
+            private readonly IDictionary<string, HttpPostedFileBase> files;
+            public Files(IDictionary<string, HttpPostedFileBase> files) { this.files = files; }
+            public override HttpPostedFileBase this[string name] => files.TryGetValue(name, out var file) ? file : null;
+            public override HttpPostedFileBase this[int index] => new List<HttpPostedFileBase>(files.Values)[index];
+            public override string[] AllKeys => new List<string>(files.Keys).ToArray();
+            public override int Count => files.Count;
+            public override HttpPostedFileBase Get(string name) => this[name];
+            public override HttpPostedFileBase Get(int index) => this[index];
         }
 
         private class Response : HttpResponseBase

@@ -113,9 +113,9 @@ namespace ConMasManager.Tests
         }
 
         /// <summary>利用者と、ラベル一覧が HttpContext.Current.Session から読むセッションを置く</summary>
-        private static void SignIn(string userId)
+        private static void SignIn(string userId, bool withRequest = false)
         {
-            ManagerDb.SignIn(userId);
+            if (withRequest) ManagerDb.SignInWithRequest(userId); else ManagerDb.SignIn(userId);
             var session = new HttpSessionStateContainer("test", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
                 HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
             SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, session);
@@ -164,8 +164,10 @@ namespace ConMasManager.Tests
         {
             var edit = Ajax();
             var model = ModelOf<InputReportEditSheetModel>(edit, edit.EditSheet(TopId, 0));
-            // クラスター値の変更は自動ラベルの付け替えで HttpContext.Current.Request を読む(テストの文脈には無い)ので、シートの備考を変える
+            // クラスター値の変更は自動ラベルの付け替えで HttpContext.Current.Request.UserHostName を読む: 要求を持たせる
+            SignIn(UserId, true);
             model.rep_sheets[0].sheet_remarks1 = "晴れ";
+            model.rep_clusters.Single(c => c.cluster_id == 1).input_value = "23";
             var session = new ControllerHost.Session();
             session["URL_HOST"] = "http://127.0.0.1/ConMasManager/";
             var post = WithServer(ControllerHost.Attach(new InputReportController(), new NameValueCollection { { "X-Requested-With", "XMLHttpRequest" } }, session));
@@ -175,7 +177,9 @@ namespace ConMasManager.Tests
             var details = Ajax();
             var shown = ModelOf<InputReportEditSheetModel>(details, details.DetailsSheet(TopId, 0));
             Assert.Equal("晴れ", shown.rep_sheets[0].sheet_remarks1);
-            Assert.Equal("21", shown.rep_clusters.Single(c => c.cluster_id == 1).input_value);
+            Assert.Equal("23", shown.rep_clusters.Single(c => c.cluster_id == 1).input_value);
+            Assert.Equal("23", Scalar("SELECT input_value FROM rep_cluster WHERE rep_sheet_id = :t AND cluster_id = 1"));
+            Assert.Contains("<value>23</value>", (string)Scalar("SELECT xml_data FROM rep_top WHERE rep_top_id = :t"));
         }
 
         [Fact]
@@ -292,6 +296,33 @@ namespace ConMasManager.Tests
             controller = ControllerHost.Attach(new InputReportController());
             var view = Assert.IsType<ViewResult>(controller.DetailsSortReport(model));
             Assert.Contains("仕訳表の設定がありません。", controller.ModelState[""].Errors.Select(e => e.ErrorMessage));
+        }
+
+        [Fact]
+        public void SortReportIsRefusedAtTheReportLicence()
+        {
+            // 仕訳先の定義(is_sort_report = 1)へ、温度欄を仕訳けて報告書を作る: 作成は帳票数のライセンスで断られる(11050)
+            Exec("INSERT INTO def_top (def_top_id, def_top_org, rev_no, def_top_name, public_status, def_sheet_count, is_sort_report, xml_data, deleted, sys_regist_time, sys_update_time) " +
+                 "VALUES (:t + 1, :t + 1, 1, '仕訳先', 1, 1, 1, '<conmas><top/></conmas>', 0, now(), now())");
+            try
+            {
+                SignIn(UserId, true);
+                var session = new ControllerHost.Session();
+                Common.setLocaleSession(session, cm);
+                var controller = ControllerHost.Attach(new InputReportController(), null, session);
+                var model = ModelOf<SortReportModel>(controller, controller.DetailsSortReport(ModelBase.ActionConMasType.ReferType, TopId));
+                model.RepTopData.shiwake_def_top_id = (TopId + 1).ToString();
+                model.RepTopData.shiwake_sheet_no = "1";
+                model.RepTopData.shiwake_cluster_id = "1";
+                controller = ControllerHost.Attach(new InputReportController(), null, session);
+                var view = Assert.IsType<ViewResult>(controller.DetailsSortReport(model));
+                Assert.True(((SortReportModel)view.Model).Code == "11050", string.Join(";", controller.ModelState[""]?.Errors.Select(e => e.ErrorMessage) ?? new string[0]) + ControllerHost.LoggedErrors());
+                Assert.Equal(0L, Scalar("SELECT count(*) FROM rep_top WHERE def_top_id = :t + 1"));
+            }
+            finally
+            {
+                Exec("DELETE FROM def_top WHERE def_top_id = :t + 1");
+            }
         }
 
         [Fact]

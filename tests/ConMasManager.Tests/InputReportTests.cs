@@ -33,7 +33,7 @@ namespace ConMasManager.Tests
             Exec("INSERT INTO mst_group (group_id, group_name, group_id_path, group_name_path, role_rep_read_manager) VALUES (:t, :u, :tp, 'irtest', 1)");
             Exec("INSERT INTO mst_group_affiation (group_id, user_id) VALUES (:t, :u)");
             // 帳票の XML が必ず持つ見出しの要素(編集・承認で書き換える)
-            var heading = new[] { "autoGen", "autoSelectGen", "mobileSave", "remarksEditable", "publicStatus", "editStatus", "updateTime", "updateUser" }
+            var heading = new[] { "autoGen", "autoSelectGen", "mobileSave", "remarksEditable", "publicStatus", "editStatus", "registTime", "registUser", "updateTime", "updateUser" }
                 .Concat(Enumerable.Range(1, 10).SelectMany(i => new[] { "remarksName" + i, "remarksValue" + i })).Select(name => new XElement(name, ""));
             var top = new XElement("conmas", new XElement("top", new XElement("defTopId", TopId), new XElement("repTopId", TopId), new XElement("repTopName", "日常点検"), heading,
                 new XElement("sheets", new XElement("sheet", new XElement("sheetNo", 1), new XElement("repSheetId", TopId), new XElement("clusters",
@@ -67,6 +67,7 @@ namespace ConMasManager.Tests
                 Exec("DELETE FROM " + table + " WHERE " + (table.StartsWith("rep") ? "rep_top_id" : "def_top_id") + " = :t");
             }
             Exec("DELETE FROM rep_cluster WHERE rep_sheet_id = :t");
+            Exec("DELETE FROM rep_reference WHERE rep_sheet_id = :t");
             Exec("DELETE FROM rep_cluster_role WHERE rep_sheet_id = :t");
             Exec("DELETE FROM rep_label WHERE rep_top_id = :t");
             Exec("DELETE FROM rep_lock WHERE rep_top_id = :t");
@@ -134,23 +135,6 @@ namespace ConMasManager.Tests
             return controller;
         }
 
-        /// <summary>
-        /// 保存・承認は HttpContext.Current.Request.UserHostName を操作ログに書く: SignIn の HttpContext に要求と応答を持たせる。
-        /// Mono は HttpRequest を作ると設定を Web のものに切り替え app.config が読めなくなるので、作った後で元の設定に戻す。
-        /// </summary>
-        private static void GiveTheContextARequest()
-        {
-            var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
-            var manager = typeof(System.Configuration.ConfigurationManager);
-            object config = manager.GetMethod("get_ConfigurationSystem", flags).Invoke(null, null);
-            var request = new System.Web.HttpRequest("", "http://127.0.0.1/ConMasManager/", "");
-            var response = new System.Web.HttpResponse(TextWriter.Null);
-            manager.GetMethod("ChangeConfigurationSystem", flags).Invoke(null, new[] { config });
-            var field = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            typeof(System.Web.HttpContext).GetField("request", field).SetValue(System.Web.HttpContext.Current, request);
-            typeof(System.Web.HttpContext).GetField("response", field).SetValue(System.Web.HttpContext.Current, response);
-        }
-
         private static void AssertNoError(Controller controller)
         {
             string logged = ControllerHost.LoggedErrors();
@@ -182,7 +166,7 @@ namespace ConMasManager.Tests
             Exec("INSERT INTO rep_cluster (rep_sheet_id, cluster_id, cluster_name, cluster_type, input_value, sys_regist_time, sys_update_time) VALUES (:t, 3, '承認', 'Approve', '2', now(), now())");
             Exec("INSERT INTO rep_cluster_role (rep_sheet_id, cluster_id, group_id) VALUES (:t, 3, :t)");
 
-            GiveTheContextARequest();
+            ManagerDb.SignInWithRequest(UserId);
             var session = new ControllerHost.Session();
             session["URL_HOST"] = "http://127.0.0.1/ConMasManager/";
             Common.setLocaleSession(session, cm);   // サインイン時にセッションに置く表示言語
@@ -274,7 +258,7 @@ namespace ConMasManager.Tests
 
             Assert.Equal("日常点検 990161", model.rep_top.rep_top_name);
 
-            GiveTheContextARequest();
+            ManagerDb.SignInWithRequest(UserId);
             model.rep_top.top_remarks1 = "点検済み";
             controller = Controller(Ajax());
             controller.EditTop(model);
@@ -287,14 +271,90 @@ namespace ConMasManager.Tests
         [Fact]
         public void CopyIsRefusedAtTheReportLicence()
         {
-            // CopyInputReport は Cookie を HttpContext.Current.Response に書くのでサイトの外では動かない: 画面がその後に呼ぶ
-            // ReportCopy を同じ引数で呼ぶ(11050 = 帳票数のライセンスで断る、画面は LicenseReportError を出す)
-            var copy = new ReportCopy(cm, ReportCopy.ParseCopyModeString("0"), TopId);
-            Assert.NotNull(copy.DefXml);
-            Assert.True(copy.IsDefRole(UserId, "role_rep_create"));
-            XElement result = copy.CopyInputReport(TopId, false, UserId, DateTime.Now, "ja-JP", true);
-            Assert.Equal("11050", result.Element("error").Element("code").Value);
+            // 帳票数のライセンスが無い(11050): 複写せず、詳細画面へ戻して LicenseReportError を出す
+            GrantManager();
+            ManagerDb.SignInWithRequest(UserId);
+            var controller = Controller(new System.Collections.Specialized.NameValueCollection { { "conmasCopyReportMode", "0" }, { "conmasCopyReportId", TopId.ToString() } });
+            var back = Assert.IsType<RedirectToRouteResult>(controller.CopyInputReport());
+            Assert.Equal("Details", back.RouteValues["action"]);
+            Assert.Equal(TopId.ToString(), back.RouteValues["repTopId"].ToString());
+            Assert.Equal("ID=" + TopId + " " + Wellarix.BrilaTra.Properties.IRResources.IRResource.LicenseReportError, controller.TempData[MyHelper.PopupAlertType.ConMasReportCopy.ToString()]);
             Assert.Equal("1", Scalar("SELECT count(*) FROM rep_top WHERE rep_top_org = :t"));
+            Assert.Contains("License can't be read", ControllerHost.LoggedErrors());
+        }
+
+        [Fact]
+        public void CopyTopMakesANewRevisionAndTheNameIsRead()
+        {
+            ManagerDb.SignInWithRequest(UserId);
+            var controller = Controller();
+            var details = Assert.IsType<RedirectToRouteResult>(controller.CopyTop(TopId));
+            AssertNoError(controller);
+            int copy = (int)details.RouteValues["repTopId"];
+            try
+            {
+                Assert.NotEqual(TopId, copy);
+                Assert.Equal("2", Scalar("SELECT count(*) FROM rep_top WHERE rep_top_org = :t"));
+                // 複写の名前は帳票 XML の repTopName
+                Assert.Equal("日常点検", Assert.IsType<ContentResult>(Controller().GetRepTopName(copy)).Content);
+            }
+            finally
+            {
+                Exec("DELETE FROM rep_cluster WHERE rep_sheet_id IN (SELECT rep_sheet_id FROM rep_sheet WHERE rep_top_id IN (SELECT rep_top_id FROM rep_top WHERE rep_top_org = :t AND rep_top_id <> :t))");
+                foreach (string table in new[] { "rep_sheet", "rep_role", "rep_label", "rep_current" })
+                    Exec("DELETE FROM " + table + " WHERE rep_top_id IN (SELECT rep_top_id FROM rep_top WHERE rep_top_org = :t AND rep_top_id <> :t)");
+                Exec("DELETE FROM rep_top WHERE rep_top_org = :t AND rep_top_id <> :t");
+            }
+        }
+
+        [Fact]
+        public void ReportIsDownloadedAsCsv()
+        {
+            ManagerDb.SignInWithRequest(UserId);
+            var session = new ControllerHost.Session();
+            Common.setLocaleSession(session, cm);
+            var controller = Controller(null, session);
+            var result = controller.DownLoadAction("csv", TopId.ToString());
+            Assert.True(result is FileContentResult, (result as ViewResult)?.ViewName + ControllerHost.LoggedErrors());
+            var file = (FileContentResult)result;
+            Assert.Equal("text/csv", file.ContentType);
+            string csv = System.Text.Encoding.UTF8.GetString(file.FileContents);
+            Assert.Contains("山田", csv);
+            Assert.Contains("21", csv);
+        }
+
+        [Fact]
+        public void InnerExcelIsUploadedInPlaceOfTheDefinitionBook()
+        {
+            GrantManager();
+            Exec("UPDATE def_top SET def_file = convert_to('PK-old', 'UTF8'), def_file_type = 'xlsx' WHERE def_top_id = :t");
+            var book = new ControllerHost.PostedFile("def.xlsx", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", System.Text.Encoding.UTF8.GetBytes("PK-new"));
+            var controller = ControllerHost.Attach(new InputReportController(), null, null, new Dictionary<string, System.Web.HttpPostedFileBase> { { "patchedExcel", book } });
+            var back = Assert.IsType<RedirectToRouteResult>(controller.UploadInnerExcel(new InputReportEditTopModel { rep_top = new rep_top { rep_top_id = TopId } }));
+            Assert.Equal(Common.ErrorCode.Success.ToString(), back.RouteValues["errorCode"]);
+            Assert.Equal("PK-new", Scalar("SELECT convert_from(def_file, 'UTF8') FROM def_top WHERE def_top_id = :t"));
+            Assert.Equal("PK-old", Scalar("SELECT convert_from(def_file_backup, 'UTF8') FROM def_top WHERE def_top_id = :t"));
+        }
+
+        [Fact]
+        public void LibraryLinkIsEditedAndSaved()
+        {
+            GrantManager();
+            var session = new ControllerHost.Session();
+            var controller = Controller(null, session);
+            var model = Assert.IsType<DefReportEditReferenceModel>(Assert.IsType<ViewResult>(controller.EditLibrary(TopId, 0, "EDIT")).Model);
+            AssertNoError(controller);
+            Assert.Equal(10, model.rep_references.Count);
+            model.rep_references[0].reference_name = "手順書";
+            model.rep_references[0].reference_type = "URL";
+            model.rep_references[0].reference_value = "http://127.0.0.1/manual";
+            model.rep_references[0].diplay_number_text = "1";
+            model.Act = "COMMIT";
+            controller = Controller(null, session);
+            var back = Assert.IsType<RedirectToRouteResult>(controller.EditLibrary(model));
+            AssertNoError(controller);
+            Assert.Equal("Details", back.RouteValues["action"]);
+            Assert.Equal("手順書 http://127.0.0.1/manual", Scalar("SELECT reference_name || ' ' || reference_value FROM rep_reference WHERE rep_sheet_id = :t"));
         }
 
         [Fact]

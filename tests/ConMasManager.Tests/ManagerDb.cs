@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Reflection;
 using System.Configuration;
 using System.IO;
 using System.Runtime.Serialization;
@@ -39,6 +41,29 @@ namespace ConMasManager.Tests
             var context = (HttpContext)FormatterServices.GetUninitializedObject(typeof(HttpContext));
             context.User = new GenericPrincipal(new GenericIdentity(userId), null);
             HttpContext.Current = context;
+        }
+
+        /// <summary>
+        /// SignIn の利用者に、本物の要求と応答を持たせる(操作ログの UserHostName、Cookie の書き込み、ブラウザ判定を読む画面のため)。
+        /// Mono は HttpRequest や HttpCookie を作ると設定の読み先を Web アプリのものに切り替え app.config が読めなくなるので、作った後で戻す。
+        /// </summary>
+        public static void SignInWithRequest(string userId)
+        {
+            SignIn(userId);
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            var configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+            object appConfig = configSystem.GetValue(null);
+            var request = new HttpRequest("", "http://127.0.0.1/ConMasManager/", "");
+            var response = new HttpResponse(TextWriter.Null);
+            request.Browser = new HttpBrowserCapabilities { Capabilities = new Hashtable { { "browser", "Chrome" }, { "majorversion", "120" } } };
+            // Cookie が読む Web の設定(system.web/httpCookies)を、読み先を戻す前に一度読んでおく。戻した後は Web の設定の場所が
+            // 見つからず("" になり)開けないので、読んだ "/" の設定をその名でも引けるようにする
+            new HttpCookie("test");
+            configSystem.SetValue(null, appConfig);
+            var opened = (Hashtable)typeof(System.Web.Configuration.WebConfigurationManager).GetField("configurations", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            if (opened["/"] != null) opened[""] = opened["/"];
+            typeof(HttpContext).GetField("request", flags).SetValue(HttpContext.Current, request);
+            typeof(HttpContext).GetField("response", flags).SetValue(HttpContext.Current, response);
         }
 
         public static void SignOut()

@@ -48,9 +48,8 @@ namespace Wellarix.BrilaTra.Common
         {
             SourceRepTopId = repTopId;
             copyConnection = cm;
-            using (DbCommand command = DbFactory.CreateCommand())
+            using (DbCommand command = Command())
             {
-                command.Connection = cm.GetConnection();
                 command.CommandText =
                     "SELECT r.xml_data AS rep_xml, d.def_top_id, d.xml_data AS def_xml, cur.def_top_id AS current_def_top_id" +
                     "  FROM rep_top r" +

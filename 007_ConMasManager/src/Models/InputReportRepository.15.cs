@@ -441,9 +441,7 @@ namespace ConMasManager.Models
 
                 // 登録帳票表帳票を複写する。
                 sbSqlInsertRepReportCustomTable.Clear();
-                // Both this statement and the one above insert into rep_report_document. This one
-                // reads from rep_report_custom_table.
-                sbSqlInsertRepReportCustomTable.Append(" INSERT INTO rep_report_document");
+                sbSqlInsertRepReportCustomTable.Append(" INSERT INTO rep_report_custom_table");
                 sbSqlInsertRepReportCustomTable.Append(" (");
                 sbSqlInsertRepReportCustomTable.Append("    rep_top_id");
                 sbSqlInsertRepReportCustomTable.Append("  , master_id");
