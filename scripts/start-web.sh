@@ -27,7 +27,8 @@ XML
 
 psql -h 127.0.0.1 -p 5432 -U conmas -d irepodb -qtAc 'SELECT 1' >/dev/null 2>&1 || PGPORT=5432 "$top/scripts/db.sh"
 
-setsid fastcgi-mono-server4 --configfile="$top/hosting/fastcgi-mono-server4.xml" --root="$top" \
+# the culture the screens read settings by (mst_common ENCODING has ja-JP and en-US rows); Mono takes it from LANG
+LANG=ja_JP.UTF-8 setsid fastcgi-mono-server4 --configfile="$top/hosting/fastcgi-mono-server4.xml" --root="$top" \
   --logfile="$run/logs/fastcgi.log" --loglevels=Standard >"$run/logs/fastcgi.out" 2>&1 </dev/null &
 echo $! > "$run/fastcgi.pid"
 nginx -p "$top/hosting/" -c nginx.conf -e local/logs/nginx-error.log

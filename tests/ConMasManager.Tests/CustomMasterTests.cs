@@ -76,15 +76,17 @@ namespace ConMasManager.Tests
             Assert.True(controller.ModelState.IsValid, string.Join(";", controller.ModelState.Values.SelectMany(v => v.Errors).Select(e => e.ErrorMessage + e.Exception)) + ControllerHost.LoggedErrors());
 
         /// <summary>Upload[POST] にファイルを付けて送り、分割した CSV を画面と同じく AutoRequest の POST で取り込む</summary>
-        void Upload(string csv)
+        void Upload(string csv) => Upload("master.csv", Encoding.UTF8.GetBytes(csv), "csv");
+
+        void Upload(string fileName, byte[] content, string fileType)
         {
-            var controller = WithFile(Controller(), "master.csv", Encoding.UTF8.GetBytes(csv));
-            var model = (CustomMasterUploadModel)Assert.IsType<ViewResult>(controller.Upload(new CustomMasterUploadModel { FileType = "csv", EncodingType = "65001" })).Model;
+            var controller = WithFile(Controller(), fileName, content);
+            var model = (CustomMasterUploadModel)Assert.IsType<ViewResult>(controller.Upload(new CustomMasterUploadModel { FileType = fileType, EncodingType = "65001" })).Model;
             AssertNoError(controller);
             Assert.Null(model.FileError);
             Assert.Equal("AutoRequest", model.act);
             controller = Controller();
-            model = (CustomMasterUploadModel)Assert.IsType<ViewResult>(controller.Upload(new CustomMasterUploadModel { act = "AutoRequest", FileType = "csv", EncodingType = "65001" })).Model;
+            model = (CustomMasterUploadModel)Assert.IsType<ViewResult>(controller.Upload(new CustomMasterUploadModel { act = "AutoRequest", FileType = fileType, EncodingType = "65001" })).Model;
             AssertNoError(controller);
             Assert.Equal("0", model.XConMas.Element("error").Element("code").Value);
             Assert.Equal("AutoRequestFinish", model.act);
@@ -142,6 +144,80 @@ namespace ConMasManager.Tests
             var log = Assert.IsType<ViewResult>(controller.Log(new CustomMasterLogModel { Master = new mst_custom_master { master_id = masterId } }));
             AssertNoError(controller);
             Assert.NotNull(((CustomMasterLogModel)log.Model).logList);
+        }
+
+        [Fact]
+        public void Image_field_uploaded_in_a_zip_is_served_shrunk_and_detail_info_shows()
+        {
+            byte[] png;
+            using (var bitmap = new System.Drawing.Bitmap(400, 300))
+            using (var stream = new MemoryStream())
+            {
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                png = stream.ToArray();
+            }
+            byte[] zip;
+            using (var file = new Ionic.Zip.ZipFile())
+            using (var stream = new MemoryStream())
+            {
+                file.AddEntry("master.csv", "\"master\",\"A\",\"cmtest\",\"cm image\",\"0\",\"1\",\"\",\"code\",\"name\",\"\",\"photo\",\"image\"\r\n"
+                    + "\"record\",\"A\",\"cmtest\",\"r1\",\"one\",\"photo.png\"\r\n", Encoding.UTF8);
+                file.AddEntry("photo.png", png);
+                file.Save(stream);
+                zip = stream.ToArray();
+            }
+            Upload("master.zip", zip, "csvZip");
+            int masterId = MasterId();
+
+            string recordId, fieldNo;
+            using (var cmd = DbFactory.CreateCommand())
+            {
+                cmd.Connection = cm.GetConnection();
+                cmd.CommandText = "SELECT f.record_id || ':' || f.field_no FROM custom_record_field f JOIN custom_record r ON r.record_id = f.record_id WHERE r.master_id = " + masterId + " AND f.image IS NOT NULL";
+                string[] ids = ((string)cmd.ExecuteScalar()).Split(':');
+                recordId = ids[0];
+                fieldNo = ids[1];
+            }
+            var controller = Controller();
+            var image = Assert.IsType<FileContentResult>(controller.GetImageFieldData(recordId, fieldNo));
+            using (var served = System.Drawing.Image.FromStream(new MemoryStream(image.FileContents)))
+            {
+                Assert.Equal(new System.Drawing.Size(200, 150), served.Size);
+            }
+
+            controller = Controller();
+            var info = Assert.IsType<PartialViewResult>(controller.DetailInfo(masterId, LabelList.ReportMode.ComMas));
+            AssertNoError(controller);
+            Assert.Equal(masterId, ((CustomMasterEditModel)info.Model).Master.master_id);
+        }
+
+        [Fact]
+        public void Details_and_roles_posted_are_read_back()
+        {
+            UploadSample();
+            int masterId = MasterId();
+
+            var controller = Controller();
+            var saved = controller.Details(new CustomMasterEditModel { DetailsMode = CustomMasterEditModel.DetailModeType.Edit, mode = LabelList.ReportMode.ComMas,
+                Master = new mst_custom_master { master_id = masterId, master_name = "cm renamed", mobile_save = 0 } });
+            AssertNoError(controller);
+            Assert.IsType<RedirectToRouteResult>(saved);
+            controller = Controller();
+            var details = (CustomMasterEditModel)Assert.IsType<ViewResult>(controller.Details(masterId, LabelList.ReportMode.ComMas, CustomMasterEditModel.DetailModeType.Search)).Model;
+            Assert.Equal("cm renamed", details.Master.master_name);
+            Assert.Equal(0, details.Master.mobile_save);
+
+            // 権限: 利用者のグループだけに参照を許す
+            controller = Controller();
+            var roles = new PaginatedList<mst_group> { new mst_group { group_id = GroupId, IsReferRole = true } };
+            Assert.IsType<RedirectToRouteResult>(controller.Role(new CustomMasterEditModel { DetailsMode = CustomMasterEditModel.DetailModeType.Edit, mode = LabelList.ReportMode.ComMas,
+                ActionCommonType = ModelBase.ActionConMasType.SaveType, Master = new mst_custom_master { master_id = masterId }, GroupRolePage = roles }));
+            AssertNoError(controller);
+            controller = Controller();
+            var role = (CustomMasterEditModel)Assert.IsType<ViewResult>(controller.Role(masterId, LabelList.ReportMode.ComMas, CustomMasterEditModel.DetailModeType.Search)).Model;
+            AssertNoError(controller);
+            Assert.False(role.IsCurrentRoleNone);
+            Assert.True(role.GroupRolePage.Single(g => g.group_id == GroupId).IsReferRole);
         }
 
         [Fact]

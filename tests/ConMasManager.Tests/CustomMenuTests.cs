@@ -1,6 +1,12 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Security.Principal;
+using System.Web;
 using System.Web.Mvc;
 using ConMasManager.Controllers;
 using ConMasManager.Models;
@@ -69,14 +75,25 @@ namespace ConMasManager.Tests
         static void AssertNoError(Controller controller) =>
             Assert.True(controller.ModelState.IsValid, string.Join(";", controller.ModelState.Values.SelectMany(v => v.Errors).Select(e => e.ErrorMessage + e.Exception)) + ControllerHost.LoggedErrors());
 
-        string[] Buttons(int customId)
+        custom_menu Menu(int customId)
         {
             var controller = Controller();
             var result = controller.Details(CustomMenuParameter.CustomMenuType.Button, ModelBase.ActionConMasType.ReferType, customId);
             AssertNoError(controller);
             var menu = ((CustomMenuModel)Assert.IsType<ViewResult>(result).Model).CustomMenu.Single();
             Assert.Equal(Title, menu.menu_title);
-            return menu.CustomMenuSettings.OrderBy(b => b.display_number).Select(b => b.custom_menu_id + ":" + b.menu_title).ToArray();
+            return menu;
+        }
+
+        string[] Buttons(int customId) =>
+            Menu(customId).CustomMenuSettings.OrderBy(b => b.display_number).Select(b => b.custom_menu_id + ":" + b.menu_title).ToArray();
+
+        int CreateMenu()
+        {
+            var controller = Controller();
+            controller.Input(new CustomMenuInputModel { Menu = new custom_menu { menu_title = Title, layout_type = 6, ButtonCount = 2 } });
+            AssertNoError(controller);
+            return CustomId().Value;
         }
 
         [Fact]
@@ -112,6 +129,71 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
+        public void Button_with_an_image_is_saved_copied_and_deleted_and_the_copy_image_served()
+        {
+            int customId = CreateMenu();
+            byte[] png;
+            using (var bitmap = new Bitmap(400, 300))
+            using (var stream = new MemoryStream())
+            {
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                png = stream.ToArray();
+            }
+
+            // Details[POST] ボタン1 を画像ボタンにする
+            var controller = WithFile(Controller(), png);
+            var saved = controller.Details(new CustomMenuModel { MenuMode = CustomMenuParameter.CustomMenuType.ButtonDetail, CustomId = customId,
+                CustomMenuSetting = new custom_menu_setting { custom_id = customId, custom_menu_id = 1, display_number = 1, menu_title = "photo", customize_type = 1, font_size = 20, device_type = 1, system_key1 = "1" } });
+            AssertNoError(controller);
+            Assert.IsType<RedirectToRouteResult>(saved);
+
+            // DetailsButtons ButtonCopy: 選んだボタン1 が画像ごと末尾に写る
+            controller = Controller();
+            Assert.IsType<RedirectToRouteResult>(controller.DetailsButtons(new CustomMenuModel { CustomId = customId, SubActionMethod = "ButtonCopy",
+                CustomMenu = new List<custom_menu> { new custom_menu { CustomMenuSettings = new List<custom_menu_setting> { new custom_menu_setting { custom_menu_id = 1, isSelected = true } } } } }));
+            AssertNoError(controller);
+            Assert.Equal(new[] { "1:photo", "2:button2", "3:photo" }, Buttons(customId));
+
+            controller = Controller();
+            var image = Assert.IsType<FileContentResult>(controller.GetMenuImage(customId, 3));
+            using (var served = Image.FromStream(new MemoryStream(image.FileContents)))
+            {
+                Assert.Equal(new Size(200, 150), served.Size);
+            }
+
+            // DetailsButtons ButtonDelete: 選んだボタン1・2 を消す
+            controller = Controller();
+            Assert.IsType<RedirectToRouteResult>(controller.DetailsButtons(new CustomMenuModel { CustomId = customId, SubActionMethod = "ButtonDelete",
+                CustomMenu = new List<custom_menu> { new custom_menu { CustomMenuSettings = new List<custom_menu_setting> {
+                    new custom_menu_setting { custom_menu_id = 1, isSelected = true }, new custom_menu_setting { custom_menu_id = 2, isSelected = true }, new custom_menu_setting { custom_menu_id = 3 } } } } }));
+            AssertNoError(controller);
+            Assert.Equal(new[] { "3:photo" }, Buttons(customId));
+        }
+
+        [Fact]
+        public void Menu_details_and_roles_are_posted_and_read_back()
+        {
+            int customId = CreateMenu();
+            var controller = Controller();
+            var saved = controller.Details(new CustomMenuModel { MenuMode = CustomMenuParameter.CustomMenuType.Menu, CustomId = customId,
+                CustomMenu = new List<custom_menu> { new custom_menu { custom_id = customId, menu_title = Title, layout_type = 12, font_size = 18, button_font_size = 16, remark = "edited" } } });
+            AssertNoError(controller);
+            Assert.IsType<RedirectToRouteResult>(saved);
+            var menu = Menu(customId);
+            Assert.Equal(new object[] { 12, 18, 16, "edited" }, new object[] { menu.layout_type, menu.font_size, menu.button_font_size, menu.remark });
+
+            // 権限: 利用者のグループだけに許す
+            controller = Controller();
+            Assert.IsType<RedirectToRouteResult>(controller.Role(new CustomMenuRoleModel { MenuId = customId, DetailsMode = CustomMenuRoleModel.DetailModeType.Edit,
+                ActionCommonType2 = ModelBase.ActionConMasType.SaveType, GroupRolePage = new PaginatedList<mst_group> { new mst_group { group_id = GroupId, IsReferRole = true } } }));
+            AssertNoError(controller);
+            controller = Controller();
+            var role = (CustomMenuRoleModel)Assert.IsType<PartialViewResult>(controller.Role(customId)).Model;
+            Assert.False(role.IsRoleNone);
+            Assert.True(role.GroupRolePage.Single(g => g.group_id == GroupId).IsReferRole);
+        }
+
+        [Fact]
         public void User_without_the_custom_menu_roles_is_refused()
         {
             Exec("UPDATE mst_group SET role_custom_menu_read = 0, role_custom_menu_update = 0 WHERE group_id = " + GroupId);
@@ -120,6 +202,54 @@ namespace ConMasManager.Tests
             var input = (CustomMenuInputModel)Assert.IsType<PartialViewResult>(Controller().Input(new CustomMenuInputModel { Menu = new custom_menu { menu_title = Title, layout_type = 6, ButtonCount = 2 } })).Model;
             Assert.False(string.IsNullOrEmpty(input.ErrorMessage));
             Assert.Null(CustomId());
+        }
+
+        /// <summary>要求に画像ファイルを1つ付ける(ControllerHost の要求はファイルを持たない)</summary>
+        static CustomMenuController WithFile(CustomMenuController controller, byte[] content)
+        {
+            var context = controller.ControllerContext;
+            controller.ControllerContext = new ControllerContext(new FileContext(context.HttpContext, new PostedFile(content)), context.RouteData, controller);
+            return controller;
+        }
+
+        class FileContext : HttpContextBase
+        {
+            readonly HttpContextBase inner;
+            readonly HttpRequestBase request;
+            public FileContext(HttpContextBase inner, HttpPostedFileBase file) { this.inner = inner; request = new FileRequest(inner.Request, file); }
+            public override HttpSessionStateBase Session => inner.Session;
+            public override HttpRequestBase Request => request;
+            public override HttpResponseBase Response => inner.Response;
+            public override IDictionary Items => inner.Items;
+            public override IPrincipal User { get => inner.User; set { } }
+        }
+
+        class FileRequest : HttpRequestBase
+        {
+            readonly HttpRequestBase inner;
+            readonly Files files;
+            public FileRequest(HttpRequestBase inner, HttpPostedFileBase file) { this.inner = inner; files = new Files(file); }
+            public override HttpFileCollectionBase Files => files;
+            public override NameValueCollection Form => inner.Form;
+            public override NameValueCollection QueryString => inner.QueryString;
+            public override string UserHostName => inner.UserHostName;
+        }
+
+        class Files : HttpFileCollectionBase
+        {
+            readonly HttpPostedFileBase file;
+            public Files(HttpPostedFileBase file) { this.file = file; }
+            public override int Count => 1;
+            public override HttpPostedFileBase this[int index] => file;
+        }
+
+        class PostedFile : HttpPostedFileBase
+        {
+            readonly MemoryStream stream;
+            public PostedFile(byte[] content) { stream = new MemoryStream(content); }
+            public override string FileName => "photo.png";
+            public override int ContentLength => (int)stream.Length;
+            public override Stream InputStream => stream;
         }
     }
 }

@@ -212,6 +212,17 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
+        public void ThumbnailServesTheSheetImage()
+        {
+            byte[] jpeg = { 0xFF, 0xD8, 0xFF, 0xD9 };
+            Exec("UPDATE rep_sheet SET input_image = '" + Convert.ToBase64String(jpeg) + "' WHERE rep_sheet_id = :t");
+            var controller = Controller();
+            var image = Assert.IsType<FileContentResult>(controller.GetThumbnail(TopId, TopId, "rep"));
+            Assert.Equal(jpeg, image.FileContents);
+            Assert.Equal("image/jpeg", image.ContentType);
+        }
+
+        [Fact]
         public void UserWithoutTheDataOutputRoleIsRefused()
         {
             Exec("UPDATE mst_group SET role_data_output = 0 WHERE group_id = :t");

@@ -1144,8 +1144,8 @@ namespace ConMasManager.Controllers
                         // that is the one that ended the run.
                         var result = data.GenerateResults.Last(r => r.HasGeneralError);
 
-                        var code = result.ResultCode.Value.ToString();
-                        var remarks = result.ResultRemarks.Where(r => !string.IsNullOrEmpty(r));
+                        var code = result.ErrorCode.Value.ToString();
+                        var remarks = (result.ErrorRemarks ?? new string[0]).Where(r => !string.IsNullOrEmpty(r));
                         model.DataInputResult.Add(new DataInputResult(code, string.Join(Environment.NewLine, remarks)));
                     }
                     else if (data.GenerateResults.All(r => r.HasSucceeded))

@@ -145,6 +145,7 @@ namespace ConMasManager.Models
             result.display_number = string.IsNullOrEmpty(dr["display_number"].ToString()) ? 0 : int.Parse(dr["display_number"].ToString()); // 表示データ件数
             result.layout_type = string.IsNullOrEmpty(dr["layout_type"].ToString()) ? 0 : int.Parse(dr["layout_type"].ToString());
             result.button_font_size = ParseInt(dr["button_font_size"].ToString(), "0");
+            result.remark = dr["remark"].ToString(); // 備考(編集画面が表示し、保存で書き戻す)
             // Null times are skipped so DateTime.Parse never sees an empty string; the property
             // then keeps its default value.
             if (!(dr["sys_regist_time"] == DBNull.Value))result.sys_regist_time = DateTime.Parse(dr["sys_regist_time"].ToString()); // システム登録日時

@@ -222,7 +222,8 @@ namespace Wellarix.BrilaTra.Biz.API
             if (fields[0] != "R") throw new InvalidDataException("unknown record: " + fields[0]);
             if (!csvHeaders.ContainsKey("H") || clusters == null) throw new InvalidDataException("no header");
             if (xTop.HasElements) xConmas.Add(xTop);
-            xTop = new XElement("top", new XElement("sheets"));
+            // 報告書名の列が無ければ空(登録で定義名になる)
+            xTop = new XElement("top", new XElement("repTopName"), new XElement("sheets"));
             List<string> names = csvHeaders["H"];
             for (int i = 0; i < names.Count && i + 1 < fields.Count; i++)
             {
