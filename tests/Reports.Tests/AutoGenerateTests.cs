@@ -49,12 +49,13 @@ namespace Reports.Tests
         }
 
         [Fact]
-        public void ACsvUploadBuildsTheReportsFromItsHeaderNamedRecords()
+        public void ACsvUploadBuildsTheReportsFromItsRecordsByColumnPosition()
         {
             db.AddDefinition();
-            string csv = "H,T,defTopId,repTopName,remarksValue1\r\nH,S,sheetNo\r\nH,C,sheetNo,clusterId,value\r\n"
-                + "T," + db.TopId + ",朝の点検,A棟\r\nS,1\r\nC,1,0,佐藤\r\nC,1,1,\"21,5\"\r\n"
-                + "T," + db.TopId + ",夕方の点検,B棟\r\nS,1\r\nC,1,1,19\r\n";
+            // 管理サイトの CSV 雛形の並び: H は見出し、T は帳票ID・定義名・帳票名・備考…、S はシート番号…、C はクラスターID・名前・値…
+            string csv = "H,帳票ID,定義名,帳票名,備考1\r\n"
+                + "T," + db.TopId + ",点検,朝の点検,A棟\r\nS,1\r\nC,0,点検者,佐藤\r\nC,1,温度,\"21,5\"\r\n"
+                + "T," + db.TopId + ",点検,夕方の点検,B棟\r\nS,1\r\nC,1,温度,19\r\n";
 
             XElement valid = Biz().ValidGenerate("csv", Text(csv), 65001, "0");
             Assert.Equal(new[] { "朝の点検", "夕方の点検" }, valid.Elements("top").Select(t => t.Element("repTopName").Value));
@@ -70,7 +71,7 @@ namespace Reports.Tests
         [Fact]
         public void AFileThatCannotBeReadIsAnsweredWithAMessageAndAGeneralError()
         {
-            string csv = "T,1,朝の点検\r\n";  // a record without its header
+            string csv = "X,1,朝の点検\r\n";  // a record of no known type
             Assert.Equal("MSG_FILE_FORMAT_ERROR", Biz().ValidGenerate("csv", Text(csv), 65001, "0").Element("message").Value);
             Assert.Equal("-1", Biz().Generate("csv", Text(csv), 65001, "top").Element("error").Element("code").Value);
         }
