@@ -196,6 +196,9 @@ namespace ConMasManager.Controllers
             {
                 if (TempData["back"] != null && Session["SystemUser"] != null) model = (SystemUserIndexModel)Session["SystemUser"];
                 else Session["SystemUser"] = model;
+                // 登録の後の戻り先はメニューを act で渡すものもある(act = upload)
+                SystemModel.Manage menu;
+                if (Enum.TryParse(model.act, out menu)) model.mode = menu;
 
                 model.pageSize = model.pageSize != 0 ? model.pageSize : int.Parse(Common.GetMstCommon("DEFAULT_PAGE_SIZE", "", "", "").First().com_value);
                 SelectListData data = new SelectListData(cm);
@@ -222,9 +225,14 @@ namespace ConMasManager.Controllers
         /// <summary>
         /// ユーザー詳細(作成・編集の後に戻る画面)
         /// </summary>
-        public ActionResult Details(string id)
+        public ActionResult Details(string id, SystemModel.Manage? mode = null, SystemModel.Manage? Manage = null)
         {
             MvcApplication.logger.Debug("Start");
+            // ライセンス適用・Webhook 保存の後の戻り先(Manage / mode)はそのメニューの一覧
+            if ((Manage ?? mode) == SystemModel.Manage.license || (Manage ?? mode) == SystemModel.Manage.webhook)
+            {
+                return RedirectToAction("Index", new { mode = Manage ?? mode });
+            }
             SystemUserDetailsModel model = new SystemUserDetailsModel { mode = SystemModel.Manage.user, id = id };
             try
             {
