@@ -1,10 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Security.Principal;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
@@ -32,9 +29,7 @@ namespace ConMasManager.Tests
         public AutoGenerateTests()
         {
             ManagerDb.SignInWithRequest(UserId);   // zip の読み取りは要求の encoding を見る
-            // ラベルの一覧は HttpContext.Current.Session も読む
-            System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, new System.Web.SessionState.HttpSessionStateContainer("test",
-                new System.Web.SessionState.SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false));
+            ManagerDb.GiveSession();   // ラベルの一覧は HttpContext.Current.Session も読む
             cm.GetConnection().Open();
             Cleanup();
             Exec("INSERT INTO mst_user (user_id, password, user_name, use_start_time, use_end_time) VALUES (:u, 'pw', 'autogen test', now(), now() + interval '1 year')");
@@ -290,68 +285,11 @@ namespace ConMasManager.Tests
             Assert.Equal("not a resource key {0}", Common.ReplaceAutoGenerateResouce("not a resource key {0}"));
         }
 
-        /// <summary>ControllerHost の要求に、アップロードしたファイル(text があれば)と、画面が GetService で取る HttpApplication を足す</summary>
+        /// <summary>ControllerHost の要求に、アップロードしたファイル(text があれば)を足す</summary>
         private static AutoGenerateController Upload(AutoGenerateController controller, ControllerHost.Session session, string text) =>
             Upload(controller, session, text == null ? null : Encoding.UTF8.GetBytes(text), "upload.csv");
 
-        private static AutoGenerateController Upload(AutoGenerateController controller, ControllerHost.Session session, byte[] content, string fileName)
-        {
-            ControllerHost.Attach(controller, Ajax(), session);
-            var file = content == null ? null : new PostedFile(content, fileName);
-            controller.ControllerContext = new ControllerContext(new UploadContext(controller.HttpContext, file), controller.RouteData, controller);
-            return controller;
-        }
-
-        private class UploadContext : HttpContextBase
-        {
-            private readonly HttpContextBase inner;
-            private readonly HttpRequestBase request;
-            public UploadContext(HttpContextBase inner, HttpPostedFileBase file) { this.inner = inner; request = new UploadRequest(inner.Request, file); }
-            public override HttpSessionStateBase Session => inner.Session;
-            public override HttpRequestBase Request => request;
-            public override HttpResponseBase Response => inner.Response;
-            public override IDictionary Items => inner.Items;
-            public override IPrincipal User { get => inner.User; set { } }
-            public override object GetService(Type serviceType)
-            {
-                var application = new HttpApplication();
-                typeof(HttpApplication).GetField("context", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(application, HttpContext.Current);
-                return application;
-            }
-        }
-
-        private class UploadRequest : HttpRequestBase
-        {
-            private readonly HttpRequestBase inner;
-            private readonly Files files;
-            public UploadRequest(HttpRequestBase inner, HttpPostedFileBase file) { this.inner = inner; files = file == null ? null : new Files(file); }
-            public override HttpFileCollectionBase Files => files;
-            public override NameValueCollection Form => inner.Form;
-            public override NameValueCollection QueryString => inner.QueryString;
-            public override NameValueCollection Params => inner.Params;
-            public override string this[string key] => inner[key];
-            public override NameValueCollection Headers => inner.Headers;
-            public override string UserHostName => inner.UserHostName;
-            public override string UserHostAddress => inner.UserHostAddress;
-        }
-
-        private class Files : HttpFileCollectionBase
-        {
-            private readonly HttpPostedFileBase file;
-            public Files(HttpPostedFileBase file) { this.file = file; }
-            public override int Count => 1;
-            public override HttpPostedFileBase this[int index] => file;
-        }
-
-        private class PostedFile : HttpPostedFileBase
-        {
-            private readonly byte[] content;
-            private readonly string name;
-            public PostedFile(byte[] content, string name) { this.content = content; this.name = name; }
-            public override string FileName => name;
-            public override int ContentLength => content.Length;
-            public override string ContentType => "text/csv";
-            public override void SaveAs(string filename) => File.WriteAllBytes(filename, content);
-        }
+        private static AutoGenerateController Upload(AutoGenerateController controller, ControllerHost.Session session, byte[] content, string fileName) =>
+            ControllerHost.Attach(controller, Ajax(), session, content == null ? null : ControllerHost.Uploads(new ControllerHost.PostedFile(fileName, "text/csv", content)));
     }
 }

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Specialized;
-using System.Configuration;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Mvc;
-using System.Web.Routing;
 using ConMasManager.Controllers;
 using ConMasManager.Models;
 using Wellarix.BrilaTra.API.Data;
@@ -159,7 +155,9 @@ namespace ConMasManager.Tests
             AssertNoError(controller);
 
             // 既存の帳票 2 つからバインダーを作る: 準備で転記元の帳票が入り、転記先の帳票の作成へ進む
-            controller = WithApplication(ControllerHost.Attach(new BinderController(), null, session));
+            // 作成と生成は HttpContext.GetService(typeof(HttpApplication)).Context(要求を持つ)を ConMasHttpContext に渡す
+            ManagerDb.GiveRequest();
+            controller = ControllerHost.Attach(new BinderController(), null, session);
             var posted = new BinderReportCreateModel { Act = "PREPARE", BinderName = "作成", BinderType = 0, CreateType = (int)BinderCreateTypeEnum.BinderCreateTypeEdit, BinderSetCount = "1" };
             posted.SrcRepTops.Add(new rep_top { rep_top_id = Rep1 });
             posted.SrcRepTops.Add(new rep_top { rep_top_id = Rep2 });
@@ -170,7 +168,7 @@ namespace ConMasManager.Tests
             Assert.Equal(new[] { Rep1, Rep2 }, prepared.ReportBinders.Single().SrcRepTops.Select(r => r.rep_top_id).ToArray());
 
             // 次の生成 = 転記先の帳票の作成: 帳票数のライセンスが無いので断られる
-            controller = WithApplication(ControllerHost.Attach(new BinderController(), new NameValueCollection { { "X-Requested-With", "XMLHttpRequest" } }, session));
+            controller = ControllerHost.Attach(new BinderController(), new NameValueCollection { { "X-Requested-With", "XMLHttpRequest" } }, session);
             var refused = Assert.IsType<JsonResult>(controller.GenerateNext());
             Assert.Equal(500, controller.Response.StatusCode);
             string message = refused.Data.GetType().GetProperty("ErrorMessage").GetValue(refused.Data).ToString();
@@ -193,7 +191,9 @@ namespace ConMasManager.Tests
             Assert.IsType<ViewResult>(controller.Create(Binder, null));
             AssertNoError(controller);
 
-            controller = WithApplication(ControllerHost.Attach(new BinderController(), null, session));
+            // 作成と生成は HttpContext.GetService(typeof(HttpApplication)).Context(要求を持つ)を ConMasHttpContext に渡す
+            ManagerDb.GiveRequest();
+            controller = ControllerHost.Attach(new BinderController(), null, session);
             var posted = new BinderReportCreateModel { Act = "PREPARE", BinderName = "週報", BinderType = 1, CreateType = 0, BinderSetCount = "1" };
             posted.WorkReports[0].FromDate = new DateTime(2026, 1, 5);
             posted.WorkReports[0].ToDate = new DateTime(2026, 1, 7);
@@ -233,36 +233,6 @@ namespace ConMasManager.Tests
             var controller = ControllerHost.Attach(new BinderController());
             Assert.Equal("RoleError", Assert.IsType<ViewResult>(controller.Index(null, new BinderMasterIndexModel())).ViewName);
             Assert.Equal("RoleError", Assert.IsType<ViewResult>(controller.Details(Binder)).ViewName);
-        }
-
-        /// <summary>
-        /// 作成と生成は HttpContext.GetService(typeof(HttpApplication)).Context を ConMasHttpContext に渡す: サイトのように
-        /// アプリケーションとその要求を返す文脈にする
-        /// </summary>
-        private static BinderController WithApplication(BinderController controller)
-        {
-            // System.Web の最初の HttpRequest は設定を Web 用に切り替えるので、このテストの設定に戻す
-            var configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
-            object appConfig = configSystem.GetValue(null);
-            var request = new HttpRequest("", "http://127.0.0.1/ConMasManager/Binder/Create", "");
-            configSystem.SetValue(null, appConfig);
-            var app = new HttpApplication();
-            typeof(HttpApplication).GetField("context", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(app, new HttpContext(request, new HttpResponse(new StringWriter())));
-            controller.ControllerContext = new ControllerContext(new AppContext(controller.HttpContext, app), new RouteData(), controller);
-            return controller;
-        }
-
-        private class AppContext : HttpContextBase
-        {
-            private readonly HttpContextBase inner;
-            private readonly HttpApplication app;
-            public AppContext(HttpContextBase inner, HttpApplication app) { this.inner = inner; this.app = app; }
-            public override HttpSessionStateBase Session => inner.Session;
-            public override HttpRequestBase Request => inner.Request;
-            public override HttpResponseBase Response => inner.Response;
-            public override System.Collections.IDictionary Items => inner.Items;
-            public override System.Security.Principal.IPrincipal User { get => inner.User; set { } }
-            public override object GetService(Type serviceType) => serviceType == typeof(HttpApplication) ? app : null;
         }
     }
 }

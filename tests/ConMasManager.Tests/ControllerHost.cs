@@ -54,6 +54,7 @@ namespace ConMasManager.Tests
             public override HttpResponseBase Response => response;
             public override IDictionary Items => items;
             public override IPrincipal User { get => HttpContext.Current?.User; set { } }
+            public override HttpServerUtilityBase Server { get; } = new Server();
             // 画面が ConMasHttpContext に渡すアプリケーション: HttpContext.Current(ManagerDb.SignInWithRequest で要求を持つ)のもの
             public override object GetService(Type serviceType)
             {
@@ -99,16 +100,30 @@ namespace ConMasManager.Tests
             public override HttpBrowserCapabilitiesBase Browser { get; } = new HttpBrowserCapabilitiesWrapper(new HttpBrowserCapabilities { Capabilities = new Hashtable { { "browser", "Chrome" }, { "majorversion", "120" } } });
         }
 
-        /// <summary>送信されたファイル(名前・種類・中身)</summary>
+        /// <summary>要求に載せるファイル(Request.Files[0]、[1] …。名前は "0"、"1" …)</summary>
+        public static IDictionary<string, HttpPostedFileBase> Uploads(params HttpPostedFileBase[] files)
+        {
+            var uploads = new Dictionary<string, HttpPostedFileBase>();
+            for (int i = 0; i < files.Length; i++) uploads.Add(i.ToString(), files[i]);
+            return uploads;
+        }
+
+        /// <summary>送信されたファイル(名前・種類・中身。ASP.NET の入力ストリームのように、閉じても読み直せる)</summary>
         public class PostedFile : HttpPostedFileBase
         {
             private readonly byte[] content;
-            public PostedFile(string fileName, string contentType, byte[] content) { FileName = fileName; ContentType = contentType; this.content = content; InputStream = new MemoryStream(content); }
+            public PostedFile(string fileName, string contentType, byte[] content) { FileName = fileName; ContentType = contentType; this.content = content; InputStream = new KeptStream(content); }
             public override string FileName { get; }
             public override string ContentType { get; }
             public override int ContentLength => content.Length;
             public override Stream InputStream { get; }
             public override void SaveAs(string filename) => File.WriteAllBytes(filename, content);
+
+            private sealed class KeptStream : MemoryStream
+            {
+                public KeptStream(byte[] data) : base(data) { }
+                public override void Close() { Position = 0; }
+            }
         }
 
         private class Files : HttpFileCollectionBase
@@ -121,6 +136,13 @@ namespace ConMasManager.Tests
             public override int Count => files.Count;
             public override HttpPostedFileBase Get(string name) => this[name];
             public override HttpPostedFileBase Get(int index) => this[index];
+            public override IEnumerator GetEnumerator() => AllKeys.GetEnumerator();
+        }
+
+        /// <summary>Server.MapPath(シート保存などが使う)はテストの出力フォルダを返す</summary>
+        private class Server : HttpServerUtilityBase
+        {
+            public override string MapPath(string path) => AppDomain.CurrentDomain.BaseDirectory;
         }
 
         private class Response : HttpResponseBase

@@ -1,9 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
-using System.Security.Principal;
 using System.Text;
 using System.Web;
 using System.Web.Mvc;
@@ -80,7 +78,7 @@ namespace ConMasManager.Tests
 
         void Upload(string fileName, byte[] content, string fileType)
         {
-            var controller = WithFile(Controller(), fileName, content);
+            var controller = ControllerHost.Attach(new CustomMasterController(), null, session, ControllerHost.Uploads(new ControllerHost.PostedFile(fileName, "text/csv", content)));
             var model = (CustomMasterUploadModel)Assert.IsType<ViewResult>(controller.Upload(new CustomMasterUploadModel { FileType = fileType, EncodingType = "65001" })).Model;
             AssertNoError(controller);
             Assert.Null(model.FileError);
@@ -226,68 +224,6 @@ namespace ConMasManager.Tests
             Exec("UPDATE mst_group SET role_custom_table_read = 0 WHERE group_id = " + GroupId);
             var view = Assert.IsType<ViewResult>(Controller().Index(null, new CustomMasterIndexModel(), LabelList.ReportMode.ComMas));
             Assert.Equal("RoleError", view.ViewName);
-        }
-
-        /// <summary>要求にファイルを1つ付ける(ControllerHost の要求はファイルを持たない)</summary>
-        static T WithFile<T>(T controller, string name, byte[] content) where T : Controller
-        {
-            var context = controller.ControllerContext;
-            controller.ControllerContext = new ControllerContext(new FileContext(context.HttpContext, new PostedFile(name, content)), context.RouteData, controller);
-            return controller;
-        }
-
-        class FileContext : HttpContextBase
-        {
-            readonly HttpContextBase inner;
-            readonly HttpRequestBase request;
-            public FileContext(HttpContextBase inner, HttpPostedFileBase file) { this.inner = inner; request = new FileRequest(inner.Request, file); }
-            public override HttpSessionStateBase Session => inner.Session;
-            public override HttpRequestBase Request => request;
-            public override HttpResponseBase Response => inner.Response;
-            public override IDictionary Items => inner.Items;
-            public override IPrincipal User { get => inner.User; set { } }
-        }
-
-        class FileRequest : HttpRequestBase
-        {
-            readonly HttpRequestBase inner;
-            readonly Files files;
-            public FileRequest(HttpRequestBase inner, HttpPostedFileBase file) { this.inner = inner; files = new Files(file); }
-            public override HttpFileCollectionBase Files => files;
-            public override NameValueCollection Form => inner.Form;
-            public override NameValueCollection QueryString => inner.QueryString;
-            public override NameValueCollection Params => inner.Params;
-            public override string this[string key] => inner[key];
-            public override NameValueCollection Headers => inner.Headers;
-            public override HttpCookieCollection Cookies => inner.Cookies;
-            public override string UserHostName => inner.UserHostName;
-            public override string UserHostAddress => inner.UserHostAddress;
-            public override string HttpMethod => inner.HttpMethod;
-            public override string ApplicationPath => inner.ApplicationPath;
-            public override string AppRelativeCurrentExecutionFilePath => inner.AppRelativeCurrentExecutionFilePath;
-            public override string PathInfo => inner.PathInfo;
-            public override Uri Url => inner.Url;
-        }
-
-        class Files : HttpFileCollectionBase
-        {
-            readonly HttpPostedFileBase file;
-            public Files(HttpPostedFileBase file) { this.file = file; }
-            public override int Count => 1;
-            public override HttpPostedFileBase this[int index] => file;
-            public override HttpPostedFileBase this[string name] => file;
-            public override string[] AllKeys => new[] { "file" };
-        }
-
-        class PostedFile : HttpPostedFileBase
-        {
-            readonly string name;
-            readonly MemoryStream stream;
-            public PostedFile(string name, byte[] content) { this.name = name; stream = new MemoryStream(content); }
-            public override string FileName => name;
-            public override int ContentLength => (int)stream.Length;
-            public override Stream InputStream => stream;
-            public override string ContentType => "text/csv";
         }
     }
 }

@@ -1,11 +1,9 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Security.Principal;
 using System.Web;
 using System.Web.Mvc;
 using ConMasManager.Controllers;
@@ -141,7 +139,7 @@ namespace ConMasManager.Tests
             }
 
             // Details[POST] ボタン1 を画像ボタンにする
-            var controller = WithFile(Controller(), png);
+            var controller = ControllerHost.Attach(new CustomMenuController(), new NameValueCollection(), session, ControllerHost.Uploads(new ControllerHost.PostedFile("photo.png", null, png)));
             var saved = controller.Details(new CustomMenuModel { MenuMode = CustomMenuParameter.CustomMenuType.ButtonDetail, CustomId = customId,
                 CustomMenuSetting = new custom_menu_setting { custom_id = customId, custom_menu_id = 1, display_number = 1, menu_title = "photo", customize_type = 1, font_size = 20, device_type = 1, system_key1 = "1" } });
             AssertNoError(controller);
@@ -202,54 +200,6 @@ namespace ConMasManager.Tests
             var input = (CustomMenuInputModel)Assert.IsType<PartialViewResult>(Controller().Input(new CustomMenuInputModel { Menu = new custom_menu { menu_title = Title, layout_type = 6, ButtonCount = 2 } })).Model;
             Assert.False(string.IsNullOrEmpty(input.ErrorMessage));
             Assert.Null(CustomId());
-        }
-
-        /// <summary>要求に画像ファイルを1つ付ける(ControllerHost の要求はファイルを持たない)</summary>
-        static CustomMenuController WithFile(CustomMenuController controller, byte[] content)
-        {
-            var context = controller.ControllerContext;
-            controller.ControllerContext = new ControllerContext(new FileContext(context.HttpContext, new PostedFile(content)), context.RouteData, controller);
-            return controller;
-        }
-
-        class FileContext : HttpContextBase
-        {
-            readonly HttpContextBase inner;
-            readonly HttpRequestBase request;
-            public FileContext(HttpContextBase inner, HttpPostedFileBase file) { this.inner = inner; request = new FileRequest(inner.Request, file); }
-            public override HttpSessionStateBase Session => inner.Session;
-            public override HttpRequestBase Request => request;
-            public override HttpResponseBase Response => inner.Response;
-            public override IDictionary Items => inner.Items;
-            public override IPrincipal User { get => inner.User; set { } }
-        }
-
-        class FileRequest : HttpRequestBase
-        {
-            readonly HttpRequestBase inner;
-            readonly Files files;
-            public FileRequest(HttpRequestBase inner, HttpPostedFileBase file) { this.inner = inner; files = new Files(file); }
-            public override HttpFileCollectionBase Files => files;
-            public override NameValueCollection Form => inner.Form;
-            public override NameValueCollection QueryString => inner.QueryString;
-            public override string UserHostName => inner.UserHostName;
-        }
-
-        class Files : HttpFileCollectionBase
-        {
-            readonly HttpPostedFileBase file;
-            public Files(HttpPostedFileBase file) { this.file = file; }
-            public override int Count => 1;
-            public override HttpPostedFileBase this[int index] => file;
-        }
-
-        class PostedFile : HttpPostedFileBase
-        {
-            readonly MemoryStream stream;
-            public PostedFile(byte[] content) { stream = new MemoryStream(content); }
-            public override string FileName => "photo.png";
-            public override int ContentLength => (int)stream.Length;
-            public override Stream InputStream => stream;
         }
     }
 }

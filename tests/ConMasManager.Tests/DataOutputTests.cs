@@ -26,9 +26,7 @@ namespace ConMasManager.Tests
         public DataOutputTests()
         {
             ManagerDb.SignIn(UserId);
-            // ラベルの一覧は HttpContext.Current.Session も読む
-            System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(System.Web.HttpContext.Current, new System.Web.SessionState.HttpSessionStateContainer("test",
-                new System.Web.SessionState.SessionStateItemCollection(), new System.Web.HttpStaticObjectsCollection(), 20, true, System.Web.HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false));
+            ManagerDb.GiveSession();   // ラベルの一覧は HttpContext.Current.Session も読む
             cm.GetConnection().Open();
             Cleanup();
             Exec("INSERT INTO mst_user (user_id, password, user_name) VALUES (:u, 'pw', 'テスト')");

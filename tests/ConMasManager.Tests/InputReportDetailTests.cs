@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Mvc;
-using System.Web.SessionState;
 using System.Xml.Linq;
 using ConMasManager.Controllers;
 using ConMasManager.Models;
@@ -116,39 +115,13 @@ namespace ConMasManager.Tests
         private static void SignIn(string userId, bool withRequest = false)
         {
             if (withRequest) ManagerDb.SignInWithRequest(userId); else ManagerDb.SignIn(userId);
-            var session = new HttpSessionStateContainer("test", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true,
-                HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
-            SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, session);
+            ManagerDb.GiveSession();
         }
 
         /// <summary>画面が Ajax で呼ぶタブのコントローラ</summary>
         private static InputReportController Ajax()
         {
             return ControllerHost.Attach(new InputReportController(), new NameValueCollection { { "X-Requested-With", "XMLHttpRequest" } });
-        }
-
-        /// <summary>Server.MapPath を使う画面(シート保存)のため、ControllerHost の文脈に Server を足す</summary>
-        private static InputReportController WithServer(InputReportController controller)
-        {
-            controller.ControllerContext = new ControllerContext(new ServerContext(controller.HttpContext), controller.RouteData, controller);
-            return controller;
-        }
-
-        private class ServerContext : HttpContextBase
-        {
-            private readonly HttpContextBase inner;
-            public ServerContext(HttpContextBase inner) { this.inner = inner; }
-            public override HttpSessionStateBase Session => inner.Session;
-            public override HttpRequestBase Request => inner.Request;
-            public override HttpResponseBase Response => inner.Response;
-            public override System.Collections.IDictionary Items => inner.Items;
-            public override System.Security.Principal.IPrincipal User { get => inner.User; set { } }
-            public override HttpServerUtilityBase Server { get; } = new MapServer();
-        }
-
-        private class MapServer : HttpServerUtilityBase
-        {
-            public override string MapPath(string path) => AppDomain.CurrentDomain.BaseDirectory;
         }
 
         private static T ModelOf<T>(Controller controller, ActionResult result)
@@ -170,7 +143,7 @@ namespace ConMasManager.Tests
             model.rep_clusters.Single(c => c.cluster_id == 1).input_value = "23";
             var session = new ControllerHost.Session();
             session["URL_HOST"] = "http://127.0.0.1/ConMasManager/";
-            var post = WithServer(ControllerHost.Attach(new InputReportController(), new NameValueCollection { { "X-Requested-With", "XMLHttpRequest" } }, session));
+            var post = ControllerHost.Attach(new InputReportController(), new NameValueCollection { { "X-Requested-With", "XMLHttpRequest" } }, session);
             var redirect = Assert.IsType<RedirectToRouteResult>(post.EditSheet(model));
             Assert.False(redirect.RouteValues.ContainsKey("mode"), ((InputReportEditSheetModel)session["EditSheetErrorInfomation"])?.errorInfo?.ErrorMessage + ControllerHost.LoggedErrors());
 

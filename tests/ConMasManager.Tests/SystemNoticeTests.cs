@@ -255,25 +255,10 @@ namespace ConMasManager.Tests
             Assert.Equal("ReportId", sent.ParamContentDic["rep_top_id"]);
         }
 
-        /// <summary>
-        /// SignIn の利用者に要求と応答を持たせる(雛形の保存は HttpContext.Current.Request.UserHostName を読む)。
-        /// Mono は HttpRequest を作ると設定の読み先を Web アプリのものに切り替える(app.config が読めなくなる)ので、作った後で戻す
-        /// </summary>
-        private static void GiveTheContextARequest()
-        {
-            const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            var configSystem = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-            object appConfig = configSystem.GetValue(null);
-            var request = new System.Web.HttpRequest("", "http://127.0.0.1/ConMasManager/System", "");
-            configSystem.SetValue(null, appConfig);
-            typeof(System.Web.HttpContext).GetField("request", Hidden).SetValue(System.Web.HttpContext.Current, request);
-            typeof(System.Web.HttpContext).GetField("response", Hidden).SetValue(System.Web.HttpContext.Current, new System.Web.HttpResponse(TextWriter.Null));
-        }
-
         [Fact]
         public void AMailTemplateIsCreatedShownEditedAndDeletedWithThePlaceholdersOfItsQuery()
         {
-            GiveTheContextARequest();
+            ManagerDb.GiveRequest();   // 雛形の保存は HttpContext.Current.Request.UserHostName を読む
             var session = NewSession();
             var open = Screen(session);
             var form = ModelOf<SystemMailTemplateEditModel>(open.CreateMailTemplate("Complete"), open);

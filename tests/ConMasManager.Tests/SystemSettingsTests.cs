@@ -1,11 +1,8 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Security.Principal;
 using System.Web;
 using System.Web.Mvc;
 using System.Xml.Linq;
@@ -84,14 +81,13 @@ namespace ConMasManager.Tests
         {
             form = form ?? new NameValueCollection();
             form["X-Requested-With"] = "XMLHttpRequest";
-            var controller = ControllerHost.Attach(new SystemController(), form);
             if (files != null || apiQuery != null)
             {
+                // データ入出力の API 処理(Biz)は、画面が GetService で取る HttpApplication の本物の要求(クエリとファイル)を読む
                 files = files ?? new Dictionary<string, byte[]>();
-                var context = new FileContext(controller.HttpContext, files, Application(apiQuery, files));
-                controller.ControllerContext = new ControllerContext(context, new System.Web.Routing.RouteData(), controller);
+                ManagerDb.GiveRequest(apiQuery ?? "", files);
             }
-            return controller;
+            return ControllerHost.Attach(new SystemController(), form, null, files?.ToDictionary(f => f.Key, f => (HttpPostedFileBase)new ControllerHost.PostedFile(f.Key + ".bin", null, f.Value)));
         }
 
         private static string Errors(Controller controller)
@@ -485,31 +481,6 @@ namespace ConMasManager.Tests
             Assert.Equal("Error", Assert.IsType<ViewResult>(Controller().DataOutput()).ViewName);
         }
 
-        /// <summary>
-        /// データ入出力の API 処理(Biz)が読む本物の要求(クエリとファイル)を持つ HttpApplication(作業要求なしの HttpRequest にファイルを直接置く)。
-        /// Mono は最初の HttpRequest で設定の読み先を Web アプリのものに切り替える(app.config が読めなくなる)ので、読み先を戻す
-        /// </summary>
-        private static HttpApplication Application(string query, Dictionary<string, byte[]> files)
-        {
-            const BindingFlags Hidden = BindingFlags.Instance | BindingFlags.NonPublic;
-            FieldInfo configSystem = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
-            object appConfig = configSystem.GetValue(null);
-            var request = new HttpRequest("", "http://127.0.0.1/ConMasManager/System", query ?? "");
-            configSystem.SetValue(null, appConfig);
-            var collection = (HttpFileCollection)Activator.CreateInstance(typeof(HttpFileCollection), true);
-            foreach (var file in files)
-            {
-                var posted = Activator.CreateInstance(typeof(HttpPostedFile), Hidden, null, new object[] { file.Key, "text/csv", new MemoryStream(file.Value), 0L, (long)file.Value.Length }, null);
-                typeof(HttpFileCollection).GetMethod("AddFile", Hidden).Invoke(collection, new[] { file.Key, posted });
-            }
-            FieldInfo form = typeof(HttpRequest).GetField("form", Hidden);
-            form.SetValue(request, Activator.CreateInstance(form.FieldType, true));
-            typeof(HttpRequest).GetField("files", Hidden).SetValue(request, collection);
-            var application = new HttpApplication();
-            typeof(HttpApplication).GetField("context", Hidden).SetValue(application, new HttpContext(request, new HttpResponse(new StringWriter())));
-            return application;
-        }
-
         [Fact]
         public void DataInputRegistersTheUploadedCommonSettings()
         {
@@ -544,66 +515,6 @@ namespace ConMasManager.Tests
             var file = (FileContentResult)result;
             Assert.Equal("OutputGroup.csv", file.FileDownloadName);
             Assert.Contains("\"sysset\"", System.Text.Encoding.UTF8.GetString(file.FileContents));
-        }
-
-        /// <summary>要求にファイルを載せる(他はもとの要求のまま)</summary>
-        private class FileContext : HttpContextBase
-        {
-            private readonly HttpContextBase inner;
-            private readonly HttpRequestBase request;
-            private readonly HttpApplication application;
-            public FileContext(HttpContextBase inner, Dictionary<string, byte[]> files, HttpApplication application)
-            {
-                this.inner = inner;
-                this.application = application;
-                request = new FileRequest(inner.Request, new Files(files));
-            }
-            public override object GetService(Type serviceType) => serviceType == typeof(HttpApplication) ? application : null;
-            public override HttpSessionStateBase Session => inner.Session;
-            public override HttpRequestBase Request => request;
-            public override HttpResponseBase Response => inner.Response;
-            public override IDictionary Items => inner.Items;
-            public override IPrincipal User { get => inner.User; set { } }
-        }
-
-        private class FileRequest : HttpRequestBase
-        {
-            private readonly HttpRequestBase inner;
-            private readonly HttpFileCollectionBase files;
-            public FileRequest(HttpRequestBase inner, HttpFileCollectionBase files) { this.inner = inner; this.files = files; }
-            public override NameValueCollection Form => inner.Form;
-            public override NameValueCollection QueryString => inner.QueryString;
-            public override NameValueCollection Params => inner.Params;
-            public override string this[string key] => inner[key];
-            public override NameValueCollection Headers => inner.Headers;
-            public override HttpCookieCollection Cookies => inner.Cookies;
-            public override HttpFileCollectionBase Files => files;
-            public override string UserHostName => inner.UserHostName;
-            public override string HttpMethod => inner.HttpMethod;
-            public override string ApplicationPath => inner.ApplicationPath;
-            public override Uri Url => inner.Url;
-        }
-
-        private class Files : HttpFileCollectionBase
-        {
-            private readonly List<PostedFile> files;
-            public Files(Dictionary<string, byte[]> files) { this.files = files.Select(f => new PostedFile(f.Key, f.Value)).ToList(); }
-            public override int Count => files.Count;
-            public override HttpPostedFileBase this[int index] => files[index];
-            public override HttpPostedFileBase this[string name] => files.FirstOrDefault(f => f.Key == name);
-            public override string[] AllKeys => files.Select(f => f.Key).ToArray();
-            public override IEnumerator GetEnumerator() => AllKeys.GetEnumerator();
-        }
-
-        private class PostedFile : HttpPostedFileBase
-        {
-            public readonly string Key;
-            private readonly byte[] data;
-            public PostedFile(string key, byte[] data) { Key = key; this.data = data; }
-            public override string FileName => Key + ".bin";
-            public override int ContentLength => data.Length;
-            public override Stream InputStream => new MemoryStream(data);
-            public override void SaveAs(string filename) => File.WriteAllBytes(filename, data);
         }
     }
 }

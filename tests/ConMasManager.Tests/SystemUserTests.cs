@@ -1,10 +1,8 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
-using System.Security.Principal;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Mvc;
@@ -97,10 +95,7 @@ namespace ConMasManager.Tests
         private static SystemController Controller(ControllerHost.Session session = null, params HttpPostedFileBase[] files)
         {
             var form = new NameValueCollection { { "X-Requested-With", "XMLHttpRequest" } };
-            var controller = ControllerHost.Attach(new SystemController(), form, session);
-            var context = new UploadContext(controller.HttpContext, files);
-            controller.ControllerContext = new ControllerContext(context, controller.RouteData, controller);
-            return controller;
+            return ControllerHost.Attach(new SystemController(), form, session, ControllerHost.Uploads(files));
         }
 
         private mst_user SavedUser()
@@ -155,7 +150,7 @@ namespace ConMasManager.Tests
             Exec("INSERT INTO mst_user (user_id, password, user_name) VALUES (:t, 'pw', 'テスト')");
             var session = new ControllerHost.Session();
             var edit = new SystemUserEditModel { ActionCommonType = ModelBase.ActionConMasType.SaveType, mst_user = new mst_user { user_id = Target, user_name = "テスト" } };
-            var controller = Controller(session, new PostedFile(Png, "image/png"));
+            var controller = Controller(session, new ControllerHost.PostedFile("sign.png", "image/png", Png));
             var result = controller.EditUser(edit);
             Assert.True(controller.ModelState.IsValid, Errors(controller));
             Assert.IsType<RedirectToRouteResult>(result);
@@ -338,6 +333,16 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
+        public void SavesReturnToTheMenuTheyName()
+        {
+            // アップロード登録は act で、ライセンス適用・Webhook 保存は Manage / mode で戻り先のメニューを渡す
+            var index = Assert.IsType<SystemUserIndexModel>(Assert.IsType<ViewResult>(Controller().Index(new SystemUserIndexModel { act = "upload" })).Model);
+            Assert.Equal(SystemModel.Manage.upload, index.mode);
+            var back = Assert.IsType<RedirectToRouteResult>(Controller().Details(null, Manage: SystemModel.Manage.license));
+            Assert.Equal(SystemModel.Manage.license, back.RouteValues["mode"]);
+        }
+
+        [Fact]
         public void GoogleCredentialSettingShowsTheEnabledServiceAccount()
         {
             Exec("CREATE TEMP TABLE sysu_google AS SELECT * FROM mst_google_credential");
@@ -377,70 +382,6 @@ namespace ConMasManager.Tests
             public readonly SystemRepository Repository;
             public SystemRepositoryScope() { Connection.GetConnection().Open(); Repository = new SystemRepository(Connection); }
             public void Dispose() { Connection.Dispose(); }
-        }
-
-        /// <summary>アップロードするファイル(ASP.NET の入力ストリームのように、閉じても読み直せる)</summary>
-        private sealed class PostedFile : HttpPostedFileBase
-        {
-            private readonly Stream stream;
-            private readonly string type;
-            public PostedFile(byte[] data, string type) { stream = new KeptStream(data); this.type = type; }
-            public override int ContentLength => (int)stream.Length;
-            public override string ContentType => type;
-            public override string FileName => "sign.png";
-            public override Stream InputStream => stream;
-
-            private sealed class KeptStream : MemoryStream
-            {
-                public KeptStream(byte[] data) : base(data) { }
-                public override void Close() { Position = 0; }
-            }
-        }
-
-        private sealed class Files : HttpFileCollectionBase
-        {
-            private readonly HttpPostedFileBase[] files;
-            public Files(HttpPostedFileBase[] files) { this.files = files; }
-            public override int Count => files.Length;
-            public override HttpPostedFileBase this[int index] => files[index];
-            public override HttpPostedFileBase this[string name] => files[int.Parse(name)];
-            public override string[] AllKeys => files.Select((f, i) => i.ToString()).ToArray();
-            public override IEnumerator GetEnumerator() => AllKeys.GetEnumerator();
-        }
-
-        /// <summary>ControllerHost の要求に、アップロードされたファイルを足す</summary>
-        private sealed class UploadContext : HttpContextBase
-        {
-            private readonly HttpContextBase inner;
-            private readonly HttpRequestBase request;
-            public UploadContext(HttpContextBase inner, HttpPostedFileBase[] files) { this.inner = inner; request = new UploadRequest(inner.Request, new Files(files)); }
-            public override HttpSessionStateBase Session => inner.Session;
-            public override HttpRequestBase Request => request;
-            public override HttpResponseBase Response => inner.Response;
-            public override IDictionary Items => inner.Items;
-            public override IPrincipal User { get => inner.User; set { } }
-        }
-
-        private sealed class UploadRequest : HttpRequestBase
-        {
-            private readonly HttpRequestBase inner;
-            private readonly HttpFileCollectionBase files;
-            public UploadRequest(HttpRequestBase inner, HttpFileCollectionBase files) { this.inner = inner; this.files = files; }
-            public override HttpFileCollectionBase Files => files;
-            public override NameValueCollection Form => inner.Form;
-            public override NameValueCollection QueryString => inner.QueryString;
-            public override NameValueCollection Params => inner.Params;
-            public override string this[string key] => inner[key];
-            public override NameValueCollection Headers => inner.Headers;
-            public override HttpCookieCollection Cookies => inner.Cookies;
-            public override string UserHostName => inner.UserHostName;
-            public override string UserHostAddress => inner.UserHostAddress;
-            public override string HttpMethod => inner.HttpMethod;
-            public override string ApplicationPath => inner.ApplicationPath;
-            public override string AppRelativeCurrentExecutionFilePath => inner.AppRelativeCurrentExecutionFilePath;
-            public override string PathInfo => inner.PathInfo;
-            public override Uri Url => inner.Url;
-            public override bool IsLocal => inner.IsLocal;
         }
     }
 }
