@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Web.Mvc;
 using System.Xml.Linq;
 using ConMasManager.Controllers;
@@ -71,18 +70,7 @@ namespace ConMasManager.Tests
             Exec("DELETE FROM mst_user WHERE user_id = :u");
         }
 
-        private void Exec(string sql)
-        {
-            using (var cmd = DbFactory.CreateCommand())
-            {
-                cmd.Connection = cm.GetConnection();
-                cmd.CommandText = sql;
-                if (Regex.IsMatch(sql, ":t\\b")) cmd.Parameters.Add(DbFactory.CreateParameter("t", TopId));
-                if (sql.Contains(":tp")) cmd.Parameters.Add(DbFactory.CreateParameter("tp", TopId.ToString()));
-                if (sql.Contains(":u")) cmd.Parameters.Add(DbFactory.CreateParameter("u", UserId));
-                cmd.ExecuteNonQuery();
-            }
-        }
+        private void Exec(string sql) => ManagerDb.Exec(cm, sql, TopId, UserId);
 
         private DataOutputController Controller() => ControllerHost.Attach(new DataOutputController(), new NameValueCollection(), session);
 

@@ -87,18 +87,7 @@ namespace ConMasManager.Tests
             Exec("DELETE FROM mst_user WHERE user_id IN (:u, '" + Guest + "')");
         }
 
-        private void Exec(string sql)
-        {
-            using (var cmd = DbFactory.CreateCommand())
-            {
-                cmd.Connection = cm.GetConnection();
-                cmd.CommandText = sql;
-                if (Regex.IsMatch(sql, ":t\\b")) cmd.Parameters.Add(DbFactory.CreateParameter("t", TopId));
-                if (sql.Contains(":tp")) cmd.Parameters.Add(DbFactory.CreateParameter("tp", TopId.ToString()));
-                if (sql.Contains(":u")) cmd.Parameters.Add(DbFactory.CreateParameter("u", UserId));
-                cmd.ExecuteNonQuery();
-            }
-        }
+        private void Exec(string sql) => ManagerDb.Exec(cm, sql, TopId, UserId);
 
         private object Scalar(string sql)
         {

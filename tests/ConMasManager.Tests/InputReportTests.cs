@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using System.Web.Mvc;
 using ConMasManager.Controllers;
@@ -98,18 +97,7 @@ namespace ConMasManager.Tests
             Exec("UPDATE mst_group SET role_rep_update_manager = 1, role_rep_delete_manager = 1 WHERE group_id = :t");
         }
 
-        private void Exec(string sql)
-        {
-            using (var cmd = DbFactory.CreateCommand())
-            {
-                cmd.Connection = cm.GetConnection();
-                cmd.CommandText = sql;
-                if (Regex.IsMatch(sql, ":t\\b")) cmd.Parameters.Add(DbFactory.CreateParameter("t", TopId));
-                if (sql.Contains(":tp")) cmd.Parameters.Add(DbFactory.CreateParameter("tp", TopId.ToString()));
-                if (sql.Contains(":u")) cmd.Parameters.Add(DbFactory.CreateParameter("u", UserId));
-                cmd.ExecuteNonQuery();
-            }
-        }
+        private void Exec(string sql) => ManagerDb.Exec(cm, sql, TopId, UserId);
 
         // 一覧(IndexList)は Ajax でだけ返る: 画面と同じく X-Requested-With を付けて送る
         private static System.Collections.Specialized.NameValueCollection Ajax(params string[] pairs)

@@ -101,5 +101,21 @@ namespace ConMasManager.Tests
         {
             HttpContext.Current = null;
         }
+
+        /// <summary>
+        /// テストの行を書く SQL を実行する: :t は帳票・様式・グループの ID(数値)、:tp はその文字列(グループのパス)、:u は利用者 ID。
+        /// </summary>
+        public static void Exec(Wellarix.Standard.Db.ConnectionManager cm, string sql, int topId, string userId)
+        {
+            using (var cmd = Wellarix.Standard.Db.DbFactory.CreateCommand())
+            {
+                cmd.Connection = cm.GetConnection();
+                cmd.CommandText = sql;
+                if (System.Text.RegularExpressions.Regex.IsMatch(sql, ":t\\b")) cmd.Parameters.Add(Wellarix.Standard.Db.DbFactory.CreateParameter("t", topId));
+                if (sql.Contains(":tp")) cmd.Parameters.Add(Wellarix.Standard.Db.DbFactory.CreateParameter("tp", topId.ToString()));
+                if (sql.Contains(":u")) cmd.Parameters.Add(Wellarix.Standard.Db.DbFactory.CreateParameter("u", userId));
+                cmd.ExecuteNonQuery();
+            }
+        }
     }
 }
