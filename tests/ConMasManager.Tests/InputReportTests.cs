@@ -15,7 +15,7 @@ namespace ConMasManager.Tests
     /// <summary>
     /// 入力帳票画面(InputReportController)が呼ぶ InputReportRepository と ReportCopy を CI のデータベースで動かす(ライセンス確認の後ろ)。
     /// </summary>
-    public class InputReportTests : IDisposable
+    public partial class InputReportTests : IDisposable
     {
         private const int TopId = 990161;
         private const string UserId = "irtest";
@@ -70,6 +70,7 @@ namespace ConMasManager.Tests
             Exec("DELETE FROM rep_cluster_role WHERE rep_sheet_id = :t");
             Exec("DELETE FROM rep_label WHERE rep_top_id = :t");
             Exec("DELETE FROM rep_lock WHERE rep_top_id = :t");
+            Exec("DELETE FROM data_output_layout WHERE def_top_org = :t");
             Exec("DELETE FROM mst_label_rep WHERE mst_label_id = :t OR label_name = 'irtest 990161'");
             Exec("DELETE FROM mst_group_affiation WHERE user_id = :u");
             Exec("DELETE FROM mst_group WHERE group_id = :t");

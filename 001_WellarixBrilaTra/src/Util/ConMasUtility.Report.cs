@@ -374,8 +374,9 @@ namespace Wellarix.BrilaTra.Util
         }
 
         /// <summary>
-        /// 外部連携(自動出力レイアウトの interface name="AWFM" enable="true")の出力フォルダに、
-        /// 帳票のCSV(csvFolder)と出力済みのPDF(pdfFolder)を書き出します。
+        /// 外部連携(自動出力レイアウトの interface name="AWFM" enable="true")の連携ファイルを出力します。
+        /// 帳票のPDFとそのCSV(PDFと同じ場所の &lt;PDF名&gt;_dataoutput.csv)を出力先に書き、interface 要素を name="DW" にして
+        /// variables の pdfpath・repTopId を入れたものを interface\report\DW\pool\ に置きます(DocuWorks 変換・共有フォルダへの移送は ConMasCreateDW)。
         /// </summary>
         /// <param name="writer">帳票出力(DateFormat・WithHeader を設定済み)</param>
         /// <param name="xLayout">自動出力レイアウト(conmas または interfaces 要素)</param>
@@ -388,20 +389,22 @@ namespace Wellarix.BrilaTra.Util
                 .FirstOrDefault(x => (string)x.Attribute("name") == "AWFM" && ((string)x.Attribute("enable") ?? string.Empty).ToLower() == "true");
             if (xInterface == null) return;
 
-            writer.SetBaseSetting(repTopId, false);
-            string csvFolder = (string)xInterface.Element("csvFolder");
-            if (!string.IsNullOrEmpty(csvFolder))
+            writer.SetBaseSetting(repTopId, true);
+            string pdfPath = writer.FileNameBase + ".pdf";
+            using (var pdfEditor = new Wellarix.BrilaTra.Common.PdfEditor(repTopId, connectionManager, writer.Locale, writer.UserId))
             {
-                writer.WriteCsv(repTopId, false);
-                System.IO.Directory.CreateDirectory(csvFolder);
-                System.IO.File.WriteAllBytes(System.IO.Path.Combine(csvFolder, string.Format("{0}_{1}.csv", repTopId, writer.BaseFile)), writer.CsvBinary);
+                pdfEditor.EditPdfFull(true);
+                File.Copy(pdfEditor.GetTempFilePath(), pdfPath, true);
             }
-            string pdfFolder = (string)xInterface.Element("pdfFolder");
-            if (!string.IsNullOrEmpty(pdfFolder) && !string.IsNullOrEmpty(writer.PdfDownLoadPath) && System.IO.File.Exists(writer.PdfDownLoadPath))
-            {
-                System.IO.Directory.CreateDirectory(pdfFolder);
-                System.IO.File.Copy(writer.PdfDownLoadPath, System.IO.Path.Combine(pdfFolder, System.IO.Path.GetFileName(writer.PdfDownLoadPath)), true);
-            }
+            writer.WriteCsv(repTopId, false);
+            File.WriteAllBytes(pdfPath.Replace(".pdf", "_dataoutput.csv"), writer.CsvBinary);
+
+            // 連携ファイル名は作成日時から(ConMasCreateDW は名前順 = 日時順に処理する)
+            XElement xPool = new XElement(xInterface);
+            xPool.SetAttributeValue("name", "DW");
+            xPool.Element("variables").SetElementValue("pdfpath", pdfPath);
+            xPool.Element("variables").SetElementValue("repTopId", repTopId);
+            WriteOtherFolder(@"interface\report\DW\pool", string.Format("{0}_{1}.xml", DateTime.Now.ToString("yyyyMMddHHmmssfff"), repTopId), xPool.ToString());
         }
     
     }
