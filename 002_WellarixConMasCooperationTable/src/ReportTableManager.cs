@@ -122,6 +122,66 @@ namespace Wellarix.ConMasCooperationTable
         }
 
         /// <summary>
+        /// 帳票の詳細データを連動テーブルに登録する(帳票の以前の行は置き換える)。呼び出し元のコマンド(トランザクション)で実行する
+        /// </summary>
+        /// <param name="repTopId">帳票ID</param>
+        /// <param name="command">コマンド</param>
+        public void ExecuteReport(int repTopId, DbCommand command)
+        {
+            try
+            {
+                command.CommandType = CommandType.Text;
+                command.CommandText = "SELECT xml_data FROM rep_top WHERE rep_top_id = :rep_top_id";
+                command.Parameters.Clear();
+                command.Parameters.Add(DbFactory.CreateParameter("rep_top_id", repTopId));
+                XElement xRep;
+                using (DataSet ds = CommandUtility.GetDataSet(command))
+                {
+                    xRep = XElement.Parse(ds.Tables[0].Rows[0]["xml_data"].ToString());
+                }
+                // 対象の帳票種別でなければ何もしない
+                if (!IsCustomCheck(xRep))
+                {
+                    return;
+                }
+                var tables = InitializeReportTables(xRep);
+                foreach (var detailNo in tables.DetailNos)
+                {
+                    var headerValues = InitializeHeaderFields().LoadData(xRep, FieldTargetType.Header, detailNo).Values;
+                    var detailValues = InitializeDetailFields().LoadData(xRep, FieldTargetType.Detail, detailNo).Values;
+                    command.Parameters.Clear();
+                    command.CommandText = string.Format("DELETE FROM {0} WHERE rep_top_id = :rep_top_id", tables.GetTableName(detailNo));
+                    command.Parameters.Add(DbFactory.CreateParameter("rep_top_id", repTopId));
+                    command.ExecuteNonQuery();
+
+                    // 詳細の行ごとに、ヘッダー項目と行の項目を1行で登録する
+                    foreach (var row in detailValues.GroupBy(v => v.RowNo))
+                    {
+                        var values = headerValues.Concat(row).ToList();
+                        command.Parameters.Clear();
+                        command.CommandText = string.Format(CreateInsertDetailSQL(), tables.GetTableName(detailNo),
+                            string.Concat(values.Select(v => " , " + v.Field.GetFieldName())),
+                            string.Concat(values.Select((v, i) => string.Format(" , :value{0}", i))));
+                        command.Parameters.Add(DbFactory.CreateParameter("rep_top_id", repTopId));
+                        command.Parameters.Add(DbFactory.CreateParameter("rep_row_no", row.Key));
+                        for (int i = 0; i < values.Count; i++)
+                        {
+                            command.Parameters.Add(DbFactory.CreateParameter("value" + i, GetColumnValue(values[i].Field.FieldType, values[i].Value)));
+                        }
+                        AddCustomDetailsParameter(command, new DetailRow { RowName = row.First().RowName });
+                        command.ExecuteNonQuery();
+                    }
+                }
+                command.Parameters.Clear();
+            }
+            catch (Exception ex)
+            {
+                Global.logger.Error(command.CommandText, ex);
+                throw;
+            }
+        }
+
+        /// <summary>
         /// パーツ定義のカラムを生成
         /// </summary>
         protected virtual XElement CreateDefField(DetailField field)
@@ -156,6 +216,20 @@ namespace Wellarix.ConMasCooperationTable
                 case "D": return "timestamp without time zone";
                 case "I": return "interval";
                 default: return "text";
+            }
+        }
+
+        /// <summary>
+        /// 値をカラムの型(N:数値 D:日時 I:時間 それ以外:テキスト)にする。変換できない値はnull
+        /// </summary>
+        public static object GetColumnValue(string fieldType, string value)
+        {
+            switch (fieldType)
+            {
+                case "N": return decimal.TryParse(value, out decimal number) ? (object)number : DBNull.Value;
+                case "D": return DateTime.TryParse(value, out DateTime date) ? (object)date : DBNull.Value;
+                case "I": return TimeSpan.TryParse(value, out TimeSpan time) ? (object)time : DBNull.Value;
+                default: return value;
             }
         }
 

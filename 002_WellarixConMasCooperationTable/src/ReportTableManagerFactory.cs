@@ -56,7 +56,7 @@ namespace Wellarix.ConMasCooperationTable
             }
             using (DbCommand command = DbFactory.CreateCommand())
             {
-                connectionManager.GetConnection().Open();
+                if (connectionManager.GetConnection().State != System.Data.ConnectionState.Open) connectionManager.GetConnection().Open();
                 command.Connection = connectionManager.GetConnection();
                 // For type "rep" this reads xml_data from rep_top where rep_top_id = :rep_top_id.
                 command.CommandText = command.CommandText = $"SELECT xml_data FROM {type}_top WHERE {type}_top_id = :{type}_top_id";
