@@ -1,9 +1,11 @@
 -- システム設定画面(共通設定・アップロード・データ入出力・ロック管理・ログ・連携設定)が読む共通設定の初期値
 -- VIRTUAL_DIRECTORY: アップロード(参照ファイル)の保存先フォルダとその URL(保存先は設置ごとに共通設定画面で設定する)
+-- PDF_BASE_FONT/FONT_FILE: 帳票PDFに文字を描くフォントファイル(PdfEditor、埋め込み。.ttc は「ファイル,番号」)
 INSERT INTO mst_common (com_key, com_index, com_name, com_value, sys_regist_user, sys_update_user)
 SELECT v.k, v.i, v.n, v.val, 'system', 'system'
 FROM (VALUES ('VIRTUAL_DIRECTORY', 1, 'REFERENCE_PHYSICAL', ''),
-             ('VIRTUAL_DIRECTORY', 2, 'REFERENCE_VIRTUAL', '/reference/')) AS v(k, i, n, val)
+             ('VIRTUAL_DIRECTORY', 2, 'REFERENCE_VIRTUAL', '/reference/'),
+             ('PDF_BASE_FONT', 1, 'FONT_FILE', '/usr/share/fonts/opentype/ipafont-gothic/ipag.ttf')) AS v(k, i, n, val)
 WHERE NOT EXISTS (SELECT 1 FROM mst_common m WHERE m.com_key = v.k AND m.com_name = v.n);
 
 -- データ入力画面の初期値(入力種別・ファイル形式)、ロック管理画面の公開状態の初期値(-1: すべて)、

@@ -93,6 +93,14 @@ namespace Masters.Tests
             Assert.Equal(new[] { 0 }, Codes(result));
             Assert.Equal(1L, db.Scalar("SELECT COUNT(*) FROM mst_label_def WHERE label_name = :p0", key + "D"));
         }
+
+        [Fact]
+        public void ReportLabelMasterSys_takes_a_csv_of_the_seven_required_columns()
+        {
+            var result = db.Biz<ReportLabelMasterBizSys>().Regist(db.Context("type=csv&encoding=65001&systemKey=1", $"\"A\",\"\",\"\",\"{db.User}7\",\"1\",\"\",\"1\"\r\n"));
+            Assert.Equal(new[] { 0 }, Codes(result));
+            Assert.Equal(1L, db.Scalar("SELECT COUNT(*) FROM mst_label_rep WHERE label_name = :p0", db.User + "7"));
+        }
     }
 
     static class ObjectExtensions

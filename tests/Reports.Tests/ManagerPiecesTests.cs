@@ -76,9 +76,9 @@ namespace Reports.Tests
             var editor = new PdfEditor(db.Cm, "ja", db.User, 1, db.TopId) { ClusterId = 2 };
             var reader = new PdfReader(editor.EditPdfSheet(1));
             Assert.Equal(1, reader.NumberOfPages);
-            string content = Encoding.ASCII.GetString(reader.GetPageContent(1));
-            Assert.Contains("(OK2)", content);
-            Assert.DoesNotContain("(OK1)", content);
+            string content = ReportPdfTests.PageText(reader, 1);
+            Assert.Contains("OK2", content);
+            Assert.DoesNotContain("OK1", content);
         }
 
         [Fact]

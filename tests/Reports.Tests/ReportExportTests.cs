@@ -89,5 +89,14 @@ namespace Reports.Tests
             db.Exec("UPDATE rep_schedule SET finish_status = 1 WHERE rep_top_id = :t");
             Assert.DoesNotContain(list("fromDate=2031/05/11").Descendants("repTopId"), e => e.Value == db.TopId.ToString());
         }
+
+        [Fact]
+        public void GeneralProcessReachesTheDownloadList()
+        {
+            var page = db.Page("target=Schedule&process=ReportListForDownload");
+            var api = Wellarix.BrilaTra.API.Biz.Api.Create(page.Request, db.Cm, page.AuthManager);
+            Assert.False(api.Validate().HasError);
+            Assert.Equal("0", XElement.Parse(((Wellarix.BrilaTra.API.Biz.ResultXml)api.Execute()).ResponseBody).Element("error").Element("code").Value);
+        }
     }
 }

@@ -155,9 +155,10 @@ namespace Wellarix.BrilaTra.Common
             return data;
         }
 
-        /// <summary>ログを1行登録します(端末名は mst_terminal から)。</summary>
+        /// <summary>ログを1行登録します(端末名は mst_terminal から)。コネクションが無い(ページが接続前に終わった)ときは記録しません。</summary>
         private void Insert(OperationLogData data)
         {
+            if (cm == null) return;
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 command.Connection = cm.GetConnection();

@@ -36,6 +36,8 @@ namespace Wellarix.BrilaTra.Common
                         Image image = background != null && background.Length > 0 ? Image.GetInstance(background) : null;
                         doc.SetPageSize(image != null ? new Rectangle(image.Width, image.Height) : PageSize.A4);
                         if (!opened) { doc.Open(); opened = true; } else doc.NewPage();
+                        // 背景も枠線もないシートも1ページとして残す(iText は何も描かないページを捨てる)
+                        writer.PageEmpty = false;
                         Rectangle page = doc.PageSize;
                         PdfContentByte cb = writer.DirectContent;
                         if (image != null)

@@ -39,7 +39,7 @@ namespace Wellarix.BrilaTra.Common
                         image.SetAbsolutePosition(0, 0);
                         cb.AddImage(image);
                     }
-                    BaseFont baseFont = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.WINANSI, false);
+                    BaseFont baseFont = CreateBaseFont();
                     if (sheets.Rows.Count > 0)
                     {
                         foreach (DataRow cluster in Select(@"SELECT cluster_id, left_position, top_position, right_position, bottom_position, input_value, display_value, image_file

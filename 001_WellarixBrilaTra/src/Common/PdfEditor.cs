@@ -5,6 +5,7 @@ using System.Data.Common;
 using System.IO;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
+using Wellarix.BrilaTra.Util;
 using Wellarix.Standard.Db;
 
 namespace Wellarix.BrilaTra.Common
@@ -52,7 +53,7 @@ namespace Wellarix.BrilaTra.Common
             using (var doc = new Document(PageSize.A4, 0f, 0f, 0f, 0f))
             {
                 PdfWriter writer = PdfWriter.GetInstance(doc, stream);
-                var font = new Font(BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.WINANSI, false), 10f);
+                var font = new Font(CreateBaseFont(), 10f);
                 bool opened = false;
                 foreach (DataRow sheet in sheets.Rows)
                 {
@@ -152,6 +153,14 @@ namespace Wellarix.BrilaTra.Common
                 command.Parameters.Add(DbFactory.CreateParameter("id", repTopId));
                 command.ExecuteNonQuery();
             }
+        }
+
+        /// <summary>
+        /// 文字を描くフォント(共通設定 PDF_BASE_FONT/FONT_FILE のフォントファイル、日本語も描けるよう埋め込み)
+        /// </summary>
+        private BaseFont CreateBaseFont()
+        {
+            return BaseFont.CreateFont(ConMasUtility.GetMstCommonValue(cm, "PDF_BASE_FONT", "FONT_FILE"), BaseFont.IDENTITY_H, BaseFont.EMBEDDED);
         }
 
         private DataTable Select(string sql, int id)

@@ -994,9 +994,12 @@ namespace Wellarix.BrilaTra.Biz.API
 
 
                 // システムキー
-                CheckString(Fields.systemKey.ToString(), UploadedFields[(int)Fields.systemKey], false, DbAction);
-                if (this.ErrorCode != 0) return false;
-                if (!IsIgnore(UploadedFields[(int)Fields.systemKey])) SystemKey = UploadedFields[(int)Fields.systemKey];
+                if (UploadedFields.Count > (int)Fields.systemKey)
+                {
+                    CheckString(Fields.systemKey.ToString(), UploadedFields[(int)Fields.systemKey], false, DbAction);
+                    if (this.ErrorCode != 0) return false;
+                    if (!IsIgnore(UploadedFields[(int)Fields.systemKey])) SystemKey = UploadedFields[(int)Fields.systemKey];
+                }
 
 
                 return true;

@@ -24,6 +24,14 @@ namespace Wellarix.BrilaTra.API.Biz.Schedule
         {
         }
 
+        /// <summary>
+        /// 汎用API(GeneralProcess の target=Schedule&amp;process=ReportListForDownload)から生成されます。
+        /// </summary>
+        public ReportListForDownload(HttpRequest request, ConnectionManager connectionManager, BaseAuthManager authManager)
+            : this(request, connectionManager, authManager, null)
+        {
+        }
+
         public override ValidationResult Validate()
         {
             var validator = new RequestParameterValidator(request);
