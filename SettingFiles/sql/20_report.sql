@@ -165,7 +165,7 @@ CREATE TABLE rep_schedule
 (
     schedule_id integer NOT NULL DEFAULT nextval('rep_schedule_schedule_id_seq'), rep_top_id integer, task_id integer,
     order_comment text, work_comment text, start_date date, end_date date, start_time text, end_time text,
-    finish_status numeric(1,0) DEFAULT 0,
+    finish_status numeric(1,0) DEFAULT 0, task_name text, report_type numeric(1,0),
     sys_regist_term text, sys_regist_user text, sys_regist_time timestamp without time zone,
     sys_update_term text, sys_update_user text, sys_update_time timestamp without time zone,
     CONSTRAINT rep_schedule_pkey PRIMARY KEY (schedule_id)

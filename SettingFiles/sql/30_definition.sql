@@ -102,6 +102,7 @@ ALTER TABLE def_top ADD COLUMN IF NOT EXISTS required_check_mode numeric(2,0);
 ALTER TABLE def_top ADD COLUMN IF NOT EXISTS required_save_mode numeric(2,0);
 ALTER TABLE def_top ADD COLUMN IF NOT EXISTS designer_version text;
 ALTER TABLE def_top ADD COLUMN IF NOT EXISTS designer_display_version text;
+ALTER TABLE def_top ADD COLUMN IF NOT EXISTS update_definition_app text;
 ALTER TABLE def_top ADD COLUMN IF NOT EXISTS auto_numbering_rev_no integer;
 ALTER TABLE def_top ADD COLUMN IF NOT EXISTS work_report_type numeric(2,0);ALTER TABLE def_top ADD COLUMN IF NOT EXISTS workflow_lock numeric(1,0) DEFAULT 0;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 using System.Security.Principal;
 using System.Web;
@@ -39,6 +40,22 @@ namespace ConMasManager.Tests
             controller.ControllerContext = new ControllerContext(context, new RouteData(), controller);
             controller.Url = new UrlHelper(new RequestContext(context, new RouteData()), new RouteCollection());
             return controller;
+        }
+
+        /// <summary>
+        /// 画面のフォーム(Attach の form: 項目名→値)を送る: サイトと同じく MVC のモデルバインダー(DefaultModelBinder と検証)で
+        /// アクションの引数を作って呼ぶ。post が false ならリンク(GET)。フィルタは通らない。
+        /// </summary>
+        public static ActionResult Submit(Controller controller, string action, bool post = true)
+        {
+            ((Request)controller.Request).Method = post ? "POST" : "GET";
+            controller.ValueProvider = new NameValueCollectionValueProvider(controller.Request.Form, CultureInfo.CurrentCulture);
+            return new Invoker().Invoke(controller.ControllerContext, new ReflectedControllerDescriptor(controller.GetType()).FindAction(controller.ControllerContext, action));
+        }
+
+        private class Invoker : ControllerActionInvoker
+        {
+            public ActionResult Invoke(ControllerContext context, ActionDescriptor action) => InvokeActionMethod(context, action, GetParameterValues(context, action));
         }
 
         private class Context : HttpContextBase
@@ -91,7 +108,8 @@ namespace ConMasManager.Tests
             public override HttpFileCollectionBase Files => files;
             public override string UserHostName => "127.0.0.1";
             public override string UserHostAddress => "127.0.0.1";
-            public override string HttpMethod => "POST";
+            public string Method = "POST";
+            public override string HttpMethod => Method;
             public override string ApplicationPath => "/ConMasManager";
             public override string AppRelativeCurrentExecutionFilePath => "~/";
             public override string PathInfo => "";

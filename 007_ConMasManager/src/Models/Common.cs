@@ -29,8 +29,8 @@ namespace ConMasManager.Models
         /// <summary>Web.config の接続文字列名</summary>
         public const string DB_CONNECTION_NAME = "db";
 
-        /// <summary>ルート（グループ・ラベル階層の最上位）</summary>
-        public const int PATH_ROOT = 0;
+        /// <summary>ルート（グループ・ラベル階層の最上位）。新しいラベルの ID(0)とは別の値</summary>
+        public const int PATH_ROOT = -1;
 
         /// <summary>ID/名称パスの区切り文字</summary>
         public const string PATH_SEPARATE = "/";

@@ -549,7 +549,7 @@ namespace ConMasManager.Models
                 cmd.Connection = this.cm.GetConnection();
                 cmd.CommandText = "SELECT COUNT(1) FROM " + GetRoleTableName(mode) + " WHERE mst_label_id = :mst_label_id";
                 cmd.Parameters.Add(DbFactory.CreateParameter("mst_label_id", id));
-                return Convert.ToInt32(cmd.ExecuteScalar()) == 0;
+                return Convert.ToInt32(CommandUtility.GetDataSet(cmd).Tables[0].Rows[0][0]) == 0;
             }
         }
 

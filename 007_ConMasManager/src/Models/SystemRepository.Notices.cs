@@ -129,7 +129,8 @@ namespace ConMasManager.Models
             SetElement(xml, "server", b.server);
             SetElement(xml, "port", b.port);
             SetElement(xml, "user", b.user);
-            SetElement(xml, "pass", b.pass);
+            // 新しいパスワードが入力されたときだけ置き換える(空なら画面が hidden で持ち回った保存済みのもの)
+            SetElement(xml, "pass", string.IsNullOrEmpty(model.new_pass) ? b.pass : model.new_pass);
             SetElement(xml, "ssl", b.ssl.ToString());
             SetElement(xml, "useOAuth", b.UseOAuth.ToString());
             SetElement(xml, "oauthProvider", b.OAuthProvider);
