@@ -78,6 +78,63 @@ namespace LibConMas.Tests
         }
 
         [Fact]
+        public void NewProfile_DatabaseSetUpInTheUserConfigFolder()
+        {
+            // As the designer starts on a new profile: the database folder is the user config folder,
+            // NeedSetup (no valid database there) makes the start run Setup, then the list opens.
+            global::LibConMas.LibConMas.BaseDirectory = work;
+            var config = LibConMasConfig.Instance;
+            config.DatabaseDirectory = global::LibConMas.LibConMas.UserConfigDirectory;
+            try
+            {
+                using (var db = new ImageDb.ImageDb()) Assert.False(db.IsValid());
+                ImageDb.ImageDb.Setup();
+                Assert.True(File.Exists(Path.Combine(work, "WELLARIX", "ConMasDesigner", ImageDb.ImageDb.SqliteFileName)));
+                using (var db = new ImageDb.ImageDb())
+                {
+                    Assert.True(db.IsValid());
+                    var list = new System.Collections.Generic.List<BlankReport>();
+                    db.GetBlankReportList(list);
+                    Assert.Contains(list, b => b.Name == "COMMON");
+                }
+            }
+            finally
+            {
+                config.DatabaseDirectory = "";
+                global::LibConMas.LibConMas.BaseDirectory = "";
+            }
+        }
+
+        [Fact]
+        public void DefinitionFile_FromAnotherDatabaseIsSavedAsNew()
+        {
+            // A definition file keeps the id it had in the database it was written from.
+            string file = Path.Combine(work, "def.xml");
+            var written = Template();
+            written.BrId = 57;
+            using (var image = Image(40, 30, Color.White)) new BlankReportFile(written, image).Save(file);
+
+            ImageDb.ImageDb.Setup(work);
+            using (var db = new ImageDb.ImageDb())
+            {
+                db.Open(work);
+                var read = BlankReportFile.FromFile(file);
+                var opened = read.BlankReport;
+                // The save handler stores it as new when its id isn't in this database ...
+                Assert.Null(db.GetBlankReport(opened.BrId, false));
+                int brId = db.InsertOrUpdateBlankReport(opened, read.Image, false, false);
+                Assert.NotEqual(57, brId);
+                Assert.Equal("点検表", db.GetBlankReport(brId, true).Name);
+                // ... and saved again, updates that one.
+                opened.BrId = brId;
+                opened.Name = "点検表2";
+                Assert.NotNull(db.GetBlankReport(brId, false));
+                Assert.Equal(brId, db.InsertOrUpdateBlankReport(opened, read.Image, true, true));
+                Assert.Equal("点検表2", db.GetBlankReport(brId, false).Name);
+            }
+        }
+
+        [Fact]
         public void DefinitionFile_RoundTrip()
         {
             string file = Path.Combine(work, "def.xml");

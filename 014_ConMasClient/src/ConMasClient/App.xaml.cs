@@ -1,7 +1,8 @@
 /*
- * Start of the designer: prepares the settings (Global), shows LoginDesigner and, after a successful
- * login, the MainWindow. Holds the Microsoft Entra ID (MSAL) client that LoginDesigner signs in through;
- * ClientId, TenantId and AllowSso come from the server's meIdSetting answer.
+ * Start of the designer: prepares the settings (Global), makes the local database when there is none
+ * yet (NeedSetup), shows LoginDesigner and, after a successful login, the MainWindow. Holds the
+ * Microsoft Entra ID (MSAL) client that LoginDesigner signs in through; ClientId, TenantId and
+ * AllowSso come from the server's meIdSetting answer.
  */
 using System.Diagnostics;
 using System.Windows;
@@ -37,6 +38,11 @@ namespace ConMasClient
 		private void Application_Startup(object sender, StartupEventArgs e)
 		{
 			var global = Global.Instance;
+			// 新しいプロファイルではイメージデータベースを作成する
+			if (global.NeedSetup)
+			{
+				LibConMas.ImageDb.ImageDb.Setup();
+			}
 
 			var login = new LoginDesigner();
 			if (login.ShowDialog() != true)

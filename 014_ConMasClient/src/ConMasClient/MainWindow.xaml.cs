@@ -217,7 +217,28 @@ namespace ConMasClient
 			try
 			{
 				string outputDirectory = Path.Combine(LibConMas.LibConMas.UserConfigDirectory, "temp");
-				new Common.ExcelProcessor.ExcelProcessorDevExpress(xlsxFileName, outputDirectory).ProcessExcelFile();
+				var processor = new Common.ExcelProcessor.ExcelProcessorDevExpress(xlsxFileName, outputDirectory);
+				// 取り込みの間は進捗を表示する（取り込みは DoEvents で画面を更新しながら進む）
+				var progress = new ProgressBarWindow(0) { Owner = this };
+				processor.ProgressChanged += (s, args) => progress.ProgressBarChange(args.ProgressPercentage);
+				Exception error = null;
+				progress.ContentRendered += (s, args) =>
+				{
+					try
+					{
+						processor.ProcessExcelFile();
+					}
+					catch (Exception ex)
+					{
+						error = ex;
+					}
+					progress.WindowsClose();
+				};
+				progress.ShowDialog();
+				if (error != null)
+				{
+					throw error;
+				}
 			}
 			catch (Common.ExcelProcessor.ExcelProcessorException ex)
 			{
@@ -239,7 +260,9 @@ namespace ConMasClient
 			foreach (var sheet in TopReport.Sheets)
 			{
 				images.TryGetValue(sheet, out ConMasImage image);
-				sheet.BrId = ImageDb.InsertOrUpdateBlankReport(sheet, image, sheet.BrId > 0, sheet.BrId > 0);
+				// 定義ファイルから開いたシートの ID がこのデータベースになければ新規に保存する
+				bool stored = sheet.BrId > 0 && ImageDb.GetBlankReport(sheet.BrId, false) != null;
+				sheet.BrId = ImageDb.InsertOrUpdateBlankReport(sheet, image, stored, stored);
 			}
 			RefreshLocalList();
 		}
@@ -285,15 +308,22 @@ namespace ConMasClient
 			{
 				return;
 			}
+			// シートの背景画像はローカルデータベースから書き出すので、先にローカルに保存する
+			menuSaveLocal_Click(sender, e);
+			var top = new BlankReport { Name = TopReport.TopName };
+			top.Sheets.AddRange(TopReport.Sheets);
 			var fileName = Path.Combine(Path.GetTempPath(), "ConMasPublish", (TopReport.TopName ?? "definition") + ".xml");
-			foreach (var file in ExportSheets(fileName))
+			Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+			using (var writer = new System.Xml.XmlTextWriter(fileName, System.Text.Encoding.UTF8))
 			{
-				int code = login.Wc.UploadDefinition(file, TopReport.TopId.ToString(), true, dlg.Comment);
-				if (code != 0)
-				{
-					Common.MessageBox.Error(La.StatusBarNoTopTitle + " (" + code + ")");
-					return;
-				}
+				writer.WriteStartElement("conmas");
+				top.Export(ImageDb, writer, ImportCommand.Add, 0);
+				writer.WriteEndElement();
+			}
+			int code = login.Wc.UploadDefinition(fileName, TopReport.TopId.ToString(), true, dlg.Comment);
+			if (code != 0)
+			{
+				Common.MessageBox.Error(La.StatusBarNoTopTitle + " (" + code + ")");
 			}
 		}
 
@@ -494,7 +524,7 @@ namespace ConMasClient
 			if (login != null)
 			{
 				model.MasterInfoService = new MasterInfoService(LibConMasConfig.Instance.ServerURL, () => login.Wc,
-					() => System.Threading.Tasks.Task.Run(() => login.Wc.RequestUserData()));
+					() => System.Threading.Tasks.Task.Run(() => UserGroupList()));
 			}
 			grpEdgeOCR.DataContext = ViewModel.LoadViewModel("EdgeOCR", cluster.SheetNo, cluster.Index, model);
 			grpEdgeOCR.Visibility = Visibility.Visible;
@@ -622,6 +652,7 @@ namespace ConMasClient
 
 		List<int> UserGroupList()
 		{
+			login.Wc.Command = "GetUserInfo";
 			return login.Wc.RequestUserData();
 		}
 

@@ -2,10 +2,11 @@
  * Models one form page: its ids, name, memo, code, notes, lead time, images and size, the input
  * fields placed on it, a hidden-field list, a network and an undo network, and child sheets. Two
  * lookups find a field by id or by index with a linear scan of Clusters. Two writers serialize the
- * page to XML through a caller-supplied XmlTextWriter. Export emits a header, a top block of empty
- * elements and one sheet element per entry in Sheets. ExportForIReporter emits a header carrying a
- * target list and a single BlankReport element. Both read the page's original background image
- * from the ImageDb by BrId and may shrink it before writing it as text.
+ * page to XML through a caller-supplied XmlTextWriter. Export emits a header and a top block that
+ * holds one sheet element per entry in Sheets, as the server's definition registration reads it.
+ * ExportForIReporter emits a header carrying a target list and a single BlankReport element. Both
+ * read the original background image from the ImageDb by BrId and may shrink it before writing it
+ * as text.
  */
 using System;
 using System.Collections.Generic;
@@ -336,19 +337,21 @@ namespace LibConMas.ImageDb
             writer.WriteElementString("message", "");
             writer.WriteElementString("createTime", DateTime.Now.ToString(""));
             writer.WriteEndElement();
-            // Every top-level value is written empty. Remark elements are numbered 1 to 10, while
-            // the sheet notes below are numbered from 0.
+            // Every top-level value but the name and the public status is written empty; the server
+            // reads the name as defTopName and parses publicStatus as a number. Remark elements are
+            // numbered 1 to 10, while the sheet notes below are numbered from 0.
             writer.WriteStartElement(BlankReport.TopElement);
             writer.WriteElementString("topId", "");
-            writer.WriteElementString("topName", "");
+            writer.WriteElementString("defTopName", this.Name);
             writer.WriteElementString("reportType", "");
             writer.WriteElementString("sheetCount", "");
             writer.WriteElementString("autoGen", "");
             writer.WriteElementString("mobileSave", "");
             writer.WriteElementString("readOnly", "");
             writer.WriteElementString("thumbnail", "");
+            writer.WriteElementString("backgroundImage", "");
             writer.WriteElementString("editStatus", "");
-            writer.WriteElementString("publicStatus", "");
+            writer.WriteElementString("publicStatus", PublicStatus.Closed.ToString());
             writer.WriteElementString("remarksName1", "");
             writer.WriteElementString("remarksName2", "");
             writer.WriteElementString("remarksName3", "");
@@ -373,36 +376,39 @@ namespace LibConMas.ImageDb
             writer.WriteElementString("registUser", "");
             writer.WriteElementString("updateTime", "");
             writer.WriteElementString("updateUser", "");
-            writer.WriteEndElement();
-            // One sheet element per entry in Sheets. With no sheets, no image is read and only the
-            // empty sheets element is written.
+            // One sheet element per entry in Sheets, inside top. With no sheets, no image is read
+            // and only the empty sheets element is written.
             writer.WriteStartElement(SheetsElement);
+            int sheetNo = 0;
             foreach (BlankReport sheet in this.Sheets)
             {
                 writer.WriteStartElement(SheetElement);
                 writer.WriteElementString("updateUser", "");
-                // Each sheet element takes its id, name, notes, clusters and image from this
-                // instance.
-                writer.WriteElementString("BrId", this.BrId.ToString());
-                writer.WriteElementString("Name", this.Name);
+                // Sheets are numbered from 1 in list order; the server gives defSheetId.
+                writer.WriteElementString("sheetNo", (++sheetNo).ToString());
+                writer.WriteElementString("defSheetId", "");
+                writer.WriteElementString("thumbnail", "");
+                // Each sheet element takes its id, name, notes, clusters and image from that sheet.
+                writer.WriteElementString("BrId", sheet.BrId.ToString());
+                writer.WriteElementString("sheetName", sheet.Name);
                 // Writes Note0 through Note9 for the default NotesCount of 10.
                 for (int i2 = 0; i2 < NotesCount; i2++)
                 {
-                    writer.WriteElementString(string.Format("Note{0}", i2), this.Notes[i2]);
+                    writer.WriteElementString(string.Format("Note{0}", i2), sheet.Notes[i2]);
                 }
-                // The cluster element names are static readonly fields declared further down;
-                // static initializers have already run by the time any instance method executes.
-                writer.WriteStartElement(ClustersElement);
-                foreach (BlankCluster x in this.Clusters)
+                // The cluster elements are named as the server reads them (clusters/cluster with
+                // clusterId, name, type and inputParameters).
+                writer.WriteStartElement("clusters");
+                foreach (BlankCluster x in sheet.Clusters)
                 {
-                    writer.WriteStartElement(ClusterElement);
+                    writer.WriteStartElement("cluster");
                     writer.WriteElementString("CId", x.CId.ToString());
-                    writer.WriteElementString("Index", x.Index.ToString());
-                    writer.WriteElementString("Name", x.Name);
+                    writer.WriteElementString("clusterId", x.Index.ToString());
+                    writer.WriteElementString("name", x.Name);
                     // The type is written through ClusterTypeUtility.ToString rather than the
                     // enum's own ToString.
-                    writer.WriteElementString("Type", ClusterTypeUtility.ToString(x.ClusterType));
-                    writer.WriteElementString("InputParameter", x.InputParameter);
+                    writer.WriteElementString("type", ClusterTypeUtility.ToString(x.ClusterType));
+                    writer.WriteElementString("inputParameters", x.InputParameter);
                     writer.WriteElementString("Left", x.Left.ToString());
                     writer.WriteElementString("Right", x.Right.ToString());
                     writer.WriteElementString("Top", x.Top.ToString());
@@ -410,10 +416,10 @@ namespace LibConMas.ImageDb
                     writer.WriteEndElement();
                 }
                 writer.WriteEndElement();
-                writer.WriteStartElement("Image");
+                writer.WriteStartElement("backgroundImage");
                 // The using block disposes the original image once its text has been written,
                 // including when the resize path is taken.
-                using (ConMasImage image = imageDb.GetOriginalBlankReportImage(this.BrId))
+                using (ConMasImage image = imageDb.GetOriginalBlankReportImage(sheet.BrId))
                 {
                     // For example, imageSize 256 resizes with Lanczos to a 256 by 256 target using
                     // ResizeAspect.KeepWithTrimming. An imageSize of 0 skips resizing.
@@ -431,17 +437,18 @@ namespace LibConMas.ImageDb
                         writer.WriteString(image.ToRequestData());
                     }
                 }
-                // Closes Image, then the sheet element, so Clusters and Image end up siblings
-                // inside each sheet.
+                // Closes backgroundImage, then the sheet element, so clusters and backgroundImage
+                // end up siblings inside each sheet.
                 writer.WriteEndElement();
                 writer.WriteEndElement();
             }
-            // Closes the sheets element opened before the loop.
+            // Closes the sheets element opened before the loop, then top.
+            writer.WriteEndElement();
             writer.WriteEndElement();
         }
 
         /// <summary>
-        /// Element names shared by ExportForIReporter and the clusters block in Export.
+        /// Element names used by ExportForIReporter.
         /// </summary>
         public static readonly string BlankReportElement = "BlankReport";
         public static readonly string ClustersElement = "Clusters";

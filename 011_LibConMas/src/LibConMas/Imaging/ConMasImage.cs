@@ -385,7 +385,10 @@ namespace LibConMas.Imaging
         public static ConMasImage FromFile(string fileName)
         {
             ConMasImage newImage = new ConMasImage();
-            using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(fileName))
+            // The file is opened as a stream, so that under Mono the image database's backslash
+            // paths go through MONO_IOMAP (libgdiplus opens a file name natively).
+            using (FileStream stream = File.OpenRead(fileName))
+            using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(stream))
             {
                 newImage = FromBitmap(bmp);
             }

@@ -2,8 +2,9 @@
  * A lazily built singleton that prepares the library, opens the image database and caches values
  * read from it. The first call to Instance runs the constructor; it builds the Config singleton,
  * points the library at the program path and the ApplicationData folder, then runs the library
- * setup. The ImageDb property opens one shared database under a lock, while NeedSetup and
- * NewImageDb each make their own. The version text and note captions are read once, then cached.
+ * setup; with no database folder set, the database goes in the user config folder. The ImageDb
+ * property opens one shared database under a lock, while NeedSetup and NewImageDb each make their
+ * own. The version text and note captions are read once, then cached.
  */
 using ConMasClient.Common;
 using LibConMas.ConMasService;
@@ -35,6 +36,11 @@ namespace ConMasClient.Common
 			LibConMas.LibConMas.ApplicationName = System.Environment.GetCommandLineArgs()[0];
 			LibConMas.LibConMas.BaseDirectory = System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 			libCfg.Setup();
+			// データベースの保存先が設定されていなければユーザー設定フォルダーに置く
+			if (libCfg.DatabaseDirectory == "")
+			{
+				libCfg.DatabaseDirectory = LibConMas.LibConMas.UserConfigDirectory;
+			}
 		}
 
 		public static Global Instance
