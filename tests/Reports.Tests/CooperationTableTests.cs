@@ -47,7 +47,7 @@ namespace Reports.Tests
         /// Registers ReportDb's definition (cluster 0 text, 1 number) again as a new published one with cooperationTable,
         /// the clusters' remarksValue1.. and the tables given, as the designer uploads it, and makes report TopId of it.
         /// </summary>
-        XElement Report(string cooperationTable, string[] remarks0, string[] remarks1, XElement tables = null)
+        XElement Report(string cooperationTable, string[] remarks0, string[] remarks1, XElement tables = null, bool stored = true)
         {
             db.AddDefinition();
             var upload = XElement.Parse((string)db.Scalar("SELECT xml_data FROM def_top WHERE def_top_id = :t"));
@@ -63,20 +63,24 @@ namespace Reports.Tests
             Assert.Equal("0", db.Biz<DefinitionBiz>().Regist(db.Page("", upload)).Element("error").Element("code").Value);
             def = Convert.ToInt32(db.Scalar("SELECT MAX(def_top_id) FROM def_top WHERE sys_regist_user = :u AND def_top_id <> :t"));
             XElement made = db.Biz<ReportBiz>().MakeReportFromDefinition(db.Page("topId=" + def));
-            db.AddReportFrom(made);
+            if (stored) db.AddReportFrom(made);
             return made;
         }
 
         static void Set(XElement report, int clusterId, string value) =>
             report.Descendants("cluster").First(c => c.Element("clusterId").Value == clusterId.ToString()).Element("value").Value = value;
 
-        /// <summary>A new report's values, as Regist writes them after its report licence check (in its transaction).</summary>
-        void Insert(XElement report)
+        /// <summary>
+        /// A new report's values, as Regist writes them after its report licence check (in its transaction; a report not yet
+        /// stored is stored in it first, as Regist's InsertTop does).
+        /// </summary>
+        void Insert(XElement report, bool store = false)
         {
             using (DbCommand cmd = DbFactory.CreateCommand())
             {
                 cmd.Connection = db.Cm.GetConnection();
                 cmd.Transaction = cmd.Connection.BeginTransaction();
+                if (store) db.AddReportFrom(report);
                 using (var table = new ReportTable(report, cmd)) table.Insert(cmd);
                 cmd.Transaction.Commit();
             }
@@ -146,6 +150,21 @@ namespace Reports.Tests
             Set(report, 1, "30");
             Assert.Equal("0", Regist(report));
             Assert.Equal("1:朝:山田:30.0000000000", rows());
+        }
+
+        [Fact]
+        public void ANewTableReportRegisteredImmediatelyReachesItsTableOnItsFirstSave()
+        {
+            db.Exec("INSERT INTO mst_common (com_key, com_name, com_value) VALUES ('REPORT_TABLE', 'REGIST_IMMEDIATELY', '1')");
+            Func<string, string, XElement> row = (no, name) => new XElement("row", new XElement("no", no), new XElement("name", name),
+                new XElement("clusters", new XElement("cluster", new XElement("sheetNo", "1"), new XElement("clusterId", "1"), new XElement("columnKey", "temp"))));
+            var tables = new XElement("tables", new XElement("table", new XElement("no", "1"),
+                new XElement("columns", new XElement("column", new XElement("no", "1"), new XElement("key", "temp"), new XElement("type", "numeric"))),
+                new XElement("rows", row("1", "朝"), row("2", "夕"))));
+            XElement report = Report("0", new string[0], new string[0], tables, false);
+            Set(report, 1, "21.5");
+            Insert(report, true);
+            Assert.Equal("1:朝:21.5000000000;2:夕:21.5000000000", db.Scalar("SELECT string_agg(rep_row_no || ':' || rep_row_name || ':' || cluster_temp_n, ';' ORDER BY rep_row_no) FROM report_" + def + "_table1 WHERE rep_top_id = :t"));
         }
     }
 }

@@ -103,8 +103,19 @@ namespace Wellarix.BrilaTra.Common
         /// <summary>新規帳票の登録後処理(連動テーブルに帳票の値を書き込む)</summary>
         public void Insert(DbCommand command)
         {
-            if (!Target) return;
-            WriteTables(command);
+            if (Target)
+            {
+                WriteTables(command);
+            }
+            // 即時登録のテーブル帳票は帳票の行を連動テーブルに登録する(テーブル帳票でなければ ExecuteReport は何もしない)。
+            // 登録前の rep_top は呼出し元のトランザクションでしか見えないので、マネージャーは直接作る
+            if (IsRegistImmediately(command))
+            {
+                using (ReportTableManager manager = new ReportTableManagerTable(new ReportTableConfig()))
+                {
+                    manager.ExecuteReport(repTopId, command);
+                }
+            }
         }
 
         /// <summary>帳票の更新後処理</summary>
