@@ -135,6 +135,38 @@ namespace LibConMas.Tests
         }
 
         [Fact]
+        public void DefinitionFile_SavedTwiceKeepsItsClustersAndNoOthers()
+        {
+            ImageDb.ImageDb.Setup(work);
+            using (var db = new ImageDb.ImageDb())
+            using (var image = Image(40, 30, Color.White))
+            {
+                db.Open(work);
+                int otherId = db.InsertOrUpdateBlankReport(Template(), image, false, false);
+                int otherCId = db.GetBlankReport(otherId, true).Clusters.Single().CId;
+                // The file's cluster ids come from another database; one of them is the other definition's here.
+                var written = Template();
+                written.BrId = 57;
+                written.Clusters[0].CId = otherCId;
+                written.Clusters[0].Name = "記入日";
+                written.Clusters.Add(new BlankCluster { CId = 900, Name = "点検者", Index = 1, ClusterType = ClusterType.KeyboardText });
+                string file = Path.Combine(work, "def.xml");
+                new BlankReportFile(written, image).Save(file);
+                var opened = BlankReportFile.FromFile(file).BlankReport;
+                // Saved twice as the save handler (014 menuSaveLocal_Click) saves a sheet.
+                for (int i = 0; i < 2; i++)
+                {
+                    bool stored = opened.BrId > 0 && db.GetBlankReport(opened.BrId, false) != null;
+                    opened.BrId = db.InsertOrUpdateBlankReport(opened, image, stored, stored);
+                }
+                Assert.Equal(new[] { "記入日", "点検者" }, db.GetBlankReport(opened.BrId, true).Clusters.Select(c => c.Name));
+                var other = Assert.Single(db.GetBlankReport(otherId, true).Clusters);
+                Assert.Equal(otherCId, other.CId);
+                Assert.Equal("日付", other.Name);
+            }
+        }
+
+        [Fact]
         public void DefinitionFile_RoundTrip()
         {
             string file = Path.Combine(work, "def.xml");

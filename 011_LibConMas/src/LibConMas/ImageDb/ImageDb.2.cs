@@ -2042,7 +2042,7 @@ namespace LibConMas.ImageDb {
                     blankCluster.Trim();
                     // On insert every cluster becomes a new row whatever its CId. On update only
                     // clusters with a negative CId are inserted, and the rest are updated in place
-                    // by their id.
+                    // by their id. An inserted cluster takes its new id, so later saves update it.
                     if (blankCluster.CId < 0 || !update) {
                         sql = string.Format(@"
                             insert into BlankCluster (
@@ -2078,6 +2078,7 @@ namespace LibConMas.ImageDb {
                                 ,{11}    
                                 ,{12}    
                             )", SqliteEscape.EscapeString(blankCluster.Code), blankReportId, blankCluster.Index, SqliteEscape.EscapeString(blankCluster.Name), ClusterTypeUtility.ToString(blankCluster.ClusterType), SqliteEscape.EscapeString(blankCluster.InputParameter), (blankCluster.UseTagging ? 1 : 0), (blankCluster.UseColumn ? 1 : 0), (blankCluster.DoAnalyze ? 1 : 0), blankCluster.Left, blankCluster.Right, blankCluster.Top, blankCluster.Bottom);
+                        blankCluster.CId = this.ExecuteNonQueryWithInsertedId(sql);
                     }
                     else {
                         // Sets I_BlankClusterDeleted back to 0 along with the new values, undoing
@@ -2100,8 +2101,8 @@ namespace LibConMas.ImageDb {
                             where
                                 I_BlankClusterId = {12}
                             ", SqliteEscape.EscapeString(blankCluster.Code), blankCluster.Index, SqliteEscape.EscapeString(blankCluster.Name), ClusterTypeUtility.ToString(blankCluster.ClusterType), SqliteEscape.EscapeString(blankCluster.InputParameter), (blankCluster.UseTagging ? 1 : 0), (blankCluster.UseColumn ? 1 : 0), (blankCluster.DoAnalyze ? 1 : 0), blankCluster.Left, blankCluster.Right, blankCluster.Top, blankCluster.Bottom, blankCluster.CId);
+                        this.ExecuteNonQuery(sql);
                     }
-                    this.ExecuteNonQuery(sql);
                 }
 
                 // Image files are written before the commit. If the commit then fails, the files

@@ -257,7 +257,7 @@ namespace LibConMas.Utility
             {
                 #region エラー
                 // エラーの場合 とりあえずエラーを返す
-                var code = result.Element("conmas").Element("error").Element("code").Value;
+                var code = result.Element("error").Element("code").Value;
                 if (!string.IsNullOrEmpty(code))
                 {
                     resultData.Add(-99909);
