@@ -1,7 +1,7 @@
 /*
  * Main window of the designer: the local definitions (ImageDb), the sheets of the open definition
  * (TopReport) and the clusters of the chosen sheet. A definition is opened from the local database
- * or a definition file (BlankReportFile) or made from PDF pages, and saved to
+ * or a definition file (BlankReportFile) or made from PDF pages or an Excel form definition, and saved to
  * the local database, a definition file or the server. Each dialog is opened from the menu of the
  * thing its inputs come from (definition, sheet, cluster) and its result is written back there.
  * Holds the captions (La), the "convert to xlsx" choice of the Excel import (cbxChangeXlsx) and the
@@ -200,7 +200,7 @@ namespace ConMasClient
 
 		/// <summary>
 		/// Excel 帳票定義（コメントでクラスターを指定したブック）から、作業フォルダー（ユーザー設定フォルダーの temp）に
-		/// 定義 XML と背景 PDF を作る
+		/// 定義 XML とページ画像を作り、それを開いている定義にする（ブックは定義ファイルとして持つ）
 		/// </summary>
 		private void menuFromExcel_Click(object sender, RoutedEventArgs e)
 		{
@@ -239,6 +239,14 @@ namespace ConMasClient
 				{
 					throw error;
 				}
+				// PDF の取り込みと同じく、ページごとのシート（クラスター付き）を開く
+				var read = new LibConMas.ImageDb.TopReport();
+				var sheets = processor.ReadResult(read, images);
+				sheets.ForEach(sheet => sheet.ReportImage = images[sheet].ToBitmapImage());
+				OpenDefinition(sheets, -1, Path.GetFileNameWithoutExtension(ofd.FileName));
+				TopReport.DefinitionFileType = read.DefinitionFileType;
+				TopReport.DefinitionFileName = read.DefinitionFileName;
+				TopReport.DefinitionFileValue = read.DefinitionFileValue;
 			}
 			catch (Common.ExcelProcessor.ExcelProcessorException ex)
 			{
@@ -323,7 +331,7 @@ namespace ConMasClient
 			int code = login.Wc.UploadDefinition(fileName, TopReport.TopId.ToString(), true, dlg.Comment);
 			if (code != 0)
 			{
-				Common.MessageBox.Error(La.StatusBarNoTopTitle + " (" + code + ")");
+				Common.MessageBox.Error(La.TitleApplyPublishingWindow, ConMasDesigner.Domain.ValueDefinitions.CommonResource.ExportFailed + " (" + code + ")", 0);
 			}
 		}
 

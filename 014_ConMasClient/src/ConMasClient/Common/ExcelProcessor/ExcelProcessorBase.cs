@@ -5,7 +5,8 @@
  * PNGs in sheet order for the top-left corners of black marker boxes and returns their rectangles
  * as fractions of the page size. SaveClusterInfo copies the rectangles onto each sheet's clusters
  * by position, and ExportToXml writes the clusters and a Base64 copy of the workbook, with
- * progress reported in the 88–100 range. Static helpers quote unquoted print-area names in Open
+ * progress reported in the 88–100 range. ReadResult reads that XML and the PNGs back as the
+ * sheets of a definition. Static helpers quote unquoted print-area names in Open
  * XML workbooks and check whether a file can be written.
  */
 using System;
@@ -488,6 +489,37 @@ public abstract class ExcelProcessorBase {
         catch (Exception) {
             throw;
         }
+    }
+
+    /// <summary>
+    /// Reads back what ExportToXml and ConvertPdfToImage wrote into outputDirectory: one sheet per
+    /// sheet element, named by defSheetName, with its clusters (name, type, input parameters and
+    /// the page fractions as Left/Top/Right/Bottom) and page image {sheetNo}.png put into images.
+    /// The workbook (definitionFile type, name and Base64 value) goes onto top.
+    /// </summary>
+    public List<LibConMas.ImageDb.BlankReport> ReadResult(LibConMas.ImageDb.TopReport top, IDictionary<LibConMas.ImageDb.BlankReport, LibConMas.Imaging.ConMasImage> images) {
+        XElement xml = XElement.Load(Path.Combine(outputDirectory, Path.GetFileNameWithoutExtension(inputExcelPath) + ".xml")).Element("top");
+        XElement file = xml.Element("definitionFile");
+        top.DefinitionFileType = (string)file.Element("type");
+        top.DefinitionFileName = (string)file.Element("name");
+        top.DefinitionFileValue = (string)file.Element("value");
+        var sheets = new List<LibConMas.ImageDb.BlankReport>();
+        foreach (XElement sheet in xml.Element("sheets").Elements("sheet")) {
+            int sheetNo = (int)sheet.Element("sheetNo");
+            var br = new LibConMas.ImageDb.BlankReport { Name = (string)sheet.Element("defSheetName"), SheetNo = sheetNo };
+            foreach (XElement cluster in sheet.Element("clusters").Elements("cluster")) {
+                br.Clusters.Add(new LibConMas.ImageDb.BlankCluster {
+                    Index = br.Clusters.Count, SheetNo = sheetNo, Name = (string)cluster.Element("name"),
+                    ClusterType = LibConMas.ImageDb.ClusterTypeUtility.ToClusterType((string)cluster.Element("type")),
+                    InputParameter = (string)cluster.Element("inputParameters"),
+                    Left = (float)cluster.Element("left"), Top = (float)cluster.Element("top"),
+                    Right = (float)cluster.Element("right"), Bottom = (float)cluster.Element("bottom"),
+                });
+            }
+            images[br] = LibConMas.Imaging.ConMasImage.FromFile(Path.Combine(outputDirectory, $"{sheetNo}.png"));
+            sheets.Add(br);
+        }
+        return sheets;
     }
 
     /// <summary>
