@@ -53,6 +53,21 @@ namespace Wellarix.ConMasCooperationTable
         #endregion
 
         /// <summary>
+        /// 呼び出し元のコマンド(トランザクション)で定義・帳票の1行を読む
+        /// </summary>
+        private static DataRow ReadRow(DbCommand command, string sql, string idName, int id)
+        {
+            command.CommandType = CommandType.Text;
+            command.CommandText = sql;
+            command.Parameters.Clear();
+            command.Parameters.Add(DbFactory.CreateParameter(idName, id));
+            using (DataSet ds = CommandUtility.GetDataSet(command))
+            {
+                return ds.Tables[0].Rows[0];
+            }
+        }
+
+        /// <summary>
         /// 定義の連動テーブルとビューを作成する。呼び出し元のコマンド(トランザクション)で実行する
         /// </summary>
         /// <param name="defTopId">定義ID</param>
@@ -61,17 +76,9 @@ namespace Wellarix.ConMasCooperationTable
         {
             try
             {
-                command.CommandType = CommandType.Text;
-                command.CommandText = "SELECT def_top_org, xml_data FROM def_top WHERE def_top_id = :def_top_id";
-                command.Parameters.Clear();
-                command.Parameters.Add(DbFactory.CreateParameter("def_top_id", defTopId));
-                XElement xDef;
-                int defTopOrg;
-                using (DataSet ds = CommandUtility.GetDataSet(command))
-                {
-                    xDef = XElement.Parse(ds.Tables[0].Rows[0]["xml_data"].ToString());
-                    defTopOrg = ds.Tables[0].Rows[0]["def_top_org"] is DBNull ? -1 : Convert.ToInt32(ds.Tables[0].Rows[0]["def_top_org"]);
-                }
+                DataRow top = ReadRow(command, "SELECT def_top_org, xml_data FROM def_top WHERE def_top_id = :def_top_id", "def_top_id", defTopId);
+                XElement xDef = XElement.Parse(top["xml_data"].ToString());
+                int defTopOrg = top["def_top_org"] is DBNull ? -1 : Convert.ToInt32(top["def_top_org"]);
                 // 対象の帳票種別でなければ何もしない
                 if (!IsCustomCheck(xDef))
                 {
@@ -130,15 +137,7 @@ namespace Wellarix.ConMasCooperationTable
         {
             try
             {
-                command.CommandType = CommandType.Text;
-                command.CommandText = "SELECT xml_data FROM rep_top WHERE rep_top_id = :rep_top_id";
-                command.Parameters.Clear();
-                command.Parameters.Add(DbFactory.CreateParameter("rep_top_id", repTopId));
-                XElement xRep;
-                using (DataSet ds = CommandUtility.GetDataSet(command))
-                {
-                    xRep = XElement.Parse(ds.Tables[0].Rows[0]["xml_data"].ToString());
-                }
+                XElement xRep = XElement.Parse(ReadRow(command, "SELECT xml_data FROM rep_top WHERE rep_top_id = :rep_top_id", "rep_top_id", repTopId)["xml_data"].ToString());
                 // 対象の帳票種別でなければ何もしない
                 if (!IsCustomCheck(xRep))
                 {
