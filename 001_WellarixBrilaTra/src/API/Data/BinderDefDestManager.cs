@@ -9,8 +9,8 @@ namespace Wellarix.BrilaTra.API.Data
     public static class BinderDefDestManager
     {
         /// <summary>
-        /// Opens the shared connection if needed and leaves it open. The result is a lazy iterator
-        /// that is returned after the command is disposed.
+        /// Opens the shared connection if needed and leaves it open. The result is read in full
+        /// before the command is disposed.
         /// </summary>
         public static IEnumerable<BinderDefDest> SelectByBinderDefId(ConnectionManager connectionManager, int binderDefId)
         {
@@ -22,7 +22,7 @@ namespace Wellarix.BrilaTra.API.Data
             using (var command = DbFactory.CreateCommand())
             {
                 command.Connection = connectionManager.GetConnection();
-                return SelectByBinderDefId(command, binderDefId);
+                return new List<BinderDefDest>(SelectByBinderDefId(command, binderDefId));
             }
         }
 
@@ -49,7 +49,7 @@ namespace Wellarix.BrilaTra.API.Data
             command.Parameters.Clear();
             command.Parameters.Add(DbFactory.CreateParameter("binder_def_id", binderDefId));
 
-            // A NULL in any of the string columns makes the cast throw InvalidCastException.
+            // A NULL in any of the audit columns is read as null.
             using (var dt = CommandUtility.GetDataSet(command).Tables[0])
             {
                 foreach (DataRow dr in dt.Rows)
@@ -58,12 +58,12 @@ namespace Wellarix.BrilaTra.API.Data
                     {
                         BinderDefId = (int)dr["binder_def_id"],
                         DefTopOrg = (int)dr["def_top_org"],
-                        SysRegistTerm = (string)dr["sys_regist_term"],
-                        SysRegistUser = (string)dr["sys_regist_user"],
-                        SysRegistTime = (DateTime?)dr["sys_regist_time"],
-                        SysUpdateTerm = (string)dr["sys_update_term"],
-                        SysUpdateUser = (string)dr["sys_update_user"],
-                        SysUpdateTime = (DateTime?)dr["sys_update_time"],
+                        SysRegistTerm = dr["sys_regist_term"] as string,
+                        SysRegistUser = dr["sys_regist_user"] as string,
+                        SysRegistTime = dr["sys_regist_time"] as DateTime?,
+                        SysUpdateTerm = dr["sys_update_term"] as string,
+                        SysUpdateUser = dr["sys_update_user"] as string,
+                        SysUpdateTime = dr["sys_update_time"] as DateTime?,
                     };
                 }
             }
@@ -99,12 +99,12 @@ namespace Wellarix.BrilaTra.API.Data
                     {
                         BinderDefId = (int)dr["binder_def_id"],
                         DefTopOrg = (int)dr["def_top_org"],
-                        SysRegistTerm = (string)dr["sys_regist_term"],
-                        SysRegistUser = (string)dr["sys_regist_user"],
-                        SysRegistTime = (DateTime?)dr["sys_regist_time"],
-                        SysUpdateTerm = (string)dr["sys_update_term"],
-                        SysUpdateUser = (string)dr["sys_update_user"],
-                        SysUpdateTime = (DateTime?)dr["sys_update_time"],
+                        SysRegistTerm = dr["sys_regist_term"] as string,
+                        SysRegistUser = dr["sys_regist_user"] as string,
+                        SysRegistTime = dr["sys_regist_time"] as DateTime?,
+                        SysUpdateTerm = dr["sys_update_term"] as string,
+                        SysUpdateUser = dr["sys_update_user"] as string,
+                        SysUpdateTime = dr["sys_update_time"] as DateTime?,
                     };
                 }
             }
