@@ -51,10 +51,10 @@ namespace Wellarix.BrilaTra.API.Data
                         ReadOnly = decimal.ToInt32((decimal)dr["read_only"]),
                         SysRegistTerm = (string)dr["sys_regist_term"],
                         SysRegistUser = (string)dr["sys_regist_user"],
-                        SysRegistTime = (DateTime?)dr["sys_regist_time"],
-                        SysUpdateTerm = (string)dr["sys_update_term"],
-                        SysUpdateUser = (string)dr["sys_update_user"],
-                        SysUpdateTime = (DateTime?)dr["sys_update_time"],
+                        SysRegistTime = dr["sys_regist_time"] as DateTime?,
+                        SysUpdateTerm = dr["sys_update_term"] as string,
+                        SysUpdateUser = dr["sys_update_user"] as string,
+                        SysUpdateTime = dr["sys_update_time"] as DateTime?,
                     };
                 }
             }
@@ -111,12 +111,12 @@ namespace Wellarix.BrilaTra.API.Data
                         DestDefSheetNo = (int)dr["dest_def_sheet_no"],
                         DestDefClusterId = (int)dr["dest_def_cluster_id"],
                         ReadOnly = decimal.ToInt32((decimal)dr["read_only"]),
-                        SysRegistTerm = (string)dr["sys_regist_term"],
-                        SysRegistUser = (string)dr["sys_regist_user"],
-                        SysRegistTime = (DateTime?)dr["sys_regist_time"],
-                        SysUpdateTerm = (string)dr["sys_update_term"],
-                        SysUpdateUser = (string)dr["sys_update_user"],
-                        SysUpdateTime = (DateTime?)dr["sys_update_time"],
+                        SysRegistTerm = dr["sys_regist_term"] as string,
+                        SysRegistUser = dr["sys_regist_user"] as string,
+                        SysRegistTime = dr["sys_regist_time"] as DateTime?,
+                        SysUpdateTerm = dr["sys_update_term"] as string,
+                        SysUpdateUser = dr["sys_update_user"] as string,
+                        SysUpdateTime = dr["sys_update_time"] as DateTime?,
                     };
                 }
             }
