@@ -125,9 +125,9 @@ namespace Wellarix.BrilaTra.API.Data
             }
 
             // Field names are joined into the SQL text directly, so they must be column names,
-            // never user input. With an empty groupIds the IN list is empty.
+            // never user input. With an empty groupIds the IN list holds only NULL, which matches no rows.
             dbCommand.CommandText = sqlSelect.Replace("{fields}", string.Join(", ", fields))
-                                    .Replace("{group_id}", string.Join(", ", keys));
+                                    .Replace("{group_id}", keys.Count == 0 ? "NULL" : string.Join(", ", keys));
 
             // The result is a fully built list, so clearing the command afterwards does not affect
             // it.
