@@ -94,6 +94,9 @@ namespace Wellarix.BrilaTra.API.Data
                 placeholderList.Add(placeholder);
             }
 
+            if (placeholderList.Count == 0)
+                return new List<RepSheet>();
+
             dbCommand.CommandText = commandText
                 .Replace("{fields}", string.Join(", ", outputFieldSet))
                 .Replace("{rep_sheet_id}", string.Join(", ", placeholderList));
@@ -190,6 +193,9 @@ namespace Wellarix.BrilaTra.API.Data
                 string placeholder = ":" + parameterName;
                 placeholderList.Add(placeholder);
             }
+
+            if (placeholderList.Count == 0)
+                return new List<RepSheet>();
 
             dbCommand.CommandText = commandText
                 .Replace("{fields}", string.Join(", ", outputFieldSet))
