@@ -15,6 +15,9 @@ namespace Wellarix.BrilaTra.API.Data
         {
             dbCommand.Parameters.Clear();
 
+            if (!records.Any())
+                return 0;
+
             // Every record's values go into one statement. Each column gets a CASE on
             // rep_sheet_id, so each row takes its own value in a single round trip.
             string commandText = @"
