@@ -16,7 +16,7 @@ namespace Wellarix.BrilaTra.API.FileManager
         /// <returns></returns>
         public static byte[] AsBinary(HttpPostedFile postedFile)
         {
-            // The array is sized from ContentLength and filled with a single Read call.
+            // The array is sized from ContentLength and filled by repeated Read calls.
             if (postedFile == null) throw new ArgumentNullException();
 
             int size = postedFile.ContentLength;
@@ -24,7 +24,12 @@ namespace Wellarix.BrilaTra.API.FileManager
 
             using (Stream stream = postedFile.InputStream)
             {
-                stream.Read(bytes, 0, size);
+                int offset = 0;
+                int read;
+                while (offset < size && (read = stream.Read(bytes, offset, size - offset)) > 0)
+                {
+                    offset += read;
+                }
                 return bytes;
             }
         }
