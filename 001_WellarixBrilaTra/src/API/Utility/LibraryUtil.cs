@@ -17,8 +17,8 @@ namespace Wellarix.BrilaTra.API.Utility
     {
         private readonly ConnectionManager connectionManager;
         /// <summary>
-        /// Shared cache for all three option properties. Whichever property fills it first decides
-        /// its contents.
+        /// Shared cache for all three option properties. Its contents do not depend on which
+        /// property fills it first.
         /// </summary>
         private IEnumerable<string> referenceTypeOptions;
 
@@ -65,12 +65,10 @@ namespace Wellarix.BrilaTra.API.Utility
                 if (referenceTypeOptions == null)
                 {
                     referenceTypeOptions = GetReferenceTypeOptions();
-                    // "FD" is only added when this property is the first to fill the cache. If
-                    // another property read first, "FD" is never included; if this one reads
-                    // first, the other properties also return "FD".
-                    referenceTypeOptions = referenceTypeOptions.Concat(new HashSet<string> { "FD" });
                 }
-                return referenceTypeOptions;
+                // "FD" is appended on every read and is never stored, so the cache stays intact
+                // for the other properties.
+                return referenceTypeOptions.Concat(new HashSet<string> { "FD" });
             }
         }
 
