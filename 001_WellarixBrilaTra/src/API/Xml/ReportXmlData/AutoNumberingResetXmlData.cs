@@ -230,9 +230,9 @@ namespace Wellarix.BrilaTra.API.Xml.ReportXmlData
             if (string.IsNullOrEmpty(xTermType.Value))
                 throw new ReportXmlRequiredValueException(xTermType);
 
-            // Enum.TryParse also accepts names and any number, so IsDefined is needed to reject
+            // int.TryParse accepts any number, so IsDefined is needed to reject
             // values like 7.
-            if (false == Enum.TryParse(xTermType.Value, out TermTypeOption v) || false == Enum.IsDefined(typeof(TermTypeOption), v))
+            if (false == int.TryParse(xTermType.Value, out int v) || false == Enum.IsDefined(typeof(TermTypeOption), v))
             {
                 throw new ReportXmlParseException(xTermType);
             }
@@ -326,13 +326,13 @@ namespace Wellarix.BrilaTra.API.Xml.ReportXmlData
             if (weeks.Count() == 0)
                 throw new ReportXmlRequiredValueException(xWeek);
 
-            var dayOfWeek = DayOfWeek.Monday;
+            int dayOfWeek = 0;
 
             foreach (var week in weeks)
             {
-                // Enum.TryParse accepts weekday names and out-of-range numbers such as 9, which
-                // the Week property, parsing with int.Parse, does not handle the same way.
-                if (false == Enum.TryParse(week, out dayOfWeek))
+                // Each item must be a number from 0 (Sunday) to 6 (Saturday), as the Week
+                // property parses it with int.Parse.
+                if (false == int.TryParse(week, out dayOfWeek) || dayOfWeek < 0 || 6 < dayOfWeek)
                     throw new ReportXmlInvalidValueException(xWeek);
             }
         }
@@ -384,6 +384,9 @@ namespace Wellarix.BrilaTra.API.Xml.ReportXmlData
                 throw new ReportXmlInvalidValueException(xDay);
             // 99 is allowed besides 1 to 31 and means the last day of the month.
             if ((day < 1 || 31 < day) && day != RESET_DAY_LAST)
+                throw new ReportXmlInvalidValueException(xDay);
+            this.ThrowExceptionIfMonthIsInvalid();
+            if (day != RESET_DAY_LAST && false == this.Month.Any(m => day <= DateTime.DaysInMonth(2000, m)))
                 throw new ReportXmlInvalidValueException(xDay);
         }
 
