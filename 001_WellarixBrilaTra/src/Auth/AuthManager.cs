@@ -38,7 +38,7 @@ namespace Wellarix.BrilaTra.Auth
             }
             else if (System.Configuration.ConfigurationManager.AppSettings["AuthType"].Equals("AD"))
             {
-                this.myAuth = new StandardAuth();
+                this.myAuth = new ActiveDirAuth();
             }
             else if (System.Configuration.ConfigurationManager.AppSettings["AuthType"].Equals("CST"))
             {
@@ -337,6 +337,7 @@ namespace Wellarix.BrilaTra.Auth
             {
                 using (DbCommand command = DbFactory.CreateCommand())
                 {
+                    bool committed = false;
                     try
                     {
                         int? termId = null;
@@ -440,6 +441,7 @@ namespace Wellarix.BrilaTra.Auth
 
                         // タスク確実実行用に、先にコミット
                         tran.Commit();
+                        committed = true;
 
                         // Directが連携されているか
                         if (Common.Direct.isLinked(this.MyConnection))
@@ -499,7 +501,8 @@ namespace Wellarix.BrilaTra.Auth
                     catch (Exception err)
                     {
                         Global.logger.Error(err);
-                        tran.Rollback();
+                        if (!committed)
+                            tran.Rollback();
                         throw err;
                     }
                 }
