@@ -101,7 +101,7 @@ namespace Wellarix.BrilaTra.Auth.Azure
 
 			UrlHelper urlHelper = new UrlHelper(request.RequestContext);
 			var action = urlHelper.Action("LogOn", "Account");
-			var redirectUrl = request.Url.AbsoluteUri.Replace(request.Url.PathAndQuery, "") + action;
+			var redirectUrl = request.Url.GetLeftPart(UriPartial.Authority) + action;
 
 			// response_type=token 認可コード許与インプリシットフロー：アクセストークンを返す（XSS脆弱性有）→id_tokenに差し替えてみる
 			// scopeに呼びたいリソースのスコープを指定すると、指定トークンを得られる
