@@ -81,14 +81,11 @@ namespace Wellarix.BrilaTra.Auth.Azure
 				ClaimsPrincipal principal = tokenHandler.ValidateToken(idToken, validationParameters, out outToken);
 
 				var payload = (outToken as JwtSecurityToken).Payload;
-				if (!string.IsNullOrEmpty(nonce))
+				// A null nonce skips the check (app bearer tokens). Otherwise an empty expected nonce
+				// (missing cookie), a token without a nonce claim, and a nonce that differs are all rejected.
+				if (nonce != null && (nonce.Length == 0 || !payload.ContainsKey("nonce") || (payload["nonce"].ToString() != nonce)))
 				{
-					// A token without a nonce claim passes this check; only a nonce that is
-					// present and different is rejected.
-					if (payload.ContainsKey("nonce") && (payload["nonce"].ToString() != nonce))
-					{
-						throw new OidcAuthFailureException("nonce mismatch to cookie.");
-					}
+					throw new OidcAuthFailureException("nonce mismatch to cookie.");
 				}
 				if (!payload.ContainsKey("preferred_username"))
 				{

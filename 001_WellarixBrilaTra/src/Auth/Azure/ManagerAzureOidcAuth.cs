@@ -69,7 +69,7 @@ namespace Wellarix.BrilaTra.Auth.Azure
 				// id_tokenのnonceパラメータとCookieの内容が一致しているかはclaim情報を処理する時に判断する（nonce自体はハッシュでOPから送られてくるため）
 
 				var cookieState = request.Cookies["OIDC_State"]?.Value;
-				var cookieNonce = request.Cookies["OIDC_Nonce"]?.Value;
+				var cookieNonce = request.Cookies["OIDC_Nonce"]?.Value ?? string.Empty; // empty (not null), so a missing cookie fails the nonce check
 				// The state and nonce cookies are expired before validation, so they can be used
 				// only once, even when the checks below fail.
 				if (request.Cookies["OIDC_State"] != null) response.Cookies["OIDC_State"].Expires = DateTime.Now.AddMinutes(-1);
