@@ -226,6 +226,7 @@ namespace Wellarix.BrilaTra.Biz.API
                 // The line argument is overwritten; the row is always read from the reader, one or
                 // more physical lines at a time.
                 line = r.ReadLine();
+                if (line.Length == 0) return new List<string>();
 
                 // Replacement runs on the first physical line only; continuation lines read for
                 // multi-line fields are not passed through it.
@@ -292,6 +293,11 @@ namespace Wellarix.BrilaTra.Biz.API
                                 // as CRLF whatever the file used.
                                 prevText = prevText + curText.Replace("\"\"", "\"") + "\r\n";
                                 line = r.ReadLine();
+                                if (line == null)
+                                {
+                                    dataCol.Add(prevText);
+                                    return dataCol;
+                                }
                                 pos = 0;
                                 lastCol = false;
                             }
@@ -306,6 +312,11 @@ namespace Wellarix.BrilaTra.Biz.API
                                 if (pos >= line.Length)
                                 {
                                     line = r.ReadLine();
+                                    if (line == null)
+                                    {
+                                        dataCol.Add(prevText);
+                                        return dataCol;
+                                    }
                                     pos = 0;
                                     lastCol = false;
                                 }
@@ -361,9 +372,9 @@ namespace Wellarix.BrilaTra.Biz.API
                         var line = string.Empty;
                         // ConvertCsvtoXmlの算出値情報を1行として、listデータに格納する。キーはIDではなく行数
                         var row = this.ConvertCsvToXml(line, r, isReplaceIssueString);
-                        // ConvertCsvToXml never returns null in this code, so every logical line
-                        // becomes a row.
-                        if (row != null)
+                        // ConvertCsvToXml returns no columns for an empty line, which is skipped;
+                        // every other logical line becomes a row.
+                        if (row.Count > 0)
                         {
                             data.Add(row);
                         }
