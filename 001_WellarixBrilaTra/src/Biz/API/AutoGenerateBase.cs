@@ -1402,9 +1402,9 @@ namespace Wellarix.BrilaTra.Biz.API
 
             public override String ToString()
             {
-                // Formats with the current culture, so the "/" and ":" separators may differ from
-                // the parse format on some servers.
-                return this.Value.ToString(Format);
+                // Formats with the invariant culture, so the "/" and ":" separators always match
+                // the parse format.
+                return this.Value.ToString(Format, CultureInfo.InvariantCulture);
             }
 
             public static String ConvertToString(DateTime value)
