@@ -1364,7 +1364,7 @@ namespace Wellarix.BrilaTra.Biz.API
                             continue;
                         }
 
-                        if (!string.IsNullOrEmpty(xGrammar.Element("inputAnswerback").Value))
+                        if (xGrammar.Element("inputAnswerback") != null && !string.IsNullOrEmpty(xGrammar.Element("inputAnswerback").Value))
                         {
                             if (xGrammar.Element("inputAnswerback").Value != "0" && xGrammar.Element("inputAnswerback").Value != "1" && xGrammar.Element("inputAnswerback").Value != IGNORE_VALUE)
                             {
@@ -1383,8 +1383,8 @@ namespace Wellarix.BrilaTra.Biz.API
                         {
                             dt.ClusterVoiceValues.Add(word);
                         }
-                        if (xGrammar.Element("inputAnswerback").Value == IGNORE_VALUE) dt.IsAnswerBackInputValueIGNORE = true;
-                        dt.IsAnswerBackInputValue = (xGrammar.Element("inputAnswerback").Value == "1" ? true : false);
+                        if (xGrammar.Element("inputAnswerback") != null && xGrammar.Element("inputAnswerback").Value == IGNORE_VALUE) dt.IsAnswerBackInputValueIGNORE = true;
+                        dt.IsAnswerBackInputValue = (xGrammar.Element("inputAnswerback") != null && xGrammar.Element("inputAnswerback").Value == "1" ? true : false);
                         dt.AnswerBackSuffix = string.Empty;
 
                         this.AmiVoiceMoveGrammarList.Add(dt);
