@@ -30,8 +30,8 @@ namespace Wellarix.BrilaTra.Biz.API
         {
             // Whatever the upload's format, it is re-encoded in the given format, so the stored
             // bytes are always PNG when Regist calls this.
-            System.Drawing.Bitmap img = new System.Drawing.Bitmap(httpContext.Request.Files[0].InputStream);
             string base64 = null;
+            using (System.Drawing.Bitmap img = new System.Drawing.Bitmap(httpContext.Request.Files[0].InputStream))
             using (var memory = new MemoryStream())
             {
                 img.Save(memory, imgFormat);
@@ -130,6 +130,7 @@ namespace Wellarix.BrilaTra.Biz.API
                                                 // upload is stored without resizing.
                                                 if (cluster.Element("clusterId").Value == httpContext.Request.Params["clusterId"].ToString())
                                                 {
+                                                    httpContext.Request.Files[0].InputStream.Position = 0;
                                                    
                                                     // Keeping the embedded color data and skipping
                                                     // validation follows from the two false flags passed
@@ -188,6 +189,7 @@ namespace Wellarix.BrilaTra.Biz.API
                                                                 {
                                                                     resizedBitmap.Save(memory, ImageFormat.Png);
                                                                     row.UploadedFields[3] = Convert.ToBase64String(memory.ToArray());
+                                                                    row.File = row.UploadedFields[3];
                                                                 }
 
                                                             }
