@@ -149,18 +149,19 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                         {
                             if (ClusterValidation.ValidLineWidth(kvp.Value))
                             {
-                                // The width is stored before the marker check, so a width rejected
-                                // below is still kept even though it is reported.
-                                cpe.LineWidthValue = int.Parse(kvp.Value);
+                                // The width is stored only after the marker check passes.
+                                int lineWidth = int.Parse(kvp.Value);
 
                                 // 塗りつぶしは線の太さ0又は1でないとエラーにします
                                 if (cpe.Marker == ClusterConstants.FILL_OVAL || cpe.Marker == ClusterConstants.FILL_RECT)
                                 {
-                                    if (cpe.LineWidthValue != ClusterConstants.LINE_WIDTH_NO_LINE && cpe.LineWidthValue != ClusterConstants.LINE_WIDTH_1)
+                                    if (lineWidth != ClusterConstants.LINE_WIDTH_NO_LINE && lineWidth != ClusterConstants.LINE_WIDTH_1)
                                     {
                                         errorList.Add(MakeErrString(cpe.ItemLineWidth, kvp.Value));
+                                        continue;
                                     }
                                 }
+                                cpe.LineWidthValue = lineWidth;
                             }
                             else
                             {
