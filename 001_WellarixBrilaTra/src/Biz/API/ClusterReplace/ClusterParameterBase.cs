@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Wellarix.BrilaTra.Util;
@@ -445,7 +446,7 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
         {
             int decimalPlaces;
 
-            string stInputNum = InputNum.ToString().TrimEnd('0');
+            string stInputNum = InputNum.ToString("0." + new string('#', 339), CultureInfo.InvariantCulture).TrimEnd('0');
 
             int dotIndex = stInputNum.IndexOf('.');  //。の位置
             if (dotIndex == -1)
