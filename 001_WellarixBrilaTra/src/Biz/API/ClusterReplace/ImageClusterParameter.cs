@@ -278,9 +278,9 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                 }
 
                 // As in the constructor, this pass runs after the mode has been settled by the
-                // first loop. The custom size is reset to 800 before it, but the ImageSize0 to
-                // ImageSize3 flags are not cleared, so flags set by an earlier assignment stay
-                // set.
+                // first loop. The custom size is reset to 800 before it, and the ImageSize0 to
+                // ImageSize3 flags are cleared only when a new valid size is read, so without one
+                // flags set by an earlier assignment stay set.
                 cpe.ImageCustomSize = 800;
                 foreach (KeyValuePair<string, string> pair in ClusterParameterBase.ParseParameterText(value))
                 {
@@ -295,6 +295,10 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                                 if (ClusterValidation.ValidImageSize(pair.Value))
                                 {
                                     cpe.ImageCustomSize = int.Parse(pair.Value);
+                                    cpe.ImageSize0 = false;
+                                    cpe.ImageSize1 = false;
+                                    cpe.ImageSize2 = false;
+                                    cpe.ImageSize3 = false;
                                     if (cpe.ImageCustomSize == 1280)
                                     {
                                         cpe.ImageSize0 = true;
