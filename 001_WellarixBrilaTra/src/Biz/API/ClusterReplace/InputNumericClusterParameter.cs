@@ -263,9 +263,9 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                         else if (kvp.Key == cpe.ItemAllowMinInvalidMessage)
                         {
                             // 대체할 문자열을 채팅창에서 보여줄지 여부
-                            if (kvp.Value == "False")
+                            if (kvp.Value == "False" || kvp.Value == "0")
                                 cpe.MessageAllowMinValue = 0;
-                            else if (kvp.Value == "True")
+                            else if (kvp.Value == "True" || kvp.Value == "1")
                                 cpe.MessageAllowMinValue = 1;
                         }
                         else if (kvp.Key == cpe.ItemMinInvalidMessage)
@@ -315,9 +315,9 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                         else if (kvp.Key == cpe.ItemAllowMaxInvalidMessage)
                         {
                             // 대체할 문자열을 채팅창에서 보여줄지 여부
-                            if (kvp.Value == "False")
+                            if (kvp.Value == "False" || kvp.Value == "0")
                                 cpe.MessageAllowMaxValue = 0;
-                            else if (kvp.Value == "True")
+                            else if (kvp.Value == "True" || kvp.Value == "1")
                                 cpe.MessageAllowMaxValue = 1;
                         }
                         else if (kvp.Key == cpe.ItemMaxInvalidMessage)
@@ -756,13 +756,12 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                         }
                         else if (kvp.Key == cpe.ItemAllowMinInvalidMessage)
                         {
-                            // An accepted value other than "True" or "False" leaves the flag
-                            // unchanged, because only those two exact spellings are mapped.
+                            // The accepted values "0" and "1" set the flag.
                             if(ClusterValidation.ValidAllowMinInvalidMessage(kvp.Value)){
                                 // 대체할 문자열을 채팅창에서 보여줄지 여부
-                                if (kvp.Value == "False")
+                                if (kvp.Value == "False" || kvp.Value == "0")
                                     cpe.MessageAllowMinValue = 0;
-                                else if (kvp.Value == "True")
+                                else if (kvp.Value == "True" || kvp.Value == "1")
                                     cpe.MessageAllowMinValue = 1;
                             }else{
                                 errorList.Add(MakeErrString(cpe.ItemAllowMinInvalidMessage, kvp.Value));
@@ -845,13 +844,12 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                         }
                         else if (kvp.Key == cpe.ItemAllowMaxInvalidMessage)
                         {
-                            // Only the exact texts "True" and "False" change the flag, even after
-                            // the value passes validation.
+                            // The accepted values "0" and "1" set the flag.
                             if(ClusterValidation.ValidAllowMaxInvalidMessage(kvp.Value)){
                                 // 대체할 문자열을 채팅창에서 보여줄지 여부
-                                if (kvp.Value == "False")
+                                if (kvp.Value == "False" || kvp.Value == "0")
                                     cpe.MessageAllowMaxValue = 0;
-                                else if (kvp.Value == "True")
+                                else if (kvp.Value == "True" || kvp.Value == "1")
                                     cpe.MessageAllowMaxValue = 1;
                             }else{
                                 errorList.Add(MakeErrString(cpe.ItemAllowMaxInvalidMessage, kvp.Value));
