@@ -173,10 +173,10 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                         }
                         else if (item.Key == cpe.ItemAllowMinInvalidMessage)
                         {
-                            // Only the exact texts "False" and "True" change the flag. Anything
-                            // else keeps the earlier value.
-                            if (item.Value == "False") cpe.MessageAllowMinValue = 0;
-                            else if (item.Value == "True") cpe.MessageAllowMinValue = 1;
+                            // Only "False"/"0" and "True"/"1" change the flag. Anything else
+                            // keeps the earlier value.
+                            if (item.Value == "False" || item.Value == "0") cpe.MessageAllowMinValue = 0;
+                            else if (item.Value == "True" || item.Value == "1") cpe.MessageAllowMinValue = 1;
                         }
                         else if (item.Key == cpe.ItemMinInvalidMessage)
                         {
@@ -215,10 +215,10 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                         }
                         else if (item.Key == cpe.ItemAllowMaxInvalidMessage)
                         {
-                            // Only the exact texts "False" and "True" change the flag. Anything
-                            // else keeps the earlier value.
-                            if (item.Value == "False") cpe.MessageAllowMaxValue = 0;
-                            else if (item.Value == "True") cpe.MessageAllowMaxValue = 1;
+                            // Only "False"/"0" and "True"/"1" change the flag. Anything else
+                            // keeps the earlier value.
+                            if (item.Value == "False" || item.Value == "0") cpe.MessageAllowMaxValue = 0;
+                            else if (item.Value == "True" || item.Value == "1") cpe.MessageAllowMaxValue = 1;
                         }
                         else if (item.Key == cpe.ItemMaxInvalidMessage)
                         {
@@ -564,8 +564,16 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                             // Giving a minimum value also turns the minimum limit on. A later
                             // AllowMinCanUse item in the same text overrides that, so the order of
                             // keys decides the final flag.
-                            cpe.AllowMinValue = double.Parse(item.Value);
-                            cpe.UseAllowMinValue = 1;
+                            double tempAllowMin;
+                            if (double.TryParse(item.Value, out tempAllowMin))
+                            {
+                                cpe.AllowMinValue = tempAllowMin;
+                                cpe.UseAllowMinValue = 1;
+                            }
+                            else
+                            {
+                                errorList.Add(MakeErrString(cpe.ItemAllowMinValue, item.Value));
+                            }
                         }
                         else if (item.Key == cpe.ItemAllowMinCanUse)
                         {
@@ -635,12 +643,11 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                         }
                         else if (item.Key == cpe.ItemAllowMinInvalidMessage)
                         {
-                            // An accepted value other than "True" or "False" leaves the message
-                            // flag as it was.
+                            // The accepted values "0" and "1" set the message flag.
                             if (ClusterValidation.ValidAllowMinInvalidMessage(item.Value))
                             {
-                                if (item.Value == "False") cpe.MessageAllowMinValue = 0;
-                                else if (item.Value == "True") cpe.MessageAllowMinValue = 1;
+                                if (item.Value == "False" || item.Value == "0") cpe.MessageAllowMinValue = 0;
+                                else if (item.Value == "True" || item.Value == "1") cpe.MessageAllowMinValue = 1;
                             }
                             else
                             {
@@ -736,8 +743,8 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                             if (ClusterValidation.ValidAllowMaxInvalidMessage(item.Value))
                             {
 
-                                if (item.Value == "False") cpe.MessageAllowMaxValue = 0;
-                                else if (item.Value == "True") cpe.MessageAllowMaxValue = 1;
+                                if (item.Value == "False" || item.Value == "0") cpe.MessageAllowMaxValue = 0;
+                                else if (item.Value == "True" || item.Value == "1") cpe.MessageAllowMaxValue = 1;
                             }
                             else
                             {
