@@ -145,11 +145,11 @@ public class NumericClusterParameter : Wellarix.BrilaTra.Biz.API.ClusterReplace.
 					} else if (item.Key == cpe.ItemAllowMinFontColor) {
 						cpe.ColorAllowMinValue = ColorToString(item.Value);
 					} else if (item.Key == cpe.ItemAllowMinInvalidMessage) {
-						// Only the exact strings "False" and "True" change the setting. Any other
-						// text, including a different letter case, leaves the current value.
-						if (item.Value == "False")
+						// Only "False"/"0" and "True"/"1" change the setting. Any other text,
+						// including a different letter case, leaves the current value.
+						if (item.Value == "False" || item.Value == "0")
 							cpe.MessageAllowMinValue = (int)ClusterValidation.AllowMinInvalidMessageValue.off;
-						else if (item.Value == "True")
+						else if (item.Value == "True" || item.Value == "1")
 							cpe.MessageAllowMinValue = (int)ClusterValidation.AllowMinInvalidMessageValue.on;
 					} else if (item.Key == cpe.ItemMinInvalidMessage) {
 						cpe.MinInvalidMessageValue = item.Value;
@@ -171,11 +171,11 @@ public class NumericClusterParameter : Wellarix.BrilaTra.Biz.API.ClusterReplace.
 					} else if (item.Key == cpe.ItemAllowMaxFontColor) {
 						cpe.ColorAllowMaxValue = ColorToString(item.Value);
 					} else if (item.Key == cpe.ItemAllowMaxInvalidMessage) {
-						// Only exact "False" or "True" change this setting. Other text keeps the
+						// Only "False"/"0" or "True"/"1" change this setting. Other text keeps the
 						// current value.
-						if (item.Value == "False")
+						if (item.Value == "False" || item.Value == "0")
 							cpe.MessageAllowMaxValue = (int)ClusterValidation.AllowMaxInvalidMessageValue.off;
-						else if (item.Value == "True")
+						else if (item.Value == "True" || item.Value == "1")
 							cpe.MessageAllowMaxValue = (int)ClusterValidation.AllowMaxInvalidMessageValue.on;
 					} else if (item.Key == cpe.ItemMaxInvalidMessage) {
 						cpe.MaxInvalidMessageValue = item.Value;
@@ -358,13 +358,6 @@ public class NumericClusterParameter : Wellarix.BrilaTra.Biz.API.ClusterReplace.
 													 cpe.ItemAlign, cpe.AlignValue,
 													 cpe.ItemVerticalAlignment, VerticalAlignValue,
 													 cpe.ItemComma, cpe.Comma,
-													 cpe.ItemPrefix, cpe.Prefix,
-													 cpe.ItemSuffix, cpe.Suffix,
-													 cpe.ItemFont, cpe.FontValue,
-													 cpe.ItemFontSize, cpe.FontSizeValue,
-													 cpe.ItemWeight, cpe.WeightValue,
-													 cpe.ItemColor, cpe.ColorValue,
-													 cpe.ItemLocked, cpe.LockedValue,
 													 cpe.ItemPrefix, cpe.Prefix,
 													 cpe.ItemSuffix, cpe.Suffix,
 													 cpe.ItemFont, cpe.FontValue,
@@ -647,9 +640,9 @@ public class NumericClusterParameter : Wellarix.BrilaTra.Biz.API.ClusterReplace.
 
 					} else if (item.Key == cpe.ItemAllowMinInvalidMessage) {
 						if (ClusterValidation.ValidAllowMinInvalidMessage(item.Value)) {
-							if (item.Value == "False")
+							if (item.Value == "False" || item.Value == "0")
 								cpe.MessageAllowMinValue = (int)ClusterValidation.AllowMinInvalidMessageValue.off;
-							else if (item.Value == "True")
+							else if (item.Value == "True" || item.Value == "1")
 								cpe.MessageAllowMinValue = (int)ClusterValidation.AllowMinInvalidMessageValue.on;
 						} else {
 							errorList.Add(MakeErrString(cpe.ItemAllowMinInvalidMessage, item.Value));
@@ -713,9 +706,9 @@ public class NumericClusterParameter : Wellarix.BrilaTra.Biz.API.ClusterReplace.
 
 					} else if (item.Key == cpe.ItemAllowMaxInvalidMessage) {
 						if (ClusterValidation.ValidAllowMaxInvalidMessage(item.Value)) {
-							if (item.Value == "False")
+							if (item.Value == "False" || item.Value == "0")
 								cpe.MessageAllowMaxValue = (int)ClusterValidation.AllowMaxInvalidMessageValue.off;
-							else if (item.Value == "True")
+							else if (item.Value == "True" || item.Value == "1")
 								cpe.MessageAllowMaxValue = (int)ClusterValidation.AllowMaxInvalidMessageValue.on;
 						} else {
 							errorList.Add(MakeErrString(cpe.ItemAllowMaxInvalidMessage, item.Value));
