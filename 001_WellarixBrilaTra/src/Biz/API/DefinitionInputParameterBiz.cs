@@ -68,6 +68,8 @@ namespace Wellarix.BrilaTra.Biz.API {
 
             xInputReport = GetDefinition(page, defTopId);
 
+            bool lockAcquired = false;
+
             try {
                 // 書類の状態チェック
                 if (xInputReport.Element("top").Element("locked").Value == "1") {
@@ -77,10 +79,11 @@ namespace Wellarix.BrilaTra.Biz.API {
                 // Lockedが未割り当ての場合は、トークンロック取得
                 if (xInputReport.Element("top").Element("locked").Value == "2") {
                     // The token lock is taken only when the state is "2". The finally block below
-                    // unlocks whatever the outcome, including the early returns inside the try.
+                    // unlocks it whatever the outcome, including the early returns inside the try.
                     if (!Executelock(defTopId, false)) {
                         return CommonErrorGenerator.GenerateError((int)APIBiz.ResultCode.exclusiveError, GetResultMessage(APIBiz.ResultCode.exclusiveError, $"defTopId={defTopId}"));
                     }
+                    lockAcquired = true;
                 }
 
                 // 書類の更新権限があるかのチェック
@@ -118,13 +121,14 @@ namespace Wellarix.BrilaTra.Biz.API {
                 return CommonErrorGenerator.GenerateError(ae.Code, ae.Remarks);
             } catch (Exception e) {
                 Global.logger.Error("Update InputParameter failed.", e);
-                // The full exception text, including the stack trace, goes into the error
-                // response.
-                return CommonErrorGenerator.GenerateError((int)APIBiz.ResultCode.otherError, e.ToString());
+                // The exception details are logged only; the error response carries a generic
+                // message.
+                return CommonErrorGenerator.GenerateError((int)APIBiz.ResultCode.otherError, "Update InputParameter failed.");
             } finally {
-                // This runs even when this request did not take the token lock, such as when the
-                // state was not "2".
-                ExecuteUnlock(defTopId);    // ロック解除
+                // Unlocks only when this request took the token lock.
+                if (lockAcquired) {
+                    ExecuteUnlock(defTopId);    // ロック解除
+                }
             }
 
             return CommonErrorGenerator.GenerateError((int)APIBiz.ResultCode.success);
@@ -149,7 +153,7 @@ namespace Wellarix.BrilaTra.Biz.API {
                     // stored "01" does not match a requested 1.
                     XElement srcSheet = xInputReport.Element("top").Element("sheets").Elements("sheet").Where((sheet) => sheet.Element("sheetNo").Value == sheetNo.ToString()).FirstOrDefault();
                     if (srcSheet == null) throw new APIException((int)APIBiz.ResultCode.dataNotFound, GetResultMessage(APIBiz.ResultCode.dataNotFound, $"sheetNo={sheetNo}"));
-                    if (srcSheet.Element("clusters") == null) throw new APIException(2, "invalid dataFile. \"clusters\" element not exist.");
+                    if (destSheet.Element("clusters") == null) throw new APIException(2, "invalid dataFile. \"clusters\" element not exist.");
 
                     foreach (var destCluster in destSheet.Element("clusters").Elements("cluster")) {
                         int clusterId;
