@@ -189,7 +189,7 @@ namespace Wellarix.BrilaTra.Biz.API
                         {
                             if (AuthorityCheck(row["labelId"].ToString()))
                             {
-                                XElement definitionLabel = new XElement("DefinitionLabel");
+                                XElement definitionLabel = new XElement("definitionLabel");
                                 definitionLabel.Add(new XElement("defTopId", row["defTopId"].ToString()));
                                 definitionLabel.Add(new XElement("labelId", row["labelId"].ToString()));
                                 definitionLabel.Add(new XElement("registTerm", row["registTerm"].ToString()));
