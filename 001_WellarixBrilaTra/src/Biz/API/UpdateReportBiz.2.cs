@@ -401,7 +401,7 @@ namespace Wellarix.BrilaTra.Biz.API
                         }
                     }
 
-                    foreach (var xSrcCluster in xSrcSheet.Element("clusters").Elements("cluster"))
+                    foreach (var xSrcCluster in xSrcSheet.Elements("clusters").Elements("cluster"))
                     {
                         var xCluster = xSheet.Element("clusters").Elements("cluster").Where(cluster => cluster.Element("clusterId").Value == xSrcCluster.Element("clusterId").Value).FirstOrDefault();
                         if (xCluster == null) continue;
@@ -424,6 +424,9 @@ namespace Wellarix.BrilaTra.Biz.API
                         }
 
                         // 変更したかが必要なのは入力値と、メール送信のみ
+                        int mailSendCount = mailSendDatas.Count;
+                        int directSendCount = directSendDatas != null ? directSendDatas.Count : 0;
+                        int webhookSendCount = webhookSendDatas != null ? webhookSendDatas.Count : 0;
                         templeteMailDatas.AppendMailSendData(xSrcCluster.Element("value").Value, xCluster.Element("value").Value, topId, Int32.Parse(xSheet.Element("repSheetId").Value), xCluster, ref mailSendDatas);
                         if (directSendDatas != null)
                         {
@@ -567,6 +570,9 @@ namespace Wellarix.BrilaTra.Biz.API
                                             else
                                             {
                                                 //保存しない
+                                                mailSendDatas.RemoveRange(mailSendCount, mailSendDatas.Count - mailSendCount);
+                                                if (directSendDatas != null) directSendDatas.RemoveRange(directSendCount, directSendDatas.Count - directSendCount);
+                                                if (webhookSendDatas != null) webhookSendDatas.RemoveRange(webhookSendCount, webhookSendDatas.Count - webhookSendCount);
                                                 continue;
                                             }
                                         }
@@ -742,7 +748,7 @@ namespace Wellarix.BrilaTra.Biz.API
                                     if (isValueCheck)
                                     {
                                         //小数点以下の桁数のチェック
-                                        string valueString = sendDecimal.ToString();
+                                        string valueString = sendDecimal.ToString(CultureInfo.InvariantCulture);
                                         string[] decimalsArraySendData = valueString.Split('.');
                                         int sendDataDecimalLength = 0;
                                         if (decimalsArraySendData.Length > 1)
@@ -1110,6 +1116,7 @@ namespace Wellarix.BrilaTra.Biz.API
                                 ));
                             xSrcSheet = xSrcReport.Element("top").Element("sheets").Elements("sheet").Where(s => int.Parse(s.Element("sheetNo").Value) == cInfo.SheetNo).FirstOrDefault();
                         }
+                        if (xSrcSheet.Element("clusters") == null) xSrcSheet.Add(new System.Xml.Linq.XElement("clusters"));
 
                         var xSrcCluster = xSrcSheet.Element("clusters").Elements("cluster")
                             .Where(c => int.Parse(c.Element("sheetNo").Value) == cInfo.SheetNo
@@ -1196,6 +1203,7 @@ namespace Wellarix.BrilaTra.Biz.API
                                             ));
                                         xSrcSheet = xSrcReport.Element("top").Element("sheets").Elements("sheet").Where(s => int.Parse(s.Element("sheetNo").Value) == cInfo.SheetNo).FirstOrDefault();
                                     }
+                                    if (xSrcSheet.Element("clusters") == null) xSrcSheet.Add(new System.Xml.Linq.XElement("clusters"));
 
                                     var xSrcCluster = xSrcSheet.Element("clusters").Elements("cluster")
                                         .Where(c => int.Parse(c.Element("sheetNo").Value) == cInfo.SheetNo
