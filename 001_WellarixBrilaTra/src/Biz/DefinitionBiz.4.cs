@@ -110,7 +110,7 @@ namespace Wellarix.BrilaTra.Biz
                     IEnumerable<XElement> clusters;
                     // With cooperationTable "2", only clusters marked cooperationCluster "1" get
                     // columns.
-                    if (topDef.Element("top").Element("cooperationTable").Value == "2")
+                    if (topDef.Element("top").Element("cooperationTable")?.Value == "2")
                     {
                         // 2:リレーションでクラスタ共有済みであれば、リレーションクラスタからクラスタ一覧を取得
                         clusters = topDef.Elements("top").Elements("sheets").Elements("sheet").Elements("clusters").Elements("cluster")
