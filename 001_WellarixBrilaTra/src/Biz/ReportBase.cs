@@ -498,10 +498,16 @@ namespace Wellarix.BrilaTra.Biz
                     using (var writeStream = new FileStream(Path.Combine(temporaryPath, fileName), FileMode.OpenOrCreate, FileAccess.Write))
                     {
                         byte[] data = new byte[stream != null ? stream.Length : 0];
+                        int length = 0;
                         if (stream != null)
-                            stream.Read(data, 0, (int)stream.Length);
-                        writeStream.SetLength(data.Length);
-                        writeStream.Write(data, 0, data.Length);
+                        {
+                            stream.Position = 0;
+                            int read;
+                            while (length < data.Length && (read = stream.Read(data, length, data.Length - length)) > 0)
+                                length += read;
+                        }
+                        writeStream.SetLength(length);
+                        writeStream.Write(data, 0, length);
                         writeStream.Close();
                     }
                 }
