@@ -312,7 +312,7 @@ namespace Wellarix.BrilaTra.Biz
                             top.Element("top").Element("useExclusiveModeManager").Remove();
 
                         if (top.Element("top").Element("calculateMode") != null)
-                            top.Element("top").Element("calculateMode").RemoveAll();
+                            top.Element("top").Element("calculateMode").Remove();
                         top.Element("top").Add(new XElement("calculateMode", "0"));
                         if (!string.IsNullOrEmpty(ds.Tables[0].Rows[0]["calculate_mode"].ToString()))
                             top.Element("top").Element("calculateMode").Value = ds.Tables[0].Rows[0]["calculate_mode"].ToString();
@@ -729,7 +729,8 @@ namespace Wellarix.BrilaTra.Biz
                                         if (!string.IsNullOrEmpty(value["comment_value"].ToString())
                                             || !string.IsNullOrEmpty(value["comment_input_parameters"].ToString()))
                                         {
-                                            xCluster.Add(new XElement("comment"));
+                                            if (xCluster.Element("comment") == null)
+                                                xCluster.Add(new XElement("comment"));
                                             if (!string.IsNullOrEmpty(value["comment_value"].ToString()))
                                                 xCluster.Element("comment").Add(new XElement("value", value["comment_value"].ToString()));
                                             if (!string.IsNullOrEmpty(value["comment_input_parameters"].ToString()))
