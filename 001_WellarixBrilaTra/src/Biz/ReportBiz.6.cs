@@ -26,21 +26,21 @@ namespace Wellarix.BrilaTra.Biz
             int lastRowNo = 0;
 
             // Each table is handled separately. The rows copied are those whose first cluster lies
-            // on the source sheet (sheetNoOrg), in rowNo order, so the copies keep the source
+            // on the source sheet (sheetNoOrg), in row "no" order, so the copies keep the source
             // order.
             foreach (var xTable in xAddSheet.Element("tables").Elements("table"))
             {
                 // 追加元シートの行
                 var rows = xTable.Element("rows").Elements("row").Where(x => x.Elements("clusters").Elements("cluster").
                     First().Element("sheetNo").Value == xAddSheet.Element("sheetNoOrg").Value).
-                    OrderBy(x => (int)x.Element("rowNo")).ToList();
+                    OrderBy(x => (int)x.Element("no")).ToList();
 
                 // テーブル
                 lastRowNo = xTable.Element("rows").Elements("row").
-                    OrderByDescending(rowNo => (int)rowNo.Element("rowNo")).Select(rowNo => (int)rowNo.Element("rowNo")).First();
+                    OrderByDescending(rowNo => (int)rowNo.Element("no")).Select(rowNo => (int)rowNo.Element("no")).FirstOrDefault();
 
-                // Numbering continues from the table's highest rowNo. With rows 1 to 5 and two
-                // source rows, the copies get 6 and 7. First() throws if the table has no rows.
+                // Numbering continues from the table's highest row "no". With rows 1 to 5 and two
+                // source rows, the copies get 6 and 7. A table with no rows starts from 0.
                 rows.ForEach(xRow =>
                 {
                     var xRowtmp = new XElement("row");
