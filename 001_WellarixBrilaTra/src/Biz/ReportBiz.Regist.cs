@@ -78,6 +78,8 @@ namespace Wellarix.BrilaTra.Biz
             }
 
             LabelManager labelManager = new LabelManager();
+            try
+            {
 
             string _repTopAppId = string.Empty;
 
@@ -399,7 +401,7 @@ namespace Wellarix.BrilaTra.Biz
                                 .OrderBy(x => int.Parse(x.Element("no").Value)).ToList();
 
                             // 最後の行番号を取得する
-                            int lastRowNo = xTable.Element("rows").Elements("row").OrderByDescending(x => int.Parse(x.Element("no").Value)).Select(x => int.Parse(x.Element("no").Value)).First();
+                            int lastRowNo = xTable.Element("rows").Elements("row").OrderByDescending(x => int.Parse(x.Element("no").Value)).Select(x => int.Parse(x.Element("no").Value)).FirstOrDefault();
                             rowData.ForEach(xRow => {
                                 XElement addRow = new XElement("row");
 
@@ -987,6 +989,7 @@ namespace Wellarix.BrilaTra.Biz
             /// <summary> 施工者ロック設定 </summary>
             bool isApplicantLock = false;
             List<string> lockClusterList = new List<string>();
+            bool isCommitted = false;
 
             tran = ConnectionManager.GetConnection().BeginTransaction();
             using (var trans = tran)
@@ -1553,6 +1556,7 @@ namespace Wellarix.BrilaTra.Biz
                         binderMappingOperator.ExecRepMapping(repTopId, true);
 
                         tran.Commit();
+                        isCommitted = true;
 
                         List<InterfaceModel> interfaceList = new List<InterfaceModel>();
                         interfaceList.Add(new InterfaceRepTable(repTopId, xInputReport));
@@ -1653,9 +1657,16 @@ namespace Wellarix.BrilaTra.Biz
                     }
                     catch (Exception ex)
                     {
-                        tran.Rollback();
-                        Global.logger.Error("Report Entry Rollback.", ex);
-                        throw ex;
+                        if (isCommitted)
+                        {
+                            Global.logger.Error("Report Entry Interface Error.", ex);
+                        }
+                        else
+                        {
+                            tran.Rollback();
+                            Global.logger.Error("Report Entry Rollback.", ex);
+                            throw ex;
+                        }
                     }
                 }
 
@@ -1723,10 +1734,14 @@ namespace Wellarix.BrilaTra.Biz
                 token.Add("lockCluster=" + string.Join(",", lockClusterList));
             }
 
-            labelManager.Dispose();
             Global.logger.Debug("End" +
                 string.Format("(SessionID : {0})", page.Session.SessionID));
             return CommonErrorGenerator.GenerateError(returnCode, token);
+            }
+            finally
+            {
+                labelManager.Dispose();
+            }
         }
     }
 }
