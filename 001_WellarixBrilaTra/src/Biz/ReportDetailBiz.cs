@@ -194,7 +194,7 @@ namespace Wellarix.BrilaTra.Biz
             {
                 groupParamNames.Add(":group_id" + i);
             }
-            sql = sql.Replace("{group_ids}", string.Join(", ", groupParamNames));
+            sql = sql.Replace("{group_ids}", groupParamNames.Count > 0 ? string.Join(", ", groupParamNames) : "NULL");
 
             command.CommandText = sql;
             // The command is shared with earlier queries, so their parameters are cleared before
