@@ -159,8 +159,8 @@ namespace Wellarix.BrilaTra.Common {
                     case "Date":
                     case "CalendarDate":
                     case "Time":
-                        // A side counts only when it has both a value and a condition, but lines
-                        // 152 to 155 still copy any half that is non-empty on its own.
+                        // A side counts only when it has both a value and a condition. A From value
+                        // is copied only with its condition; the other halves are copied when non-empty.
                         if ((!string.IsNullOrEmpty(filter.FromValue) && !string.IsNullOrEmpty(filter.FromCondition))
                             || (!string.IsNullOrEmpty(filter.ToValue) && !string.IsNullOrEmpty(filter.ToCondition))
                             || filter.IsEmpty) {
@@ -172,7 +172,7 @@ namespace Wellarix.BrilaTra.Common {
                                     new XElement("value3"),
                                     new XElement("value4"),
                                     new XElement("empty")));
-                            if (!string.IsNullOrEmpty(filter.FromValue)) xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value1").Value = filter.FromValue; 
+                            if (!string.IsNullOrEmpty(filter.FromValue) && !string.IsNullOrEmpty(filter.FromCondition)) xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value1").Value = filter.FromValue; 
                             if (!string.IsNullOrEmpty(filter.FromCondition)) xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value2").Value = filter.FromCondition;
                             if (!string.IsNullOrEmpty(filter.ToValue)) xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value3").Value = filter.ToValue;
                             if (!string.IsNullOrEmpty(filter.ToCondition)) xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value4").Value = filter.ToCondition;
@@ -188,10 +188,10 @@ namespace Wellarix.BrilaTra.Common {
 							// DateTime.Parse uses the current culture and throws FormatException
 							// on text it cannot read.
 							if (xCluster.Element("type").Value == "Date" || xCluster.Element("type").Value == "CalendarDate") {
-								if (!string.IsNullOrEmpty(filter.FromValue)) xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value1").Value = DateTime.Parse(filter.FromValue).ToString("yyyy/MM/dd");
+								if (!string.IsNullOrEmpty(filter.FromValue) && !string.IsNullOrEmpty(filter.FromCondition)) xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value1").Value = DateTime.Parse(filter.FromValue).ToString("yyyy/MM/dd");
 								if (!string.IsNullOrEmpty(filter.ToValue)) xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value3").Value = DateTime.Parse(filter.ToValue).ToString("yyyy/MM/dd");
 							} else if (xCluster.Element("type").Value == "Time") {
-								if (!string.IsNullOrEmpty(filter.FromValue)) xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value1").Value = DateTime.Parse(filter.FromValue).ToString("HH:mm");
+								if (!string.IsNullOrEmpty(filter.FromValue) && !string.IsNullOrEmpty(filter.FromCondition)) xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value1").Value = DateTime.Parse(filter.FromValue).ToString("HH:mm");
 								if (!string.IsNullOrEmpty(filter.ToValue)) xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value3").Value = DateTime.Parse(filter.ToValue).ToString("HH:mm");
 							}
 							xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("empty").Value = filter.IsEmpty.ToString();
@@ -209,10 +209,10 @@ namespace Wellarix.BrilaTra.Common {
                                     new XElement("value2"),
                                     new XElement("empty")));
                             // SelectValue or SelectCondition may be null when only IsEmpty set the
-                            // filter off. Assigning null to XElement.Value throws
-                            // ArgumentNullException.
-                            xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value1").Value = filter.SelectValue;
-                            xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value2").Value = filter.SelectCondition;
+                            // filter off. Null is written as an empty string, since assigning null
+                            // to XElement.Value throws ArgumentNullException.
+                            xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value1").Value = filter.SelectValue ?? string.Empty;
+                            xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value2").Value = filter.SelectCondition ?? string.Empty;
                             xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("empty").Value = filter.IsEmpty.ToString();
                         }
                         break;
@@ -232,7 +232,7 @@ namespace Wellarix.BrilaTra.Common {
                             // IsCoincidenceMultiSelectFilter, so an option text that contains a
                             // comma is split into separate items.
                             xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value1").Value = string.Join(",", filter.MultiSelectValue);
-                            xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value2").Value = filter.SelectCondition;
+                            xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("value2").Value = filter.SelectCondition ?? string.Empty;
                             xCluster.Element("management").Element("webhook").Element("filters").Element("filter").Element("empty").Value = filter.IsEmpty.ToString();
                         }
                         break;
