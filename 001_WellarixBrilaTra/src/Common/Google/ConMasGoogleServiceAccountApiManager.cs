@@ -170,6 +170,8 @@ namespace Wellarix.BrilaTra.Common.Google
               }
           }
 
+          service.Dispose();
+
           // Segments are collected leaf first, so reversing puts the root first, e.g.
           // "d:root/d:a/d:b".
           ret.Reverse();
@@ -213,6 +215,8 @@ namespace Wellarix.BrilaTra.Common.Google
                   loop_folder_id = null;
               }
           }
+
+          service.Dispose();
 
           ret.Reverse();
 
