@@ -160,14 +160,14 @@ namespace Wellarix.BrilaTra.Common.MailSend
         /// <returns>メール送信ログのSEQ</returns>
         private long GetNextMailSendLogSeq(DbCommand command)
         {
-            int seq = 0;
+            long seq = 0;
             command.Parameters.Clear();
             // Each call consumes a sequence value even if the insert later fails, so logged ids
             // can have gaps.
             command.CommandText = @"SELECT nextval('conmas_mail_send_log_seq')";
             using (DataSet dataSet = CommandUtility.GetDataSet(command))
             {
-                seq = int.Parse(dataSet.Tables[0].Rows[0][0].ToString());
+                seq = long.Parse(dataSet.Tables[0].Rows[0][0].ToString());
             }
             return seq;
         }
