@@ -62,7 +62,15 @@ namespace Wellarix.BrilaTra.Common.MailSend
             sc.SendCompleted += new SendCompletedEventHandler(sc_SendCompleted);
             sc.Credentials = new System.Net.NetworkCredential(mailSetting.User, mailSetting.Pass);
             sc.EnableSsl = mailSetting.Ssl;
-            sc.Send(mm);
+            try
+            {
+                sc.Send(mm);
+            }
+            finally
+            {
+                mm.Dispose();
+                sc.Dispose();
+            }
         }
 
         private void sc_SendCompleted(object sender, AsyncCompletedEventArgs e)
