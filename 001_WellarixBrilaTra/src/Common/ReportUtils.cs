@@ -61,7 +61,7 @@ namespace Wellarix.BrilaTra.Common
 
         #region 定数
         // 工程出力対象取得SQL
-        private const string QUERY_GET_DEF_XML = "SELECT top.xml_data FROM def_top top WHERE 1=1 {0}";
+        private const string QUERY_GET_DEF_XML = "SELECT top.xml_data FROM def_top top LEFT JOIN def_sheet she ON top.def_top_id = she.def_top_id WHERE 1=1 {0}";
 
         // クラスター情報取得SQL
         private const string QUERY_GET_DEF_CLUSTER =
@@ -632,11 +632,9 @@ namespace Wellarix.BrilaTra.Common
         {
             try
             {
-                // One Read call is trusted to fill the buffer, and the return value in read is not
-                // checked. A stream that returns fewer bytes leaves trailing zeros in the encoded
-                // result. The stream is closed here, so callers must not use it afterwards.
-                byte[] bytes = new byte[inFile.Length];
-                int read = inFile.Read(bytes, 0, (int)(inFile.Length));
+                // ReadBytes reads until the whole length is in, even when one Read returns less.
+                // The stream is closed here, so callers must not use it afterwards.
+                byte[] bytes = new BinaryReader(inFile).ReadBytes((int)inFile.Length);
                 inFile.Close();
 
                 return Convert.ToBase64String(bytes);
@@ -926,11 +924,11 @@ namespace Wellarix.BrilaTra.Common
             }
 
             // Deepest paths go first, so child folders are removed before their parents are
-            // checked. Only folders with no direct files are deleted, and with recursive delete
-            // any empty subfolders go with them.
+            // checked. Only folders with no files at any depth are deleted, and with recursive
+            // delete any empty subfolders go with them.
             foreach (var dir in Directories.OrderByDescending(dir => dir.FullName.Length))
             {
-                var files2 = dir.EnumerateFiles();
+                var files2 = dir.EnumerateFiles("*", SearchOption.AllDirectories);
                 if (!files2.Any()) dir.Delete(true);
             }
         }
