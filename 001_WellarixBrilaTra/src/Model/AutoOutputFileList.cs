@@ -56,7 +56,7 @@ namespace Wellarix.BrilaTra.Model
             switch (System.IO.Path.GetExtension(this.FileName))
             {
                 case ".xlsx":
-                    contentType = "application/vnd.ms-excel";
+                    contentType = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
                     break;
                 case ".xls":
                     contentType = "application/vnd.ms-excel";
