@@ -76,7 +76,8 @@ namespace Wellarix.BrilaTra.Model
                 {
                     var thumbnailWidth = (int)(ratio * image.Width);
                     var thumbnailHeight = (int)(ratio * image.Height);
-                    image.GetThumbnailImage(thumbnailWidth, thumbnailHeight, null, IntPtr.Zero).Save(memoryStream, image.RawFormat);
+                    using (var thumbnail = image.GetThumbnailImage(thumbnailWidth, thumbnailHeight, null, IntPtr.Zero))
+                        thumbnail.Save(memoryStream, image.RawFormat);
                 }
                 else
                     image.Save(memoryStream, image.RawFormat);
