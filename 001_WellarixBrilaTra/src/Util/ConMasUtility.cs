@@ -64,7 +64,7 @@ namespace Wellarix.BrilaTra.Util
                     }
 
                     //クラスターの複製に伴い、追加したシートのクラスター複写元クラスターからシート情報を編集する
-                    if (addSheetXElement.Element("clusters").Element("cluster") != null)
+                    if (addSheetXElement.Element("clusters") != null && addSheetXElement.Element("clusters").Element("cluster") != null)
                     {
                         //指定したシート番号のクラスターごと
                         foreach (XElement clusterElement in addSheetXElement.Element("clusters").Elements("cluster").Where(child => child.Element(copyElementName) != null
@@ -100,6 +100,7 @@ namespace Wellarix.BrilaTra.Util
                     foreach (XElement sheetElement in xReportXml.Element("top").
                                                 Element("sheets").Elements("sheet"))
                     {
+                        if (sheetElement.Element("clusters") == null) continue;
                         //指定したシート番号のクラスターごと
                         foreach (XElement clusterElement in sheetElement.Element("clusters").Elements("cluster").Where(child => child.Element(copyElementName) != null
                                                                                     && child.Element(copyElementName).Element("targetCluster") != null
