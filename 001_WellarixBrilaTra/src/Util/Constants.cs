@@ -56,9 +56,9 @@ namespace Wellarix.BrilaTra.Util
         /// </summary>
         public const string MIME_JSON = "application/json";
         /// <summary>
-        /// マイムタイプ - plain/text
+        /// マイムタイプ - text/plain
         /// </summary>
-        public const string MIME_TEXT = "plain/text";
+        public const string MIME_TEXT = "text/plain";
 
         /// <summary>
         /// エンドユーザーAPI用制限オーバーメッセージフォーマット
