@@ -43,10 +43,10 @@ namespace Wellarix.BrilaTra.Util
 
             myDictionary.Clear();
 
-            // Every row maps to the same key, the literal value of pKey, so any table with two or
-            // more rows throws ArgumentException for a duplicate key. An empty table gives an
+            // Each row is keyed by the string value of its pKey column, so two rows with the same
+            // value throw ArgumentException for a duplicate key. An empty table gives an
             // empty dictionary and a one-row table gives one entry.
-            myDictionary = targetDt.Select().ToDictionary(row => pKey);
+            myDictionary = targetDt.Select().ToDictionary(row => row[pKey].ToString());
 
             return myDictionary;
         }
