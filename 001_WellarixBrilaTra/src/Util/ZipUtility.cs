@@ -93,9 +93,9 @@ namespace Wellarix.BrilaTra.Util
         {
             try
             {
-                // Runs before the null check below, so a null menuImageList throws here.
-                logger.DebugFormat($"2018.07.25-02 menuImage.Count:[{menuImageList.Count()}]");
-                menuImageList.ForEach(c => logger.DebugFormat(@"==> customId:[{0}], customizeType:[{1}]", c.custom_id, c.customize_type));
+                // Runs before the null check below, so a null menuImageList is skipped here.
+                logger.DebugFormat($"2018.07.25-02 menuImage.Count:[{menuImageList?.Count()}]");
+                menuImageList?.ForEach(c => logger.DebugFormat(@"==> customId:[{0}], customizeType:[{1}]", c.custom_id, c.customize_type));
                 if (menuImageList != null && menuImageList.Count() > 0)
                 {
                     logger.DebugFormat($"2018.07.25-03 menuImageList.Count:[{menuImageList.Count()}]");
@@ -131,9 +131,9 @@ namespace Wellarix.BrilaTra.Util
                 if (menuSettingImageList != null)
                 {
                     logger.DebugFormat($"2018.07.25-06 menuSettingImageList.Count:[{menuSettingImageList.Count()}]");
-                    // Reads menuImageList.Count, so this branch also needs menuImageList to be
-                    // non-null.
-                    logger.DebugFormat($"2018.07.25-07 menuImageList.Count:[{menuImageList.Count()}]");
+                    // Reads menuImageList.Count, which logs empty when menuImageList is
+                    // null.
+                    logger.DebugFormat($"2018.07.25-07 menuImageList.Count:[{menuImageList?.Count()}]");
                     menuSettingImageList.ForEach(c => logger.DebugFormat(@"==> customId:[{0}], customMenuId:[{1}], customizeType:[{2}], displayNumber:[{3}]", c.custom_id, c.custom_menu_id, c.customize_type, c.display_number));
                     foreach (var item in menuSettingImageList)
                     {
