@@ -134,8 +134,8 @@ namespace Wellarix.Standard.Db.PostgreSQL
             // 型推定開始
             if (typeof(byte) == type)
             {
-                // A single byte is sent as ByteA, not as a small integer.
-                return PgSqlType.ByteA;
+                // A single byte is sent as a small integer.
+                return PgSqlType.SmallInt;
             }
             else if (typeof(byte[]) == type)
             {
