@@ -268,28 +268,30 @@ namespace Wellarix.Standard.WebPage
                 // means the daily aggregation has not finished and the page is refused.
                 const string NO = @"DD_DATA_GENERATE_FLG";
 
-                DbCommand com = DbFactory.CreateCommand();
-                com.Connection = this.connectionManager.GetConnection();
-
-                // SQL文を作成
-                com.CommandText = "SELECT DC7_T_PARAM_VALUE FROM DC7_COMMON_PARAM WHERE DC7_T_PARAM_NO = :paramNo ";
-
-                // パラメータ追加
-                DbParameter paramNo = DbFactory.CreateParameter("paramNo", NO);
-                com.Parameters.Clear();
-                com.Parameters.Add(paramNo);
-
-                // パラメータを取得
-                using (var dtParam = CommandUtility.GetDataSet(com).Tables["Table"])
+                using (DbCommand com = DbFactory.CreateCommand())
                 {
-                    // A missing parameter row is treated as "not running", so the page proceeds.
-                    if (dtParam.Rows.Count > 0)
+                    com.Connection = this.connectionManager.GetConnection();
+
+                    // SQL文を作成
+                    com.CommandText = "SELECT DC7_T_PARAM_VALUE FROM DC7_COMMON_PARAM WHERE DC7_T_PARAM_NO = :paramNo ";
+
+                    // パラメータ追加
+                    DbParameter paramNo = DbFactory.CreateParameter("paramNo", NO);
+                    com.Parameters.Clear();
+                    com.Parameters.Add(paramNo);
+
+                    // パラメータを取得
+                    using (var dtParam = CommandUtility.GetDataSet(com).Tables["Table"])
                     {
-                        // Equals compares against the string "0", so a non-string column value,
-                        // such as a number or DBNull, never matches and always throws.
-                        if (!dtParam.Rows[0].ItemArray[0].Equals("0"))
+                        // A missing parameter row is treated as "not running", so the page proceeds.
+                        if (dtParam.Rows.Count > 0)
                         {
-                            throw new Wellarix.Standard.Auth.DdDataRunTimeException();
+                            // Equals compares against the string "0", so a non-string column value,
+                            // such as a number or DBNull, never matches and always throws.
+                            if (!dtParam.Rows[0].ItemArray[0].Equals("0"))
+                            {
+                                throw new Wellarix.Standard.Auth.DdDataRunTimeException();
+                            }
                         }
                     }
                 }
