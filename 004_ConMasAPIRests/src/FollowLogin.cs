@@ -88,6 +88,7 @@ namespace ConMasAPI.Rests
                     string expired = conMasUtility.CheckExpiration(userID);
                     if (expired == "1")
                     {
+                        returnMessage.Element("loginResult").Remove();
                         returnMessage.Add(new XElement("loginResult",
                             new XElement("code", "1"),
                             new XElement("remark", "User Password Expiration")));
