@@ -66,24 +66,6 @@ namespace ConMasAPI.Rests
                 userId = Request.Params["user"];
                 password = Request.Params["password"];
 
-                // Runs before user and password are validated. A user with no role rows gets error
-                // 3. Only the first row's role_api_execute is read, and it must equal "1".
-                using (DataTable dtGroup = ConMasUtility.GetGroupRole(connectionManager, userId))
-                {
-                    if (dtGroup == null || dtGroup.Rows.Count == 0)
-                    {
-                        // ユーザーに割り当てられた権限が存在しない
-                        result = CommonErrorGenerator.GenerateError(3, "Privilege Error");
-                        return;
-                    }
-                    //APIコマンドの有無チェック
-                    if (dtGroup.Rows[0]["role_api_execute"].ToString() != "1")
-                    {
-                        result = CommonErrorGenerator.GenerateError(3, "Privilege Error");
-                        return;
-                    }
-                }
-
                 // 変数チェック
                 try
                 {
@@ -119,6 +101,27 @@ namespace ConMasAPI.Rests
                     // Throws AuthFailureException on a bad user or password. That path adds code 1
                     // and continues to the expiration check.
                     AuthManager.AuthenticateUserID(userId, password);
+
+                    // Runs after user and password are validated. A user with no role rows gets error
+                    // 3. Only the first row's role_api_execute is read, and it must equal "1".
+                    using (DataTable dtGroup = ConMasUtility.GetGroupRole(connectionManager, userId))
+                    {
+                        if (dtGroup == null || dtGroup.Rows.Count == 0)
+                        {
+                            // ユーザーに割り当てられた権限が存在しない
+                            AuthManager.UserInfo = null;
+                            result = CommonErrorGenerator.GenerateError(3, "Privilege Error");
+                            return;
+                        }
+                        //APIコマンドの有無チェック
+                        if (dtGroup.Rows[0]["role_api_execute"].ToString() != "1")
+                        {
+                            AuthManager.UserInfo = null;
+                            result = CommonErrorGenerator.GenerateError(3, "Privilege Error");
+                            return;
+                        }
+                    }
+
                     Global.logger.Info("Login Success.");
 
                     result.Add(
@@ -206,10 +209,14 @@ namespace ConMasAPI.Rests
                     ConMasUtility tmpUtil = new ConMasUtility(connectionManager);
                     string result_code = tmpUtil.CheckExpiration(userId);
 
-                    // Adds a second loginResult with code 1 and clears UserInfo. Any loginResult
-                    // already added stays in result.
+                    // Adds a loginResult with code 1 and clears UserInfo. A success loginResult
+                    // (code 0) is removed first; an AuthFailure one stays first.
                     if (result_code == "1") // ログイン可能だが、パスワード有効期限切れ
                     {
+                        if (result.Element("loginResult") != null && result.Element("loginResult").Element("code").Value == "0")
+                        {
+                            result.Element("loginResult").Remove();
+                        }
                         result.Add(
                         new XElement("loginResult",
                         new XElement("code", "1"),
