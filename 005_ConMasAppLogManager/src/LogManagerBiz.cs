@@ -117,7 +117,14 @@ namespace ConMasAppLogManager
                     // own.
                     this.RetryCount = 0;
 
-                    this.AddZip(fileName, zipName);
+                    try
+                    {
+                        this.AddZip(fileName, zipName);
+                    }
+                    catch (Exception)
+                    {
+                        continue;
+                    }
 
                     Global.logger.Info(string.Format("fileName={0} → zipName={1}", fileName, zipName));
 
@@ -151,14 +158,17 @@ namespace ConMasAppLogManager
                 Console.WriteLine(ex);
                 Global.logger.Info(ex);
 
-                // After three failed retries the error is only logged and the loop goes on to
-                // delete the original file anyway.
+                // After three failed retries the error is rethrown so the original file is kept.
                 if(this.RetryCount < 3)
                 {
                     this.RetryCount++;
                     System.Threading.Thread.Sleep(1000);
 
                     this.AddZip(fileName, zipFileName);
+                }
+                else
+                {
+                    throw;
                 }
             }
         }
@@ -189,7 +199,12 @@ namespace ConMasAppLogManager
                     dateString = Path.GetFileNameWithoutExtension(fileName);
 
                     // A name like 20240131 becomes 2024/01/31 so TryParse can read it; a name
-                    // shorter than six characters makes Insert throw and ends the whole run.
+                    // shorter than six characters is skipped.
+                    if (dateString.Length < 6)
+                    {
+                        continue;
+                    }
+
                     dateString = dateString.Insert(6, "/").Insert(4, "/");
 
                     if (DateTime.TryParse(dateString,out vDate))
