@@ -92,7 +92,7 @@ namespace ConMasCreateDW
                             //XML項目取得とXDW,PDFパス
                             string pdfPath = xAwfm.Element("variables").Element("pdfpath").Value;
 
-                            string xdwPath = xAwfm.Element("variables").Element("pdfpath").Value.Replace(".pdf", ".xdw");
+                            string xdwPath = Path.ChangeExtension(pdfPath, ".xdw");
 
                             //Transferで指定される出力先XDWが存在した場合、退避するために仮ファイル名にリネームする
                             string xdwReName = string.Empty;
@@ -117,10 +117,9 @@ namespace ConMasCreateDW
                                     string tem = ErrorCodeToString(result);
                                     loglistener.WriteLine(DateTime.Now + " !!!! XDW Begin Creation Error !!!! :" + result + tem);
                                     result = FujiXerox.DocuWorks.Toolkit.Xdwapi.XDW_EndCreationFromAppFile(hCreate);
-                                    // This return and the one below leave Main altogether: later
-                                    // files are not processed, and the mutex is released only when
-                                    // the process exits.
-                                    return;
+                                    // This throw and the ones below hand the file to the failure
+                                    // count, and later files are still processed.
+                                    throw new Exception("XDW Begin Creation Error :" + result + tem);
                                 }
                                 Xdwapi.XDW_CREATE_STATUS myStatus = new Xdwapi.XDW_CREATE_STATUS();
                                 //XDW作成処理のステータスを取得 
@@ -142,11 +141,13 @@ namespace ConMasCreateDW
                                     Thread.Sleep(1000);
                                 }
                                 //タイムアウト発生時（Phaseが8になっていない場合）かステータスの Phase が 8（＝XDW作成処理線終了）のとき、result （＝処理結果（終了値））をチェック
+                                bool creationFailed = false;
                                 if (myStatus.Phase !=8 || result !=0)
                                 {
                                     loglistener.WriteLine(DateTime.Now + " !!!! XDW Creation Timeout !!!! :" + result + ":" + myStatus.Phase);
                                     //XDW作成処理をキャンセル
                                     result = FujiXerox.DocuWorks.Toolkit.Xdwapi.XDW_CancelCreationFromAppFile(hCreate);
+                                    creationFailed = true;
                                 }
 
                                 //XDWFromAPPLファイル作成ハンドルクローズ
@@ -154,7 +155,11 @@ namespace ConMasCreateDW
                                 if (result < 0)
                                 {
                                     loglistener.WriteLine(DateTime.Now + " !!!! XDW End Creation Error !!!! :" + result);
-                                    return;
+                                    throw new Exception("XDW End Creation Error :" + result);
+                                }
+                                if (creationFailed)
+                                {
+                                    throw new Exception("XDW Creation Failed :" + myStatus.Phase);
                                 }
 
                                 //既存のXDWは強制消去
