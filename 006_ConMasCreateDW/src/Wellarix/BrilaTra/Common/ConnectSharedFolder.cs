@@ -149,13 +149,13 @@ namespace Wellarix.BrilaTra.Common
         /// <param name="password">パスワード</param>
         public ConnectSharedFolder(string path, string username, string password)
         {
-            // This constructor impersonates right away but leaves _impersonation false, so Dispose
-            // will not undo this impersonation.
+            // This constructor impersonates right away and records the result in _impersonation,
+            // so Dispose undoes this impersonation.
             this._path = path;
             this._usr = username;
             this._psw = password;
 
-            impersonateValidUser(_usr, null, password);
+            _impersonation = impersonateValidUser(_usr, null, password);
         }
 
         /// <summary>
@@ -191,11 +191,9 @@ namespace Wellarix.BrilaTra.Common
         /// <returns></returns>
         public void Impersonate(string domain = null)
         {
-            // The domain is remembered, but the return value of impersonateValidUser is ignored,
-            // so _impersonation becomes true even when logon failed.
+            // The domain is remembered, and _impersonation becomes true only when logon succeeded.
             _domain = domain;
-            impersonateValidUser(_usr, _domain, _psw);
-            _impersonation = true;
+            _impersonation = impersonateValidUser(_usr, _domain, _psw);
         }
 
         /// <summary>
@@ -364,7 +362,7 @@ namespace Wellarix.BrilaTra.Common
                 string xdwFolder = xAwfm.Element("xdwFolder").Value;
 
                 // Credentials come from the XML only when sharedFolder is present; this
-                // impersonation is not recorded in _impersonation, so Dispose does not undo it.
+                // impersonation is recorded in _impersonation, so Dispose undoes it.
                 if (xAwfm.Element("sharedFolder") != null)
                 {
                     //共有フォルダパス 
@@ -376,7 +374,7 @@ namespace Wellarix.BrilaTra.Common
                     //パスワード
                     _psw = xAwfm.Element("sharedFolder").Element("pass").Value;
 
-                    impersonateValidUser(_usr, null, _psw);
+                    _impersonation = impersonateValidUser(_usr, null, _psw);
 
                 }
 
@@ -399,7 +397,7 @@ namespace Wellarix.BrilaTra.Common
                     // The folder value is joined with plain string concatenation, so it must end
                     // with a separator. For pdfpath "C:\q\a.pdf" the source is
                     // "C:\q\a_dataoutput.csv" and the target is csvFolder + "a.xdw.csv".
-                    System.IO.File.Copy(xAwfm.Element("variables").Element("pdfpath").Value.Replace(".pdf", "_dataoutput.csv"), csvFolder + System.IO.Path.GetFileName(xAwfm.Element("variables").Element("pdfpath").Value).Replace(".pdf", ".xdw") + ".csv", true);
+                    System.IO.File.Copy(System.IO.Path.ChangeExtension(xAwfm.Element("variables").Element("pdfpath").Value, null) + "_dataoutput.csv", csvFolder + System.IO.Path.ChangeExtension(System.IO.Path.GetFileName(xAwfm.Element("variables").Element("pdfpath").Value), ".xdw") + ".csv", true);
 
                 }
                 //ファイルコピー（XDW) 
@@ -411,7 +409,7 @@ namespace Wellarix.BrilaTra.Common
                     }
                     // Copies the XDW made next to the PDF into xdwFolder, overwriting any file of
                     // the same name; "C:\q\a.pdf" gives the target xdwFolder + "a.xdw".
-                    System.IO.File.Copy(xAwfm.Element("variables").Element("pdfpath").Value.Replace(".pdf", ".xdw"), xdwFolder + System.IO.Path.GetFileName(xAwfm.Element("variables").Element("pdfpath").Value.Replace(".pdf", ".xdw")), true);
+                    System.IO.File.Copy(System.IO.Path.ChangeExtension(xAwfm.Element("variables").Element("pdfpath").Value, ".xdw"), xdwFolder + System.IO.Path.GetFileName(System.IO.Path.ChangeExtension(xAwfm.Element("variables").Element("pdfpath").Value, ".xdw")), true);
                 }
             }
             catch (Exception e)
