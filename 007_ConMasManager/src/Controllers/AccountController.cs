@@ -540,6 +540,8 @@ namespace ConMasManager.Controllers
         /// <returns>処理</returns>
         public ActionResult Dummy()
         {
+            if (cm != null)
+                cm.Dispose();
             return View();
         }
 
@@ -550,6 +552,8 @@ namespace ConMasManager.Controllers
         /// <returns>処理</returns>
         public ActionResult AuthError()
         {
+            if (cm != null)
+                cm.Dispose();
             return View();
         }
 
