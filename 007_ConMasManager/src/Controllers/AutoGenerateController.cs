@@ -35,6 +35,12 @@ namespace ConMasManager.Controllers
             agr = new AutoGenerateRepository(cm);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && cm != null) cm.Dispose();
+            base.Dispose(disposing);
+        }
+
         //
         // GET: /AutoGenerate/
         [UnLockFilter]
@@ -698,6 +704,7 @@ namespace ConMasManager.Controllers
                             rs.IsError = true;
                             model.IsError = true;
                             model.IsDetailError = true;
+                            model.IsDetailErrorTop = true;
                             rs.ErrorMessage = Wellarix.BrilaTra.Properties.IRResources.IRResource.ErrorSelectedDef;
                             rs.DefTopName = string.Empty;
                         }
@@ -866,7 +873,7 @@ namespace ConMasManager.Controllers
                             else
                             {
                                 rs.Message.ErrorMessage = string.Empty;
-                                model.IsError = false;
+                                rs.Message.IsError = false;
                             }
                         }
                         foreach (XElement sheet in top.Element("sheets").Elements("sheet"))
