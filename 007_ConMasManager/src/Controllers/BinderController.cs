@@ -156,6 +156,7 @@ namespace ConMasManager.Controllers
             }
             else
             {
+                if (cm != null) cm.Dispose();
                 return new EmptyResult();
             }
         }
@@ -1044,6 +1045,7 @@ namespace ConMasManager.Controllers
             }
             else
             {
+                if (cm != null) cm.Dispose();
                 return new EmptyResult();
             }
         }
