@@ -148,10 +148,17 @@ namespace ConMasManager.Controllers
         /// <param name="model"></param>
         /// <returns></returns>
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Index(CustomMasterIndexModel model)
         {
             try
             {
+                //権限なしエラー
+                if (!Common.IsCustomTableRoleRead())
+                {
+                    return View("RoleError");
+                }
+
                 //入力チェック
                 if (model.LabelAct == "LABEL_MANAGEMENT_ADD")
                 {
@@ -936,6 +943,11 @@ namespace ConMasManager.Controllers
             try
             {
                 MvcApplication.logger.Debug("Start");
+                // 権限チェック
+                if (!Common.IsCustomTableRoleRead() || !Cmr.HasCustomMasterRole(model.Master.master_id, Common.GetUserID(User.Identity.Name)))
+                {
+                    return View("RoleError");
+                }
 
                 //編集時のみグループ一覧情報をセッションに保存
                 if (model.DetailsMode == CustomMasterEditModel.DetailModeType.Edit)
@@ -971,7 +983,7 @@ namespace ConMasManager.Controllers
                 _model.Master.master_id = model.Master.master_id;
                 _model.DetailsMode = model.DetailsMode;
                 _model.mode = model.mode;
-                MakeCustomUserEditModel(_model);
+                MakeCustomRoleEditModel(_model);
                 return View(_model);
 
             }
@@ -1214,17 +1226,32 @@ namespace ConMasManager.Controllers
         /// <returns></returns>
         public ActionResult GetImageFieldData(string recordId, string fieldNo)
         {
-            var cmb = new CustomMasterBiz(cm);
-            var param = new CustomUserMasterParameter();
-            param.RecordId = int.Parse(recordId);
-            param.FieldNo = int.Parse(fieldNo);
-            byte[] byteImage = cmb.GetCustomMasterImageMain(param);
-            if (byteImage != null)
+            try
             {
-                byteImage = ConMasUtility.ResizeImage(new System.Drawing.Rectangle(0, 0, 200, 150), byteImage);
-            }
+                if (!Common.IsCustomTableRoleRead())
+                {
+                    return View("RoleError");
+                }
+                var cmb = new CustomMasterBiz(cm);
+                var param = new CustomUserMasterParameter();
+                param.RecordId = int.Parse(recordId);
+                param.FieldNo = int.Parse(fieldNo);
+                byte[] byteImage = cmb.GetCustomMasterImageMain(param);
+                if (byteImage != null)
+                {
+                    byteImage = ConMasUtility.ResizeImage(new System.Drawing.Rectangle(0, 0, 200, 150), byteImage);
+                }
+                else
+                {
+                    return HttpNotFound();
+                }
 
-            return File(byteImage, "image");
+                return File(byteImage, "image");
+            }
+            finally
+            {
+                if (this.cm != null) this.cm.Dispose();
+            }
         }
     }
 }
