@@ -465,7 +465,7 @@ namespace ConMasManager.Controllers
                             }
 
                             CustomMenuParameter param = new CustomMenuParameter();
-							param.UserId = User.Identity.Name;
+							param.UserId = Common.GetUserID(User.Identity.Name);
 							param.Now = DateTime.Now;
 
                             CustomMenuData menu = new CustomMenuData();
@@ -477,6 +477,12 @@ namespace ConMasManager.Controllers
                             if (model.Menu.custom_id > 0)
                             {
                                 cooy = Cmr.SetCutomMenuData(model.Menu.custom_id);
+                                if (cooy.Count > 0 && !cooy[0].IsRole)
+                                {
+                                    // 権限無し権限エラー
+                                    model.ErrorMessage = IRResource.RoleError;
+                                    return PartialView(model);
+                                }
                             }
 
 
@@ -701,7 +707,7 @@ namespace ConMasManager.Controllers
                 param.UserId = User.Identity.Name;
                 param.Now = DateTime.Now;
                 param.Term = Request.UserHostName;
-                foreach (string value in model.IndexPostString.Split(','))
+                foreach (string value in (model.IndexPostString ?? string.Empty).Split(','))
                 {
                     if( int.TryParse( value , out id ) )
                     {
@@ -885,10 +891,8 @@ namespace ConMasManager.Controllers
 
                     if (Request.Files != null && Request.Files.Count > 0 && Request.Files[0].ContentLength > 0)
                     {
-                        byte[] planImage = new byte[Request.Files[0].InputStream.Length];
-
                         //画像ファイル
-                        Request.Files[0].InputStream.Read(planImage, 0, (int)Request.Files[0].InputStream.Length);
+                        byte[] planImage = new BinaryReader(Request.Files[0].InputStream).ReadBytes((int)Request.Files[0].InputStream.Length);
                         menu.image_file = planImage;
                         menu.image_file_name = Path.GetFileName(Request.Files[0].FileName);
                     }
@@ -914,6 +918,9 @@ namespace ConMasManager.Controllers
                 }
                 else
                 {
+                    var buttonMenu = Cmr.SetCutomMenuData(model.CustomMenuSetting.custom_id);
+                    if (buttonMenu.Count == 0 || !buttonMenu[0].IsRole)
+                        return View("RoleError");
                     model.CustomId = model.CustomMenuSetting.custom_id;
                     model.CustomMenuId = model.CustomMenuSetting.custom_menu_id;
 
@@ -992,9 +999,8 @@ namespace ConMasManager.Controllers
                     button.device_font_size = model.CustomMenuSetting.device_font_size;
                     if (Request.Files != null && Request.Files.Count > 0 && Request.Files[0].ContentLength > 0)
                     {
-                        byte[] planImage = new byte[Request.Files[0].InputStream.Length];
                         //画像ファイル
-                        Request.Files[0].InputStream.Read(planImage, 0, (int)Request.Files[0].InputStream.Length);
+                        byte[] planImage = new BinaryReader(Request.Files[0].InputStream).ReadBytes((int)Request.Files[0].InputStream.Length);
 
                         button.image_file = planImage;
                         button.image_file_name = Path.GetFileName(Request.Files[0].FileName);  
@@ -2000,6 +2006,8 @@ namespace ConMasManager.Controllers
 
         public ActionResult GetMenuImage(int? customId = null, int? customMenuId = null, int? imageType = 1)
         {
+            try
+            {
             if ( ! Common.IsCustomMenuRoleRead())
             {
                 return View("RoleError");
@@ -2057,8 +2065,16 @@ namespace ConMasManager.Controllers
             // コントローラを終了
             if (cm != null)
                 cm.Dispose();
+            if (image == null)
+                return HttpNotFound();
             return File(image, "image", imageName);
         }
+            }
+            finally
+            {
+                if (cm != null)
+                    cm.Dispose();
+            }
         }
     }
 }
