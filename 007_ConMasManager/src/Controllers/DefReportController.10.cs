@@ -249,10 +249,10 @@ namespace ConMasManager.Controllers
                             }
                             else if (item.Children != null && item.Children.Count > 0)
                             {
-                                // This returns at the first sibling that has children, so later
-                                // siblings are never searched when the target lies deeper
-                                // elsewhere.
-                                return GetIWproFileData(officeId, cabinetId, targetId, type, item.Children);
+                                // When the target is not under this sibling, the later siblings
+                                // are still searched.
+                                var found = GetIWproFileData(officeId, cabinetId, targetId, type, item.Children);
+                                if (found != null) return found;
                             }
                         }
                     }
