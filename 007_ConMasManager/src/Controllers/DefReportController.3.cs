@@ -92,6 +92,14 @@ namespace ConMasManager.Controllers
                 try
                 {
                     MvcApplication.logger.Debug("Start");
+                    ConMasUtility util = new ConMasUtility(cm);
+                    using (DataTable defRole = util.GetReportRole(model.def_sheets[0].def_top_id, ConMasUtility.DefRepType.def, Common.GetUserID(User.Identity.Name)))
+                    {
+                        if (defRole == null || defRole.Rows.Count == 0 || defRole.Rows[0]["role_update"].ToString() != "1" || !new GroupRoleManager().role_def_update_manager)
+                        {
+                            return PartialView("RoleError");
+                        }
+                    }
                     drr.SaveSheet(model, Common.GetUserID(User.Identity.Name));
 
                     ViewBag.Message = string.Format(IRResources.IRResource.updateDefSheetMessage, model.def_sheets[0].def_sheet_id + ":" + model.def_sheets[0].def_sheet_name);
@@ -602,8 +610,9 @@ namespace ConMasManager.Controllers
                     return File(pdf.GetPdfDef(sheetNo), "application/pdf");
                 }
             }
-            catch
+            catch (Exception e)
             {
+                MvcApplication.logger.Error(Request.UserHostName, e);
                 return null;
             }
             finally
