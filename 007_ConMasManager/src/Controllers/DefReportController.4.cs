@@ -214,7 +214,7 @@ namespace ConMasManager.Controllers
                         MstLabelRepManager.FieldName.BinderRepId });
                     if (mstlabelrep != null && mstlabelrep.BinderRepId.HasValue)
                     {
-                        return label.Value || RepLabelManager.SelectByRepTopId(cm, topId).Any(rl => rl.MstLabelId == label.Key);
+                        if (label.Value || RepLabelManager.SelectByRepTopId(cm, topId).Any(rl => rl.MstLabelId == label.Key)) return true;
                     }
                 }
             }
