@@ -28,7 +28,7 @@ namespace ConMasManager.Controllers
                 {
                     return RedirectToAction("DetailsMessage", new
                     {
-                        messageType = model.Message.Type,
+                        messageType = model.Message != null ? (object)model.Message.Type : null,
                         reportTopId = model.ReportTopId,
                         drawType = ModelBase.ActionConMasType.ReferType
                     });
