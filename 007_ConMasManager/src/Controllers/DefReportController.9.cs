@@ -277,9 +277,9 @@ namespace ConMasManager.Controllers
         /// <param name="model">モデル</param>
         private void SetIWproAttributeTemplateListBySession(DefReportIWproOutputFolderModel model)
         {
-            // Both session caches must exist, because the custom attributes are looked up in the
-            // second one by the template ID chosen from the first.
-            if (Session["IWproAttributeTemplateList"] == null || Session["IWproCustomAttributeList"] == null) return;
+            // The template cache must exist. The custom attributes are looked up in the second
+            // cache by the template ID chosen from the first, only when that cache exists.
+            if (Session["IWproAttributeTemplateList"] == null) return;
 
             List<SelectListExItem> attributeTemplateList =
                 new List<SelectListExItem> { new SelectListExItem { Value = string.Empty, Text = string.Empty } };
@@ -288,7 +288,7 @@ namespace ConMasManager.Controllers
                 attributeTemplateList.Add(new SelectListExItem { Value = attributeTemplate["id"], Text = attributeTemplate["displayName"] });
             }
 
-            if (!string.IsNullOrEmpty(model.AttributeTemplateId))
+            if (!string.IsNullOrEmpty(model.AttributeTemplateId) && Session["IWproCustomAttributeList"] != null)
             {
                 var iwproCustomAttributeList = (Dictionary<string, List<IWproOutputCustomAttribute>>)Session["IWproCustomAttributeList"];
                 // The custom attributes come from the session cache keyed by template ID, so any
