@@ -55,7 +55,7 @@ namespace ConMasManager.Controllers
                 cm.GetConnection();
             }
 
-            this.drr = new DefReportRepository(cm); ;
+            this.drr = drr ?? new DefReportRepository(cm);
         }
 
         /// <summary>
@@ -618,6 +618,9 @@ namespace ConMasManager.Controllers
             try
             {
                 MvcApplication.logger.Debug("Start");
+                if (!new DefReportEditReferenceModel().RoleManager.role_def_update_manager)
+                    return PartialView("RoleError");
+
                 return EditLibraryReferenceSubmit(model);
             }
             catch (Exception ex)
@@ -625,7 +628,7 @@ namespace ConMasManager.Controllers
                 MvcApplication.logger.Error(Request.UserHostName, ex);
                 // System error, display message
                 ModelState.AddModelError("", IRResource.serverError);
-                return new EmptyResult();
+                return View();
             }
             finally
             {
@@ -638,6 +641,7 @@ namespace ConMasManager.Controllers
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
+        [NonAction]
         public ActionResult EditLibraryReferenceSubmit(DefReportEditReferenceModel model)
         {
             if (model.Act == "SELECT")
