@@ -83,7 +83,7 @@ namespace ConMasManager.Controllers
                         // or parent folder of the base folder.
                         if (token == "." || token == "..")
                         {
-                            ModelState.AddModelError("BaseFolderId", string.Format(IRResource.MessageNotSpecifiedInFolder, token));
+                            ModelState.AddModelError("OutputFolderPath", string.Format(IRResource.MessageNotSpecifiedInFolder, token));
                             return false;
                         }
 
