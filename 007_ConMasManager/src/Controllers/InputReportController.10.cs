@@ -25,12 +25,18 @@ namespace ConMasManager.Controllers
             model.rep_top = this.irr.FindTop(repTopId, l_user, l_local, true, true);
             model.rep_top_option = this.irr.FindTopOption(repTopId);
             model.RepTops = this.irr.GetRepHistoryList(repTopId, l_user, l_local, false);
-            model.def_top = this.irr.FindDefTop(model.rep_top.def_top_id, l_user, l_local);
+            if (model.rep_top != null)
+            {
+                model.def_top = this.irr.FindDefTop(model.rep_top.def_top_id, l_user, l_local);
+            }
             // The page size is 1, so each page holds exactly one sheet, and pageIndex selects that
             // sheet.
             model.rep_sheets = new PaginatedList<rep_sheet>(this.irr.FindSheet(repTopId, -1, false, false).AsQueryable(), pageIndex, 1);
             // Index 0 requires the report to have at least one sheet on the requested page.
-            model.rep_clusters = this.irr.FindClusterTop(model.rep_sheets[0].rep_top_id, l_user, l_local);
+            if (model.rep_top != null)
+            {
+                model.rep_clusters = this.irr.FindClusterTop(model.rep_sheets[0].rep_top_id, l_user, l_local);
+            }
             if (model.rep_top != null && !string.IsNullOrEmpty(model.rep_top.complete_mail))
             {
                 // The template name is looked up only when a completion mail is set. Otherwise
