@@ -284,11 +284,26 @@ namespace ConMasManager.Controllers
         /// </summary>
         /// <param name="repTopId"></param>
         /// <returns></returns>
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult CopyTop(int repTopId)
         {
             int newTopId = repTopId;
             try
             {
+                // 帳票更新用のロールチェック
+                GroupRoleManager roleManager = new GroupRoleManager();
+                if (!roleManager.role_rep_update_manager)
+                {
+                    return View("RoleError");
+                }
+                using (DataTable reportRoleDT = new ConMasUtility(cm).GetReportRole(repTopId, ConMasUtility.DefRepType.Input, GetUserID(User.Identity.Name)))
+                {
+                    if (reportRoleDT == null || reportRoleDT.Rows.Count == 0 || (reportRoleDT.Rows[0]["role_read"].ToString() != "1" && reportRoleDT.Rows[0]["role_update"].ToString() != "1"))
+                    {
+                        return View("RoleError");
+                    }
+                }
                 if (!irr.ExsistDefTop(repTopId))
                 {
                     return RedirectToAction("Details", new { repTopId = repTopId, copyError = true });
@@ -474,6 +489,7 @@ namespace ConMasManager.Controllers
 
         }
 
+        [NonAction]
         public ActionResult EditLibraryReferenceSubmit(DefReportEditReferenceModel model)
         {
             if (model.Act == "SELECT")
