@@ -388,7 +388,7 @@ namespace ConMasManager.Controllers
                     // ClientSettings folder. Its pdfpath has ".pdf" replaced with ".xdw", so the
                     // file must already sit next to the PDF.
                     XElement xDocInfo = XElement.Load(System.Configuration.ConfigurationManager.AppSettings["ClientSettings"] + string.Format(@"interface\report\DW\report\{0}.xml", repTopId));
-                    string xDocumentFilePath = xDocInfo.Element("variables").Element("pdfpath").Value.Replace(".pdf", ".xdw");
+                    string xDocumentFilePath = System.IO.Path.ChangeExtension(xDocInfo.Element("variables").Element("pdfpath").Value, ".xdw");
                     return File(xDocumentFilePath, "application/vnd.fujixerox.docuworks", Wellarix.BrilaTra.Common.RFC3986Uri.EscapeDataString(rw.BaseFile + ".xdw"));
                 }
                 else
@@ -528,10 +528,9 @@ namespace ConMasManager.Controllers
                     irr.AutoLock(repTopId, Common.GetUserID(User.Identity.Name));
 
                     //DB
-                    model.rep_top = irr.FindTop(repTopId, User.Identity.Name, Common.getLocal(Session), true, false);
-                    // FindTop and FindDefTop receive the raw login name here, where other calls
-                    // use the user ID.
-                    model.def_top = irr.FindDefTop(model.rep_top.def_top_id, User.Identity.Name, Common.getLocal(Session));
+                    model.rep_top = irr.FindTop(repTopId, Common.GetUserID(User.Identity.Name), Common.getLocal(Session), true, false);
+                    // FindTop and FindDefTop receive the user ID here, as the other calls do.
+                    model.def_top = irr.FindDefTop(model.rep_top.def_top_id, Common.GetUserID(User.Identity.Name), Common.getLocal(Session));
                     model.rep_top_option = irr.FindTopOption(repTopId);
                     // With a page size of 1, rep_sheets[0] is the single sheet on the current
                     // page. Its rep_top_id is this report's id.
