@@ -336,10 +336,9 @@ namespace ConMasManager.Controllers {
                 inputReportEditTopModel.rep_top.top_remarks8 = Common.ReplaceNullToEmpty(model.rep_top.top_remarks8);
                 inputReportEditTopModel.rep_top.top_remarks9 = Common.ReplaceNullToEmpty(model.rep_top.top_remarks9);
                 inputReportEditTopModel.rep_top.top_remarks10 = Common.ReplaceNullToEmpty(model.rep_top.top_remarks10);
-                // This sets the value on the posted model, not on the rebuilt one that is
-                // returned. When the merge above runs, the value is carried over only if the
-                // rebuilt model has it non-null.
-                model.ManualNumberingStatus = irr.GetManualNumberingStatus(userID, model.rep_top.rep_top_id);
+                // This sets the value on the rebuilt model that is returned. When the merge above
+                // runs, the value is carried over only if the rebuilt model has it non-null.
+                inputReportEditTopModel.ManualNumberingStatus = irr.GetManualNumberingStatus(userID, model.rep_top.rep_top_id);
                 MakeEditTopData(ref inputReportEditTopModel);
                 return inputReportEditTopModel;
 
