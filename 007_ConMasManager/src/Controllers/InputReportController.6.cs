@@ -72,7 +72,7 @@ namespace ConMasManager.Controllers
                         // E/M欄情報の削除はDBからかクライアントのデータから行うので先に削除しておく
                         model.rep_clusters.RemoveAll(c => AutoNumbering.ClusterIs(c.cluster_type, c.input_parameter));
                         // DBから必要情報を取得して差し込む
-                        List<rep_cluster> allClusters = irr.FindClusterDisplay(model.rep_clusters[0].rep_sheet_id, Common.GetUserID(User.Identity.Name), Common.GetLocale(),   -1, false);
+                        List<rep_cluster> allClusters = model.rep_clusters.Count > 0 ? irr.FindClusterDisplay(model.rep_clusters[0].rep_sheet_id, Common.GetUserID(User.Identity.Name), Common.GetLocale(),   -1, false) : null;
                         if (allClusters != null && allClusters.Count > 0)
                         {
                             foreach (var c in model.rep_clusters)
