@@ -182,6 +182,14 @@ namespace ConMasManager.Controllers
             try
             {
                 MvcApplication.logger.Debug("Start");
+                using (DataTable tmpTable = new ConMasUtility(this.cm).GetReportRole(repTopId, ConMasUtility.DefRepType.Input, Common.GetUserID(User.Identity.Name)))
+                {
+                    if (tmpTable == null || tmpTable.Rows.Count == 0 ||
+                        (tmpTable.Rows[0]["role_read"].ToString() != "1" && tmpTable.Rows[0]["role_update"].ToString() != "1")
+                        || !new GroupRoleManager().IsReferRep
+                    )
+                        return null;
+                }
                 byte[] image = irr.FindSheet(repTopId, repSheetId).First().input_image_file;
                 return ImageView(image);
 
@@ -432,8 +440,9 @@ namespace ConMasManager.Controllers
                     return File(tempfi, "application/pdf");
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MvcApplication.logger.Error(Request.UserHostName, ex);
                 return null;
             }
             finally
@@ -454,8 +463,9 @@ namespace ConMasManager.Controllers
                 return File(pe.GetTempFilePath(), "application/pdf");
 
             }
-            catch
+            catch (Exception ex)
             {
+                MvcApplication.logger.Error(Request.UserHostName, ex);
                 return null;
             }
             finally
@@ -517,9 +527,10 @@ namespace ConMasManager.Controllers
                 model.IsInitJudgeDisplay = isInitJudgeDisplay;
                 return PartialView(model);
             }
-            catch
+            catch (Exception ex)
             {
-                return PartialView(new EmptyResult());
+                MvcApplication.logger.Error(Request.UserHostName, ex);
+                return new EmptyResult();
             }
             finally
             {
@@ -561,9 +572,10 @@ namespace ConMasManager.Controllers
                 model.ClusterHistoryList = this.irr.GetClusterHistory(model.rep_top.rep_top_id, model.PageData);
                 return PartialView(model);
             }
-            catch
+            catch (Exception ex)
             {
-                return PartialView(new EmptyResult());
+                MvcApplication.logger.Error(Request.UserHostName, ex);
+                return new EmptyResult();
             }
             finally
             {
@@ -749,6 +761,15 @@ namespace ConMasManager.Controllers
                 try
                 {
                     MvcApplication.logger.Debug("Start");
+
+                    using (DataTable tmpTable = new ConMasUtility(this.cm).GetReportRole(model.rep_top_id, ConMasUtility.DefRepType.Input, Common.GetUserID(User.Identity.Name)))
+                    {
+                        if (tmpTable == null || tmpTable.Rows.Count == 0
+                                || tmpTable.Rows[0]["role_update"].ToString() != "1"
+                                || !new GroupRoleManager().role_rep_update_manager
+                        )
+                            return PartialView("RoleError");
+                    }
 
                     this.irr.SaveLabel(model,
                         Common.GetUserID(User.Identity.Name));
