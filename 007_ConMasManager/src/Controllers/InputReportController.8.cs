@@ -127,6 +127,11 @@ namespace ConMasManager.Controllers
                         });
                     }
 
+                    if (!model.RoleManager.role_rep_update_manager)
+                    {
+                        return PartialView("RoleError");
+                    }
+
                     string message = string.Empty;
                     if (!IsValidClusterRole(
                         model.ClusterDefaultRoleGroups,
@@ -148,6 +153,7 @@ namespace ConMasManager.Controllers
                     if (!irr.UpdateClusterRole(model, Common.GetUserID(User.Identity.Name)))
                     {
                         // Error update
+                        message = string.Format(Wellarix.BrilaTra.Properties.IRResources.IRResource.notUpdateClusterRoleMessage, model.rep_sheets[0].rep_sheet_id + ":" + model.rep_sheets[0].rep_sheet_name);
                         ModelState.AddModelError("", message);
                         model.ErrorMessage = message;
                         foreach (rep_cluster current in model.Clusters)
@@ -342,12 +348,20 @@ namespace ConMasManager.Controllers
                 try
                 {
                     MvcApplication.logger.Debug("Start");
+                    using (DataTable dt = new ConMasUtility(cm).GetReportRole(model.rep_sheets[0].rep_top_id, ConMasUtility.DefRepType.タグ別_帳票種別, Common.GetUserID(User.Identity.Name)))
+                    {
+                        if (dt == null || dt.Rows.Count == 0 || (dt.Rows[0]["role_read"].ToString() != "1" && dt.Rows[0]["role_update"].ToString() != "1") || !model.RoleManager.IsReferRep || !model.RoleManager.role_rep_update_manager)
+                        {
+                            return PartialView("RoleError");
+                        }
+                    }
                     irr.SaveCluster(model, Common.GetUserID(User.Identity.Name));
-                    ViewBag.Message = string.Format(Wellarix.BrilaTra.Properties.IRResources.IRResource.updateClusterRoleMessage, model.rep_sheets[0].rep_sheet_id + ":" + model.rep_sheets[0].rep_sheet_name);
+                    string message = string.Format(Wellarix.BrilaTra.Properties.IRResources.IRResource.updateClusterRoleMessage, model.rep_sheets[0].rep_sheet_id + ":" + model.rep_sheets[0].rep_sheet_name);
                     return RedirectToAction("DetailsCluster", new
                                                               {
                                                                   repTopId = model.rep_sheets[0].rep_top_id,
-                                                                  pageIndex = model.rep_sheets[0].rownum
+                                                                  pageIndex = model.rep_sheets[0].rownum,
+                                                                  message = message
                                                               });
                 }
                 catch (Exception ex)
@@ -442,6 +456,13 @@ namespace ConMasManager.Controllers
             try
             {
                 MvcApplication.logger.Debug("Shiwake__Start");
+                using (DataTable dt = new ConMasUtility(cm).GetReportRole(model.ReportTopId, ConMasUtility.DefRepType.タグ別_帳票種別, Common.GetUserID(User.Identity.Name)))
+                {
+                    if (dt == null || dt.Rows.Count == 0 || dt.Rows[0]["role_update"].ToString() != "1" || !model.RoleManager.IsReferRep)
+                    {
+                        return View("RoleError");
+                    }
+                }
                 if (!IsValid(model))
                 {
                     SetSortReportModel(model.ReportTopId, model);
@@ -600,6 +621,14 @@ namespace ConMasManager.Controllers
                 {
                     GetReportGrammar(model.RepTopData.rep_top_id, model);
                     return View(model);
+                }
+
+                using (DataTable dt = new ConMasUtility(cm).GetReportRole(model.RepTopData.rep_top_id, ConMasUtility.DefRepType.タグ別_帳票種別, Common.GetUserID(User.Identity.Name)))
+                {
+                    if (dt == null || dt.Rows.Count == 0 || dt.Rows[0]["role_update"].ToString() != "1" || !model.RoleManager.IsReferRep)
+                    {
+                        return View("RoleError");
+                    }
                 }
 
                 foreach (AmiVoiceMoveData item in model.VoiceMoveDataList)
