@@ -147,6 +147,16 @@ namespace ConMasManager.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteGrammar(DetailReportGrammarModel model)
         {
+            using (DataTable reportRole = new ConMasUtility(this.cm).GetReportRole(model.RepTopData.rep_top_id, ConMasUtility.DefRepType.view
+                                                                                 , Common.GetUserID(this.User.Identity.Name)))
+            {
+                if (reportRole == null || reportRole.Rows.Count == 0
+                        || reportRole.Rows[0]["role_update"].ToString() != "1" || !model.RoleManager.IsReferRep)
+                {
+                    return View("RoleError");
+                }
+            }
+
             var amivoice = new AmiVoice(cm);
             using (var cmd = DbFactory.CreateCommand())
             {
@@ -249,7 +259,7 @@ namespace ConMasManager.Controllers
             {
                 MvcApplication.logger.Error(Request.UserHostName, ex);
                 ModelState.AddModelError("", IRResources.IRResource.serverError);
-                return PartialView(new EmptyResult());
+                return PartialView("Error");
             }
         }
         /// <summary>
@@ -288,7 +298,7 @@ namespace ConMasManager.Controllers
             {
                 MvcApplication.logger.Error(Request.UserHostName, ex);
                 ModelState.AddModelError("", IRResources.IRResource.serverError);
-                return PartialView(new EmptyResult());
+                return PartialView("Error");
             }
         }
 
