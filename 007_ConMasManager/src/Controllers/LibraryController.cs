@@ -41,7 +41,14 @@ namespace ConMasManager.Controllers
                 cm = new ConnectionManager(ConfigurationManager.ConnectionStrings[Common.DB_CONNECTION_NAME].ConnectionString);
                 cm.GetConnection();
             }
-            this.lrr = new LibraryRepository(cm);
+            this.lrr = lrr ?? new LibraryRepository(cm);
+        }
+
+        // unLockTable は UnLockFilter からアクションの前にも呼ばれるので、コンストラクタで作った接続はここで閉じる
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && cm != null) cm.Dispose();
+            base.Dispose(disposing);
         }
 
         [UnLockFilter]
@@ -483,12 +490,12 @@ namespace ConMasManager.Controllers
             {
                 MvcApplication.logger.Debug("Start");
 
-                // 権限チェック（アクションチェックment: ファイル情報を取得するため,保存以外のアクションは判定しない）
+                // 権限チェック（アクションチェックment: ファイル情報を取得するため,更新を伴わないアクションは判定しない）
                 if ((!Common.IsLibraryRoleRead()
                     && !Common.IsLibraryRoleCreate()
                     && !Common.IsLibraryRoleUpdate()
                     && !Common.IsLibraryRoleDelete()
-                    ) || !lrr.HasLibraryRole(model.Document.document_id, Common.GetUserID(User.Identity.Name), model.act == null))
+                    ) || !lrr.HasLibraryRole(model.Document.document_id, Common.GetUserID(User.Identity.Name), !new string[] { "ACT_SELECT_DEF", "ACT_SELECT_REP", "DELETE_DEF_REPORT", "DELETE_REP_REPORT", "PageType", "FILE_UPLOAD", "FILE_DELETE" }.Contains(model.act)))
                 {
                     lrr.UnAutoLock(Common.GetUserID(User.Identity.Name));
                     return View("RoleError");
@@ -781,6 +788,15 @@ namespace ConMasManager.Controllers
         {
             try
             {
+                if ((!Common.IsLibraryRoleRead()
+                    && !Common.IsLibraryRoleCreate()
+                    && !Common.IsLibraryRoleUpdate()
+                    && !Common.IsLibraryRoleDelete()
+                    ) || !lrr.HasLibraryRole(documentId, Common.GetUserID(User.Identity.Name), false))
+                {
+                    return null;
+                }
+
                 Wellarix.BrilaTra.Common.DocumentLibrary docLibrary = new Wellarix.BrilaTra.Common.DocumentLibrary(cm, "mst_common_document");
 
                 byte[] imageData = docLibrary.GetDocument(documentId);
@@ -800,9 +816,19 @@ namespace ConMasManager.Controllers
             }
             catch
             {
-                if (cm != null) cm.Dispose();
                 return null;
             }
+            finally
+            {
+                if (cm != null) cm.Dispose();
+            }
+        }
+
+        // 自分のセッションの一時フォルダ(AddTemporaryFile の保存先)にあるファイルか
+        private bool IsSessionTemporaryFile(string path)
+        {
+            string folder = Path.GetFullPath(Path.Combine(ConfigurationManager.AppSettings["ClientSettings"], "temp", Session.SessionID));
+            return string.Equals(Path.GetDirectoryName(Path.GetFullPath(path)), folder, StringComparison.OrdinalIgnoreCase);
         }
 
         private bool ExsistFile(HttpFileCollectionBase files)
@@ -1131,6 +1157,7 @@ namespace ConMasManager.Controllers
 
                 if (!string.IsNullOrEmpty(tempFullFileName))
                 {
+                    if (!IsSessionTemporaryFile(tempFullFileName)) return View("RoleError");
                     documentData = Wellarix.BrilaTra.Util.ConMasUtility.GetTemporaryFile(tempFullFileName);
                     fileName = tempFileName;
                     contextType = tempContentType;
@@ -1674,6 +1701,7 @@ namespace ConMasManager.Controllers
                 }
 
                 if (string.IsNullOrEmpty(tempFullFileName)) return null;
+                if (!IsSessionTemporaryFile(tempFullFileName)) return View("RoleError");
 
                 byte[] irfdData = Wellarix.BrilaTra.Util.ConMasUtility.GetTemporaryFile(tempFullFileName);
                 return File(irfdData, "application/octet-stream", Server.UrlEncode(tempFileName));
@@ -1715,6 +1743,10 @@ namespace ConMasManager.Controllers
             catch (Exception ex)
             {
                 MvcApplication.logger.Error(Request.UserHostName, ex);
+            }
+            finally
+            {
+                if (cm != null) cm.Dispose();
             }
             return new EmptyResult();
         }
