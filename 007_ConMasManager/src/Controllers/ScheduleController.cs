@@ -46,7 +46,16 @@ namespace ConMasManager.Controllers
                 cm = new ConnectionManager(ConfigurationManager.ConnectionStrings[Common.DB_CONNECTION_NAME].ConnectionString);
                 cm.GetConnection();
             }
-            this.irr = new ScheduleRepository(cm);
+            this.irr = irr ?? new ScheduleRepository(cm);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && cm != null)
+            {
+                cm.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         /// <summary>
@@ -137,7 +146,7 @@ namespace ConMasManager.Controllers
             bool display_mode = true;
             if (year >= 0)
             {
-                if (link)
+                if (link && Session["SESSION_COMMON_TASK_REGIST_INFO"] is CommonTaskRegistInfo)
                 {
                     var connectionInfo = Session["SESSION_COMMON_TASK_REGIST_INFO"] as CommonTaskRegistInfo;
                     year = connectionInfo.SetttingTaskRegistYear;
@@ -549,6 +558,10 @@ namespace ConMasManager.Controllers
         {
             try
             {
+                if (!Common.IsSchduleRoleCreate() || !Common.IsSchduleRoleUpdate())
+                {
+                    return View("RoleError");
+                }
                 if (model.CalAction == ScheduleHolidayModel.ActionType.Delete)
                 {
                     if (model.HolidayList != null && model.HolidayList.Count > 0)
@@ -556,7 +569,7 @@ namespace ConMasManager.Controllers
                         irr.DeleteHoliday(model.HolidayList);
                     }
 
-                    return RedirectToAction("HolidayView", new { year = model.CurrentYear, returnYear = model.RetrunYear, returnMonth = model.RetrunMonth, returnUser = model.RetrunUser, returnGroup = model.RetrunGroup, returnDisplay = model.RetrunDisplay });
+                    return RedirectToAction("HolidayView", new { year = model.CurrentYear, returnYear = model.RetrunYear, returnMonth = model.RetrunMonth, returnDay = model.RetrunDay, returnUser = model.RetrunUser, returnGroup = model.RetrunGroup, returnDisplay = model.RetrunDisplay });
                 }
 
                 model.HolidayList = irr.GetHoliday(model.CurrentYear, -1, -1);
@@ -620,6 +633,10 @@ namespace ConMasManager.Controllers
         {
             try
             {
+                if (!Common.IsSchduleRoleCreate() || !Common.IsSchduleRoleUpdate())
+                {
+                    return View("RoleError");
+                }
                 if (IsHolidayEditValid(model))
                 {
                     irr.SaveHoliday(model.HolidayList[0]);
@@ -674,6 +691,10 @@ namespace ConMasManager.Controllers
         {
             try
             {
+                if (!Common.IsSchduleRoleCreate() || !Common.IsSchduleRoleUpdate())
+                {
+                    return View("RoleError");
+                }
                 if (model.CalAction == ScheduleHolidayModel.ActionType.CsvUpload)
                 {
                     if ((Request.Files == null || Request.Files.Count == 0) || Request.Files[0].ContentLength == 0)
