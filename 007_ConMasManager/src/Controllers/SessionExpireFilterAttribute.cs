@@ -86,6 +86,11 @@ namespace ConMasManager.Controllers
                             filterContext.Result = new EmptyResult();
                             return;
                         }
+                        finally
+                        {
+                            IDisposable disposableConnection = ((object)connectionManager) as IDisposable;
+                            if (disposableConnection != null) disposableConnection.Dispose();
+                        }
                     }
                     else
                     {
