@@ -515,6 +515,7 @@ namespace ConMasManager.Controllers
                         var base64State = Convert.ToBase64String(Encoding.UTF8.GetBytes(state)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
                         var nonce = DirectApiManager.GenerateDirectAuthorizationToken();
                         var fujifilmAccountParam = $"{fujifilmAccount}?response_type=code&client_id={clientId}&redirect_uri={Uri.EscapeDataString(authRedirectUrl)}&scope=DXPF.ANY.USER%20SPF-ID.READ.USER&nonce={nonce}&state={base64State}";
+                        Session["IWproSetting.AuthPending"] = true;
                         return Redirect(fujifilmAccountParam);
 
                     case "delete":
@@ -549,6 +550,17 @@ namespace ConMasManager.Controllers
             try
             {
                 MvcApplication.logger.Debug("Start");
+
+                var grepRoleMng = new GroupRoleManager();
+                if (!grepRoleMng.IsSystemSettingRead()) return View("RoleError");
+
+                var authPending = Session["IWproSetting.AuthPending"] != null;
+                Session.Remove("IWproSetting.AuthPending");
+                if (!authPending)
+                {
+                    TempData["IWproSetting.Error"] = IRResource.AuthError;
+                    return RedirectToAction("IWproSetting");
+                }
 
                 if (!string.IsNullOrEmpty(error))
                 {
