@@ -248,7 +248,7 @@ namespace ConMasManager.Controllers
                     case "EXPORT":
                         // Export moves to the confirmation action. The model's values are passed
                         // as route values.
-                        return RedirectToActionPermanent("ConfirmEdgeOCRCredentialSetting", model);
+                        return RedirectToAction("ConfirmEdgeOCRCredentialSetting", model);
                     case "IMPORT":
                         // The selection is saved before the import so it survives the round trip
                         // even if the file is rejected.
