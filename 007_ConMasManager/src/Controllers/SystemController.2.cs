@@ -293,6 +293,7 @@ namespace ConMasManager.Controllers
                         model = (SystemGroupIndexModel)Session["SystemGroup"];
                     }
                     MakeSystemGroupIndexModel(ref model);
+                    if (TempData["GroupListError"] != null) this.ModelState.AddModelError("", (string)TempData["GroupListError"]);
                     return PartialView(model);
                 }
                 catch (Exception ex)
@@ -548,6 +549,7 @@ namespace ConMasManager.Controllers
             {
                 MvcApplication.logger.Error(Request.UserHostName, ex);
                 this.ModelState.AddModelError("", Wellarix.BrilaTra.Properties.IRResources.IRResource.serverError);
+                TempData["GroupListError"] = Wellarix.BrilaTra.Properties.IRResources.IRResource.serverError;
                 return RedirectToAction("GroupList");
             }
             finally
