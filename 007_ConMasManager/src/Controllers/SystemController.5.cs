@@ -477,6 +477,12 @@ namespace ConMasManager.Controllers
                     // already deleted. That ends in the server error branch.
                     model.mailTemp = mailTempFile.templates.Where(q => q.id == targetTempId).First();
 
+                    // 詳細の画面は ValidationSummary だけを出すので、登録後のメッセージはそこへ渡す
+                    if (TempData["MailTemplate.Message"] != null)
+                    {
+                        ModelState.AddModelError("", TempData["MailTemplate.Message"] as string);
+                    }
+
                     return PartialView(model);
                 }
                 catch (Exception e)
@@ -706,7 +712,7 @@ namespace ConMasManager.Controllers
 
                     var newId = sr.InsertMailTemplate(model, this.Session["localSessonKey"].ToString());
 
-                    ViewBag.Message = string.Format(I.MSG_INSERT_SUCCESS, I.mail);
+                    TempData["MailTemplate.Message"] = string.Format(I.MSG_INSERT_SUCCESS, I.mail);
 
                     // The id is built as "<type>,<newId>", the format DetailsMailTemplate splits
                     // on.
