@@ -317,7 +317,7 @@ namespace ConMasManager.Controllers
 
                 var leg_07 = new MailLegend("def_approver", Wellarix.BrilaTra.Properties.IRResources.IRResource.DatabaseResource_def_approver);
                 var leg_08 = new MailLegend("def_approver_name", Wellarix.BrilaTra.Properties.IRResources.IRResource.def_approver_name);
-                var leg_09 = new MailLegend("def_approver_date", Wellarix.BrilaTra.Properties.IRResources.IRResource.def_approver_comment);
+                var leg_09 = new MailLegend("def_approver_date", Wellarix.BrilaTra.Properties.IRResources.IRResource.def_approver_date);
                 var leg_10 = new MailLegend("def_approver_comment", Wellarix.BrilaTra.Properties.IRResources.IRResource.def_approver_comment);
 
                 var leg_11 = new MailLegend("sys_update_time", Wellarix.BrilaTra.Properties.IRResources.IRResource.sys_update_time);
@@ -418,6 +418,7 @@ namespace ConMasManager.Controllers
                 else if (model.ActionCommonType == ModelBase.ActionConMasType.DeleteType)
                 {
                     //一括削除
+                    if (roleManager.IsSystemSettingDelete() == false) return View("RoleError");
                     var delList = model.SendLogList.Where(r => r.IsSelect).Select(r => r.LogId).ToList();
                     sr.DeleteMailSendLog(delList);
                 }
