@@ -270,7 +270,7 @@ namespace ConMasManager.Controllers
                     int targetIndex = setting.templates.Select((item, index) => new { Value = item, Index = index })
                         .Where(item => item.Value.templateId == model.template.templateId)
                         .Select(item => item.Index)
-                        .SingleOrDefault();
+                        .Single();
 
                     setting.templates[targetIndex] = model.GetTemplateForSave();
                 }
@@ -445,7 +445,7 @@ namespace ConMasManager.Controllers
                             int removeIndex = prevDirectSetting.templates.Select((item, index) => new { Value = item, Index = index })
                                 .Where(item => item.Value.templateId == targetTempId)
                                 .Select(item => item.Index)
-                                .SingleOrDefault();
+                                .Single();
 
                             prevDirectSetting.templates.RemoveAt(removeIndex);
                             sr.UpdateDirectTemplateSetting(templateKey.ToString(), prevDirectSetting);
@@ -591,8 +591,10 @@ namespace ConMasManager.Controllers
             catch (Exception e)
             {
                 ModelState.AddModelError("error:" + e.Message, e);
+                // 例外だけのエラーは ValidationSummary に出ないので、画面に出す文言も加える
+                ModelState.AddModelError("", IRResource.serverError);
                 MvcApplication.logger.Error(e);
-                return RedirectToAction("DirectSendLog");
+                return View(model);
             }
             finally
             {
