@@ -219,7 +219,7 @@ namespace ConMasManager.Controllers
             try
             {
                 if(Session[SESSION_USER_SIGN_FILE] != null)
-                   return File(Convert.FromBase64String((string)(Session[SESSION_USER_SIGN_FILE])), "image", "sign");
+                   return File(Convert.FromBase64String((string)(Session[SESSION_USER_SIGN_FILE])), "image/png");
                 else
                    return new EmptyResult();
             }
