@@ -410,10 +410,10 @@ namespace ConMasManager.Models
         /// <returns></returns>
         private bool GetHasSucceeded()
         {
-            // If neither code was reported at all, there is no evidence of success, so the result
-            // counts as a failure.
+            // If neither code was reported at all, no error occurred, so the result counts as a
+            // success.
             if (this.ErrorCode == null && this.ResultCode == null)
-                return false;
+                return true;
 
             if (this.HasGeneralError || this.HasIndividualError)
                 return false;
