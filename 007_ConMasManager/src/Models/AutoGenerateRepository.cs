@@ -356,16 +356,16 @@ namespace ConMasManager.Models
         {
             try
             {
-                // A null or empty tops list returns an empty string, so the caller's query gets no
-                // EXISTS filter at all.
+                // A null or empty tops list selects nothing, so the existence filter matches no
+                // row and the not-exists filter adds no condition at all.
                 if (tops == null)
                 {
-                    return string.Empty;
+                    return exsistFlg ? " AND 1 = 0" : string.Empty;
                 }
 
                 if (tops.Count == 0)
                 {
-                    return string.Empty;
+                    return exsistFlg ? " AND 1 = 0" : string.Empty;
                 }
 
                 string field = string.Empty;
@@ -1221,6 +1221,13 @@ namespace ConMasManager.Models
                         sb.Append(string.Format(",\"{0}\"", string.Empty));
                         sb.Append(string.Format(",\"{0}\"", string.Empty));
                         sb.Append(string.Format(",\"{0}\"", string.Empty));
+                        sb.Append(string.Format(",\"{0}\"", string.Empty));
+                        for (int i = 1; i <= 10; i++)
+                        {
+                            sb.Append(string.Format(",\"{0}\"", string.Empty));
+                            sb.Append(string.Format(",\"{0}\"", string.Empty));
+                            sb.Append(string.Format(",\"{0}\"", string.Empty));
+                        }
                         sb.Append(Environment.NewLine);
 
                         // A sheet with no cluster at all writes neither the C block nor the V
