@@ -50,55 +50,55 @@ namespace ConMasManager.Models
         /// <summary>
         /// 備考値２取得または設定
         /// </summary>
-        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks1")]
+        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks2")]
         public string RemarksValue2 { get; set; }
 
         /// <summary>
         /// 備考値３取得または設定
         /// </summary>
-        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks1")]
+        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks3")]
         public string RemarksValue3 { get; set; }
 
         /// <summary>
         /// 備考値４取得または設定
         /// </summary>
-        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks1")]
+        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks4")]
         public string RemarksValue4 { get; set; }
 
         /// <summary>
         /// 備考値５取得または設定
         /// </summary>
-        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks1")]
+        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks5")]
         public string RemarksValue5 { get; set; }
 
         /// <summary>
         /// 備考値６取得または設定
         /// </summary>
-        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks1")]
+        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks6")]
         public string RemarksValue6 { get; set; }
 
         /// <summary>
         /// 備考値７取得または設定
         /// </summary>
-        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks1")]
+        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks7")]
         public string RemarksValue7 { get; set; }
 
         /// <summary>
         /// 備考値８取得または設定
         /// </summary>
-        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks1")]
+        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks8")]
         public string RemarksValue8 { get; set; }
 
         /// <summary>
         /// 備考値９取得または設定
         /// </summary>
-        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks1")]
+        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks9")]
         public string RemarksValue9 { get; set; }
 
         /// <summary>
         /// 備考値１０取得または設定
         /// </summary>
-        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks1")]
+        [Display(ResourceType = typeof(IRResource), Name = "sheet_remarks10")]
         public string RemarksValue10 { get; set; }
 
         /// <summary>
