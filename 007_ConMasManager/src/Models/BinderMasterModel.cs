@@ -538,8 +538,8 @@ namespace ConMasManager.Models
             // ▼ラベルだけ作成
             if (CreateType == (int)BinderReportCreateType.TYPE_LABLE_CREATE)
             {
-                // Selected reports are grouped by their definition.
-                if (SrcRepTops.Where(rep => rep.rep_top_id > 0).GroupBy(rep => new { rep.def_top_id }).Where(rep => rep.Count() == 0).Any())
+                // At least one report must be selected.
+                if (!SrcRepTops.Any(rep => rep.rep_top_id > 0))
                 {
                     yield return new ValidationResult(
                         String.Format(IRResource.MSG_REQUIRED_SELECT, IRResource.Report),
