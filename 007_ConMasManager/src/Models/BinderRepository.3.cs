@@ -694,13 +694,12 @@ namespace ConMasManager.Models
                 foreach (var defTop in model.SrcDefTops)
                 {
                     // Roles from every affiliation of the user are merged, and the highest
-                    // RoleRepCreate wins. If the user has no role row for the definition, Max on
-                    // the empty sequence throws InvalidOperationException instead of yielding an
-                    // error message.
+                    // RoleRepCreate wins. If the user has no role row for the definition, the
+                    // level falls to the lowest value and an error message is yielded.
                     var roleIds = DefRoleManager.Select(cm, defTop.def_top_id
                         , SystemUtil.GetAffiliationIds(cm, userId)
                         , DefRoleManager.FieldName.RoleRepCreate)
-                        .Max(role => (decimal)role.RoleRepCreate);
+                        .Max(role => (decimal?)role.RoleRepCreate) ?? decimal.MinValue;
 
                     // Any level below APPROVED adds one message per definition, so several failing
                     // definitions give several messages.
@@ -712,12 +711,13 @@ namespace ConMasManager.Models
             }
 
             // Destination definitions are always checked, whatever the create type.
+            if (model.DestDefTops == null) yield break;
             foreach (var defTop in model.DestDefTops)
             {
                 var roleIds = DefRoleManager.Select(cm, defTop.def_top_id
                     , SystemUtil.GetAffiliationIds(cm, userId)
                     , DefRoleManager.FieldName.RoleRepCreate)
-                    .Max(role => (decimal)role.RoleRepCreate);
+                    .Max(role => (decimal?)role.RoleRepCreate) ?? decimal.MinValue;
 
                 if (roleIds < (decimal)COND_DEF_ROLE.RoleRepCreate.APPROVED)
                 {
