@@ -359,9 +359,9 @@ namespace ConMasManager.Models
 
                         if (deleteMode == "1") DeleteLabelAuto(cmd, dtLabelId, "rep", false);
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
-                        throw e;
+                        throw;
                     }
                     finally
                     {
@@ -460,8 +460,8 @@ namespace ConMasManager.Models
                     rep_top.rep_top_name = dr["rep_top_name"].ToString();
                     // Missing origin defaults to the revision's own id and missing revision number
                     // to 1.
-                    rep_top.rep_top_org = dr["rep_top_org"] != null ? int.Parse(dr["rep_top_org"].ToString()) : rep_top.rep_top_id;
-                    rep_top.rev_no = dr["rev_no"] != null ? int.Parse(dr["rev_no"].ToString()) : 1;
+                    rep_top.rep_top_org = dr["rep_top_org"] != DBNull.Value ? int.Parse(dr["rep_top_org"].ToString()) : rep_top.rep_top_id;
+                    rep_top.rev_no = dr["rev_no"] != DBNull.Value ? int.Parse(dr["rev_no"].ToString()) : 1;
                     rep_top.public_status_name = dr["public_status_name"].ToString();
                     rep_top.sys_regist_time = DateTime.Parse(dr["sys_regist_time"].ToString());
                     rep_top.sys_regist_user = dr["sys_regist_user"].ToString();
