@@ -1020,6 +1020,11 @@ namespace ConMasManager.Models
     public class XDocumentEx : XDocument, ISerializable
     {
         public XDocumentEx(XDocument xDocument) : base(xDocument) { }
+        /// <summary>
+        /// This constructor rebuilds the document by parsing the "Xml" string that GetObjectData
+        /// writes. The key name must match in both places.
+        /// </summary>
+        public XDocumentEx(SerializationInfo info, StreamingContext context) : base(XDocument.Parse(info.GetString("Xml"))) { }
 
         /// <summary>
         /// Any failure while loading, such as malformed XML or a stream error, is logged and
