@@ -281,12 +281,12 @@ namespace ConMasManager.Models
             {
                 sb.Append("   AND sch.rep_top_id = :rep_top_id");
             }
-            // A schedule matches when its start date or its end date falls inside the window. A
-            // schedule that starts before the window and ends after it matches neither test.
-            sb.Append("   AND (sch.start_date BETWEEN :from AND :to OR sch.end_date BETWEEN :from AND :to)");
-            // Times are compared with BETWEEN on the values as bound. The same rule applies:
-            // either the start time or the end time must lie inside the range.
-            sb.Append("   AND (sch.start_time BETWEEN :fromTime AND :toTime OR sch.end_time BETWEEN :fromTime AND :toTime)");
+            // A schedule matches when its date range overlaps the window. A schedule with only one
+            // of its dates set is treated as lasting only that date.
+            sb.Append("   AND (COALESCE(sch.start_date, sch.end_date) <= :to AND COALESCE(sch.end_date, sch.start_date) >= :from)");
+            // Times are compared as the values are bound. The same rule applies: the time range
+            // must overlap the searched one, and a single set time stands for both ends.
+            sb.Append("   AND (COALESCE(sch.start_time, sch.end_time) <= :toTime AND COALESCE(sch.end_time, sch.start_time) >= :fromTime)");
             //ワーク対応
             if (userId == "" && groupId > 0)
             {
@@ -898,10 +898,13 @@ namespace ConMasManager.Models
                     if (selectUsers.Count > 0)
                     {
                         //スケジュールIDの配下を全削除
-                        cmd.CommandText = "DELETE FROM rep_schedule_group WHERE schedule_id = :schedule_id";
-                        cmd.Parameters.Clear();
-                        cmd.Parameters.Add(DbFactory.CreateParameter("schedule_id", schData.schedule_id));
-                        cmd.ExecuteNonQuery();
+                        if (selectGroups.Count == 0)
+                        {
+                            cmd.CommandText = "DELETE FROM rep_schedule_group WHERE schedule_id = :schedule_id";
+                            cmd.Parameters.Clear();
+                            cmd.Parameters.Add(DbFactory.CreateParameter("schedule_id", schData.schedule_id));
+                            cmd.ExecuteNonQuery();
+                        }
                         cmd.CommandText = "DELETE FROM rep_schedule_user WHERE schedule_id = :schedule_id";
                         cmd.Parameters.Clear();
                         cmd.Parameters.Add(DbFactory.CreateParameter("schedule_id", schData.schedule_id));
