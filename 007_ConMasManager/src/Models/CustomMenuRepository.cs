@@ -111,7 +111,7 @@ namespace ConMasManager.Models
                             foreach (DataRow dr in dataTable.Rows)
                             {
                                 // 基本メニューの場合は省く
-                                if (customId is null || customId != 0)
+                                if (dr["custom_id"].ToString() != 0.ToString())
                                 {
                                     SetMenuData(dr, dataTableGroup, dt, menus);
                                 }
