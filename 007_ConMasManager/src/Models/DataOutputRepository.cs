@@ -154,7 +154,7 @@ namespace ConMasManager.Models
                     // so the total matches the page.
                     if (model.CheckedStateValue == "0")
                     {
-                        existsQuery = CreateExistsQuery(tops, "def", true);
+                        existsQuery = (tops == null || tops.Count == 0) ? " AND 1 = 0" : CreateExistsQuery(tops, "def", true);
                     }
                     else if (model.CheckedStateValue == "1")
                     {
@@ -539,7 +539,7 @@ namespace ConMasManager.Models
                         model.complete_mail = row["COMPLETE_MAIL"].ToString();
 
                         //最新版の出力設定取得表示
-                        DataRow currentDefRow = GetCurrentDefRow(model.def_top_id);
+                        DataRow currentDefRow = GetCurrentDefRow(model.def_top_org);
                         if (currentDefRow != null)
                         {
                             model.CurrentDefId = currentDefRow["def_top_id"].ToString();
@@ -914,7 +914,7 @@ namespace ConMasManager.Models
                 string existsQuery = string.Empty;
                 if (model.CheckedStateValue == "0")
                 {
-                    existsQuery = CreateExistsQuery(reptops, "rep", true);
+                    existsQuery = (reptops == null || reptops.Count == 0) ? " AND 1 = 0" : CreateExistsQuery(reptops, "rep", true);
                 }
                 else if (model.CheckedStateValue == "1")
                 {
@@ -1048,9 +1048,8 @@ namespace ConMasManager.Models
                             data.label_name = row2["LABEL_NAME"].ToString();
                             data.label_id_path = row2["LABEL_ID_PATH"].ToString();
                             data.label_name_path = row2["LABEL_NAME_PATH"].ToString();
-                            // Unlike the template labels, a NULL icon id here makes Int32.Parse
-                            // throw.
-                            data.label_icon_id = Int32.Parse(row2["LABEL_ICON_ID"].ToString());
+                            // As with the template labels, a NULL icon id means no icon.
+                            data.label_icon_id = row2["LABEL_ICON_ID"] == DBNull.Value ? Common.LABEL_NOT_ICON : Int32.Parse(row2["LABEL_ICON_ID"].ToString());
                             data.label_back_color = row2["LABEL_BACK_COLOR"].ToString();
                             data.label_fore_color = row2["LABEL_FORE_COLOR"].ToString();
                             data.label_remarks = row2["LABEL_REMARKS"].ToString();
@@ -2595,9 +2594,8 @@ namespace ConMasManager.Models
                 if (ex.Code == "E-MOTION-BOARD-00380")
                 {
                     model.MbCloudSetting.ExistsSnapshot = true;
-                    // Uses the raw MB_SETTING value, which may be empty even when the default
-                    // datasource name was sent.
-                    model.MbCloudSetting.MessageConfirmOverwrite = string.Format(IRResource.MbCloudConrimMessageOverwrite, conmasDatasource, model.MbCloudSetting.DataStorageName);
+                    // Uses the datasource name that was actually sent.
+                    model.MbCloudSetting.MessageConfirmOverwrite = string.Format(IRResource.MbCloudConrimMessageOverwrite, snapshotDefParams.SharedCSVPath, model.MbCloudSetting.DataStorageName);
                     return;
                 }
                 else if (ex.StatusCode == System.Net.HttpStatusCode.Unauthorized)
