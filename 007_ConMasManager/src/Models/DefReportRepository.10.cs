@@ -356,7 +356,7 @@ namespace ConMasManager.Models
             tm.BeginTransaction(cm);
 
             try {
-                DbCommand cmd = DbFactory.CreateCommand();
+                using (DbCommand cmd = DbFactory.CreateCommand()) {
                 cmd.Connection = cm.GetConnection();
 
                 string now = Common.GetNowSqlYYYYMMDDHHMISS(cm);
@@ -415,7 +415,7 @@ namespace ConMasManager.Models
                         cmd.ExecuteNonQuery();
                     }
                 }
-
+                }
 
                 tm.CommitTransaction(cm);
             }
@@ -457,7 +457,7 @@ namespace ConMasManager.Models
                 else if (hasEdit && hasNoRefer) {
                     delReferIds = (from c in model.ClusterEditRoleGroups select int.Parse(c)).ToList();
 
-                    if (model.ClusterDefaultRoleGroups == null) {
+                    if (!hasDefault) {
                         intIds = (from c in model.ClusterEditRoleGroups select int.Parse(c)).ToList();
                     }
                     else {
