@@ -48,6 +48,7 @@ namespace ConMasManager.Models
                 cmd.Parameters.Add(DbFactory.CreateParameter("def_top_id", defTopId));
                 cmd.CommandText = query.ToString();
 
+                using (cmd)
                 using (var dt = CommandUtility.GetDataSet(cmd).Tables[0])
                 {
                     if (dt.Rows.Count > 0)
@@ -410,7 +411,7 @@ namespace ConMasManager.Models
                         XElement element = xml.Element("top").Element("sheets").Elements("sheet")
                             .Where(child => child.Element("defSheetId").Value.Equals(defSheetId.ToString())).First()
                             .Element("clusters").Elements("cluster")
-                            .Where(child => child.Element("clusterId").Value.Equals(cluster.cluster_id.ToString())).First();
+                            .Where(child => child.Element("clusterId").Value.Equals(cluster.cluster_id.ToString())).FirstOrDefault();
                         if (element != null)
                         {
                             // 管理者情報項目が存在しない場合
