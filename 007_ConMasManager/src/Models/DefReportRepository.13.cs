@@ -282,17 +282,19 @@ namespace ConMasManager.Models
       {
         // One timestamp is taken up front and passed to UpdateXmlData as the update time.
         var time = DateTime.Now;
-        var cmd = DbFactory.CreateCommand();
-        cmd.Connection = cm.GetConnection();
-        cmd.CommandText = "SELECT xml_data FROM def_top WHERE def_top_id = :def_top_id";
-        cmd.Parameters.Clear();
-        cmd.Parameters.Add(DbFactory.CreateParameter("def_top_id", cluster.def_top_id));
         XElement arrData = null;
-        using (var dt = CommandUtility.GetDataSet(cmd).Tables[0])
+        using (var cmd = DbFactory.CreateCommand())
         {
-          if (dt.Rows.Count > 0)
+          cmd.Connection = cm.GetConnection();
+          cmd.CommandText = "SELECT xml_data FROM def_top WHERE def_top_id = :def_top_id";
+          cmd.Parameters.Clear();
+          cmd.Parameters.Add(DbFactory.CreateParameter("def_top_id", cluster.def_top_id));
+          using (var dt = CommandUtility.GetDataSet(cmd).Tables[0])
           {
-            arrData = XElement.Parse(dt.Rows[0][0].ToString());
+            if (dt.Rows.Count > 0)
+            {
+              arrData = XElement.Parse(dt.Rows[0][0].ToString());
+            }
           }
         }
         // If there is no def_top row, nothing is written, but the transaction is still committed.
@@ -348,17 +350,19 @@ namespace ConMasManager.Models
       try
       {
         var time = DateTime.Now;
-        var cmd = DbFactory.CreateCommand();
-        cmd.Connection = cm.GetConnection();
-        cmd.CommandText = "SELECT xml_data FROM def_top WHERE def_top_id = :def_top_id";
-        cmd.Parameters.Clear();
-        cmd.Parameters.Add(DbFactory.CreateParameter("def_top_id", cluster.def_top_id));
         XElement arrData = null;
-        using (var dt = CommandUtility.GetDataSet(cmd).Tables[0])
+        using (var cmd = DbFactory.CreateCommand())
         {
-          if (dt.Rows.Count > 0)
+          cmd.Connection = cm.GetConnection();
+          cmd.CommandText = "SELECT xml_data FROM def_top WHERE def_top_id = :def_top_id";
+          cmd.Parameters.Clear();
+          cmd.Parameters.Add(DbFactory.CreateParameter("def_top_id", cluster.def_top_id));
+          using (var dt = CommandUtility.GetDataSet(cmd).Tables[0])
           {
-            arrData = XElement.Parse(dt.Rows[0][0].ToString());
+            if (dt.Rows.Count > 0)
+            {
+              arrData = XElement.Parse(dt.Rows[0][0].ToString());
+            }
           }
         }
         if (arrData != null)
