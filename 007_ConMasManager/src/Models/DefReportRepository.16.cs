@@ -63,16 +63,16 @@ namespace ConMasManager.Models
                 if (mode == LabelList.ReportMode.Def)
                 {
                     model.def_references = FindReference(model.def_sheets[0].def_sheet_id);
-                    // If fewer than ten references are stored, the stored rows are replaced with
-                    // ten blank rows numbered 1 to 10.
+                    // If fewer than ten references are stored, the stored rows are kept and
+                    // blank rows are added until there are ten rows numbered up to 10.
                     if (model.def_references == null || model.def_references.Count < 10)
                     {
-                        model.def_references = new List<def_reference>();
-                        if (model.def_references == null || model.def_references.Count == 0)
-                        {
+                        if (model.def_references == null)
                             model.def_references = new List<def_reference>();
+                        if (model.def_references.Count < 10)
+                        {
                             //initialize ten lines
-                            for (int i = 0; i < 10; i++)
+                            for (int i = model.def_references.Count; i < 10; i++)
                             {
                                 def_reference tmp = new def_reference();
                                 tmp.diplay_number = i + 1;
@@ -86,16 +86,16 @@ namespace ConMasManager.Models
                 else
                 {
                     model.rep_references = reposit.FindReference(model.rep_sheets[0].rep_sheet_id);
-                    // If fewer than ten references are stored, the stored rows are replaced with
-                    // ten blank rows numbered 1 to 10.
+                    // If fewer than ten references are stored, the stored rows are kept and
+                    // blank rows are added until there are ten rows numbered up to 10.
                     if (model.rep_references == null || model.rep_references.Count < 10)
                     {
-                        model.rep_references = new List<rep_reference>();
-                        if (model.rep_references == null || model.rep_references.Count == 0)
-                        {
+                        if (model.rep_references == null)
                             model.rep_references = new List<rep_reference>();
+                        if (model.rep_references.Count < 10)
+                        {
                             //initialize ten lines
-                            for (int i = 0; i < 10; i++)
+                            for (int i = model.rep_references.Count; i < 10; i++)
                             {
                                 rep_reference tmp = new rep_reference();
                                 tmp.diplay_number = i + 1;
@@ -214,7 +214,7 @@ namespace ConMasManager.Models
                                                     bool over = true;				//空拡張フラグ用
                                                     for (int j = 0; j < model.def_references.Count; j++)		//modelの参照に空があるか捜索
                                                     {
-                                                        if ((model.def_references[j].reference_value == "" || model.def_references[j].reference_value == null) && model.def_references[j].reference_name == "" || model.def_references[j].reference_name == null)
+                                                        if ((model.def_references[j].reference_value == "" || model.def_references[j].reference_value == null) && (model.def_references[j].reference_name == "" || model.def_references[j].reference_name == null))
                                                         {
                                                             model.def_references[j].document_id = int.Parse(table.Rows[0]["document_id"].ToString());
                                                             model.def_references[j].reference_name = table.Rows[0]["document_name"].ToString();
@@ -253,7 +253,7 @@ namespace ConMasManager.Models
                                                     bool over = true;				//空拡張フラグ用
                                                     for (int j = 0; j < model.rep_references.Count; j++)		//modelの参照に空があるか捜索
                                                     {
-                                                        if ((model.rep_references[j].reference_value == "" || model.rep_references[j].reference_value == null) && model.rep_references[j].reference_name == "" || model.rep_references[j].reference_name == null)
+                                                        if ((model.rep_references[j].reference_value == "" || model.rep_references[j].reference_value == null) && (model.rep_references[j].reference_name == "" || model.rep_references[j].reference_name == null))
                                                         {
                                                             model.rep_references[j].document_id = int.Parse(table.Rows[0]["document_id"].ToString());
                                                             model.rep_references[j].reference_name = table.Rows[0]["document_name"].ToString();
