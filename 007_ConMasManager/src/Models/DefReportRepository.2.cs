@@ -135,7 +135,8 @@ namespace ConMasManager.Models
 
             try
             {
-                DbCommand command = DbFactory.CreateCommand();
+                using (DbCommand command = DbFactory.CreateCommand())
+                {
                 command.Connection = cm.GetConnection();
 
                 // 登録日時
@@ -215,6 +216,7 @@ namespace ConMasManager.Models
                 // All inserts or deletes for every report and label pair commit together; any
                 // failure rolls back the whole batch before rethrowing.
                 ts.CommitTransaction(cm);
+                }
             }
             catch (Exception ex)
             {
