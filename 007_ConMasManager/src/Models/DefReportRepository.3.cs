@@ -303,9 +303,10 @@ namespace ConMasManager.Models
 		{
 			try
 			{
-				// This command is not wrapped in using, unlike FindCluster, so it is not disposed
+				// This command is wrapped in using, like FindCluster, so it is disposed
 				// here.
-				var command = DbFactory.CreateCommand();
+				using (var command = DbFactory.CreateCommand())
+				{
 				command.Connection = this.cm.GetConnection();
 				StringBuilder sb = new StringBuilder();
 				// repSheetId is an int, so only digits can enter this SQL text.
@@ -412,6 +413,7 @@ namespace ConMasManager.Models
 					}
 				}
 				return defClusterList;
+				}
 			}
 			catch (Exception ex)
 			{
