@@ -27,7 +27,8 @@ namespace ConMasManager.Models
             // one of three lists per cluster: no-access, edit, or view-only.
             try
             {
-                DbCommand cmd = DbFactory.CreateCommand();
+                using (DbCommand cmd = DbFactory.CreateCommand())
+                {
                 cmd.Connection = cm.GetConnection();
 
                 //クラスター権限
@@ -129,6 +130,7 @@ namespace ConMasManager.Models
                         if (dt.Select(" cluster_id = " + cluster.cluster_id.ToString()).Count() == 0)
                             cluster.IsClusterRole = false;
                     }
+                }
                 }
             }
             catch (Exception ex)
@@ -269,7 +271,8 @@ namespace ConMasManager.Models
         {
             try
             {
-                DbCommand cmd = DbFactory.CreateCommand();
+                using (DbCommand cmd = DbFactory.CreateCommand())
+                {
                 cmd.Connection = cm.GetConnection();
 
                 cmd.CommandText =
@@ -316,6 +319,7 @@ namespace ConMasManager.Models
                     }
                 }
                 return result_list;
+                }
             }
             catch (Exception ex)
             {
@@ -423,7 +427,8 @@ namespace ConMasManager.Models
             // 1.
             try
             {
-                DbCommand cmd = DbFactory.CreateCommand();
+                using (DbCommand cmd = DbFactory.CreateCommand())
+                {
                 cmd.Connection = cm.GetConnection();
 
                 cmd.CommandText =
@@ -463,6 +468,7 @@ namespace ConMasManager.Models
                     }
                 }
                 return result_list;
+                }
             }
             catch (Exception ex)
             {
@@ -508,7 +514,8 @@ namespace ConMasManager.Models
         {
             try
             {
-                DbCommand cmd = DbFactory.CreateCommand();
+                using (DbCommand cmd = DbFactory.CreateCommand())
+                {
                 cmd.Connection = cm.GetConnection();
 
                 cmd.Parameters.Clear();
@@ -573,6 +580,7 @@ namespace ConMasManager.Models
                 }
 
                 return retData;
+                }
             }
             catch (Exception ex)
             {
