@@ -488,7 +488,8 @@ namespace ConMasManager.Models
                 var list = new List<def_top>();
 
                 // 定義体基本情報を取得
-                DbCommand cmd = DbFactory.CreateCommand();
+                using (DbCommand cmd = DbFactory.CreateCommand())
+                {
                 cmd.Connection = this.cm.GetConnection();
 
                 // 一覧情報のみ取得
@@ -564,8 +565,8 @@ namespace ConMasManager.Models
                         def_top info = new def_top();
                         info.def_top_id = int.Parse(dRow["def_top_id"].ToString());
                         info.def_top_name = dRow["def_top_name"].ToString();
-                        info.def_top_org = dRow["def_top_org"] != null ? int.Parse(dRow["def_top_org"].ToString()) : info.def_top_id;
-                        info.rev_no = dRow["rev_no"] != null ? int.Parse(dRow["rev_no"].ToString()) : 1;
+                        info.def_top_org = dRow["def_top_org"] != DBNull.Value ? int.Parse(dRow["def_top_org"].ToString()) : info.def_top_id;
+                        info.rev_no = dRow["rev_no"] != DBNull.Value ? int.Parse(dRow["rev_no"].ToString()) : 1;
                         info.public_status_name = dRow["public_status_name"].ToString();
                         info.sys_regist_time = DateTime.Parse(dRow["sys_regist_time"].ToString());
                         info.sys_regist_user = dRow["sys_regist_user"].ToString();
@@ -580,6 +581,7 @@ namespace ConMasManager.Models
                     }
                 }
                 return list;
+                }
             }
             catch (Exception ex)
             {
