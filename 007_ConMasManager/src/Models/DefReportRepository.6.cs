@@ -49,9 +49,13 @@ namespace ConMasManager.Models
                 // 履歴情報のうち「公開済み」のもので最もバージョンが高いものを取得
                 defHistory = defHistory.Where(child => child.public_status == 2).OrderBy(child => child.rev_no).ToList();
 
-                // Last() throws when no published revision is still undeleted. The earlier check
-                // only ensures that some revision, of any status, is not deleted.
-                def_top topInfo = defHistory.Where(child => child.deleted == 0).Last(); //　削除データ以外で最終データ
+                // No published revision may still be undeleted. The earlier check only ensures
+                // that some revision, of any status, is not deleted.
+                def_top topInfo = defHistory.Where(child => child.deleted == 0).LastOrDefault(); //　削除データ以外で最終データ
+                if (topInfo == null)
+                {
+                    return;
+                }
 
                 // Current情報を登録する
                 this.InsertCurrent(cmd, topInfo.def_top_id, topInfo.def_top_org);
@@ -388,6 +392,7 @@ namespace ConMasManager.Models
                             // back for that id only, and the loop moves on to the next id; the id
                             // then stays in the returned list.
                             tm.BeginTransaction(this.cm);
+                            int removedRows = -1;
 
                             // 編集・却下分もIDをキーにして処理するため念のため取り直し
                             var defList = GetDefHistoryList(int.Parse(id), userId, locale, true);
@@ -421,12 +426,7 @@ namespace ConMasManager.Models
                                     cmd.CommandText = strSqlDelete;
                                     cmd.Parameters.Clear();
                                     cmd.Parameters.Add(DbFactory.CreateParameter("DefTopId", id));
-                                    removeCount += cmd.ExecuteNonQuery();
-
-                                    // Taken out only after the delete succeeds. On the next pass
-                                    // of the outer loop the same id is queried again, finds no row
-                                    // and is left out of the removal count.
-                                    if (removeDefTopIdList.Exists(child => child == id)) removeDefTopIdList.Remove(id);
+                                    removedRows = cmd.ExecuteNonQuery();
                                 }
                             }
                             // The final false argument is passed only here. The logical delete
@@ -441,6 +441,15 @@ namespace ConMasManager.Models
                             }
 
                             tm.CommitTransaction(this.cm);
+
+                            // Taken out only after the delete is committed. On the next pass
+                            // of the outer loop the same id is queried again, finds no row
+                            // and is left out of the removal count.
+                            if (removedRows >= 0)
+                            {
+                                removeCount += removedRows;
+                                if (removeDefTopIdList.Exists(child => child == id)) removeDefTopIdList.Remove(id);
+                            }
                         }
                         catch (Exception err)
                         {
