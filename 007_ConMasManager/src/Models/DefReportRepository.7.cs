@@ -331,7 +331,8 @@ namespace ConMasManager.Models
             tm.BeginTransaction(this.cm);
             try
             {
-                DbCommand cmd = DbFactory.CreateCommand();
+                using (DbCommand cmd = DbFactory.CreateCommand())
+                {
                 cmd.Connection = this.cm.GetConnection();
 
                 // dbNowDt is SQL text, not a parameter. It is concatenated into the statements so
@@ -437,6 +438,7 @@ namespace ConMasManager.Models
                 UpdateXmlData(updSheet.def_top_id, xml_data, userId, nowDt);
 
                 tm.CommitTransaction(this.cm);
+                }
             }
             catch (Exception e)
             {
