@@ -86,20 +86,31 @@ namespace ConMasManager.Models
 
                 // 10行保存
                 StringBuilder insData = new StringBuilder();
-                // The loop always runs ten times and inserts a row for every slot, so
-                // def_references or rep_references must hold at least ten entries. A shorter list
+                // The loop always runs ten times and inserts a row for every slot that is not
+                // blank, so def_references or rep_references must hold at least ten entries. A shorter list
                 // throws an index error, and the catch block rolls back the delete above.
                 for (int i = 0; i < 10; i++)
                 {
                     int? docId;
                     docId = null;
+                    string keyName;
+                    string keyValue;
                     if (model.mode == LabelList.ReportMode.Def)
                     {
                         docId = model.def_references[i].document_id;
+                        keyName = model.def_references[i].reference_name;
+                        keyValue = model.def_references[i].reference_value;
                     }
                     else
                     {
                         docId = model.rep_references[i].document_id;
+                        keyName = model.rep_references[i].reference_name;
+                        keyValue = model.rep_references[i].reference_value;
+                    }
+                    // 空行(キーも値も未入力)は登録しない
+                    if (string.IsNullOrEmpty(keyName) && string.IsNullOrEmpty(keyValue) && !docId.HasValue)
+                    {
+                        continue;
                     }
                     insData.Clear();
 
@@ -316,7 +327,7 @@ namespace ConMasManager.Models
                                             command.CommandText = string.Format("UPDATE {0}_top SET xml_data = :xml_data WHERE {0}_top_id = :top_id", tablePrefix);
                                             command.Parameters.Clear();
                                             command.Parameters.Add(DbFactory.CreateParameter("top_id", TopId));
-                                            command.Parameters.Add(DbFactory.CreateParameter("xml_data", xml));
+                                            command.Parameters.Add(DbFactory.CreateParameter("xml_data", xml.ToString()));
                                             command.ExecuteNonQuery();
 
                                             command.CommandText = string.Format("UPDATE {0}_cluster SET input_parameter = :input_parameter WHERE {0}_sheet_id = :sheet_id AND cluster_id = :cluster_id", tablePrefix);
