@@ -501,7 +501,8 @@ namespace ConMasManager.Models
                         // values; the date part is the same on both sides, so only the time of day
                         // decides. For example, From 18:00 and To 09:00 is rejected, and a range
                         // that wraps past midnight cannot be entered.
-                        if (DateTime.Parse(DateTime.Now.ToString("yyyy/MM/dd") + " " + cluster.MailFileter.FromValue) > DateTime.Parse(DateTime.Now.ToString("yyyy/MM/dd") + " " + cluster.MailFileter.ToValue))
+                        string today = DateTime.Now.ToString("yyyy/MM/dd");
+                        if (DateTime.Parse(today + " " + cluster.MailFileter.FromValue) > DateTime.Parse(today + " " + cluster.MailFileter.ToValue))
                         {
                             return new List<Dictionary<string, string>>()
                             {
@@ -545,9 +546,8 @@ namespace ConMasManager.Models
             }
             else if (cluster.cluster_type == "MultiSelect")
             {
-                // An empty non-null list counts as no selection here, but the check below fires
-                // only when the list is null. So an empty list with a condition set raises no
-                // error.
+                // An empty non-null list counts as no selection here, and the check below treats
+                // it the same as a null list when a condition is set.
                 if (cluster.MailFileter.MultiSelectValue != null && cluster.MailFileter.MultiSelectValue.Count() > 0 && string.IsNullOrEmpty(cluster.MailFileter.SelectCondition))
                 {
                     return new List<Dictionary<string, string>>()
@@ -558,7 +558,7 @@ namespace ConMasManager.Models
                         }
                     };
                 }
-                if (cluster.MailFileter.MultiSelectValue == null && !string.IsNullOrEmpty(cluster.MailFileter.SelectCondition))
+                if ((cluster.MailFileter.MultiSelectValue == null || cluster.MailFileter.MultiSelectValue.Count() == 0) && !string.IsNullOrEmpty(cluster.MailFileter.SelectCondition))
                 {
                     return new List<Dictionary<string, string>>()
                     {
