@@ -208,7 +208,8 @@ namespace ConMasManager.Models
         {
             #region UPDATE処理
 
-            DbCommand commandUpdate = DbFactory.CreateCommand();
+            using (DbCommand commandUpdate = DbFactory.CreateCommand())
+            {
             commandUpdate.Connection = cm.GetConnection();
             StringBuilder sqlbUpdate = new StringBuilder();
             sqlbUpdate.Clear();
@@ -264,6 +265,7 @@ namespace ConMasManager.Models
                 // After the row is saved, ReportTable is built from the same XML and run on the
                 // same command, so both writes share the connection.
                 reportAPI.Update(commandUpdate);
+            }
             }
             #endregion
         }
