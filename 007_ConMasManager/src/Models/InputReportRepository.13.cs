@@ -420,10 +420,16 @@ namespace ConMasManager.Models
                             // Each field runs in its own transaction. A failure stops the loop,
                             // but reports already done stay committed and the remaining ones are
                             // left untouched.
-                            ApproveCluster(approveStatus, int.Parse(row["rep_top_id"].ToString()), int.Parse(row["rep_sheet_id"].ToString()), int.Parse(row["cluster_id"].ToString()), comment, userId, locale, updateDate, xApplyMail);
-                            // If the approval throws, this call is skipped and the auto lock taken
-                            // above is not released.
-                            UnAutoLock(userId);
+                            try
+                            {
+                                ApproveCluster(approveStatus, int.Parse(row["rep_top_id"].ToString()), int.Parse(row["rep_sheet_id"].ToString()), int.Parse(row["cluster_id"].ToString()), comment, userId, locale, updateDate, xApplyMail);
+                            }
+                            finally
+                            {
+                                // The auto lock taken above is released even if the approval
+                                // throws.
+                                UnAutoLock(userId);
+                            }
                         }
                         else
                         {
