@@ -194,19 +194,21 @@ namespace ConMasManager.Models {
                 // One timestamp is taken up front so every write in this save carries the same
                 // update time.
                 DateTime createupdateDate = System.DateTime.Now;
-                DbCommand cmd = DbFactory.CreateCommand();
-                cmd.Connection = cm.GetConnection();
-
-                cmd.CommandText = "SELECT xml_data FROM rep_top WHERE rep_top_id = :rep_top_id";
-                cmd.Parameters.Clear();
-                cmd.Parameters.Add(DbFactory.CreateParameter("rep_top_id", cluster.rep_top_id));
-
                 XElement xml_data = null;
-                using (DataTable dt = CommandUtility.GetDataSet(cmd).Tables[0])
+                using (DbCommand cmd = DbFactory.CreateCommand())
                 {
-                    if (dt.Rows.Count > 0)
+                    cmd.Connection = cm.GetConnection();
+
+                    cmd.CommandText = "SELECT xml_data FROM rep_top WHERE rep_top_id = :rep_top_id";
+                    cmd.Parameters.Clear();
+                    cmd.Parameters.Add(DbFactory.CreateParameter("rep_top_id", cluster.rep_top_id));
+
+                    using (DataTable dt = CommandUtility.GetDataSet(cmd).Tables[0])
                     {
-                        xml_data = XElement.Parse(dt.Rows[0][0].ToString());
+                        if (dt.Rows.Count > 0)
+                        {
+                            xml_data = XElement.Parse(dt.Rows[0][0].ToString());
+                        }
                     }
                 }
                 // When no template row is found nothing is written, yet the transaction is still
@@ -259,19 +261,21 @@ namespace ConMasManager.Models {
             try
             {
                 DateTime createupdateDate = System.DateTime.Now;
-                DbCommand cmd = DbFactory.CreateCommand();
-                cmd.Connection = cm.GetConnection();
-
-                cmd.CommandText = "SELECT xml_data FROM rep_top WHERE rep_top_id = :rep_top_id";
-                cmd.Parameters.Clear();
-                cmd.Parameters.Add(DbFactory.CreateParameter("rep_top_id", cluster.rep_top_id));
-
                 XElement xml_data = null;
-                using (DataTable dt = CommandUtility.GetDataSet(cmd).Tables[0])
+                using (DbCommand cmd = DbFactory.CreateCommand())
                 {
-                    if (dt.Rows.Count > 0)
+                    cmd.Connection = cm.GetConnection();
+
+                    cmd.CommandText = "SELECT xml_data FROM rep_top WHERE rep_top_id = :rep_top_id";
+                    cmd.Parameters.Clear();
+                    cmd.Parameters.Add(DbFactory.CreateParameter("rep_top_id", cluster.rep_top_id));
+
+                    using (DataTable dt = CommandUtility.GetDataSet(cmd).Tables[0])
                     {
-                        xml_data = XElement.Parse(dt.Rows[0][0].ToString());
+                        if (dt.Rows.Count > 0)
+                        {
+                            xml_data = XElement.Parse(dt.Rows[0][0].ToString());
+                        }
                     }
                 }
                 if (xml_data != null)
