@@ -456,7 +456,8 @@ namespace ConMasManager.Models
                         // time of day then decides the order, so today's date has no effect on the
                         // result. For example, 18:00 to 08:00 fails; a range across midnight
                         // cannot be entered as From later than To.
-                        if (DateTime.Parse(DateTime.Now.ToString("yyyy/MM/dd") + " " + cluster.DirectFilter.FromValue) > DateTime.Parse(DateTime.Now.ToString("yyyy/MM/dd") + " " + cluster.DirectFilter.ToValue))
+                        string today = DateTime.Now.ToString("yyyy/MM/dd");
+                        if (DateTime.Parse(today + " " + cluster.DirectFilter.FromValue) > DateTime.Parse(today + " " + cluster.DirectFilter.ToValue))
                         {
                             return (new List<Dictionary<string, string>>(){
                             new Dictionary<string, string>(){
@@ -499,8 +500,8 @@ namespace ConMasManager.Models
                             {"key", "DirectFilter.SelectCondition"},
                             {"message", string.Format(IRResource.MSG_REQUIRED, IRResource.Filter)}}});
                 }
-                // This check rejects a condition only when the list is null.
-                if (cluster.DirectFilter.MultiSelectValue == null && !string.IsNullOrEmpty(cluster.DirectFilter.SelectCondition))
+                // This check rejects a condition when the list is null or empty.
+                if ((cluster.DirectFilter.MultiSelectValue == null || cluster.DirectFilter.MultiSelectValue.Count() == 0) && !string.IsNullOrEmpty(cluster.DirectFilter.SelectCondition))
                 {
                     return (new List<Dictionary<string, string>>(){
                         new Dictionary<string, string>(){
