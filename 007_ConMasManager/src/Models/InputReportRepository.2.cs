@@ -271,14 +271,20 @@ namespace ConMasManager.Models
                     throw new Exception("definitionNotExist");
                 }
 
+                if (dt.Rows[0]["def_top_id"] == DBNull.Value)
+                {
+                    MvcApplication.logger.Error("definitionNotExist");
+                    throw new Exception("definitionNotExist");
+                }
+
                 var returnValue = new ExcelDownloadData();
                 // バックアップデータ無しの場合は作成
                 if (dt.Rows[0]["def_file_backup"] == null || dt.Rows[0]["def_file_backup"].ToString().Length == 0)
                 {
                     MvcApplication.logger.Debug("バックアップ作成");
                     // The cast to int needs def_top_id to be non-null. GetExcelBackUp uses a LEFT
-                    // JOIN, so a report whose definition row is missing still yields a row here,
-                    // but with DBNull in its def_top columns.
+                    // JOIN, so a report whose definition row is missing still yields a row, with
+                    // DBNull in its def_top columns; that case is refused above.
                     CreateExcelBackUp((int)dt.Rows[0]["def_top_id"]);
                     returnValue.val = (byte[])dt.Rows[0]["def_file"];
                 }
@@ -402,8 +408,7 @@ namespace ConMasManager.Models
                 MvcApplication.logger.Error("NotExcelFile");
                 return Common.ErrorCode.PatchExcelNotExcelFile.ToString();
             }
-            byte[] patchedFile = new byte[file.ContentLength];
-            file.InputStream.Read(patchedFile, 0, file.ContentLength); //入力ストリームを、パッチファイルにコピーする
+            byte[] patchedFile = new System.IO.BinaryReader(file.InputStream).ReadBytes(file.ContentLength); //入力ストリームを、パッチファイルにコピーする
 
             // DownloadExcel is called for its side effect and its return value is discarded. If
             // def_file_backup is still empty, it copies def_file into the backup column. The copy
