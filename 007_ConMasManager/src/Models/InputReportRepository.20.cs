@@ -465,7 +465,8 @@ namespace ConMasManager.Models
                         // only the time of day decides the order. Example: "09:00" against "17:30"
                         // becomes "<today> 09:00" against "<today> 17:30", which passes. The
                         // checks above have already accepted both values with IsTime.
-                        if (DateTime.Parse(DateTime.Now.ToString("yyyy/MM/dd") + " " + cluster.WebhookFilter.FromValue) > DateTime.Parse(DateTime.Now.ToString("yyyy/MM/dd") + " " + cluster.WebhookFilter.ToValue))
+                        string today = DateTime.Now.ToString("yyyy/MM/dd");
+                        if (DateTime.Parse(today + " " + cluster.WebhookFilter.FromValue) > DateTime.Parse(today + " " + cluster.WebhookFilter.ToValue))
                         {
                             return new List<Dictionary<string, string>>() {
                                 new Dictionary<string, string>(){
@@ -506,9 +507,8 @@ namespace ConMasManager.Models
             else if (cluster.cluster_type == "MultiSelect")
             {
                 #region validate filter
-                // A list with at least one entry needs a condition. A condition needs a list, and
-                // that check only tests for null, so an empty list with a condition set is not
-                // reported here.
+                // A list with at least one entry needs a condition. A condition needs a list with
+                // at least one entry.
                 if (cluster.WebhookFilter.MultiSelectValue != null && cluster.WebhookFilter.MultiSelectValue.Count() > 0 && string.IsNullOrEmpty(cluster.WebhookFilter.SelectCondition))
                 {
                     return new List<Dictionary<string, string>>() {
@@ -517,7 +517,7 @@ namespace ConMasManager.Models
                                     {"message",String.Format(IRResources.IRResource.MSG_REQUIRED,IRResources.IRResource.Filter)}}
                             };
                 }
-                else if (cluster.WebhookFilter.MultiSelectValue == null && !string.IsNullOrEmpty(cluster.WebhookFilter.SelectCondition))
+                else if ((cluster.WebhookFilter.MultiSelectValue == null || cluster.WebhookFilter.MultiSelectValue.Count() == 0) && !string.IsNullOrEmpty(cluster.WebhookFilter.SelectCondition))
                 {
                     return new List<Dictionary<string, string>>() {
                                 new Dictionary<string, string>(){
