@@ -220,7 +220,7 @@ namespace ConMasManager.Models
 
                 // This is a reduced version of FindSheet for a single sheet. It has no images,
                 // XML, audit columns, layers or reordering, and rownum is left unset.
-                command.CommandText = "SELECT        SH.REP_SHEET_ID      ,SH.REP_TOP_ID      ,TOP.DEF_TOP_ID      ,COALESCE(SH.DEF_SHEET_ID, -1) AS DEF_SHEET_ID      ,SH.REP_SHEET_NAME      ,SH.REP_SHEET_NO      ,SH.AUTO_SELECT_GEN      ,SH.COPY_DISABLE      ,SH.SHEET_REMARKS_NAME1      ,SH.SHEET_REMARKS_NAME2      ,SH.SHEET_REMARKS_NAME3      ,SH.SHEET_REMARKS_NAME4      ,SH.SHEET_REMARKS_NAME5      ,SH.SHEET_REMARKS_NAME6      ,SH.SHEET_REMARKS_NAME7      ,SH.SHEET_REMARKS_NAME8      ,SH.SHEET_REMARKS_NAME9      ,SH.SHEET_REMARKS_NAME10      ,SH.SHEET_REMARKS1      ,SH.SHEET_REMARKS2      ,SH.SHEET_REMARKS3      ,SH.SHEET_REMARKS4      ,SH.SHEET_REMARKS5      ,SH.SHEET_REMARKS7      ,SH.SHEET_REMARKS6      ,SH.SHEET_REMARKS8      ,SH.SHEET_REMARKS9      ,SH.SHEET_REMARKS10 FROM  REP_SHEET SH INNER JOIN REP_TOP TOP ON SH.rep_top_id = TOP.rep_top_id WHERE SH.REP_TOP_ID = " + rep_top_id +
+                command.CommandText = "SELECT        SH.REP_SHEET_ID      ,SH.REP_TOP_ID      ,COALESCE(TOP.DEF_TOP_ID, -1) AS DEF_TOP_ID      ,COALESCE(SH.DEF_SHEET_ID, -1) AS DEF_SHEET_ID      ,SH.REP_SHEET_NAME      ,SH.REP_SHEET_NO      ,SH.AUTO_SELECT_GEN      ,SH.COPY_DISABLE      ,SH.SHEET_REMARKS_NAME1      ,SH.SHEET_REMARKS_NAME2      ,SH.SHEET_REMARKS_NAME3      ,SH.SHEET_REMARKS_NAME4      ,SH.SHEET_REMARKS_NAME5      ,SH.SHEET_REMARKS_NAME6      ,SH.SHEET_REMARKS_NAME7      ,SH.SHEET_REMARKS_NAME8      ,SH.SHEET_REMARKS_NAME9      ,SH.SHEET_REMARKS_NAME10      ,SH.SHEET_REMARKS1      ,SH.SHEET_REMARKS2      ,SH.SHEET_REMARKS3      ,SH.SHEET_REMARKS4      ,SH.SHEET_REMARKS5      ,SH.SHEET_REMARKS7      ,SH.SHEET_REMARKS6      ,SH.SHEET_REMARKS8      ,SH.SHEET_REMARKS9      ,SH.SHEET_REMARKS10 FROM  REP_SHEET SH INNER JOIN REP_TOP TOP ON SH.rep_top_id = TOP.rep_top_id WHERE SH.REP_TOP_ID = " + rep_top_id +
                 "   AND SH.REP_SHEET_ID = " + rep_sheet_id + " ORDER BY SH.REP_SHEET_NO";
 
                 List<rep_sheet> rep_sheet_list = new List<rep_sheet>();
@@ -259,6 +259,7 @@ namespace ConMasManager.Models
                         rep_sheet.sheet_remarks6 = r["SHEET_REMARKS6"].ToString();
                         rep_sheet.sheet_remarks8 = r["SHEET_REMARKS8"].ToString();
                         rep_sheet.sheet_remarks9 = r["SHEET_REMARKS9"].ToString();
+                        rep_sheet.sheet_remarks10 = r["SHEET_REMARKS10"].ToString();
                                                 
                         rep_sheet_list.Add(rep_sheet);
                     }
