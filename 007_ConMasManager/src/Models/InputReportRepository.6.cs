@@ -26,7 +26,8 @@ namespace ConMasManager.Models
             try
             {
                 // コマンドの準備
-                System.Data.Common.DbCommand command = Wellarix.Standard.Db.DbFactory.CreateCommand();
+                using (System.Data.Common.DbCommand command = Wellarix.Standard.Db.DbFactory.CreateCommand())
+                {
                 // One command is reused for every group in the loop below. Its parameters are
                 // cleared each time, so the rows of one group never carry another group's id.
                 command.Connection = this.cm.GetConnection();
@@ -140,6 +141,7 @@ namespace ConMasManager.Models
                 #endregion
 
                 return bases;
+                }
             }
             catch (Exception e)
             {
@@ -161,7 +163,8 @@ namespace ConMasManager.Models
             {
 
                 // コマンド
-                System.Data.Common.DbCommand command = Wellarix.Standard.Db.DbFactory.CreateCommand();
+                using (System.Data.Common.DbCommand command = Wellarix.Standard.Db.DbFactory.CreateCommand())
+                {
                 command.Connection = this.cm.GetConnection();
 
                 #region SQLの作成
@@ -263,6 +266,7 @@ namespace ConMasManager.Models
                 }
 
                 return references;
+                }
             }
             catch (Exception e)
             {
@@ -282,7 +286,8 @@ namespace ConMasManager.Models
             // Returns every group ordered by GROUP_NAME_PATH. An empty table gives an empty list.
             try
             {
-                System.Data.Common.DbCommand command = Wellarix.Standard.Db.DbFactory.CreateCommand();
+                using (System.Data.Common.DbCommand command = Wellarix.Standard.Db.DbFactory.CreateCommand())
+                {
                 command.Connection = this.cm.GetConnection();
 
                 // SQLの作成
@@ -327,6 +332,7 @@ namespace ConMasManager.Models
 
                 // 取得した内容を返す
                 return groups;
+                }
             }
             catch (Exception e)
             {
@@ -348,7 +354,8 @@ namespace ConMasManager.Models
             try
             {
                 // コマンドの準備
-                System.Data.Common.DbCommand command = Wellarix.Standard.Db.DbFactory.CreateCommand();
+                using (System.Data.Common.DbCommand command = Wellarix.Standard.Db.DbFactory.CreateCommand())
+                {
                 // Rows are tagged '0' for edit permission (rep_cluster_role) and '1' for view
                 // permission (rep_cluster_refer), so one query and one table serve both lookups.
                 command.Connection = this.cm.GetConnection();
@@ -450,6 +457,7 @@ namespace ConMasManager.Models
                         // defaults above.
                         if (table.Select(" cluster_id = " + cluster.cluster_id.ToString()).Count() == 0) cluster.IsClusterRole = false;
                     }
+                }
                 }
             }
             catch (Exception e)
