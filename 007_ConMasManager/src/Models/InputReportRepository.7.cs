@@ -29,7 +29,8 @@ namespace ConMasManager.Models
             try
             {
                 //DbAccess 
-                DbCommand command = DbFactory.CreateCommand();
+                using (DbCommand command = DbFactory.CreateCommand())
+                {
                 command.Connection = cm.GetConnection();
 
                 StringBuilder sb = new StringBuilder();
@@ -83,6 +84,7 @@ namespace ConMasManager.Models
                         
                     }
 
+                }
                 }
             }
             catch (Exception exc)
@@ -455,7 +457,7 @@ namespace ConMasManager.Models
                             mlr.label_name = drl["LABEL_NAME"].ToString();
                             mlr.label_id_path = drl["LABEL_ID_PATH"].ToString();
                             mlr.label_name_path = drl["LABEL_NAME_PATH"].ToString();
-                            mlr.label_icon_id = int.Parse(drl["LABEL_ICON_ID"].ToString());
+                            mlr.label_icon_id = drl["LABEL_ICON_ID"] == DBNull.Value ? Common.LABEL_NOT_ICON : int.Parse(drl["LABEL_ICON_ID"].ToString());
                             mlr.label_back_color = drl["LABEL_BACK_COLOR"].ToString();
                             mlr.label_fore_color = drl["LABEL_FORE_COLOR"].ToString();
                             mlr.label_remarks = drl["LABEL_REMARKS"].ToString();
