@@ -446,10 +446,8 @@ namespace ConMasManager.Models
                         rep_top data = new rep_top();
                         data.rep_top_id = int.Parse(row["rep_top_id"].ToString());
                         data.rep_top_name = row["rep_top_name"].ToString();
-                        // A database NULL arrives as DBNull, not null, so these null checks do not
-                        // catch it, and int.Parse fails on an empty string.
-                        data.rep_top_org = row["rep_top_org"] != null ? int.Parse(row["rep_top_org"].ToString()) : data.rep_top_id;
-                        data.rev_no = row["rev_no"] != null ? int.Parse(row["rev_no"].ToString()) : 1;
+                        data.rep_top_org = row["rep_top_org"] != DBNull.Value ? int.Parse(row["rep_top_org"].ToString()) : data.rep_top_id;
+                        data.rev_no = row["rev_no"] != DBNull.Value ? int.Parse(row["rev_no"].ToString()) : 1;
                         data.public_status_name = row["public_status_name"].ToString();
                         data.sys_regist_time = DateTime.Parse(row["sys_regist_time"].ToString());
                         data.sys_regist_user = row["sys_regist_user"].ToString();
@@ -548,7 +546,8 @@ namespace ConMasManager.Models
 
             try
             {
-                DbCommand command = DbFactory.CreateCommand();
+                using (DbCommand command = DbFactory.CreateCommand())
+                {
                 command.Connection = cm.GetConnection();
 
                 //削除日時取得
@@ -622,7 +621,7 @@ namespace ConMasManager.Models
                     }
 
                     // Releases the lock inside the same transaction, on the same command.
-                    UnLock(command, repData.rep_top_id, userId);
+                    UnLock(command, int.Parse(id), userId);
 
                     //現行版の削除を行う
                     if (repData != null && (repData.CurrentFlg == "1" || unDeleteFlg))
@@ -641,6 +640,7 @@ namespace ConMasManager.Models
                 // Runs after the commit and in its own transaction, so a failure here does not
                 // undo the deletes.
                 UnLock(repTopIds, userId);
+                }
             }
             catch (Exception ex)
             {
@@ -665,7 +665,8 @@ namespace ConMasManager.Models
 
             try
             {
-                DbCommand command = DbFactory.CreateCommand();
+                using (DbCommand command = DbFactory.CreateCommand())
+                {
                 command.Connection = cm.GetConnection();
 
                 //削除日時取得
@@ -737,6 +738,7 @@ namespace ConMasManager.Models
                         UnLock(command, repData.rep_top_id, userId);
                     }
                 }
+                }
 
                 tm.CommitTransaction(cm);
             }
@@ -767,7 +769,8 @@ namespace ConMasManager.Models
 
             try
             {
-                DbCommand command = DbFactory.CreateCommand();/* コネクション情報作成 */
+                using (DbCommand command = DbFactory.CreateCommand())/* コネクション情報作成 */
+                {
                 command.Connection = cm.GetConnection();      /* コネクション情報作成 */
 
                 // Locks are released up front and outside any transaction, so they stay released
@@ -833,9 +836,6 @@ namespace ConMasManager.Models
                         if (ret > 0 && label_auto_delete_mode == "1")
                         {
                             ConMasUtility.DeleteLabelAuto(command, attachLabels, "rep", false);
-
-                            if (newRepTopIds.Exists(child => child == id))
-                                newRepTopIds.Remove(id);
                         }
 
                         MvcApplication.logger.Debug(string.Format("Delete repTopId={0} retrun={1}", id, ret));
@@ -848,6 +848,9 @@ namespace ConMasManager.Models
                         }
 
                         tm.CommitTransaction(cm);
+                        // Taken out only after the purge is committed.
+                        if (ret > 0 && newRepTopIds.Exists(child => child == id))
+                            newRepTopIds.Remove(id);
                     }
                     catch (Exception ex)
                     {
@@ -856,6 +859,7 @@ namespace ConMasManager.Models
                     }
                 }
                 return newRepTopIds;
+                }
             }
             catch (Exception ex)
             {
@@ -946,7 +950,8 @@ namespace ConMasManager.Models
 
             try
             {
-                DbCommand command = DbFactory.CreateCommand();
+                using (DbCommand command = DbFactory.CreateCommand())
+                {
                 command.Connection = cm.GetConnection();
 
                 //常設
@@ -963,6 +968,7 @@ namespace ConMasManager.Models
                     command.Parameters.Add(dbParameterRepTopId);
                     ret = command.ExecuteNonQuery();
                     MvcApplication.logger.Debug(string.Format("Unlock repTopId={0} return={1}", repTopId, ret));
+                }
                 }
 
                 tm.CommitTransaction(cm);
