@@ -54,6 +54,7 @@ namespace ConMasManager.Models
 		            string xmlData = this.EditTopXmlData(model.rep_sheets[0].rep_top_id, userId, nowDateTime, null);
 		            if (string.IsNullOrEmpty(xmlData))
 		            {
+		                tm.AbortTransaction(this.cm);
 		                return null;
 		            }
 					XElement topXData = XElement.Parse(xmlData);
@@ -251,8 +252,7 @@ namespace ConMasManager.Models
 							{
 								if (cluster.cluster_role == "1" && file.InputStream.Length > 0 && !cluster.IsImageClear)
 								{
-									byte[] binData = new byte[file.InputStream.Length];
-									file.InputStream.Read(binData, 0, (int)file.InputStream.Length);
+									byte[] binData = new System.IO.BinaryReader(file.InputStream).ReadBytes((int)file.InputStream.Length);
 									cluster.image_file = binData;
 									listNewCluster.Add(cluster);
 								}
@@ -331,7 +331,7 @@ namespace ConMasManager.Models
 									cluster.input_value = string.Join(",", cluster.multi_input_value);
 								}
 								//入力値の比較
-								if (cluster.cluster_role == "1" && ConMasUtility.EqualsMultiSelectValue(nullToString(cluster.input_value), cluX.Element("value").Value))
+								if (cluster.cluster_role == "1" && !ConMasUtility.EqualsMultiSelectValue(nullToString(cluster.input_value), cluX.Element("value").Value))
 									listNewCluster.Add(cluster);
 								//Verifiedの変更があれば変更ありと判定する
 								if (cluster.Verified != oldCluster.Verified)
@@ -609,7 +609,7 @@ namespace ConMasManager.Models
 							cmd.CommandText = string.Format(sqlApproveCluster.ToString(), userApprovalSign);
 						}
 
-						if (approveCluster.input_value.Equals("0") || approveCluster.input_value.Equals("1"))
+						if (string.IsNullOrEmpty(approveCluster.input_value) || approveCluster.input_value.Equals("0") || approveCluster.input_value.Equals("1"))
 						{
 							cmd.Parameters.Add(DbFactory.CreateParameter("applicant", null));
 							cmd.Parameters.Add(DbFactory.CreateParameter("applicant_comment", null));
