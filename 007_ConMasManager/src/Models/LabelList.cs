@@ -238,7 +238,8 @@ namespace ConMasManager.Models
           bool isMentenance = false)
         {
             // テーブル名を取得
-            DbCommand cmd = DbFactory.CreateCommand();
+            using (DbCommand cmd = DbFactory.CreateCommand())
+            {
             cmd.Connection = this.cm.GetConnection();
 
             string tableMstLabelName = string.Empty;
@@ -491,6 +492,7 @@ namespace ConMasManager.Models
                         // Sorting by name would mix the fixed entries in with user labels. So they
                         // are removed, the user labels are sorted, and the fixed entries are built
                         // again in front of them.
+                        var repChargeLabel = labelList.FirstOrDefault(child => child.ID == "Charge");
                         labelList = labelList.Where(child =>
                             child.ID != "All" &&
                             child.ID != "NoLabel" &&
@@ -505,9 +507,12 @@ namespace ConMasManager.Models
                         //先頭に追加する
                         //定義承認を利用
                         var role = new GroupRoleManager();
-                        // In this rebuild, the charge label is added back only for Def in approve
-                        // mode. For Rep, the charge label added earlier is dropped by the filter
-                        // above and not restored.
+                        // In this rebuild, the charge label is built again for Def in approve
+                        // mode. For Rep, the charge label added earlier is put back in front.
+                        if (reportMode == ReportMode.Rep && repChargeLabel != null)
+                        {
+                            resultList.Add(repChargeLabel);
+                        }
                         if (reportMode == ReportMode.Def &&
                             IsDefinisionApproveLabel &&
                             ConMasUtility.IsDefinitionApproveMode(cm))
@@ -599,6 +604,7 @@ namespace ConMasManager.Models
             }
 
             return labelList;
+            }
         }
 
         /// <summary>
