@@ -303,7 +303,7 @@ namespace Wellarix.BrilaTra.Biz
                     } // [END] foreach (XElement srcSheet in xReportXml.Element("top").Element("sheets").Elements()
 
                     // 増票されたシートから対象要素に要素が含まれているクラスタがあるか
-                    if (xAddSheet.Element("clusters").Element("cluster") != null)
+                    if (xAddSheet.Element("clusters") != null && xAddSheet.Element("clusters").Element("cluster") != null)
                     {
                         // 増票対象要素のクラスタにあるコピー要素を置き換える
                         foreach (var row in xAddSheet.Element("clusters").Elements("cluster")
@@ -342,6 +342,7 @@ namespace Wellarix.BrilaTra.Biz
                 {
                     foreach (XElement xSheet in xReportXml.Element("top").Element("sheets").Elements("sheet"))
                     {
+                        if (xSheet.Element("clusters") == null) continue;
                         //コピー対象要素のクラスタループ
                         foreach (var row in xSheet.Element("clusters").Elements("cluster")
                             .Where(child => child.Element(copyElementName) != null && child.Element(copyElementName).Element("targetCluster") != null && child.Element(copyElementName).Element("targetCluster").Element("sheetNo") != null))

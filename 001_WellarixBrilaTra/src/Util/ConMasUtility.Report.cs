@@ -397,7 +397,7 @@ namespace Wellarix.BrilaTra.Util
                 File.Copy(pdfEditor.GetTempFilePath(), pdfPath, true);
             }
             writer.WriteCsv(repTopId, false);
-            File.WriteAllBytes(pdfPath.Replace(".pdf", "_dataoutput.csv"), writer.CsvBinary);
+            File.WriteAllBytes(Path.ChangeExtension(pdfPath, null) + "_dataoutput.csv", writer.CsvBinary);
 
             // 連携ファイル名は作成日時から(ConMasCreateDW は名前順 = 日時順に処理する)
             XElement xPool = new XElement(xInterface);

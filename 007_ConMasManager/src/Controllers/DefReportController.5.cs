@@ -498,8 +498,8 @@ namespace ConMasManager.Controllers
                         return View(model);
                     }
 
-                    byte[] fileByteArray = new byte[Request.Files[0].InputStream.Length];
-                    Request.Files[0].InputStream.Read(fileByteArray, 0, (Int32)Request.Files[0].InputStream.Length);
+                    // ReadBytes reads until the whole length is in, even when one Read returns less.
+                    byte[] fileByteArray = new BinaryReader(Request.Files[0].InputStream).ReadBytes((Int32)Request.Files[0].InputStream.Length);
                     model.Message.ImageFile = fileByteArray;
                     model.Message.ImageFileName = Path.GetFileName(Request.Files[0].FileName);
                     model.Message.IsImageUpdate = true;

@@ -51,7 +51,7 @@ namespace ConMasManager.Models
             string infoPath = ConfigurationManager.AppSettings["ClientSettings"] + string.Format(@"interface\report\DW\report\{0}.xml", repTopId);
             if (!File.Exists(infoPath)) return false;
             XElement pdfPath = XElement.Load(infoPath).Element("variables")?.Element("pdfpath");
-            return pdfPath != null && File.Exists(pdfPath.Value.Replace(".pdf", ".xdw"));
+            return pdfPath != null && File.Exists(Path.ChangeExtension(pdfPath.Value, ".xdw"));
         }
 
         /// <summary>

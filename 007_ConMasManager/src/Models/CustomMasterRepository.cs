@@ -1697,10 +1697,8 @@ namespace ConMasManager.Models
                         def_top historyDefTop = new def_top();
                         historyDefTop.def_top_id = int.Parse(row["def_top_id"].ToString());
                         historyDefTop.def_top_name = row["def_top_name"].ToString();
-                        // A database NULL comes back as DBNull, not null, so these checks are
-                        // always true and a NULL value makes int.Parse throw.
-                        historyDefTop.def_top_org = row["def_top_org"] != null ? int.Parse(row["def_top_org"].ToString()) : historyDefTop.def_top_id;
-                        historyDefTop.rev_no = row["rev_no"] != null ? int.Parse(row["rev_no"].ToString()) : 1;
+                        historyDefTop.def_top_org = row["def_top_org"] != DBNull.Value ? int.Parse(row["def_top_org"].ToString()) : historyDefTop.def_top_id;
+                        historyDefTop.rev_no = row["rev_no"] != DBNull.Value ? int.Parse(row["rev_no"].ToString()) : 1;
                         historyDefTop.public_status_name = row["public_status_name"].ToString();
                         historyDefTop.sys_regist_time = DateTime.Parse(row["sys_regist_time"].ToString());
                         historyDefTop.sys_regist_user = row["sys_regist_user"].ToString();

@@ -321,9 +321,8 @@ namespace ConMasManager.Models {
                 if (cluster.DirectFilter.MultiSelectValue != null && cluster.DirectFilter.MultiSelectValue.Count() > 0 && string.IsNullOrEmpty(cluster.DirectFilter.SelectCondition)) {
                     return new List<Dictionary<string, string>>() { new Dictionary<string, string>() { { "key", "DirectFilter.SelectCondition" }, { "message", string.Format(IRResource.MSG_REQUIRED, IRResource.Filter) } } };
                 }
-                // Only a null list is treated as missing when a condition is set. An empty
-                // non-null list does not take this branch.
-                if (cluster.DirectFilter.MultiSelectValue == null && !string.IsNullOrEmpty(cluster.DirectFilter.SelectCondition)) {
+                // A null or empty list is treated as missing when a condition is set.
+                if ((cluster.DirectFilter.MultiSelectValue == null || cluster.DirectFilter.MultiSelectValue.Count() == 0) && !string.IsNullOrEmpty(cluster.DirectFilter.SelectCondition)) {
                     return new List<Dictionary<string, string>>() { new Dictionary<string, string>() { { "key", "DirectFilter.MultiSelectValue" }, { "message", string.Format(IRResource.MSG_REQUIRED, IRResource.SelectValue) } } };
                 }
             }

@@ -440,7 +440,8 @@ namespace ConMasManager.Models
                             // full DateTime values on the same day. Only the time of day is
                             // compared, so "09:00" to "08:00" fails, and a range that crosses
                             // midnight cannot be entered.
-                            if (DateTime.Parse(DateTime.Now.ToString("yyyy/MM/dd") + " " + cluster.WebhookFilter.FromValue) > DateTime.Parse(DateTime.Now.ToString("yyyy/MM/dd") + " " + cluster.WebhookFilter.ToValue))
+                            string today = DateTime.Now.ToString("yyyy/MM/dd");
+                            if (DateTime.Parse(today + " " + cluster.WebhookFilter.FromValue) > DateTime.Parse(today + " " + cluster.WebhookFilter.ToValue))
                             {
                                 return new List<Dictionary<string, string>>() {
                                     new Dictionary<string, string>() {
@@ -486,9 +487,8 @@ namespace ConMasManager.Models
                 case "MultiSelect":
                     #region Check Cluster MultiSelect
 
-                    // A null value list together with a condition is an error. An empty but
-                    // non-null list with a condition passes both checks, and an empty list without
-                    // a condition passes too.
+                    // A null or empty value list together with a condition is an error. An empty
+                    // list without a condition passes.
                     if ((cluster.WebhookFilter.MultiSelectValue != null && cluster.WebhookFilter.MultiSelectValue.Count() > 0) && string.IsNullOrEmpty(cluster.WebhookFilter.SelectCondition))
                     {
                         return new List<Dictionary<string, string>>() {
@@ -497,7 +497,7 @@ namespace ConMasManager.Models
                                 { "message", string.Format(IRResource.MSG_REQUIRED, IRResource.Filter) }
                             }};
                     }
-                    if (cluster.WebhookFilter.MultiSelectValue == null && !string.IsNullOrEmpty(cluster.WebhookFilter.SelectCondition))
+                    if ((cluster.WebhookFilter.MultiSelectValue == null || cluster.WebhookFilter.MultiSelectValue.Count() == 0) && !string.IsNullOrEmpty(cluster.WebhookFilter.SelectCondition))
                     {
                         return new List<Dictionary<string, string>>() {
                             new Dictionary<string, string>() {

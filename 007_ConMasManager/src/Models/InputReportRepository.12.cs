@@ -479,7 +479,8 @@ namespace ConMasManager.Models
 						// Both times get today's date so they can be compared as DateTime values.
 						// Only the time of day affects the result, so for example 18:00 compared
 						// with 09:00 counts as From after To.
-						if (DateTime.Parse(DateTime.Now.ToString("yyyy/MM/dd") + " " + cluster.MailFileter.FromValue) > DateTime.Parse(DateTime.Now.ToString("yyyy/MM/dd") + " " + cluster.MailFileter.ToValue))
+						string today = DateTime.Now.ToString("yyyy/MM/dd");
+						if (DateTime.Parse(today + " " + cluster.MailFileter.FromValue) > DateTime.Parse(today + " " + cluster.MailFileter.ToValue))
 						{
 							return new List<Dictionary<string, string>> { new Dictionary<string, string> { { "key", "MailFileter.FromValue" }, { "message", string.Format(IRResource.MSG_COMPARE, "From", "To") } }, new Dictionary<string, string> { { "key", "MailFileter.ToValue" }, { "message", string.Empty } } };
 						}
@@ -502,13 +503,13 @@ namespace ConMasManager.Models
 			}
 			else if (cluster.cluster_type == "MultiSelect")
 			{
-				// A selection list that is empty but not null, together with a condition set,
-				// passes both checks. Only a null list triggers the missing-value error.
+				// A selection list that is null or empty, together with a condition set, triggers
+				// the missing-value error.
 				if ((cluster.MailFileter.MultiSelectValue != null && cluster.MailFileter.MultiSelectValue.Count() > 0) && string.IsNullOrEmpty(cluster.MailFileter.SelectCondition))
 				{
 					return new List<Dictionary<string, string>> { new Dictionary<string, string> { { "key", "MailFileter.SelectCondition" }, { "message", string.Format(IRResource.MSG_REQUIRED, IRResource.Filter) } } };
 				}
-				if (cluster.MailFileter.MultiSelectValue == null && !string.IsNullOrEmpty(cluster.MailFileter.SelectCondition))
+				if ((cluster.MailFileter.MultiSelectValue == null || cluster.MailFileter.MultiSelectValue.Count() == 0) && !string.IsNullOrEmpty(cluster.MailFileter.SelectCondition))
 				{
 					return new List<Dictionary<string, string>> { new Dictionary<string, string> { { "key", "MailFileter.MultiSelectValue" }, { "message", string.Format(IRResource.MSG_REQUIRED, IRResource.SelectValue) } } };
 				}

@@ -184,9 +184,8 @@ namespace ConMasManager.Models
                         value = string.Join(",", cluster.multi_input_value);
                     }
 
-                    // EqualsMultiSelectValue decides the comparison here. Its result alone sets
-                    // iRet to 1.
-                    if (cluster.cluster_role == ConMasWebConstant.CommonConstant.FLG_ON && ConMasUtility.EqualsMultiSelectValue(nullToString(value), xCluster.Element(Cluster.XML_VALUE).Value))
+                    // A selection that differs from the stored one, in any order, sets iRet to 1.
+                    if (cluster.cluster_role == ConMasWebConstant.CommonConstant.FLG_ON && !ConMasUtility.EqualsMultiSelectValue(nullToString(value), xCluster.Element(Cluster.XML_VALUE).Value))
                         iRet = 1;
 
                     if (cluster.Verified != beforeCluster.Verified)

@@ -101,9 +101,9 @@ namespace Wellarix.BrilaTra.API.Data
             }
 
             // The numeric flag columns arrive as decimal and are narrowed with decimal.ToInt32,
-            // which throws OverflowException on values outside the int range. The string casts
-            // throw InvalidCastException if a column holds NULL; only the two joined user names
-            // are checked for DBNull.
+            // which throws OverflowException on values outside the int range. The binder name cast
+            // throws InvalidCastException if it holds NULL; the audit columns and the two joined
+            // user names are read as null or empty instead.
             using (var dt = CommandUtility.GetDataSet(command).Tables[0])
             {
                 foreach (DataRow dr in dt.Rows)
@@ -115,12 +115,12 @@ namespace Wellarix.BrilaTra.API.Data
                         BinderType = decimal.ToInt32((decimal)dr["binder_type"]),
                         EditStatusType = decimal.ToInt32((decimal)dr["edit_status_type"]),
                         WarningFlg = decimal.ToInt32((decimal)dr["warning_flg"]),
-                        SysRegistTerm = (string)dr["sys_regist_term"],
-                        SysRegistUser = (string)dr["sys_regist_user"],
-                        SysRegistTime = (DateTime?)dr["sys_regist_time"],
-                        SysUpdateTerm = (string)dr["sys_update_term"],
-                        SysUpdateUser = (string)dr["sys_update_user"],
-                        SysUpdateTime = (DateTime?)dr["sys_update_time"],
+                        SysRegistTerm = dr["sys_regist_term"] as string,
+                        SysRegistUser = dr["sys_regist_user"] as string,
+                        SysRegistTime = dr["sys_regist_time"] as DateTime?,
+                        SysUpdateTerm = dr["sys_update_term"] as string,
+                        SysUpdateUser = dr["sys_update_user"] as string,
+                        SysUpdateTime = dr["sys_update_time"] as DateTime?,
                         SysRegistUserName = dr["sys_regist_user_name"] != DBNull.Value ? (string)dr["sys_regist_user_name"] : string.Empty,
                         SysUpdateUserName = dr["sys_update_user_name"] != DBNull.Value ? (string)dr["sys_update_user_name"] : string.Empty
                     };
@@ -227,12 +227,12 @@ namespace Wellarix.BrilaTra.API.Data
                         WarningFlg = decimal.ToInt32((decimal)dt.Rows[0]["warning_flg"]),
                         BinderCreateCondition = (dt.Rows[0]["binder_create_condition"] != DBNull.Value) 
                             ? (string)dt.Rows[0]["binder_create_condition"] : null,
-                        SysRegistTerm = (string)dt.Rows[0]["sys_regist_term"],
-                        SysRegistUser = (string)dt.Rows[0]["sys_regist_user"],
-                        SysRegistTime = (DateTime?)dt.Rows[0]["sys_regist_time"],
-                        SysUpdateTerm = (string)dt.Rows[0]["sys_update_term"],
-                        SysUpdateUser = (string)dt.Rows[0]["sys_update_user"],
-                        SysUpdateTime = (DateTime?)dt.Rows[0]["sys_update_time"]
+                        SysRegistTerm = dt.Rows[0]["sys_regist_term"] as string,
+                        SysRegistUser = dt.Rows[0]["sys_regist_user"] as string,
+                        SysRegistTime = dt.Rows[0]["sys_regist_time"] as DateTime?,
+                        SysUpdateTerm = dt.Rows[0]["sys_update_term"] as string,
+                        SysUpdateUser = dt.Rows[0]["sys_update_user"] as string,
+                        SysUpdateTime = dt.Rows[0]["sys_update_time"] as DateTime?
                     };
                 }
             }

@@ -454,6 +454,7 @@ namespace Wellarix.BrilaTra.Biz.API
                         xSrcSheet = new XElement("sheet", new XElement("sheetNo", xTarget.Element("sheetNo").Value), new XElement("clusters"));
                         xSrc.Element("top").Element("sheets").Add(xSrcSheet);
                     }
+                    if (xSrcSheet.Element("clusters") == null) xSrcSheet.Add(new XElement("clusters"));
                     if (!xSrcSheet.Element("clusters").Elements("cluster").Any(c => c.Element("clusterId").Value == xTarget.Element("clusterId").Value))
                     {
                         xSrcSheet.Element("clusters").Add(new XElement("cluster", new XElement("sheetNo", xTarget.Element("sheetNo").Value), new XElement("clusterId", xTarget.Element("clusterId").Value)));

@@ -92,8 +92,8 @@ namespace Wellarix.BrilaTra.Common.Google
 
     public string GetDriveName(string driveId)
     {
-      var service = CreateDriveService();
-      return service?.Drives.Get(driveId).Execute().Name;
+      using (var service = CreateDriveService())
+        return service?.Drives.Get(driveId).Execute().Name;
     }
 
     /// <summary>
