@@ -99,6 +99,27 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
+        public void The_template_csv_sheet_row_has_as_many_cells_as_its_header()
+        {
+            string[] lines = new AutoGenerateRepository(cm).CreateTempleteCsvString(new System.Collections.Generic.List<int> { TopId })
+                .Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+            int sheet = Array.FindIndex(lines, line => line.StartsWith("\"S\","));
+            Assert.StartsWith("\"H\",", lines[sheet - 1]);
+            Assert.Equal(lines[sheet - 1].Split(',').Length, lines[sheet].Split(',').Length);
+        }
+
+        [Fact]
+        public void Listing_only_the_checked_definitions_with_none_checked_counts_none()
+        {
+            var controller = ControllerHost.Attach(new AutoGenerateController(), Ajax());
+            var list = Assert.IsType<PartialViewResult>(controller.IndexList(new AutoGenerateIndexModel { CheckedStateValue = "0" }));
+            Assert.True(controller.ModelState.IsValid, ControllerHost.LoggedErrors());
+            var page = ((AutoGenerateIndexModel)list.Model).defTopSelect;
+            Assert.Empty(page);
+            Assert.Equal(0, page.TotalCount);
+        }
+
+        [Fact]
         public void A_csv_is_confirmed_then_generation_stops_at_the_report_licence_and_the_failed_file_comes_back()
         {
             var session = new ControllerHost.Session();
@@ -155,6 +176,25 @@ namespace ConMasManager.Tests
             var error = Assert.Single(result.DataInputResult);
             Assert.Equal("-1", error.Code);
             Assert.False(string.IsNullOrEmpty(error.Remark));
+        }
+
+        [Fact]
+        public void Errors_only_check_lists_a_row_of_an_unselected_definition_and_a_later_notice_offers_no_generation()
+        {
+            var session = new ControllerHost.Session();
+            session["SESSION_AUTO_GENERATE_SELECT_DEF_ID"] = new System.Collections.Generic.List<int> { TopId };
+            // 選んでいない定義の報告書の後に、通知(M)付きの正しい報告書
+            string csv = new AutoGenerateRepository(cm).CreateTempleteCsvString(new System.Collections.Generic.List<int> { TopId })
+                .Replace("\"T\",\"" + TopId + "\",\"日常点検\",\"\"", "\"T\",\"" + (TopId + 1) + "\",\"他の定義\",\"点検 0\"" + Environment.NewLine
+                    + "\"T\",\"" + TopId + "\",\"日常点検\",\"点検 1\"" + Environment.NewLine + "\"M\",\"\",\"お知らせ\"");
+            Upload(new AutoGenerateController(), session, csv).FileSelect(new AutoGenerateFileSelectModel { type = "csv", encoding = "65001", IsShowResultOnlyError = true });
+
+            var model = (AutoGenerateConfirmModel)Assert.IsType<ViewResult>(Upload(new AutoGenerateController(), session, null).Confirm((string)null)).Model;
+            Assert.True(model.IsError, ControllerHost.LoggedErrors());
+            var row = Assert.Single(model.GenerateResult);
+            Assert.Equal((TopId + 1).ToString(), row.DefTopId);
+            Assert.Equal(IRResource.ErrorSelectedDef, row.ErrorMessage);
+            Assert.Equal(0, model.ProcessingModalModel.TotalCount);
         }
 
         [Fact]

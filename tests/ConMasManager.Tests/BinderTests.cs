@@ -176,6 +176,23 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
+        public void CreateIsRefusedWithARoleErrorWhenTheUserHasNoRoleOnTheDestination()
+        {
+            Exec($"DELETE FROM def_role WHERE def_top_id = {Dest}");
+            var session = new ControllerHost.Session();
+            var controller = ControllerHost.Attach(new BinderController(), null, session);
+            Assert.IsType<ViewResult>(controller.Create(Binder, (int)BinderCreateTypeEnum.BinderCreateTypeEdit));
+
+            ManagerDb.GiveRequest();
+            controller = ControllerHost.Attach(new BinderController(), null, session);
+            var posted = new BinderReportCreateModel { Act = "PREPARE", BinderName = "作成", BinderType = 0, CreateType = (int)BinderCreateTypeEnum.BinderCreateTypeEdit, BinderSetCount = "1" };
+            posted.SrcRepTops.Add(new rep_top { rep_top_id = Rep1 });
+            Assert.IsType<ViewResult>(controller.Create(posted));
+            string errors = string.Join(";", controller.ModelState.Values.SelectMany(v => v.Errors).Select(e => e.ErrorMessage));
+            Assert.Equal(Wellarix.BrilaTra.Properties.IRResources.IRResource.ErrorRoleCreate + " ID:" + Dest, errors);
+        }
+
+        [Fact]
         public void DailyToWeeklyCreateWritesTheDatesIntoTheMappedTableColumn()
         {
             // 日報(日付欄 1-0)→週報(表 1 の列 date、3 行)のバインダー: 日付欄を列 date へ転記する

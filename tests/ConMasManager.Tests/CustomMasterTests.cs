@@ -190,6 +190,21 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
+        public void Image_field_left_empty_is_answered_not_found()
+        {
+            Upload("\"master\",\"A\",\"cmtest\",\"cm image\",\"0\",\"1\",\"\",\"code\",\"name\",\"\",\"photo\",\"image\"\r\n"
+                + "\"record\",\"A\",\"cmtest\",\"r1\",\"one\",\"\"\r\n");
+            string recordId;
+            using (var cmd = DbFactory.CreateCommand())
+            {
+                cmd.Connection = cm.GetConnection();
+                cmd.CommandText = "SELECT record_id FROM custom_record WHERE master_id = " + MasterId();
+                recordId = Convert.ToString(cmd.ExecuteScalar());
+            }
+            Assert.IsType<HttpNotFoundResult>(Controller().GetImageFieldData(recordId, "1"));
+        }
+
+        [Fact]
         public void Details_and_roles_posted_are_read_back()
         {
             UploadSample();

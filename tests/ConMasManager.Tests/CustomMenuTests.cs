@@ -127,6 +127,18 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
+        public void Delete_with_no_menu_checked_goes_back_to_the_list()
+        {
+            int customId = CreateMenu();
+            // 一覧の削除ボタン: チェックが無ければ IndexPostString は空で送られる
+            var controller = ControllerHost.Attach(new CustomMenuController(), new NameValueCollection { { "IndexPostString", "" } }, session);
+            var result = ControllerHost.Submit(controller, "DeleteMenu");
+            AssertNoError(controller);
+            Assert.Equal("Index", Assert.IsType<RedirectToRouteResult>(result).RouteValues["action"]);
+            Assert.Equal(customId, CustomId());
+        }
+
+        [Fact]
         public void Button_with_an_image_is_saved_copied_and_deleted_and_the_copy_image_served()
         {
             int customId = CreateMenu();
@@ -189,6 +201,18 @@ namespace ConMasManager.Tests
             var role = (CustomMenuRoleModel)Assert.IsType<PartialViewResult>(controller.Role(customId)).Model;
             Assert.False(role.IsRoleNone);
             Assert.True(role.GroupRolePage.Single(g => g.group_id == GroupId).IsReferRole);
+        }
+
+        [Fact]
+        public void Index_lists_the_basic_menu_once_beside_the_custom_menus()
+        {
+            int customId = CreateMenu();
+            Exec("INSERT INTO custom_menu (custom_id, menu_title) VALUES (0, '" + Title + "')");   // 基本メニューの行
+            var controller = Controller();
+            var model = (CustomMenuIndexModel)Assert.IsType<ViewResult>(controller.Index()).Model;
+            AssertNoError(controller);
+            Assert.Single(model.CustomMenus, m => m.custom_id == 0);
+            Assert.Single(model.CustomMenus, m => m.custom_id == customId);
         }
 
         [Fact]

@@ -65,6 +65,8 @@ namespace ConMasManager.Tests
             Exec("DELETE FROM def_cluster WHERE def_sheet_id = :t");
             Exec("DELETE FROM def_sheet WHERE def_sheet_id = :t");
             Exec("DELETE FROM data_output_layout WHERE def_top_org = :t");
+            Exec("DELETE FROM rep_label WHERE rep_top_id = :t");
+            Exec("DELETE FROM mst_label_rep WHERE mst_label_id = :t");
             Exec("DELETE FROM mst_group_affiation WHERE user_id = :u");
             Exec("DELETE FROM mst_group WHERE group_id = :t");
             Exec("DELETE FROM mst_user WHERE user_id = :u");
@@ -99,6 +101,21 @@ namespace ConMasManager.Tests
             AssertNoError(controller);
             var row = ((DataOutputRepIndexModel)reps.Model).repTop.Single(r => r.RepTopData.rep_top_id == TopId);
             Assert.True(row.SelectTop);
+        }
+
+        [Fact]
+        public void ReportListShowsALabelWithoutAnIcon()
+        {
+            Exec("INSERT INTO mst_label_rep (mst_label_id, label_name, label_id_path, label_name_path, label_icon_id, diplay_number) VALUES (:t, '出力', :tp, '出力', NULL, 1)");
+            Exec("INSERT INTO rep_label (rep_top_id, mst_label_id) VALUES (:t, :t)");
+            var controller = Controller();
+            Assert.IsType<ViewResult>(controller.RepIndex(TopId + ":1", new DataOutputRepIndexModel()));
+            controller = Controller();
+            var reps = Assert.IsType<PartialViewResult>(controller.RepIndexList(new DataOutputRepIndexModel { PageSize = 100, ChkRepTopID = TopId + ":1" }));
+            AssertNoError(controller);
+            var label = ((DataOutputRepIndexModel)reps.Model).repTop.Single(r => r.RepTopData.rep_top_id == TopId).RepTopData.labels.Single();
+            Assert.Equal("出力", label.label_name);
+            Assert.Equal(Common.LABEL_NOT_ICON, label.label_icon_id);
         }
 
         [Fact]

@@ -144,6 +144,19 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
+        public void DeletingTheOnlyPublishedRevisionLeavesTheUnpublishedOne()
+        {
+            // 公開済みの版(rev 1)を削除する: 同じ原本の未公開の版(rev 2)は残る
+            Exec("UPDATE def_top SET public_status = 2 WHERE def_top_id = :t");
+            Exec("INSERT INTO def_top (def_top_id, def_top_org, rev_no, def_top_name, public_status, def_sheet_count, auto_numbering_rev_no, xml_data,"
+                + " sys_regist_user, sys_regist_time, sys_update_user, sys_update_time)"
+                + " VALUES (nextval('def_top_def_top_id_seq'), :t, 2, 'def report test', 1, 1, 1, :x, :u, now(), :u, now())");
+            repository.Delete(new List<string> { defTopId.ToString() }, User, "ja");
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT deleted FROM def_top WHERE def_top_id = :t")));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT deleted FROM def_top WHERE def_top_org = :t AND rev_no = 2")));
+        }
+
+        [Fact]
         public void AutoNumberingResetSetsTheStartValueAndLogsIt()
         {
             string seq = AutoNumbering.GetSequenceName(defTopId, 1);

@@ -275,6 +275,8 @@ namespace ConMasManager.Tests
         [Fact]
         public void CopyTopMakesANewRevisionAndTheNameIsRead()
         {
+            // 複写は帳票の更新管理の権限で(一覧の複写 CopyInputReport と同じ)
+            GrantManager();
             ManagerDb.SignInWithRequest(UserId);
             var controller = Controller();
             var details = Assert.IsType<RedirectToRouteResult>(controller.CopyTop(TopId));
@@ -344,6 +346,22 @@ namespace ConMasManager.Tests
             AssertNoError(controller);
             Assert.Equal("Details", back.RouteValues["action"]);
             Assert.Equal("手順書 http://127.0.0.1/manual", Scalar("SELECT reference_name || ' ' || reference_value FROM rep_reference WHERE rep_sheet_id = :t"));
+        }
+
+        [Fact]
+        public void LibraryLinkSavesNoBlankRows()
+        {
+            // 10 行のうち 1 行だけ入力して保存する: 空行は登録しない
+            GrantManager();
+            var session = new ControllerHost.Session();
+            var model = Assert.IsType<DefReportEditReferenceModel>(Assert.IsType<ViewResult>(Controller(null, session).EditLibrary(TopId, 0, "EDIT")).Model);
+            model.rep_references[0].reference_name = "手順書";
+            model.rep_references[0].reference_value = "http://127.0.0.1/manual";
+            model.Act = "COMMIT";
+            var controller = Controller(null, session);
+            Assert.IsType<RedirectToRouteResult>(controller.EditLibrary(model));
+            AssertNoError(controller);
+            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT count(*) FROM rep_reference WHERE rep_sheet_id = :t")));
         }
 
         [Fact]

@@ -67,5 +67,16 @@ namespace ConMasManager.Tests
             var day = month.Weeks.SelectMany(w => w.Days).First(d => d != null && d.Month == 4 && d.Day == 12);
             Assert.Equal("記念日", day.HolidayList.Single().holiday_name);
         }
+
+        [Fact]
+        public void CalendarOfAYearIsShownAgainWhenTheSessionHasNoTaskRegistration()
+        {
+            // 年付きのカレンダーを開き直す(再読み込み): セッションに予定登録からの戻り情報が無くても、その年月を出す
+            var controller = ControllerHost.Attach(new ConMasManager.Controllers.ScheduleController());
+            var shown = Assert.IsType<System.Web.Mvc.ViewResult>(controller.CalendarView(2091, 4, "", "", 12));
+            var model = Assert.IsType<ScheduleCalendarModel>(shown.Model);
+            Assert.Equal(2091, model.CurrentYear);
+            Assert.Equal(4, model.CurrentMonth);
+        }
     }
 }

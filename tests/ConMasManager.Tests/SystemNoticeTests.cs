@@ -161,6 +161,34 @@ namespace ConMasManager.Tests
             var screen = Screen(NewSession());
             Assert.Equal("RoleError", Assert.IsType<ViewResult>(screen.MailSendLog()).ViewName);
         }
+        [Fact]
+        public void SavingAChatTemplateThatIsGoneLeavesTheOtherTemplatesAsTheyAre()
+        {
+            var session = NewSession();
+            LinkDirect(session);
+            var create = Screen(session);
+            var template = new SystemDirectTemplateModel { key = TemplateKey.Complete, template = new DirectTemplate(10) { templateName = "sntest", content = "sntest {rep_top_name}" } };
+            string id = (string)Assert.IsType<RedirectToRouteResult>(create.EditDirectTemplate(template)).RouteValues["id"];
+
+            // 別の画面で消された雛形の編集を保存する: 保存できないと伝え、残っている雛形は書き換えない
+            var stale = Screen(session);
+            var gone = new SystemDirectTemplateModel { key = TemplateKey.Complete, template = new DirectTemplate(10) { templateId = "sntest-gone", templateName = "sntest2", content = "sntest other" } };
+            Assert.IsType<PartialViewResult>(stale.EditDirectTemplate(gone));
+            Assert.False(stale.ModelState.IsValid);
+            var details = Screen(session);
+            Assert.Equal("sntest {rep_top_name}", ModelOf<SystemDirectTemplateModel>(details.DetailsDirectTemplate(id), details).template.content);
+        }
+
+        [Fact]
+        public void AResendWhileChatIsNotLinkedShowsTheFailureOnTheSendLog()
+        {
+            // チャット(Direct)と連携していない(Cleanup が連携を消す)ときの再送信: 一覧へ戻して失敗を隠さず、画面に出す
+            var resend = Screen(NewSession());
+            var shown = Assert.IsType<ViewResult>(resend.DirectSendLog(new SystemDirectSendLogModel { resendLogId = "sntest-1" }));
+            Assert.IsType<SystemDirectSendLogModel>(shown.Model);
+            Assert.Contains(resend.ModelState[""].Errors, e => e.ErrorMessage == Wellarix.BrilaTra.Properties.IRResources.IRResource.serverError);
+        }
+
         /// <summary>チャット(Direct)連携: 設定画面から認可画面へ、代役が発行したコードで DirectAuth が連携を保存する</summary>
         private static void LinkDirect(ControllerHost.Session session)
         {

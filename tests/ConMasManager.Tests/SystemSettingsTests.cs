@@ -394,6 +394,24 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
+        public void CleanupKeepsAFolderWhoseSubfolderHoldsFreshFiles()
+        {
+            string folder = Path.Combine(Wellarix.BrilaTra.Common.TemporaryDirectory.DirectoryPath, "syssetsub");
+            string fresh = Path.Combine(folder, "sub", "fresh.tmp");
+            Directory.CreateDirectory(Path.GetDirectoryName(fresh));
+            File.WriteAllBytes(fresh, new byte[5]);
+            try
+            {
+                Wellarix.BrilaTra.Common.TemporaryDirectory.DisposeOfGarbage(cm);
+                Assert.True(File.Exists(fresh));
+            }
+            finally
+            {
+                if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void EntraIdSettingIsSavedAndReadBack()
         {
             object saved = Scalar("SELECT xml_data FROM mst_external_linkage WHERE linkage_key = 'meid'");
@@ -449,6 +467,8 @@ namespace ConMasManager.Tests
             try
             {
                 var controller = Controller();
+                // 画面の「認証」(act=auth)が富士フイルムアカウントへ送る前にセッションへ置く印: 戻りはその後にだけ受ける
+                controller.Session["IWproSetting.AuthPending"] = true;
                 Assert.IsType<RedirectToRouteResult>(controller.IWproAuthCompleted("token1", 3600, "refresh1", null));
                 Assert.True(controller.TempData["IWproSetting.Error"] == null, ControllerHost.LoggedErrors());
                 Assert.True(answering.Join(5000));

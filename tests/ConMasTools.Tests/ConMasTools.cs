@@ -82,6 +82,35 @@ namespace ConMasTools.Tests
             Assert.True(File.Exists(recent));
             Assert.False(File.Exists(old));
         }
+
+        [Fact]
+        public void LogIsKeptWhenItsZipCannotBeWritten()
+        {
+            // a damaged archive of the day, e.g. left by an interrupted run
+            string logs = Tool.Folder("recovery/logs");
+            string day = DateTime.Now.ToString("yyyyMMdd");
+            File.WriteAllText(logs + day + ".zip", "not a zip");
+            File.WriteAllText(logs + day + "@ipad1.log", "a");
+
+            Run();
+
+            Assert.Equal("a", File.ReadAllText(logs + day + "@ipad1.log"));
+        }
+
+        [Fact]
+        public void ZipWithoutDateNameDoesNotStopDeletion()
+        {
+            // zips named without a date, listed in folder order among old dated ones
+            string logs = Tool.Folder("recovery/logs");
+            string[] old = Enumerable.Range(31, 10).Select(d => logs + DateTime.Now.AddDays(-d).ToString("yyyyMMdd") + ".zip").ToArray();
+            foreach (string name in old) File.WriteAllText(name, "");
+            foreach (char c in "abcdefghij") File.WriteAllText(logs + c + ".zip", "");
+
+            Run();
+
+            Assert.Equal(10, Directory.GetFiles(logs).Length);
+            Assert.DoesNotContain(old, File.Exists);
+        }
     }
 
     [Collection("ClientSettings")]
@@ -141,6 +170,38 @@ namespace ConMasTools.Tests
             Assert.Equal("1", XElement.Load(pool + "20240101120000_1.xml").Attribute("failure").Value);
             Assert.False(File.Exists(pool + "20240101120000_2.xml"));
             Assert.True(File.Exists(Tool.Root + "failure/20240101120000_2.xml"));
+        }
+
+        [Fact]
+        public void PdfWithUpperCaseExtensionBecomesXdwWithDelivery()
+        {
+            XElement x = PoolFile("20240101120000_1.xml", "401", true);
+            File.Move(work + "401.pdf", work + "401.PDF");
+            x.Element("variables").Element("pdfpath").Value = work + "401.PDF";
+            x.Save(pool + "20240101120000_1.xml");
+
+            Run();
+
+            Assert.True(File.Exists(Tool.Root + "success/20240101120000_1.xml"));
+            Assert.True(File.Exists(work + "401.PDF"));
+            Assert.True(File.Exists(work + "401.xdw"));
+            Assert.Equal("a,b", File.ReadAllText(work + "share/csv/401.xdw.csv"));
+            Assert.True(File.Exists(work + "share/xdw/401.xdw"));
+        }
+
+        [Fact]
+        public void FailedCreationIsCountedAndLaterFilesGoOn()
+        {
+            // the first file's PDF is missing, so creation cannot begin
+            PoolFile("20240101120000_1.xml", "501", true);
+            File.Delete(work + "501.pdf");
+            PoolFile("20240101120000_2.xml", "502", true);
+
+            Run();
+
+            Assert.Equal("1", XElement.Load(pool + "20240101120000_1.xml").Attribute("failure").Value);
+            Assert.True(File.Exists(Tool.Root + "success/20240101120000_2.xml"));
+            Assert.True(File.Exists(work + "502.xdw"));
         }
 
         [Fact]

@@ -67,6 +67,15 @@ namespace Definitions.Tests
         }
 
         [Fact]
+        public void AMonthlyResetOnADayNoneOfItsMonthsHasIsRefused()
+        {
+            // the 30th of February never comes, so the next reset time could never be found
+            var reset = new Wellarix.BrilaTra.API.Xml.ReportXmlData.AutoNumberingResetXmlData(XElement.Parse(
+                "<reset><termType>3</termType><startDate>2024/01/01</startDate><executeTime>00:00</executeTime><month>2</month><day>30</day></reset>"));
+            Assert.Throws<Wellarix.BrilaTra.API.Xml.ReportXmlData.ReportXmlInvalidValueException>(() => reset.ThrowExceptionIfInvalid());
+        }
+
+        [Fact]
         public void TheRolesAreThoseOfTheUsersGroupsOnTheDefinition()
         {
             int id = db.AddDefinition("権限", update: false);

@@ -164,5 +164,23 @@ namespace Definitions.Tests
             Assert.Contains("URLToOpen=http://127.0.0.1/b", (string)db.Scalar("SELECT c.input_parameter FROM def_cluster c JOIN def_sheet s ON s.def_sheet_id = c.def_sheet_id WHERE s.def_top_id = :p", current));
             Assert.Equal(0L, Convert.ToInt64(db.Scalar("SELECT COUNT(*) FROM def_lock WHERE def_top_id = :p", id)));
         }
+
+        [Fact]
+        public void UpdateInputParameterLeavesTheLockOfAnotherUserInPlace()
+        {
+            var definition = DefinitionDb.Upload("点検表", inputParameters: "ActionType=conmasIotGateway;URLToOpen=http://127.0.0.1/a;");
+            definition.Descendants("type").Single().Value = "Action";
+            int id = Regist(definition);
+            // another user of the same API terminal edits the definition
+            db.Exec("INSERT INTO def_lock (def_top_id, user_id, sys_regist_term) VALUES (:p, 'other', '1')", id);
+            var update = new XElement("conmas", new XElement("top", new XElement("defTopId", id),
+                new XElement("sheets", new XElement("sheet", new XElement("sheetNo", "1"), new XElement("clusters", new XElement("cluster",
+                    new XElement("clusterId", "0"), new XElement("inputParameters", new XElement("inputParameter",
+                        new XElement("key", "URLToOpen"), new XElement("value", "http://127.0.0.1/b")))))))));
+
+            Assert.NotEqual("0", Code(db.Biz<DefinitionInputParameterBiz>().RegistData(db.Page("", update))));
+            Assert.Equal("other", db.Scalar("SELECT user_id FROM def_lock WHERE def_top_id = :p", id));
+            db.Exec("DELETE FROM def_lock WHERE def_top_id = :p", id);
+        }
     }
 }

@@ -30,6 +30,26 @@ namespace Notices.Tests
         }
 
         [Fact]
+        public void AMailIsLoggedOnceTheLogSequencePassesTheIntRange()
+        {
+            using (var db = new NoticeDb())
+            {
+                object last = db.Scalar("SELECT last_value FROM conmas_mail_send_log_seq");
+                db.Exec("SELECT setval('conmas_mail_send_log_seq', 3000000000)");
+                try
+                {
+                    var mail = new Mail(db.Cm, db.User, "example.host", "");
+                    mail.Send(Mail.Type.Complete, db.RepTopId, -1, -1, Mail.GetDefaultTempleteId(Mail.Type.Complete));
+                    Assert.EndsWith("00000000003000000001", (string)db.Scalar("SELECT log_id FROM conmas_mail_send_log WHERE ireporter_user = :p0", db.User));
+                }
+                finally
+                {
+                    db.Exec("SELECT setval('conmas_mail_send_log_seq', :p0)", System.Convert.ToInt64(last));
+                }
+            }
+        }
+
+        [Fact]
         public void AFailedSendIsLoggedWithItsErrorAndReachesTheCaller()
         {
             using (var db = new NoticeDb())
@@ -96,6 +116,26 @@ namespace Notices.Tests
             Assert.Empty(Append(inclusive, "15", ""));
             var withEmpty = Cluster("Numeric", Filter("range", "True", "10", "2", "20", "1"));
             Assert.Single(Append(withEmpty, "15", ""));
+        }
+
+        [Fact]
+        public void ASavedRangeWithAFromValueButNoFromConditionKeepsItsToSide()
+        {
+            var cluster = new XElement("cluster", new XElement("clusterId", "3"), new XElement("type", "Numeric"));
+            new ClusterMailFilter().UpdateClusterFilter(cluster, new ClusterMailFilter { FromValue = "5", ToValue = "20", ToCondition = "2", change_mail = "7" });
+            Assert.Single(Append(cluster, "", "15"));
+            Assert.Empty(Append(cluster, "", "25"));
+        }
+
+        [Fact]
+        public void SelectFiltersWithOnlyTheEmptyOptionAreSaved()
+        {
+            foreach (var type in new[] { "Select", "MultiSelect" })
+            {
+                var cluster = new XElement("cluster", new XElement("clusterId", "3"), new XElement("type", type));
+                new ClusterMailFilter().UpdateClusterFilter(cluster, new ClusterMailFilter { IsEmpty = true, change_mail = "7" });
+                Assert.Single(Append(cluster, "A", ""));
+            }
         }
 
         [Fact]

@@ -69,6 +69,17 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void ABlankLineInACsvUploadIsSkipped()
+        {
+            db.AddDefinition();
+            string csv = "T," + db.TopId + ",点検,朝の点検,A棟\r\n\r\nS,1\r\nC,1,温度,19\r\n";
+
+            XElement valid = Biz().ValidGenerate("csv", Text(csv), 65001, "0");
+            Assert.Null(valid.Element("message"));
+            Assert.Equal("19", valid.Element("top").Descendants("cluster").Single().Element("value").Value);
+        }
+
+        [Fact]
         public void AFileThatCannotBeReadIsAnsweredWithAMessageAndAGeneralError()
         {
             string csv = "X,1,朝の点検\r\n";  // a record of no known type

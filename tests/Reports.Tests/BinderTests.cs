@@ -73,5 +73,18 @@ namespace Reports.Tests
             Assert.Equal("2", missing.Descendants("code").Single().Value);
             Assert.Null(db.Scalar("SELECT binder_rep_id FROM binder_rep WHERE binder_def_id = :t"));
         }
+
+        [Fact]
+        public void BinderDefinitionNeverUpdatedIsUsedAsIs()
+        {
+            // a definition never updated: its rows have no update terminal, user or time
+            foreach (var table in new[] { "binder_def", "binder_def_dest", "binder_def_mapping_cluster" })
+                db.Exec("UPDATE " + table + " SET sys_update_term = NULL, sys_update_user = NULL, sys_update_time = NULL WHERE binder_def_id = :t");
+
+            XElement result = Create("binderDefId=" + db.TopId + "&srcTopIds=" + db.TopId + "&destTopId=" + (db.TopId + 100000) + "&binderName=第1週");
+
+            Assert.Equal("0", result.Descendants("code").Single().Value);
+            Assert.Equal("21", db.Scalar("SELECT input_value FROM rep_cluster WHERE rep_sheet_id = :t + 100000 AND cluster_id = 2"));
+        }
     }
 }

@@ -60,10 +60,10 @@ namespace Reports.Tests
             public override Stream InputStream => Stream;
         }
 
-        static Stream Png()
+        static Stream Png(int width = 4, int height = 3)
         {
             var stream = new MemoryStream();
-            using (var bitmap = new Bitmap(4, 3)) bitmap.Save(stream, ImageFormat.Png);
+            using (var bitmap = new Bitmap(width, height)) bitmap.Save(stream, ImageFormat.Png);
             stream.Position = 0;
             return stream;
         }
@@ -81,6 +81,21 @@ namespace Reports.Tests
             var stored = (byte[])db.Scalar("SELECT image_file FROM rep_cluster WHERE rep_sheet_id = :t AND cluster_id = 2");
             using (var image = Image.FromStream(new MemoryStream(stored))) Assert.Equal(4, image.Width);
             Assert.Equal("2", db.Biz<ClusterImageBiz>().Regist(new Upload(db, "topId=" + db.TopId + "&sheetNo=1", Png())).Descendants("code").First().Value);
+        }
+
+        [Fact]
+        public void APictureLargerThanItsClusterIsStoredShrunkToTheArea()
+        {
+            db.AddReport();
+            // cluster 2 covers 20 x 21 pixels of the A4 sheet (595 x 842)
+            db.Exec("UPDATE rep_top SET xml_data = '<conmas><top><sheets><sheet><sheetNo>1</sheetNo><clusters><cluster><clusterId>2</clusterId>"
+                + "<left>0</left><top>0</top><right>0.0336</right><bottom>0.025</bottom><inputParameters>Required=0;</inputParameters></cluster></clusters></sheet></sheets></top></conmas>' WHERE rep_top_id = :t");
+
+            XElement result = db.Biz<ClusterImageBiz>().Regist(new Upload(db, "topId=" + db.TopId + "&sheetNo=1&clusterId=2", Png(80, 40)));
+
+            Assert.Equal("0", result.Descendants("code").Single().Value);
+            var stored = (byte[])db.Scalar("SELECT image_file FROM rep_cluster WHERE rep_sheet_id = :t AND cluster_id = 2");
+            using (var image = Image.FromStream(new MemoryStream(stored))) Assert.Equal(new Size(20, 21), image.Size);
         }
     }
 }

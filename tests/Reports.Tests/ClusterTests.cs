@@ -26,9 +26,42 @@ namespace Reports.Tests
         [InlineData("InputNumeric", "Maximum=100;Minimum=0", "Minimum", "200")]          // minimum above maximum
         [InlineData("InputNumeric", "Maximum=100;Minimum=0", "AllowMaxValue", "150")]    // replacement limit outside the field range
         [InlineData("Numeric", "Minimum=0;Maximum=10;Stepping=3", "Selected", "4")]      // default not reachable by the steps
+        [InlineData("Numeric", "Minimum=0;Maximum=0.001;Decimal=2", "Stepping", "0.00001")] // step finer than the decimal places
         public void InconsistentNumericRangesGiveFalse(string type, string original, string key, string value)
         {
             Assert.Equal("false", Replace(type, original, key, value).ParameterText);
+        }
+
+        [Fact]
+        public void TheInvalidMessageFlagReadsBackAsItWasSet()
+        {
+            // the getter writes the flag as 0/1; both the definition's text and the replaced value are read back
+            const string original = "Maximum=100;Minimum=-10;AllowMinCanUse=1;AllowMinValue=-5;AllowMinInvalidMessage=1";
+            Assert.Contains("AllowMinInvalidMessage=1", Replace("InputNumeric", original).ParameterText);
+            var p = Replace("InputNumeric", "Maximum=100;Minimum=-10;AllowMaxCanUse=1;AllowMaxValue=90", "AllowMaxInvalidMessage", "1");
+            Assert.Empty(p.errorList);
+            Assert.Contains("AllowMaxInvalidMessage=1", p.ParameterText);
+        }
+
+        [Fact]
+        public void NumericWritesEachKeyOnce()
+        {
+            string text = Replace("Numeric", "Minimum=0;Maximum=10;Stepping=1;Prefix=約").ParameterText;
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(text, "(^|;)Prefix="));
+        }
+
+        [Fact]
+        public void AFilledMarkerKeepsItsLineWidthWhenAThickOneIsRefused()
+        {
+            var p = Replace("Check", "Marker=FillOval;LineWidth=1", "LineWidth", "2");
+            Assert.Equal(new[] { "invalid data : LineWidth , 2" }, p.errorList);
+            Assert.Contains("LineWidth=1", p.ParameterText);
+        }
+
+        [Fact]
+        public void NumberHoursReportsANonNumericAllowedMinimum()
+        {
+            Assert.Equal(new[] { "invalid data : AllowMinValue , abc" }, Replace("NumberHours", "", "AllowMinValue", "abc").errorList);
         }
 
         [Fact]
@@ -50,6 +83,7 @@ namespace Reports.Tests
         public void ImageCustomSizeAppliesInSizeMode2()
         {
             Assert.Contains("IsOriginal=2;ImageSize=500", Replace("Image", "Required=1", "IsOriginal", "2", "ImageSize", "500").ParameterText);
+            Assert.Contains("IsOriginal=2;ImageSize=320", Replace("Image", "IsOriginal=2;ImageSize=1280", "IsOriginal", "2", "ImageSize", "320").ParameterText);
             var p = Replace("Image", "IsOriginal=2", "ImageSize", "0");
             Assert.Equal(new[] { "invalid data : ImageSize , 0" }, p.errorList);
         }

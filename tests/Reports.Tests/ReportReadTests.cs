@@ -42,6 +42,19 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void DetailForAUserInNoGroupHidesTheRestrictedClusters()
+        {
+            db.AddReport();
+            db.Exec("INSERT INTO rep_cluster_role (rep_sheet_id, cluster_id, group_id) VALUES (:t, 2, :g)");
+            db.Exec("INSERT INTO rep_cluster_refer (rep_sheet_id, cluster_id, group_id) VALUES (:t, 2, :g)");
+            db.Exec("DELETE FROM mst_group_affiation WHERE user_id = :u");
+
+            XElement x = db.Biz<ReportDetailBiz>().GetDetail(db.Page("topId=" + db.TopId));
+
+            Assert.Equal(new[] { "1" }, x.Element("detailInfo").Element("clusters").Elements("cluster").Select(c => c.Element("clusterId").Value));
+        }
+
+        [Fact]
         public void DetailOfSeveralTopsAndBadParameters()
         {
             db.AddReport();

@@ -58,6 +58,17 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void GetReportGivesOneCalculateModeDefaultingToZero()
+        {
+            XElement made = Made();
+            made.Element("top").Add(new XElement("calculateMode", "1"));
+            db.AddReportFrom(made);
+
+            XElement report = db.Biz<ReportBiz>().GetReport(db.Page("topId=" + db.TopId));
+            Assert.Equal(new[] { "0" }, report.Element("top").Elements("calculateMode").Select(e => e.Value));
+        }
+
+        [Fact]
         public void RegistInPartsStoresTopThenSheetsOnFinish()
         {
             XElement made = Made();

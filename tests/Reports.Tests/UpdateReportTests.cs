@@ -104,6 +104,29 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void CsvWithABlankLineBetweenRecordsUpdatesTheReport()
+        {
+            AddReport();
+            string csv = "\"T\",\"" + db.TopId + "\",\"\",\"点検済み\"\r\n\"S\",\"1\",\"表紙\",\"\"\r\n\r\n\"C\",\"1\",\"温度\",\"7\"\r\n";
+            XElement x = db.Biz<UpdateReportBiz>().Generate(new CsvUpload(db, "type=csv&encoding=65001", csv));
+
+            Assert.Equal("0", x.Element("error").Element("code").Value);
+            Assert.Equal("7", Value(1));
+        }
+
+        [Fact]
+        public void ASheetWithoutClustersUpdatesOnlyItsName()
+        {
+            AddReport();
+            var upload = new XElement("conmas", new XElement("top", new XElement("repTopId", db.TopId),
+                new XElement("sheets", new XElement("sheet", new XElement("sheetNo", "1"), new XElement("sheetName", "二枚目")))));
+            XElement x = db.Biz<UpdateReportBiz>().Generate(db.Http("", upload));
+
+            Assert.Equal("0", x.Element("error").Element("code").Value);
+            Assert.Contains("二枚目", (string)db.Scalar("SELECT xml_data FROM rep_top WHERE rep_top_id = :t"));
+        }
+
+        [Fact]
         public void ValueCheckRefusesOutOfRangeNumbersAndClearModeEmptiesThem()
         {
             AddReport();

@@ -72,6 +72,18 @@ namespace Wellarix.Standard.Tests
         }
 
         [Fact]
+        public void AByteParameterIsStoredAsItsNumber()
+        {
+            using (var cm = Open())
+            {
+                Execute(cm, "CREATE TEMP TABLE t (v smallint)");
+                Assert.Equal(1, Execute(cm, "INSERT INTO t (v) VALUES (:v)", DbFactory.CreateParameter("v", (byte)7)));
+
+                Assert.Equal((short)7, Select(cm, "SELECT v FROM t").Rows[0][0]);
+            }
+        }
+
+        [Fact]
         public void NullAndStringParametersFitTheColumnTheyMeet()
         {
             using (var cm = Open())
