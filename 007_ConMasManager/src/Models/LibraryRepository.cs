@@ -112,6 +112,7 @@ namespace ConMasManager.Models
             }
             catch (Exception ex)
             {
+                tm.AbortTransaction(this.cm);
                 throw ex;
             }
         }
@@ -261,8 +262,8 @@ namespace ConMasManager.Models
                 cmd.Parameters.Add(DbFactory.CreateParameter("use_end_time", docInfo.use_end_time));
                 if(file != null) cmd.Parameters.Add(DbFactory.CreateParameter("content_type", docInfo.content_type));
                 // This converts the lifetime from the screen unit into minutes before it is bound.
-                // GetDocumentData calls SetLifeTimeDay to convert back. It is called on docInfo
-                // itself, so a second call on the same object converts again.
+                // GetDocumentData calls SetLifeTimeDay to convert back. It is computed from the
+                // screen's day, hour and minute values, so each file of one save gets the same value.
                 docInfo.SetLifeTimeMinuite();
                 cmd.Parameters.Add(DbFactory.CreateParameter("document_life_time", docInfo.document_life_time));
                 cmd.Parameters.Add(DbFactory.CreateParameter("document_manual_download", docInfo.document_manual_download ? 1 : 0));
@@ -746,26 +747,34 @@ namespace ConMasManager.Models
         {
             var tm = new TransactionManager();
             tm.BeginTransaction(this.cm);
-            // みんながアクセス可能でもロールを登録しておく
-            CommonDocumentIrfdRoleManager.Delete(cmd, documentId);
-            foreach(var g in groupList.Where(g => g.IsReferRole || g.IsEditRole))
+            try
             {
-                var role = new Wellarix.BrilaTra.API.Data.CommonDocumentIrfdRole
+                // みんながアクセス可能でもロールを登録しておく
+                CommonDocumentIrfdRoleManager.Delete(cmd, documentId);
+                foreach(var g in groupList.Where(g => g.IsReferRole || g.IsEditRole))
                 {
-                    DocumentId = documentId,
-                    GroupId = g.group_id,
-                    RoleIrfdRead = g.IsReferRole ? 1 : 0,
-                    RoleIrfdUpdate = g.IsEditRole ? 1 : 0,
-                    SysRegistTerm = Environment.MachineName,
-                    SysRegistUser = userId,
-                    SysRegistTime = now,
-                    SysUpdateTerm = Environment.MachineName,
-                    SysUpdateUser = userId,
-                    SysUpdateTime = now,
-                };
-                CommonDocumentIrfdRoleManager.Insert(cmd, role);
+                    var role = new Wellarix.BrilaTra.API.Data.CommonDocumentIrfdRole
+                    {
+                        DocumentId = documentId,
+                        GroupId = g.group_id,
+                        RoleIrfdRead = g.IsReferRole ? 1 : 0,
+                        RoleIrfdUpdate = g.IsEditRole ? 1 : 0,
+                        SysRegistTerm = Environment.MachineName,
+                        SysRegistUser = userId,
+                        SysRegistTime = now,
+                        SysUpdateTerm = Environment.MachineName,
+                        SysUpdateUser = userId,
+                        SysUpdateTime = now,
+                    };
+                    CommonDocumentIrfdRoleManager.Insert(cmd, role);
+                }
+                tm.CommitTransaction(this.cm);
             }
-            tm.CommitTransaction(this.cm);
+            catch (Exception ex)
+            {
+                tm.AbortTransaction(this.cm);
+                throw ex;
+            }
         }
 
         /// <summary>
@@ -2580,11 +2589,15 @@ namespace ConMasManager.Models
                 //もともと、OUTER JOIN　を複数つかったSELECT文にするが、パフォーマンス悪化のためやめた。
                 //権限区分のテーブル区分
                 string roleTableName = "mst_common_document_role";
-                // Only the report table is chosen apart. Image mode reads the common role table
-                // here.
+                // The report and image tables are chosen apart; other modes read the common role
+                // table.
                 if (mode == LabelList.ReportMode.RepLIb)
                 {
                     roleTableName = "mst_report_document_role";
+                }
+                else if (mode == LabelList.ReportMode.ImageLib)
+                {
+                    roleTableName = "mst_image_document_role";
                 }
 
                 StringBuilder sql = new StringBuilder();
