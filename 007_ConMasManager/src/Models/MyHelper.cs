@@ -458,7 +458,7 @@ namespace ConMasManager.Models
 
                 //label表示件数
                 string labelListSize = pageIndex == pageCnt ? 
-                    ((double)labelsAll.Count % (double)labelPageSize).ToString() : 
+                    (labelsAll.Count - (pageCnt - 1) * labelPageSize).ToString() : 
                     labelPageSize.ToString();
 
                 // ページ数部分生成
@@ -616,7 +616,7 @@ namespace ConMasManager.Models
 
                 //label表示件数
                 string labelListSize = pageIndex == pageCnt ? 
-                    ((double)labelsAll.Count % (double)labelPageSize).ToString() : 
+                    (labelsAll.Count - (pageCnt - 1) * labelPageSize).ToString() : 
                     labelPageSize.ToString();
 
                 // ページ数部分生成
@@ -744,7 +744,7 @@ namespace ConMasManager.Models
 
                 //label表示件数
                 string labelListSize = pageIndex == pageCnt ? 
-                    ((double)labelsAll.Count % (double)labelPageSize).ToString() : 
+                    (labelsAll.Count - (pageCnt - 1) * labelPageSize).ToString() : 
                     labelPageSize.ToString();
 
                 // ページ数部分生成
@@ -883,7 +883,7 @@ namespace ConMasManager.Models
 
                 //label表示件数
                 string labelListSize = pageIndex == pageCnt ? 
-                    ((double)labelsAll.Count % (double)labelPageSize).ToString() : 
+                    (labelsAll.Count - (pageCnt - 1) * labelPageSize).ToString() : 
                     labelPageSize.ToString();
 
                 // ページ数部分生成
@@ -992,9 +992,10 @@ namespace ConMasManager.Models
         }
 
         /// <summary>
-        /// Static field, so one value is shared by every request in the application domain.
+        /// Thread-static field, so each thread keeps its own value.
         /// LabelList and LabelMasterList overwrite it on each call, and kaisou reads it afterwards.
         /// </summary>
+        [ThreadStatic]
         private static bool IsApproveLabel = true;
         public static IHtmlString LabelRepMasterList2(List<Label> labels, UrlHelper urlHelper, int selectLabelId)
         {
@@ -1025,15 +1026,17 @@ namespace ConMasManager.Models
         }
 
         /// <summary>
-        /// Static and shared across requests. Only the *MasterList2 and LabelCustomMasterList(…,
+        /// Thread-static, so each thread keeps its own value. Only the *MasterList2 and LabelCustomMasterList(…,
         /// selectLabelId) overloads set it. kaisou compares it as a string with label.ID to mark
         /// the current entry.
         /// </summary>
+        [ThreadStatic]
         private static int SelectedLabelId = -1;
         /// <summary>
-        /// Static and shared across requests. Every public master-list entry point assigns it
+        /// Thread-static, so each thread keeps its own value. Every public master-list entry point assigns it
         /// before calling LabelMasterList, so its value only matters for the call that just set it.
         /// </summary>
+        [ThreadStatic]
         private static bool IsLink = false;
 
         public static IHtmlString LabelCustomMasterList(List<Label> labels, LabelList.ReportMode reportMode, UrlHelper urlHelper, bool isLink, int selectLabelId)
@@ -1096,9 +1099,10 @@ namespace ConMasManager.Models
         }
 
         /// <summary>
-        /// Static and shared across requests. LabelList sets it to false and LabelMasterList sets
+        /// Thread-static, so each thread keeps its own value. LabelList sets it to false and LabelMasterList sets
         /// it to true before kaisou reads it.
         /// </summary>
+        [ThreadStatic]
         private static bool IsDisableSystemLabel = false;
 
         #endregion
@@ -1451,7 +1455,7 @@ namespace ConMasManager.Models
                     // single-quoted HTML attribute.
                     kh += "<li style='margin-bottom:3px;'><label><input type='" + inputType + "' id='CbxLinkLabel' name='CbxLinkLabel' value='" + Wellarix.BrilaTra.Properties.IRResources.IRResource.Select + "' onclick='onLabelSelect(\"" + label.ID + "\",\"" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(Convert.ToString(label.NamePath))) + "\");' class='conmas_link_button_custom' style='margin:3px; width:60px;' />" + strIcon + HttpUtility.HtmlEncode(label.NamePath) + "</label></li>";
                 }
-                kh += "</li>" + System.Environment.NewLine;
+                kh += System.Environment.NewLine;
 
                 if (label.child.Any() == true)
                 {
@@ -1717,7 +1721,7 @@ namespace ConMasManager.Models
                 script = string.Format(scriptMsg, HttpUtility.JavaScriptStringEncode(msg.ToString()));
 
                 // TempDataのエラーメッセージを初期化する
-                tempData = new TempDataDictionary();
+                tempData.Remove(type.ToString());
             }
 
             IHtmlString res = MvcHtmlString.Create(script);
