@@ -78,6 +78,7 @@ namespace ConMasManager.Models
                 && string.IsNullOrEmpty(this.Remarks)
                 && string.IsNullOrEmpty(this.InputValue)
                 && string.IsNullOrEmpty(this.RegistUser)
+                && string.IsNullOrEmpty(this.UpdateUser)
                 && string.IsNullOrEmpty(SystemKey)
                 )
             {
