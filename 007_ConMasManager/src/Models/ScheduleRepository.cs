@@ -251,11 +251,10 @@ namespace ConMasManager.Models
             sql.Append("                    LEFT JOIN def_top def ON rep.def_top_id = def.def_top_id");
             sql.Append("                    LEFT JOIN mst_user mur ON usr.user_id = mur.user_id");
             sql.Append(" WHERE");
-            // A schedule is fetched when its start date or its end date falls in the range. A
-            // schedule that starts before the range and ends after it matches neither test. A
-            // schedule with a null end_date is tested only on its start date.
-            sql.Append("     ((sch.start_date BETWEEN :start_date AND :end_date)");
-            sql.Append(" OR (sch.end_date BETWEEN :start_date AND :end_date))");
+            // A schedule is fetched when its span overlaps the range. A schedule with a null
+            // end_date is tested only on its start date.
+            sql.Append("     ((sch.start_date <= :end_date)");
+            sql.Append(" AND (COALESCE(sch.end_date, sch.start_date) >= :start_date))");
             // For report_type 0 (null is treated as 0), the rep_top must not be deleted, and at
             // least one group the signed-in user belongs to must have role_rep_read > 0 on it.
             // Type 1 rows pass this block without checks.
