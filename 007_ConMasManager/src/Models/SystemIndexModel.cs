@@ -187,7 +187,7 @@ namespace ConMasManager.Models
 
 
                 //文字列が{eeee}形式であることを検証
-                if (!jsonStr.StartsWith("{") && !jsonStr.EndsWith("}"))
+                if (!jsonStr.StartsWith("{") || !jsonStr.EndsWith("}"))
                 {
                     errors.Add(new Dictionary<string, string>
                 {
