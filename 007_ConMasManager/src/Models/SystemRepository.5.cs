@@ -321,9 +321,9 @@ namespace ConMasManager.Models
                 new XElement("form", new XElement("subject", model.mailTemp.subject, new XAttribute("locale", locale)), new XElement("body", model.mailTemp.body, new XAttribute("locale", locale))),
                 new XElement("formQuery", new XAttribute("type", query)),
                 new XElement("send",
-                    new XElement("to", to.Distinct()),
-                    new XElement("cc", cc.Distinct()),
-                    new XElement("bcc", bcc.Distinct()))));
+                    new XElement("to", to.Distinct(XNode.EqualityComparer)),
+                    new XElement("cc", cc.Distinct(XNode.EqualityComparer)),
+                    new XElement("bcc", bcc.Distinct(XNode.EqualityComparer)))));
 
             // The whole settings element is written back together with the acting user, host and
             // time. Concurrent edits to the same file can overwrite each other.
@@ -372,13 +372,13 @@ namespace ConMasManager.Models
             XElement template = element.Elements("template").Where(q => q.Attribute("id").Value == model.mailTemp.id).First();
 
             template.Attribute("priority").Value = model.mailTemp.priority;
-            // The name, subject and body must already have an element for this locale, or First
-            // throws. Only that locale's text is replaced; other languages are kept.
-            template.Elements("name").Where(q => q.Attribute("locale").Value == locale).First().Value = model.mailTemp.name;
-            template.Element("form").Elements("subject").Where(q => q.Attribute("locale").Value == locale).First().Value = model.mailTemp.subject;
-            template.Element("form").Elements("body").Where(q => q.Attribute("locale").Value == locale).First().Value = model.mailTemp.body;
+            // The name, subject and body element for this locale is added when missing. Only that
+            // locale's text is replaced; other languages are kept.
+            SetLocaleValue(template, "name", locale, model.mailTemp.name);
+            SetLocaleValue(template.Element("form"), "subject", locale, model.mailTemp.subject);
+            SetLocaleValue(template.Element("form"), "body", locale, model.mailTemp.body);
             // Recipients are replaced wholesale: old address elements are removed and the filtered
-            // model list is written back. The to, cc and bcc elements themselves must exist.
+            // model list is written back. The to element must exist; a missing cc or bcc is added.
             template.Element("send").Element("to").Elements("address").Remove();
             List<XElement> to = new List<XElement>();
             foreach (SendAddress address in model.mailTemp.tos)
@@ -400,8 +400,9 @@ namespace ConMasManager.Models
                 to.Add(new XElement("address", value,
                     new XAttribute("type", address.type)));
             }
-            template.Element("send").Element("to").Add(to.Distinct());
+            template.Element("send").Element("to").Add(to.Distinct(XNode.EqualityComparer));
 
+            if (template.Element("send").Element("cc") == null) template.Element("send").Add(new XElement("cc"));
             template.Element("send").Element("cc").Elements("address").Remove();
             List<XElement> cc = new List<XElement>();
             foreach (SendAddress address in model.mailTemp.ccs)
@@ -423,8 +424,9 @@ namespace ConMasManager.Models
                 cc.Add(new XElement("address", value,
                     new XAttribute("type", address.type)));
             }
-            template.Element("send").Element("cc").Add(cc.Distinct());
+            template.Element("send").Element("cc").Add(cc.Distinct(XNode.EqualityComparer));
 
+            if (template.Element("send").Element("bcc") == null) template.Element("send").Add(new XElement("bcc"));
             template.Element("send").Element("bcc").Elements("address").Remove();
             List<XElement> bcc = new List<XElement>();
             foreach (SendAddress address in model.mailTemp.bccs)
@@ -446,9 +448,19 @@ namespace ConMasManager.Models
                 bcc.Add(new XElement("address", value,
                     new XAttribute("type", address.type)));
             }
-            template.Element("send").Element("bcc").Add(bcc.Distinct());
+            template.Element("send").Element("bcc").Add(bcc.Distinct(XNode.EqualityComparer));
 
             mail.SaveFile(file, element, Common.GetUserID(HttpContext.Current.User.Identity.Name), HttpContext.Current.Request.UserHostName, DateTime.Now);
+        }
+
+        // ロケール別要素の値を設定
+        private void SetLocaleValue(XElement parent, string name, string locale, string value)
+        {
+            XElement target = parent.Elements(name).Where(q => q.Attribute("locale").Value == locale).FirstOrDefault();
+            if (target == null)
+                parent.Add(new XElement(name, value, new XAttribute("locale", locale)));
+            else
+                target.Value = value;
         }
 
         // メール雛形削除
