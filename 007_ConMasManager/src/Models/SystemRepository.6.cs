@@ -25,7 +25,8 @@ namespace ConMasManager.Models
         public DirectUser SelectUserDirect(string userId)
         {
             // コマンドオブジェクト生成
-            DbCommand cmd = DbFactory.CreateCommand();
+            using (DbCommand cmd = DbFactory.CreateCommand())
+            {
             cmd.Connection = cm.GetConnection();
             cmd.Parameters.Clear();
 
@@ -95,6 +96,7 @@ namespace ConMasManager.Models
             }
 
             return ret;
+            }
         }
 
         /// <summary>
