@@ -151,7 +151,7 @@ namespace ConMasManager.Models
                     break;
                 case "update_user_id":
                     ret = ret + "log.update_user_id " + direction;
-                    ret += ",log.update_user_id ";
+                    ret += ",log.log_id ";
                     break;
                 default:
                     ret = ret + "log.log_time " + direction;
