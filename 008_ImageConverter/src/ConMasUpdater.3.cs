@@ -111,19 +111,19 @@ namespace ImageConverter
                 XElement xml = XElement.Load(configAppPath);
 
 
-                // This checks for any location element at all. If the file already has one for
-                // another path, the FollowLogin rule is never added.
-                if (xml.Element("location") == null)
+                // This checks for a location element for FollowLogin.aspx. Location elements for
+                // other paths do not stop the FollowLogin rule from being added.
+                if (!xml.Elements("location").Any(child => (string)child.Attribute("path") == "Rests/FollowLogin.aspx"))
                 {
                     xml.Add(new XElement("location",
                         new XAttribute("allowOverride", "false"),
                         new XAttribute("path", "Rests/FollowLogin.aspx")));
 
-                    xml.Element("location").Add(new XElement("system.web"));
-                    xml.Element("location").Element("system.web").Add(new XElement("authorization"));
+                    xml.Elements("location").Last().Add(new XElement("system.web"));
+                    xml.Elements("location").Last().Element("system.web").Add(new XElement("authorization"));
                     // deny users="?" blocks anonymous users from FollowLogin.aspx.
                     // allowOverride=false stops nested configs from loosening this.
-                    xml.Element("location").Element("system.web").Element("authorization").Add(new XElement("deny", 
+                    xml.Elements("location").Last().Element("system.web").Element("authorization").Add(new XElement("deny", 
                         new XAttribute("users", "?")));
 
                 }
@@ -205,15 +205,15 @@ namespace ImageConverter
                 XElement xml = XElement.Load(configAppPath);
 
 
-                if (xml.Element("location") == null)
+                if (!xml.Elements("location").Any(child => (string)child.Attribute("path") == "Rests/FollowLogin.aspx"))
                 {
                     xml.Add(new XElement("location",
                         new XAttribute("allowOverride", "false"),                        
                         new XAttribute("path", "Rests/FollowLogin.aspx")));
 
-                    xml.Element("location").Add(new XElement("system.web"));
-                    xml.Element("location").Element("system.web").Add(new XElement("authorization"));
-                    xml.Element("location").Element("system.web").Element("authorization").Add(new XElement("deny", 
+                    xml.Elements("location").Last().Add(new XElement("system.web"));
+                    xml.Elements("location").Last().Element("system.web").Add(new XElement("authorization"));
+                    xml.Elements("location").Last().Element("system.web").Element("authorization").Add(new XElement("deny", 
                         new XAttribute("users", "?")));
                 }
 
@@ -289,6 +289,12 @@ namespace ImageConverter
                 else
                 {
                     configAppPath = string.Format(ConfigurationManager.AppSettings["cloudPath"] + @"\ConMas" + WebOrAPI + @"\Web.config", this._userName);
+                }
+
+                // ConMasAPI may not be installed, so a missing API config is skipped.
+                if (WebOrAPI == "API" && !File.Exists(configAppPath))
+                {
+                    return;
                 }
 
                 // XDocument型に読み込み
@@ -515,11 +521,14 @@ namespace ImageConverter
                 }
 
                 // The files are processed one by one with no rollback. If a later file fails, the
-                // earlier ones stay changed. Unlike the other methods, a missing API config throws
-                // here.
+                // earlier ones stay changed. As in the other methods, a missing API config is
+                // skipped.
                 SetCookieSecure(configWebPath);
                 SetCookieSecure(configManagerPath);
-                SetCookieSecure(configApiPath);
+                if (File.Exists(configApiPath))
+                {
+                    SetCookieSecure(configApiPath);
+                }
             }
             catch (Exception ex)
             {
