@@ -754,16 +754,6 @@ namespace ImageConverter
                         WriteLog("scripts9863.xml update");
                     }
 
-                    if (curVersion.CompareTo(new Version("6.0.9863.0")) < 0)
-                    {
-                        //スクリプトの更新
-                        progressName.Text = "Update script...";
-                        WriteLog(progressName.Text);
-                        progressName.Update();
-                        this.ExecuteScript("scripts9863.xml");
-                        WriteLog("scripts9863.xml update");
-                    }
-
                     // The 9948 scripts are gated only by their own database checks. They run for
                     // any version where the check is false, including installs already past every
                     // threshold.
