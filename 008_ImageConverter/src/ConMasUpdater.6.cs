@@ -197,11 +197,10 @@ namespace ImageConverter
                                     sb.Append("  )");
 
                                     // The background PDF is stored as raw bytes in
-                                    // background_image_file. OpenOrCreate with ReadWrite access
-                                    // means a missing file is created empty rather than raising an
-                                    // error, and the stored value is then a zero-length array.
+                                    // background_image_file. A missing file raises an error,
+                                    // which rolls back this form.
                                     byte[] backgroundFile = null;
-                                    using (FileStream fs = new FileStream(string.Format(pdfUrl, defId), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
+                                    using (FileStream fs = new FileStream(string.Format(pdfUrl, defId), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
                                     {
                                         backgroundFile = new byte[fs.Length];
                                         fs.Read(backgroundFile, 0, backgroundFile.Length);
@@ -209,10 +208,10 @@ namespace ImageConverter
                                     }
 
                                     // The spreadsheet is read the same way as the PDF and goes
-                                    // into def_file. A missing file here is also created empty,
-                                    // giving zero bytes.
+                                    // into def_file. A missing file here also raises an error,
+                                    // which rolls back this form.
                                     byte[] defFile = null;
-                                    using (FileStream fs = new FileStream(string.Format(defUrl, defId), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
+                                    using (FileStream fs = new FileStream(string.Format(defUrl, defId), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
                                     {
                                         defFile = new byte[fs.Length];
                                         fs.Read(defFile, 0, defFile.Length);
