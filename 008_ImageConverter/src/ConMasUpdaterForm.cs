@@ -477,13 +477,14 @@ namespace ImageConverter
         using (Process process = Process.Start(processStartInfo))
         {
           // Blocks until the helper program exits. Failures, including a declined elevation
-          // prompt, are only shown in a message box, and the method still returns true.
+          // prompt, are shown in a message box, and the method then returns false.
           process.WaitForExit();
         }
       }
       catch (Exception ex)
       {
         MessageBox.Show(ex.Message);
+        return false;
       }
 
       return true;
