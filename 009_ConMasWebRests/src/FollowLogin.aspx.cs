@@ -743,6 +743,10 @@ namespace ConMasWeb.Rests
                     case "1": //失敗
                         tempUserInfo.UserId = userId;
                         loginContent = OperationLoginContent.LoginFailed;
+                        if (xResult.Element("passwordSetting") != null && xResult.Element("passwordSetting").Element("passwordStrength") != null)
+                        {
+                            loginContent = OperationLoginContent.LoginFailed_Strength;
+                        }
                         break;
                     case "2": //デモ期間切れ
                         tempUserInfo.UserId = userId;
