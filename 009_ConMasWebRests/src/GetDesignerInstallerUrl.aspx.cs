@@ -30,14 +30,14 @@ namespace ConMasWeb.Rests
             catch (NoSessionException ex)
             {
                 Global.logger.Error(Request.UserHostName, ex);
-                // Unlike the other endpoints, the error message here carries the full exception
-                // text, stack trace included.
-                Response.Write(CommonErrorGenerator.GenerateError(5, ex.ToString()).ToString());
+                // The error message here carries only the exception message, without the
+                // stack trace.
+                Response.Write(CommonErrorGenerator.GenerateError(5, ex.Message).ToString());
             }
             catch (Exception ex)
             {
                 Global.logger.Error(Request.UserHostName, ex);
-                Response.Write(CommonErrorGenerator.GenerateError(-1, ex.ToString()).ToString());
+                Response.Write(CommonErrorGenerator.GenerateError(-1, ex.Message).ToString());
             }
         }
     }
