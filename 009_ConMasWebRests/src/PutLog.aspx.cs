@@ -20,6 +20,7 @@ namespace ConMasWeb.Rests
 {
     public class PutLog : ConMasPage
     {
+        private static readonly object LogFileLock = new object();
 
         public PutLog()
         {
@@ -94,6 +95,7 @@ namespace ConMasWeb.Rests
                             Directory.CreateDirectory(LogPath);
                         }
 
+                        lock (LogFileLock)
                         using (FileStream fileStream = new FileStream(Path.Combine(LogPath, LogName), FileMode.Append, FileAccess.Write))
                         {
                             StreamWriter writer = new StreamWriter(fileStream);
