@@ -62,7 +62,7 @@ namespace RalviZo.ExcelLib
 		{
 			get
 			{
-				return _range.Value;
+				return ((object)_range.Value)?.ToString();
 			}
 			set
 			{
@@ -96,6 +96,7 @@ namespace RalviZo.ExcelLib
 			Microsoft.Office.Interop.Excel.Font font = null;
 			Border borderDown = null;
 			Border borderUp = null;
+			Borders borders = null;
 			try
 			{
 				// 背景色を[色]にする
@@ -110,7 +111,7 @@ namespace RalviZo.ExcelLib
 				font.Color = color;
 
 				// 斜線を[なし]にする
-				Borders borders = _range.Borders;
+				borders = _range.Borders;
 				borderDown = borders[XlBordersIndex.xlDiagonalDown];
 				borderDown.LineStyle = XlLineStyle.xlLineStyleNone;
 				borderUp = borders[XlBordersIndex.xlDiagonalUp];
@@ -125,7 +126,7 @@ namespace RalviZo.ExcelLib
 			{
 				// Every sub-object is released even when a step above throws. The order is the
 				// reverse of how they were fetched.
-				ComRelease.FinalReleaseComObjects(borderUp, borderDown, font, interior);
+				ComRelease.FinalReleaseComObjects(borderUp, borderDown, borders, font, interior);
 				LogController.logger.Info("FillColor End.");
 			}
 		}
