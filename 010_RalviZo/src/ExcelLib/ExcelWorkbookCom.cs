@@ -26,6 +26,8 @@ namespace RalviZo.ExcelLib
         public ExcelWorkbookCom(string fileName)
         {
             _application = new Excel.Application();
+            try
+            {
             // With alerts off, prompts the application would raise, such as an overwrite
             // confirmation during SaveAs, take their default answer instead of waiting for a user.
             _application.DisplayAlerts = false;
@@ -37,6 +39,12 @@ namespace RalviZo.ExcelLib
                 /*IgnoreReadOnlyRecommended*/Type.Missing, /*Origin*/Type.Missing, /*Delimiter*/Type.Missing, /*Editable*/Type.Missing, /*Notify*/Type.Missing,
                 /*Converter*/Type.Missing, /*AddToMru*/Type.Missing, /*Local*/Type.Missing, /*CorruptLoad*/ Type.Missing);
             _worksheets = new ExcelWorksheetsCom(_workbook);
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
         }
 
         public override ExcelWorksheetsBase Sheets => _worksheets;
