@@ -97,6 +97,8 @@ namespace RalviZo.ExcelLib
                     shape = shapes.Item(i);
                     // Delete shape
                     shape.Delete();
+                    ComRelease.FinalReleaseComObjects(shape);
+                    shape = null;
                 }
             }
             finally
@@ -119,6 +121,7 @@ namespace RalviZo.ExcelLib
             try
             {
                 Excel.PageSetup pageSetup = _worksheet.PageSetup;
+                Excel.Pages pages = null;
                 // The inner finally releases pageSetup on both early returns as well as on
                 // success.
                 try
@@ -127,11 +130,13 @@ namespace RalviZo.ExcelLib
                     if (string.IsNullOrEmpty(pageSetup.PrintArea))
                         return "PrintAreaRequired";
                     // If the print area spans more than one page
-                    if (_worksheet.PageSetup.Pages.Count > 1)
+                    pages = pageSetup.Pages;
+                    if (pages.Count > 1)
                         return "TooManyPrintAreas";
                 }
                 finally
                 {
+                    ComRelease.FinalReleaseComObjects(pages);
                     System.Runtime.InteropServices.Marshal.FinalReleaseComObject(pageSetup);
                 }
 
@@ -154,6 +159,7 @@ namespace RalviZo.ExcelLib
             Excel.Range firstValidCell = null;
             Excel.Range firstValidCol = null;
             Excel.PageSetup pageSetup = null;
+            Excel.Range printArea = null;
             try
             {
                 LogController.logger.Info("SetPrintArea Start.");
@@ -165,7 +171,8 @@ namespace RalviZo.ExcelLib
                     return null;
 
                 // Acquires the print area range object
-                var range = _worksheet.Range[pageSetup.PrintArea];
+                printArea = _worksheet.Range[pageSetup.PrintArea];
+                var range = printArea;
 
                 // Zero marks that no break was found; the clamps below then replace it with the
                 // print area's last row or column.
@@ -235,7 +242,7 @@ namespace RalviZo.ExcelLib
             finally
             {
                 // pageSetup is released here on every path, including the early null return.
-                ComRelease.FinalReleaseComObjects(firstValidCell, firstValidCol, pageSetup);
+                ComRelease.FinalReleaseComObjects(firstValidCell, firstValidCol, printArea, pageSetup);
             }
         }
 
