@@ -177,10 +177,18 @@ namespace ConMasDesigner.Domain.Entities
                 _dateformat = df.Format;
                 value = value.Substring(_dateformat.Length).Trim();
             }
+            else
+            {
+                _dateformat = string.Empty;
+            }
             var tf = TimeFormats.FirstOrDefault(f => value == f.Format);
             if (tf != null)
             {
                 _timeformat = tf.Format;
+            }
+            else
+            {
+                _timeformat = string.Empty;
             }
         }
 
