@@ -678,7 +678,12 @@ namespace ConMasDesigner.Domain.Helpers
             if (MappingSettings.OutputMode == ScanDataDestination.Table)
             {
                 var tableNumber = MappingSettings.OutputTableNo.FirstOrDefault();
-                var clusterTable = ClusterTables[tableNumber];
+                ClusterTable clusterTable;
+                if (!ClusterTables.TryGetValue(tableNumber, out clusterTable))
+                {
+                    Result = ResultOfChecking.NG;
+                    return;
+                }
                 foreach (var mapping in Mappings)
                 {
                     // A divided mapping without a column number is skipped. Every other mapping
