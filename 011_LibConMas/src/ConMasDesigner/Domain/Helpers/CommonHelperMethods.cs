@@ -794,10 +794,9 @@ namespace ConMasDesigner.Domain.Helpers
                     {
                         continue;
                     }
-                    // A mapping passes the sheet test when its own SheetNo equals the target or
-                    // when the OCR setting's SheetNo does, even if the mapping names another
-                    // sheet.
-                    if (!(e.SheetNo.HasValue && e.SheetNo.Value == clusterIdTuple.SheetNo) && edgeOcrSheetNo != clusterIdTuple.SheetNo)
+                    // A mapping passes the sheet test when its own SheetNo equals the target, or,
+                    // when the mapping names no sheet, when the OCR setting's SheetNo does.
+                    if ((e.SheetNo ?? edgeOcrSheetNo) != clusterIdTuple.SheetNo)
                     {
                         continue;
                     }
