@@ -1108,7 +1108,7 @@ namespace ConMasDesigner.Domain.Helpers
                 yield break;
             }
 
-            var clIds = column.Cells;
+            var clIds = column.Cells ?? Enumerable.Empty<ClusterTable.Cell>();
 
             foreach (var clId in clIds)
             {
