@@ -82,7 +82,7 @@ namespace ConMasDesigner.Domain.Helpers
             // sheets are set to 1, enumerating it again yields nothing; sheet numbers are 1-based,
             // hence n - 1.
             SheetNumbersThatToBeCopyDisable
-                = set.Where(n => _context.Sheets[n - 1].CopyDisable == 0);
+                = set.Where(n => n > 0 && _context.Sheets[n - 1].CopyDisable == 0);
         }
 
         public void ExecuteChangeSheetCopyNotAvailableAtTargetSheet()
