@@ -109,9 +109,13 @@ namespace ConMasDesigner.Domain.Helpers
                     break;
             }
 
-            // Returns without touching the stored checks when no name matched.
+            // Removes the stored number check when no name matched.
             if (validationMethod == null)
             {
+                if (!string.IsNullOrEmpty((string)e.OldValue))
+                {
+                    SetSuppressionSetting("", (string)e.OldValue, "AllowedNumberType", validationMethod, (TextBox)obj);
+                }
                 return;
             }
             SetSuppressionSetting((string)e.NewValue, (string)e.OldValue, "AllowedNumberType", validationMethod, (TextBox)obj);
@@ -184,7 +188,7 @@ namespace ConMasDesigner.Domain.Helpers
 
             // Builds the text as it would read after this keystroke, e.g. Text "12", caret 1 and
             // typed "5" give "152".
-            string input = tbx.Text.Insert(tbx.CaretIndex, args.Text);
+            string input = tbx.Text.Remove(tbx.SelectionStart, tbx.SelectionLength).Insert(tbx.SelectionStart, args.Text);
 
             // Setting Handled during the preview cancels the keystroke and leaves the text
             // unchanged.
@@ -199,9 +203,11 @@ namespace ConMasDesigner.Domain.Helpers
             if ((e as ExecutedRoutedEventArgs).Command == ApplicationCommands.Paste)
             {
                 var pasteText = Clipboard.GetText();
-                // A paste is checked against the clipboard text alone, and marking it handled
-                // stops the paste.
-                e.Handled = HasInvalid(pasteText);
+                var tbx = sender as TextBox;
+                string input = tbx.Text.Remove(tbx.SelectionStart, tbx.SelectionLength).Insert(tbx.SelectionStart, pasteText);
+                // A paste is checked against the text as it would read after pasting, and marking
+                // it handled stops the paste.
+                e.Handled = HasInvalid(input);
             }
 
             //Input of space
@@ -242,16 +248,16 @@ namespace ConMasDesigner.Domain.Helpers
                 return true;
             }
 
-            var val = (int)value;
+            var val = Convert.ToDouble(value);
 
             // With a range of 1 to 10, a value of 0 stores NumCheckMessage11 formatted with 1, and
             // a value of 12 stores NumCheckMessage12 formatted with 10.
-            if (val < (int)Minimum)
+            if (val < Convert.ToDouble(Minimum))
             {
                 Message = string.Format(CommonObjects.LanguageFile.NumCheckMessage11, Minimum);
             }
 
-            if ((int)Maximum < val)
+            if (Convert.ToDouble(Maximum) < val)
             {
                 Message = string.Format(CommonObjects.LanguageFile.NumCheckMessage12, Maximum);
             }
