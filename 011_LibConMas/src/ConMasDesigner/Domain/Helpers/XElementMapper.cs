@@ -311,8 +311,10 @@ namespace ConMasDesigner.Domain.Helpers
                 {
                     // An empty sequence keeps the wrapper but removes its items. A non-empty one
                     // rebuilds the item elements.
-                    if(info.Sequence.Cast<object>().Any())
+                    if(info.Sequence != null && info.Sequence.Cast<object>().Any())
                         ToXElements(info);
+                    else if (info.HasXmlElementAtt)
+                        info.ChildXElements.Remove();
                     else
                         info.TargetElement?.RemoveNodes();
                 },
@@ -604,12 +606,13 @@ namespace ConMasDesigner.Domain.Helpers
         /// <summary>
         /// Clones the first item element for each object, so attributes and content it already held
         /// are copied into every new item. Each object is mapped onto its clone, all clones are
-        /// inserted after the template, and the template is then removed. Children must not be
+        /// inserted after the template, and all old item elements are then removed. Children must not be
         /// empty, which the caller ensures.
         /// </summary>
         private static void ToXElements(System.Collections.IEnumerable ienumable, IEnumerable<XElement> children)
         {
             XElement targetElement = children.First();
+            IEnumerable<XElement> oldElements = children.ToList();
 
             List<XElement> xelements = new List<XElement>();
 
@@ -623,7 +626,7 @@ namespace ConMasDesigner.Domain.Helpers
                 xelements.Add(newElement);
             }
             targetElement.AddAfterSelf(xelements);
-            targetElement.Remove();
+            oldElements.Remove();
 
         }
 
