@@ -719,6 +719,7 @@ namespace LibConMas.ConMasService
             // the loops below.
             iniXml.Put(section, "ItemsCount", Items.Count);
             iniXml.Put(section, "DevicesCount", Devices.Count);
+            iniXml.Put(section, "Interval", Interval);
             for (int i = 0; i < Items.Count; i++)
             {
                 Items[i].Save(iniXml, "Item" + i.ToString());
