@@ -638,6 +638,11 @@ namespace LibConMas.ImageDb
                         {
                             ActionAutoInputFilePath = par.Value;
                         }
+                        //起動時削除
+                        else if (par.Key == ItemDeleteFile)
+                        {
+                            DeleteFile = int.Parse(par.Value);
+                        }
                         //ファイルを編集可能にする
                         else if (par.Key == ItemEditable)
                         {
@@ -1486,8 +1491,8 @@ namespace LibConMas.ImageDb
                 ActionFontVerticalAlignValue = "";
                 ActionButtonFontVerticalAlignValue = "";
                 ReturnValueSetting = 0;
-                // Same first pass as in the constructor. In addition, this pass reads DeleteFile,
-                // and EnableAutoFontSize is handled in the second pass instead.
+                // Same first pass as in the constructor, except that EnableAutoFontSize is handled
+                // in the second pass instead.
                 foreach (var par in ParseParameterText(value))
                 {
                     try
