@@ -19,7 +19,7 @@ namespace LibConMas.ImageDb
         /// Backing list for Parts, created with the object; the Parts setter replaces it wholesale,
         /// so code still holding the old list no longer sees later changes.
         /// </summary>
-        private List<AutoNumberingParts> parts = new List<AutoNumberingParts>();
+        private List<AutoNumberingParts> parts;
 
         /// <summary>
         /// コンストラクタ
