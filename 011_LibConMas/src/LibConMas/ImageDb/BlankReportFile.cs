@@ -319,9 +319,13 @@ namespace LibConMas.ImageDb
 
         public void Save(string fileName)
         {
-            // Creates the target folder first, so fileName needs a directory part. An existing
+            // Creates the target folder first when fileName has a directory part. An existing
             // file is overwritten because append is false.
-            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+            string directory = Path.GetDirectoryName(fileName);
+            if (!string.IsNullOrEmpty(directory))
+            {
+                Directory.CreateDirectory(directory);
+            }
             SaveToWriter(new StreamWriter(fileName, false, Encoding.UTF8));
         }
     }
