@@ -345,7 +345,7 @@ namespace LibConMas.ImageDb {
           } else if (value.Key == ItemTruncateZeroMode) {
             TruncateZeroMode = int.Parse(value.Value);
           } else if (value.Key == ItemCalculate) {
-            Calculate = "=";
+            Calculate = "=" + value.Value;
           } else if (value.Key == ItemAlign) {
             CalculateAlignValue = value.Value;
           } else if (value.Key == ItemVerticalAlignment) {
