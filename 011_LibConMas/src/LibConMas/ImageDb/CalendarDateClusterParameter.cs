@@ -379,7 +379,7 @@ namespace LibConMas.ImageDb
             // is 1, then add the time pattern when UseTime is 1. Example: yyyy/MM/dd with Day 1,
             // UseTime 1 and HH:mm gives yyyy/MM/dd(ccc) HH:mm, which the parser splits back into
             // the same values.
-            string dateFormat = this.CalendarDateFormatValue.Trim(' ');
+            string dateFormat = (this.CalendarDateFormatValue ?? "").Trim(' ');
             if (this.CalendarDateDayValue == 1)
             {
                dateFormat += "(ccc)";
