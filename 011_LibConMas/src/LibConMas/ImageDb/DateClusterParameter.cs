@@ -509,7 +509,7 @@ namespace LibConMas.ImageDb
                 // marker and time format are added. Example: yyyy/MM/dd with DateDayValue 1,
                 // DateDayTimeValue 1 and HH:mm gives yyyy/MM/dd(ccc) HH:mm, which the parsing
                 // branches split back into the same values.
-                string _drawformat = DateFormatValue.Trim(' ');
+                string _drawformat = (DateFormatValue ?? "").Trim(' ');
 
                 // Only the value 1 adds the marker; any other number is still written under Day
                 // but adds nothing to the format.
