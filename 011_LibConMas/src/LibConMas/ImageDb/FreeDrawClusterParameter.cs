@@ -744,6 +744,10 @@ public class FreeDrawClusterParameter : TextClusterParameter
 				// 800. For example, 640 sets ImageSize1. Any other number, such as 1000, sets
 				// ImageSize3 and keeps 1000 as ImageCustomSize.
 				this.ImageCustomSize = int.Parse(imageSize);
+				this.ImageSize0 = false;
+				this.ImageSize1 = false;
+				this.ImageSize2 = false;
+				this.ImageSize3 = false;
 				if (this.ImageCustomSize == 1280)
 				{
 					this.ImageSize0 = true;
@@ -774,6 +778,10 @@ public class FreeDrawClusterParameter : TextClusterParameter
 				// Same mapping for the whole image. For example, WholeImageSize 320 sets
 				// ImageSizeWhole2 and puts ImageCustomSizeWhole back to 800.
 				this.ImageCustomSizeWhole = int.Parse(imageSizeWhole);
+				this.ImageSizeWhole0 = false;
+				this.ImageSizeWhole1 = false;
+				this.ImageSizeWhole2 = false;
+				this.ImageSizeWhole3 = false;
 				if (this.ImageCustomSizeWhole == 1280)
 				{
 					this.ImageSizeWhole0 = true;
