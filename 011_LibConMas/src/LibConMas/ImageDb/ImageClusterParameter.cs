@@ -237,8 +237,8 @@ namespace LibConMas.ImageDb
             {
                 // Parses exactly like the constructor's non-empty branch but starts from the
                 // current state. Pairs that are missing, unparsable or out of range leave their
-                // properties as they were, and this code only ever sets ImageSize0–ImageSize3 to
-                // true.
+                // properties as they were, and a parsed ImageSize clears ImageSize0–ImageSize3
+                // before setting the matching one.
                 foreach (var item in this.ParseParameterText(value))
                 {
                     try
@@ -312,6 +312,10 @@ namespace LibConMas.ImageDb
                             if (this.ImageSizeMode2)
                             {
                                 this.ImageCustomSize = int.Parse(item.Value);
+                                this.ImageSize0 = false;
+                                this.ImageSize1 = false;
+                                this.ImageSize2 = false;
+                                this.ImageSize3 = false;
                                 if (this.ImageCustomSize == 1280)
                                 {
                                     this.ImageSize0 = true;
