@@ -183,8 +183,8 @@ namespace LibConMas.ImageDb {
         }
 
         /// <summary>
-        /// A failing COMMIT is logged rather than thrown, and the flag is cleared anyway, so the
-        /// caller goes on as if the commit had succeeded. Without an open transaction this does
+        /// A failing COMMIT is logged and thrown again, and the flag stays set so that a later
+        /// Rollback can end the transaction. Without an open transaction this does
         /// nothing and earlier statements have already autocommitted.
         /// </summary>
         private void Commit() {
@@ -196,6 +196,7 @@ namespace LibConMas.ImageDb {
                 }
                 catch(Exception e) {
                     Log.Exception(ImageDb.Section, e);
+                    throw e;
                 }
                 this.transaction = false;
             }
@@ -803,7 +804,7 @@ namespace LibConMas.ImageDb {
                     limit
                         1 
                     ", rId);
-                var reader = ExecuteReader(sql.ToString());
+                using(var reader = ExecuteReader(sql.ToString()))
                 if (reader.Read()) {
                     int field = 0;
                     var brId = reader.GetInt32(field++);
@@ -852,7 +853,7 @@ namespace LibConMas.ImageDb {
                     limit
                         1 
                     ", rId);
-                var reader = ExecuteReader(sql.ToString());
+                using(var reader = ExecuteReader(sql.ToString()))
                 if (reader.Read()) {
                     ret = reader.GetString(0);
                 }
@@ -898,7 +899,7 @@ namespace LibConMas.ImageDb {
                     order by
                         I_ReportIndex asc
                     ", brId);
-                var reader = ExecuteReader(sql.ToString());
+                using(var reader = ExecuteReader(sql.ToString()))
                 while (reader.Read()) {
                     int field = 0;
                     int rId = reader.GetInt32(field++);
@@ -1591,7 +1592,7 @@ namespace LibConMas.ImageDb {
                     where
                         MST_LABELID = {0}
                     ", labelId);
-                var reader = ExecuteReader(sql);
+                using(var reader = ExecuteReader(sql))
                 if (reader.Read()) {
                     int field = 0;
                     if (reader.GetString(field) == null || reader.GetString(field) == "") {
@@ -1627,7 +1628,7 @@ namespace LibConMas.ImageDb {
                     where
                         DEF_TOP_ID = {0}
                     ", topId);
-                var reader = ExecuteReader(sql);
+                using(var reader = ExecuteReader(sql))
                 if (reader.Read()) {
                     return true;
                 }
@@ -2449,6 +2450,7 @@ namespace LibConMas.ImageDb {
             if (image == null)
                 throw new Exception("画像がありません");
 
+            try {
             switch (command) {
             // Add inserts with a database-assigned id, because keepBrId is false, so the BrId in
             // the file has no effect.
@@ -2467,10 +2469,12 @@ namespace LibConMas.ImageDb {
                     break;
             }
 
-            // Reached only when no exception was thrown. An exception from the save leaves the
-            // image undisposed.
-            if (image != null)
-                image.Dispose();
+            }
+            finally {
+                // The image is disposed whether or not the save throws.
+                if (image != null)
+                    image.Dispose();
+            }
         }
 
         private void LoadReport(XmlNode node) {
@@ -3064,7 +3068,7 @@ namespace LibConMas.ImageDb {
                     limit
                         1
                     ", LockerBlankReportId, brId);
-                var reader = ExecuteReader(sql);
+                using(var reader = ExecuteReader(sql))
                 {
                     if (reader.Read()) {
                         lockInfo.Id = brId;
@@ -3105,7 +3109,7 @@ namespace LibConMas.ImageDb {
                     limit
                         1
                     ", LockerBlankReportId, brId, SqliteEscape.EscapeString(Environment.MachineName));
-                var reader = ExecuteReader(sql);
+                using(var reader = ExecuteReader(sql))
                 {
                     if (reader.Read()) {
                         lockInfo.Id = brId;
@@ -3140,7 +3144,7 @@ namespace LibConMas.ImageDb {
                     from
                         Locker
                     where
-                        I_LockerTargetId = {0} or I_LockerTargetId = -1
+                        I_LockerTarget = {0}
                     limit
                         1
                     ", LockerBlankReportId);
@@ -3212,7 +3216,7 @@ namespace LibConMas.ImageDb {
                     limit
                         1
                     ", LockerBlankReportId, brId);
-                var reader = ExecuteReader(sql);
+                using(var reader = ExecuteReader(sql))
                 {
                     // Rollback here ends any transaction the caller had open on this connection,
                     // even though this method has not started one.
