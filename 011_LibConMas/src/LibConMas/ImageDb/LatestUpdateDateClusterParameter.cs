@@ -223,7 +223,7 @@ namespace LibConMas.ImageDb
             {
                 // Trim(' ') removes only spaces from both ends, undoing the space added on parse.
                 // For example, "yyyy/MM/dd " with Day 1 is written as "yyyy/MM/dd(ccc)".
-                string dateFormat = this.LatestUpdateDateFormatValue.Trim(' ');
+                string dateFormat = (this.LatestUpdateDateFormatValue ?? "").Trim(' ');
                 if (this.LatestUpdateDateDayValue == 1)
                 {
                     // 面倒な整形は帳票側でやる。ここでは(ccc)だけつける。
