@@ -218,6 +218,7 @@ namespace LibConMas.ImageDb
                     ItemMinimum, min,
                     ItemMinCluster, minC,
                     ItemDecimal, this.MCNCalculateDecimal,
+                    ItemTruncateZeroMode, this.TruncateZeroMode,
                     ItemValidation, validationValue,
                     ItemGroup, this.MCNCalculateGroupValue,
                     ItemTotalLabels, this.MCNCalculateTotalLabelsValue,
