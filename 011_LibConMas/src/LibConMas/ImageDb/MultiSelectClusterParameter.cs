@@ -639,7 +639,7 @@ namespace LibConMas.ImageDb
                             {
                                 // The message names the duplicated value in square brackets on a
                                 // new line after the general duplicate text.
-                                System.Windows.Forms.MessageBox.Show(String.Format(La.ClusterMessage7 + "\n" + "[" + item + "]"), La.ClusterMessageTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                                System.Windows.Forms.MessageBox.Show(String.Format(La.ClusterMessage7 + "\n" + "[{0}]", item), La.ClusterMessageTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                                 return "false";
                             }
                         }
@@ -682,7 +682,7 @@ namespace LibConMas.ImageDb
                             cou = cou + 1;
                             if (1 < cou)
                             {
-                                System.Windows.Forms.MessageBox.Show(String.Format(La.ClusterMessage9 + "\n" + "[" + label + "]"), La.ClusterMessageTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                                System.Windows.Forms.MessageBox.Show(String.Format(La.ClusterMessage9 + "\n" + "[{0}]", label), La.ClusterMessageTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                                 return "false";
                             }
                         }
@@ -906,13 +906,15 @@ namespace LibConMas.ImageDb
                 }
             }
             // Assigning applies the text over the current state rather than resetting it. Items is
-            // cleared, but Labels and Selected are only appended to. Every scalar property whose
+            // cleared, and so are Labels and Selected. Every scalar property whose
             // key is missing keeps its current value, apart from vertical alignment and the three
             // keys cleared after the loop. Unlike the constructor, this path decodes Items, Labels
             // and Selected.
             set
             {
                 this.Items.Clear();
+                this.Labels.Clear();
+                this.Selected.Clear();
                 // The keypad and numpad flags start at "0" on every assignment, so text without
                 // these keys resolves to TxtKeyboardType1 even if another type was set before.
                 string CanUseCustomKeypad = "0";
@@ -973,8 +975,7 @@ namespace LibConMas.ImageDb
                         }
                         else if (kv.Key == MultiSelectClusterParameter.ItemLabels)
                         {
-                            // Labels use the same decoding and append to whatever the list already
-                            // holds, since it is not cleared at the start of the setter.
+                            // Labels use the same decoding.
                             StringBuilder builder = new StringBuilder();
                             string data = kv.Value;
                             for (int i = 0; i < data.Length; i++)
@@ -1007,8 +1008,7 @@ namespace LibConMas.ImageDb
                         }
                         else if (kv.Key == MultiSelectClusterParameter.ItemSelected)
                         {
-                            // Selected entries are decoded the same way and are also appended to
-                            // the existing list.
+                            // Selected entries are decoded the same way.
                             StringBuilder builder = new StringBuilder();
                             string data = kv.Value;
                             for (int i = 0; i < data.Length; i++)
