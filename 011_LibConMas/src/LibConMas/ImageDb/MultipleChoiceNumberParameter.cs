@@ -433,7 +433,7 @@ namespace LibConMas.ImageDb
                             cntLabel++;
                             if (1 < cntLabel)
                             {
-                                MessageBox.Show(string.Format(La.ClusterMessage9 + "\n" + "[" + item + "]"), La.ClusterMessageTitle,
+                                MessageBox.Show(string.Format(La.ClusterMessage9 + "\n" + "[{0}]", item), La.ClusterMessageTitle,
                                                 MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                 return "false";
                             }
@@ -531,10 +531,10 @@ namespace LibConMas.ImageDb
                     }
                     else
                     {
-                        double tmp;
-                        // An opacity must parse as a number and then as an int from 0 to 100
+                        int tmp;
+                        // An opacity must parse as a whole number from 0 to 100
                         // inclusive. "50" passes, while "101" fails with La.ClusterMessage41.
-                        if (!double.TryParse(itemBrushOpacitys, NumberStyles.Any, null, out tmp))
+                        if (!int.TryParse(itemBrushOpacitys, NumberStyles.Integer, null, out tmp))
                         {
                             MessageBox.Show(string.Format(La.ClusterMessage40), La.ClusterMessageTitle,
                                             MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -637,8 +637,8 @@ namespace LibConMas.ImageDb
                     }
                     else
                     {
-                        double tmp;
-                        if (!double.TryParse(itemLineWidths, NumberStyles.Any, null, out tmp))
+                        int tmp;
+                        if (!int.TryParse(itemLineWidths, NumberStyles.Integer, null, out tmp))
                         {
                             MessageBox.Show(string.Format(La.ClusterMessage23), La.ClusterMessageTitle,
                                             MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -693,8 +693,8 @@ namespace LibConMas.ImageDb
                 }
 
                 // Per-choice cross checks run only after every list has passed its own checks. The
-                // loop runs over Markers, so BrushColors, LineWidths and LineColors have to hold
-                // at least as many entries as Markers.
+                // loop runs over Markers, and a missing BrushColors, LineWidths or LineColors
+                // entry counts as blank.
                 int cnt4 = this.Markers.Count;
                 for (int i = 0; i < cnt4; i++) {
                     string itemMarkers = " ";
@@ -705,9 +705,9 @@ namespace LibConMas.ImageDb
                     // above. The marker is therefore compared in its display form, and widths are
                     // compared as entered.
                     if (Markers[i] != null) itemMarkers = Markers[i].ToString();
-                    if (BrushColors[i] != null) itemBrushColors = BrushColors[i].ToString();
-                    if (LineWidths[i] != null) itemLineWidths = LineWidths[i].ToString();
-                    if (LineColors[i] != null) itemLineColors = LineColors[i].ToString();
+                    if (i < BrushColors.Count && BrushColors[i] != null) itemBrushColors = BrushColors[i].ToString();
+                    if (i < LineWidths.Count && LineWidths[i] != null) itemLineWidths = LineWidths[i].ToString();
+                    if (i < LineColors.Count && LineColors[i] != null) itemLineColors = LineColors[i].ToString();
 
                     if (itemMarkers == "" || itemMarkers == " " || itemMarkers == "　" || itemMarkers == null) itemMarkers = " ";
                     if (itemBrushColors == "" || itemBrushColors == " " || itemBrushColors == "　" || itemBrushColors == null) itemBrushColors = " ";
@@ -809,9 +809,16 @@ namespace LibConMas.ImageDb
             // the order ParseParameterText yields them, and keys that match no branch are ignored.
             set
             {
-                // Items is emptied first and the vertical alignment reset, so a text without those
-                // keys leaves no items and no alignment.
+                // The lists are emptied first and the vertical alignment reset, so a text without
+                // those keys leaves no entries and no alignment.
                 this.Items.Clear();
+                this.Labels.Clear();
+                this.Colors.Clear();
+                this.Markers.Clear();
+                this.BrushColors.Clear();
+                this.BrushOpacitys.Clear();
+                this.LineWidths.Clear();
+                this.LineColors.Clear();
                 MultipleChoiceNumberVerticalAlignValue = "";
                 foreach (var para in ParseParameterText(value))
                 {
