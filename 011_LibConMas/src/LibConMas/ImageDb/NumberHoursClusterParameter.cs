@@ -835,34 +835,39 @@ namespace LibConMas.ImageDb
 				NHSizeAMString = tmp.ToString();
 				tmp = this.NHMessageAllowMaxValue;
 				string NHMessageAMString = tmp.ToString();
+				string NHBackAMinString = this.NHBackAllowMinValue;
+				string NHFontAMinString = this.NHFontAllowMinValue;
+				string NHWeightAMinString = this.NHWeightAllowMinValue;
+				string NHColorAMinString = this.NHColorAllowMinValue;
+				string NHBackAMString = this.NHBackAllowMaxValue;
+				string NHFontAMString = this.NHFontAllowMaxValue;
+				string NHWeightAMString = this.NHWeightAllowMaxValue;
+				string NHColorAMString = this.NHColorAllowMaxValue;
 				// With the lower bound off, its value, cluster and display settings are written
-				// empty. The first four are locals, but NHBackAllowMinValue, NHFontAllowMinValue,
-				// NHWeightAllowMinValue and NHColorAllowMinValue are the properties themselves, so
-				// reading ParameterText clears them on the object and they stay empty if the bound
-				// is switched on afterwards.
+				// empty. All of these are local copies, so the properties on the object keep
+				// their values if the bound is switched on afterwards.
 				if (NHUseAllowMinValue == 0)
 				{
 					NHAMinlowValue = "";
 					AMinclusterValueV = "";
 					NHSizeAMinString = "";
 					NHMessageAMinString = "";
-					NHBackAllowMinValue = "";
-					NHFontAllowMinValue = "";
-					NHWeightAllowMinValue = "";
-					NHColorAllowMinValue = "";
+					NHBackAMinString = "";
+					NHFontAMinString = "";
+					NHWeightAMinString = "";
+					NHColorAMinString = "";
 				}
-				// Same for the upper bound, again clearing its four display properties on the
-				// object itself.
+				// Same for the upper bound, again using local copies only.
 				if (NHUseAllowMaxValue == 0)
 				{
 					NHAMaxlowValue = "";
 					AMaxclusterValueV = "";
 					NHSizeAMString = "";
 					NHMessageAMString = "";
-					NHBackAllowMaxValue = "";
-					NHFontAllowMaxValue = "";
-					NHWeightAllowMaxValue = "";
-					NHColorAllowMaxValue = "";
+					NHBackAMString = "";
+					NHFontAMString = "";
+					NHWeightAMString = "";
+					NHColorAMString = "";
 				}
 
 				// 990-007 20230222 色指定をなしにした場合、入力可能値を使用しているパラメータにString.Emptyではなく、
@@ -894,6 +899,7 @@ namespace LibConMas.ImageDb
 						ItemMaximum, MaximumValue,
 						ItemMaxCluster, MaxClusterValue,
 						ItemDecimal, this.NumberHoursDecimalValue,
+						ItemTruncateZeroMode, this.TruncateZeroMode,
 						ItemSuffix, this.NumberHoursSuffixValue,
 						ItemAlign, this.NumberHoursAlignValue,
 						ItemVerticalAlignment, verticalAlign,
@@ -911,20 +917,20 @@ namespace LibConMas.ImageDb
 						ItemAllowMinCanUse, this.NHUseAllowMinValue,
 						ItemAllowMinValue, NHAMinlowValue,
 						ItemAllowMinCluster, AMinclusterValueV,
-						ItemAllowMinBackgroundColor, this.NHBackAllowMinValue,
-						ItemAllowMinFontName, this.NHFontAllowMinValue,
+						ItemAllowMinBackgroundColor, NHBackAMinString,
+						ItemAllowMinFontName, NHFontAMinString,
 						ItemAllowMinFontSize, NHSizeAMinString,
-						ItemAllowMinFontWeight, this.NHWeightAllowMinValue,
-						ItemAllowMinFontColor, this.NHColorAllowMinValue,
+						ItemAllowMinFontWeight, NHWeightAMinString,
+						ItemAllowMinFontColor, NHColorAMinString,
 						ItemAllowMinInvalidMessage, NHMessageAMinString,
 						ItemAllowMaxCanUse, this.NHUseAllowMaxValue,
 						ItemAllowMaxValue, NHAMaxlowValue,
 						ItemAllowMaxCluster, AMaxclusterValueV,
-						ItemAllowMaxBackgroundColor, this.NHBackAllowMaxValue,
-						ItemAllowMaxFontName, this.NHFontAllowMaxValue,
+						ItemAllowMaxBackgroundColor, NHBackAMString,
+						ItemAllowMaxFontName, NHFontAMString,
 						ItemAllowMaxFontSize, NHSizeAMString,
-						ItemAllowMaxFontWeight, this.NHWeightAllowMaxValue,
-						ItemAllowMaxFontColor, this.NHColorAllowMaxValue,
+						ItemAllowMaxFontWeight, NHWeightAMString,
+						ItemAllowMaxFontColor, NHColorAMString,
 						ItemAllowMaxInvalidMessage, NHMessageAMString
 						// 990-007 20230222 Grand Dnagerクラスター以下修正対応 ----------<
 					);
@@ -947,6 +953,7 @@ namespace LibConMas.ImageDb
 						ItemMaximum, MaximumValue,
 						ItemMaxCluster, MaxClusterValue,
 						ItemTimeformat, this.NumberHoursTimeFormatValue,
+						ItemTruncateZeroMode, this.TruncateZeroMode,
 						ItemAlign, this.NumberHoursAlignValue,
 						ItemVerticalAlignment, verticalAlign,
 						// Grand Dnager以降対応 ---------->
@@ -964,20 +971,20 @@ namespace LibConMas.ImageDb
 						ItemAllowMinCanUse, this.NHUseAllowMinValue,
 						ItemAllowMinValue, NHAMinlowValue,
 						ItemAllowMinCluster, AMinclusterValueV,
-						ItemAllowMinBackgroundColor, this.NHBackAllowMinValue,
-						ItemAllowMinFontName, this.NHFontAllowMinValue,
+						ItemAllowMinBackgroundColor, NHBackAMinString,
+						ItemAllowMinFontName, NHFontAMinString,
 						ItemAllowMinFontSize, NHSizeAMinString,
-						ItemAllowMinFontWeight, this.NHWeightAllowMinValue,
-						ItemAllowMinFontColor, this.NHColorAllowMinValue,
+						ItemAllowMinFontWeight, NHWeightAMinString,
+						ItemAllowMinFontColor, NHColorAMinString,
 						ItemAllowMinInvalidMessage, NHMessageAMinString,
 						ItemAllowMaxCanUse, this.NHUseAllowMaxValue,
 						ItemAllowMaxValue, NHAMaxlowValue,
 						ItemAllowMaxCluster, AMaxclusterValueV,
-						ItemAllowMaxBackgroundColor, this.NHBackAllowMaxValue,
-						ItemAllowMaxFontName, this.NHFontAllowMaxValue,
+						ItemAllowMaxBackgroundColor, NHBackAMString,
+						ItemAllowMaxFontName, NHFontAMString,
 						ItemAllowMaxFontSize, NHSizeAMString,
-						ItemAllowMaxFontWeight, this.NHWeightAllowMaxValue,
-						ItemAllowMaxFontColor, this.NHColorAllowMaxValue,
+						ItemAllowMaxFontWeight, NHWeightAMString,
+						ItemAllowMaxFontColor, NHColorAMString,
 						ItemAllowMaxInvalidMessage, NHMessageAMString
 						// 990-007 20230222 Grand Dnagerクラスター以下修正対応 ----------<
 					);
