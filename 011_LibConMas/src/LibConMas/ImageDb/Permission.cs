@@ -42,12 +42,12 @@ namespace LibConMas.ImageDb
         // 所有者の書き込み
         public static readonly int OwnerWrite = 200;
         // グループの読み込み
-        public static readonly int GroupRead = 400;
+        public static readonly int GroupRead = 40;
         // グループの書き込み
-        public static readonly int GroupWrite = 200;
+        public static readonly int GroupWrite = 20;
         // ゲスト（他の全員）の読み込み
-        public static readonly int GuestRead = 400;
+        public static readonly int GuestRead = 4;
         // ゲスト（他の全員）の書き込み
-        public static readonly int GuestWrite = 200;
+        public static readonly int GuestWrite = 2;
     }
 }
