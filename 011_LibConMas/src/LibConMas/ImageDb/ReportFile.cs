@@ -90,8 +90,10 @@ namespace LibConMas.ImageDb
         /// </summary>
         public void Save(string fileName)
         {
-            StreamWriter writer = new StreamWriter(fileName, false, Encoding.UTF8);
-            this.SaveToWriter(writer);
+            using (StreamWriter writer = new StreamWriter(fileName, false, Encoding.UTF8))
+            {
+                this.SaveToWriter(writer);
+            }
         }
 
         /// <summary>
@@ -212,7 +214,8 @@ namespace LibConMas.ImageDb
 
             // SaveToWriter nests the image text in a Value child, and InnerText of Image
             // concatenates its descendants' text, so this yields that Value text.
-            image = ConMasImage.FromBase64(GetData<string>(xml, "/ReportFile/Image", true));
+            string imageData = GetData<string>(xml, "/ReportFile/Image", false, null);
+            image = imageData == null ? null : ConMasImage.FromBase64(imageData);
 
             foreach (XmlNode n in xml.SelectNodes("/ReportFile/Clusters/Cluster"))
             {
