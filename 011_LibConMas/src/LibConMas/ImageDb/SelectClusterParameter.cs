@@ -1396,6 +1396,9 @@ namespace LibConMas.ImageDb
             {
                 //コマンドテキストの解析
                 Items.Clear();
+                Labels.Clear();
+                Selected.Clear();
+                PinColors.Clear();
                 // The flags restart at "0" on every assignment, so KeyboardTypeSelectValue is
                 // always recomputed from this text alone and never keeps an earlier choice.
                 string CanUseCustomKeypad = "0";
