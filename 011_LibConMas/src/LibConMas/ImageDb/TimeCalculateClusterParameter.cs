@@ -622,14 +622,21 @@ namespace LibConMas.ImageDb
                 }
 
                 // Normalizes both literal limits through double and stores the result back. With a
-                // dot as decimal separator, 999.0 becomes 999 and 010 becomes 10. This runs even
-                // when a cluster reference is selected, so non-numeric text in either property
+                // dot as decimal separator, 999.0 becomes 999 and 010 becomes 10. This is skipped
+                // for a limit given by cluster reference, and non-numeric text in a literal limit
                 // makes the getter throw FormatException. Parsing and formatting follow the
                 // current culture.
-                double value1 = double.Parse(TimeCalculateMaximumValue);
-                TimeCalculateMaximumValue = value1.ToString();
-                value1 = double.Parse(TimeCalculateMinimumValue);
-                TimeCalculateMinimumValue = value1.ToString();
+                double value1;
+                if (CheckMaxCluster != 1)
+                {
+                    value1 = double.Parse(TimeCalculateMaximumValue);
+                    TimeCalculateMaximumValue = value1.ToString();
+                }
+                if (CheckMinCluster != 1)
+                {
+                    value1 = double.Parse(TimeCalculateMinimumValue);
+                    TimeCalculateMinimumValue = value1.ToString();
+                }
 
                 // These locals hold what is written: exactly one of the literal value and the
                 // cluster reference survives, and the other becomes empty. For example,
@@ -1056,8 +1063,11 @@ namespace LibConMas.ImageDb
                         else if (item.Key == ItemCalculate)
                         {
                             var arr = item.Value.Split('-');
-                            TimeCalculateStartValue = arr[0];
-                            TimeCalculateEndValue = arr[1];
+                            if (arr.Count() >= 2)
+                            {
+                                TimeCalculateStartValue = arr[0];
+                                TimeCalculateEndValue = arr[1];
+                            }
                         }
                         else if (item.Key == ItemMaximum)
                         {
