@@ -491,6 +491,7 @@ namespace LibConMas.Imaging
         /// <returns>演算済みイメージ</returns>
         public ConMasImage Operate(BinaryOperator ope, ConMasImage imageA, ConMasImage imageB)
         {
+            CheckImages(imageA, imageB);
             // imageB is read with the output's stride and row count, so it is expected to have the
             // same layout as imageA.
             var output = new IplImage(imageA.Width, imageA.Height, imageA.IplImage.Depth, imageA.IplImage.NChannels);
