@@ -24,8 +24,8 @@ namespace LibConMas.Imaging
         public Box(float x0, float y0, float x1, float y1,
             float x2, float y2, float x3, float y3)
         {
-            // Only entries 0 to 3 are written here, in the order the arguments are given. Entry 4
-            // keeps whatever the new array holds.
+            // Entries 0 to 3 are written here, in the order the arguments are given. Entry 4
+            // repeats entry 0 to close the quadrilateral.
             Points = new Xy[5];
             Points[0].X = x0;
             Points[0].Y = y0;
@@ -35,6 +35,8 @@ namespace LibConMas.Imaging
             Points[2].Y = y2;
             Points[3].X = x3;
             Points[3].Y = y3;
+            Points[4].X = x0;
+            Points[4].Y = y0;
         }
 
         /// <summary>
