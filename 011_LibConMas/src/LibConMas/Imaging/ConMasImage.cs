@@ -98,7 +98,11 @@ namespace LibConMas.Imaging
                 System.IO.File.Delete(tempFileName);
             }
             // Creates any missing parent folders before writing.
-            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(tempFileName));
+            string tempDir = System.IO.Path.GetDirectoryName(tempFileName);
+            if (!string.IsNullOrEmpty(tempDir))
+            {
+                System.IO.Directory.CreateDirectory(tempDir);
+            }
             if (pngParam != null)
             {
                 this.IplImage.SaveImage(tempFileName, pngParam);
