@@ -71,8 +71,6 @@ namespace LibConMas.Imaging
 
         public ConMasImage Operate(ConMasImage image)
         {
-            IplImage res = new IplImage(image.IplImage.Width, image.IplImage.Height, image.IplImage.Depth, image.IplImage.NChannels);
-
             CvPoint2D32f[] srcWarp = new CvPoint2D32f[4];
             CvPoint2D32f[] dstWarp = new CvPoint2D32f[4];
             var tmpPoints = new Point[4];
@@ -81,7 +79,7 @@ namespace LibConMas.Imaging
             // the stored Points.
             tmpPoints = points;
 
-            if (ChackIntersecion(tmpPoints[0],tmpPoints[2],tmpPoints[1],tmpPoints[3]) == 0)
+            if (ChackIntersecion(tmpPoints[0],tmpPoints[3],tmpPoints[1],tmpPoints[2]) == 0)
             {
                 Swap(ref tmpPoints[2], ref tmpPoints[3]);
             }
@@ -128,9 +126,12 @@ namespace LibConMas.Imaging
 
 
 
-            var matrix = Cv.GetPerspectiveTransform(srcWarp, dstWarp);
+            IplImage res = new IplImage(image.IplImage.Width, image.IplImage.Height, image.IplImage.Depth, image.IplImage.NChannels);
 
-            Cv.WarpPerspective(image.IplImage, res, matrix);
+            using (var matrix = Cv.GetPerspectiveTransform(srcWarp, dstWarp))
+            {
+                Cv.WarpPerspective(image.IplImage, res, matrix);
+            }
 
             return ConMasImage.FromIplImage(res);
         }
