@@ -177,6 +177,7 @@ namespace LibConMas.Imaging
                     result.Width = 1f;
                     result.Height = 1f;
                 }
+                orgImage.Dispose();
                 // The rotated copy is disposed here, but the input image belongs to the caller and
                 // is not disposed.
                 if (rotated != null)
