@@ -38,8 +38,17 @@ namespace LibConMas.Imaging
         {                      
             // GDI+ keeps reading the stream while the bitmap is in use, so the stream is kept in a
             // field rather than closed here.
-            imageStream = new FileStream(fileName, FileMode.Open);
-            OpenStream(imageStream);
+            imageStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+            try
+            {
+                OpenStream(imageStream);
+            }
+            catch
+            {
+                imageStream.Close();
+                throw;
+            }
+            this.fileName = fileName;
         }
 
 
