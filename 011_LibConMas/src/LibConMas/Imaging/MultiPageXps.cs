@@ -24,6 +24,7 @@ namespace LibConMas.Imaging
         }
         public void Open(string fileName)
         {
+            this.fileName = fileName;
             document = new System.Windows.Xps.Packaging.XpsDocument(fileName, System.IO.FileAccess.Read);
             sequence = document.GetFixedDocumentSequence();
         }
