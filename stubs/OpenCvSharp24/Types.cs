@@ -77,6 +77,7 @@ namespace OpenCvSharp
     {
         public double Val0, Val1, Val2, Val3;
         public CvScalar(double v0, double v1, double v2, double v3) { Val0 = v0; Val1 = v1; Val2 = v2; Val3 = v3; }
+        public CvScalar(double v0, double v1, double v2) : this(v0, v1, v2, 0) { }
         public static CvScalar ScalarAll(double v) { return new CvScalar(v, v, v, v); }
         public static implicit operator CvScalar(double v) { return new CvScalar(v, 0, 0, 0); }
         internal Cv4.Scalar ToScalar() { return new Cv4.Scalar(Val0, Val1, Val2, Val3); }

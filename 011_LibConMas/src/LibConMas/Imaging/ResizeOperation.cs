@@ -1,7 +1,7 @@
 /*
  * Resizes an image to a target width and height, each of which the setters keep within 1 to 9999,
  * using the chosen interpolation. Aspect decides the geometry. KeepWithObi keeps the source
- * proportions and centres the scaled picture on a zero-filled canvas of the full target size.
+ * proportions and centres the scaled picture on an ObiColor-filled canvas of the full target size.
  * KeepWithTrimming keeps the proportions and shrinks the output to the scaled size. Any other
  * value stretches the image to exactly the target size.
  */
@@ -233,9 +233,9 @@ namespace LibConMas.Imaging
                 }
             }
             IplImage dest = Cv.CreateImage(new CvSize(OutputWidth, OutputHeight), image.IplImage.Depth, image.IplImage.NChannels);
-            // The canvas is zeroed so that any bar left around the scaled picture is 0 in every
-            // channel.
-            Cv.Set(dest, 0.0);
+            // The canvas is filled with ObiColor (in BGR channel order) so that any bar left
+            // around the scaled picture takes that color.
+            Cv.Set(dest, new CvScalar(obiColor.B, obiColor.G, obiColor.R));
 
             if (aspect == ResizeAspect.KeepWithObi)
             {
@@ -250,7 +250,7 @@ namespace LibConMas.Imaging
             }
 
             // When an ROI is set, Resize scales the source into that region only, so the bars
-            // around it keep their zero fill.
+            // around it keep their ObiColor fill.
             Cv.Resize(image.IplImage, dest, ip);
 
             if (aspect == ResizeAspect.KeepWithObi)
