@@ -36,6 +36,9 @@ namespace OpenCvSharp
             }
         }
 
+        public static double mGet(CvMat mat, int row, int col) { return mat.mat.Get<double>(row, col); }
+        public static void mSet(CvMat mat, int row, int col, double value) { mat.mat.Set(row, col, value); }
+
         public static void Set(CvArr arr, CvScalar value)
         {
             using (var v = arr.View()) v.SetTo(value.ToScalar());

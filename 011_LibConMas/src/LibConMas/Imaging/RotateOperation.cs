@@ -108,6 +108,9 @@ namespace LibConMas.Imaging
             // In OpenCV, a positive angle in this matrix turns the image counter-clockwise as
             // displayed. The scale of 1.0 keeps the original size.
             CvMat mat = Cv.GetRotationMatrix2D(new CvPoint2D32f(src.Width / 2d, src.Height / 2d), ang, 1.0d);
+            // The translation is shifted so that the source centre lands on the output centre.
+            Cv.mSet(mat, 0, 2, Cv.mGet(mat, 0, 2) + (outW / 2d - src.Width / 2d));
+            Cv.mSet(mat, 1, 2, Cv.mGet(mat, 1, 2) + (outH / 2d - src.Height / 2d));
             // FillOutliers writes the fill value of 255 wherever a destination pixel maps outside
             // the source.
             Cv.WarpAffine( image.IplImage, dest, mat ,Interpolation.Linear | Interpolation.FillOutliers , CvScalar.ScalarAll(255));
