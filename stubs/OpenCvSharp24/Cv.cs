@@ -36,6 +36,11 @@ namespace OpenCvSharp
             }
         }
 
+        public static void Copy(CvArr src, CvArr dst, CvArr mask)
+        {
+            using (var s = src.View()) using (var d = dst.View()) using (var m = mask.View()) s.CopyTo(d, m);
+        }
+
         public static double mGet(CvMat mat, int row, int col) { return mat.mat.Get<double>(row, col); }
         public static void mSet(CvMat mat, int row, int col, double value) { mat.mat.Set(row, col, value); }
 

@@ -67,8 +67,8 @@ namespace LibConMas.Imaging
             IplImage dstImage = image.IplImage.Clone();
             AverageOperation average = new AverageOperation(range);
             ConMasImage multi = new ConMasImage();
-            IplImage averageImg = new IplImage();
-            ConMasImage dst = image;
+            IplImage averageImg = null;
+            ConMasImage dst = null;
             try
             {
                 // The alpha channel is dropped before averaging, and the average is then turned
@@ -82,27 +82,28 @@ namespace LibConMas.Imaging
                 GrayscaleOperation gray = new GrayscaleOperation();
                 ThresholdOperation thr = new ThresholdOperation();
                 // The mask is built from the original picture, not from the averaged one.
-                dst = gray.Operate(dst);
+                dst = gray.Operate(image);
                 thr.Threshold = threshold;
                 dst = thr.Operate(dst);
                 IplImage dstImage2 = new IplImage(image.IplImage.Width, image.IplImage.Height, image.IplImage.Depth, 4);
                 IplImage temp = new IplImage(image.IplImage.Width, image.IplImage.Height, image.IplImage.Depth, 4);
                 CvMat matO = image.IplImage.GetMat();
                 CvMat matM = multi.IplImage.GetMat();
-                matO *= volume;
-                matM *= -volume;
-                // Two masked additions give the original plus Volume times (original minus
-                // average) where the mask is set; with Volume 1, an original of 100 and an average
+                // A weighted sum, saturated once, is copied into the clone of the original where
+                // the mask is set, giving the original plus Volume times (original minus
+                // average); with Volume 1, an original of 100 and an average
                 // of 80, the pixel becomes 100 + 100 − 80 = 120.
-                image.IplImage.Add(matO, dstImage, dst.IplImage);
-                dstImage.Add(matM, temp, dst.IplImage);
-                dstImage = temp.Clone();
+                Cv.AddWeighted(matO, 1 + volume, matM, -volume, 0, dstImage2);
+                Cv.Copy(dstImage2, dstImage, dst.IplImage);
+                dstImage2.Dispose();
+                temp.Dispose();
 
             }
             finally
             {
                 multi.Dispose();
-                dst.Dispose();
+                if (averageImg != null) averageImg.Dispose();
+                if (dst != null) dst.Dispose();
             }
             return ConMasImage.FromIplImage(dstImage);
         }
