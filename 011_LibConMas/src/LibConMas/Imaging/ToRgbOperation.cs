@@ -1,7 +1,7 @@
 /*
  * Produces a three-channel copy of an image at the same size and depth. Three-channel input is
  * copied whole, single-channel input has its value repeated into every channel, and four-channel
- * input keeps the last three bytes of each pixel.
+ * input keeps the first three bytes of each pixel.
  */
 using OpenCvSharp;
 
@@ -57,11 +57,11 @@ namespace LibConMas.Imaging
                 {
                     for (x = 0; x < w; x++)
                     {
-                        // Byte 0 of each four-byte source pixel is dropped, and bytes 1 to 3 fill
+                        // Byte 3 of each four-byte source pixel is dropped, and bytes 0 to 2 fill
                         // output bytes 0 to 2.
-                        pDst[(y * wDst) + ((3 * x) + 0)] = pSrc[(y * wSrc) + ((4 * x) + 1)];
-                        pDst[(y * wDst) + ((3 * x) + 1)] = pSrc[(y * wSrc) + ((4 * x) + 2)];
-                        pDst[(y * wDst) + ((3 * x) + 2)] = pSrc[(y * wSrc) + ((4 * x) + 3)];
+                        pDst[(y * wDst) + ((3 * x) + 0)] = pSrc[(y * wSrc) + ((4 * x) + 0)];
+                        pDst[(y * wDst) + ((3 * x) + 1)] = pSrc[(y * wSrc) + ((4 * x) + 1)];
+                        pDst[(y * wDst) + ((3 * x) + 2)] = pSrc[(y * wSrc) + ((4 * x) + 2)];
                     }
                 }
             }
