@@ -1085,7 +1085,7 @@ namespace LibConMas
             temp_str = "";
             iniXml.GetTo<string>(SectionLog, "DenySections", ref temp_str);
             TextToSet(temp_str, this.denyLogSections);
-            temp_str = "";
+            temp_str = SetToText(this.denyLogKinds);
             iniXml.GetTo<string>(SectionLog, "DenyKinds", ref temp_str);
             TextToSet(temp_str, this.denyLogKinds);
         }
