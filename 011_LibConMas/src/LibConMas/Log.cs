@@ -155,6 +155,7 @@ namespace LibConMas
                 // existing file.
                 if (writer == null || now.Year != year || now.Month != month || now.Day != day)
                 {
+                    writer?.Dispose();
                     writer = new StreamWriter(CreateLogFileName(now), true, Encoding.UTF8);
                     SetLogDate(now);
                     // 古いログファイルをクリーンアップし始める
@@ -183,9 +184,9 @@ namespace LibConMas
         /// <param name="exception">例外</param>
         public static void Exception(string section, Exception exception)
         {
-            // The message and the stack trace are joined with a newline and passed as the format
-            // text with no arguments.
-            Instance.Output("exception", section,
+            // The message and the stack trace are joined with a newline and passed as the single
+            // argument of a plain "{0}" format.
+            Instance.Output("exception", section, "{0}",
                 exception.Message + Environment.NewLine + exception.StackTrace);
         }
 
