@@ -35,10 +35,11 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords
             }
             else
             {
-                // Seeking moves the stream position; later cell reads use the buffer index, not
-                // this position.
+                // Seeking moves the stream position, so it is put back for the later buffered cell reads.
+                Int64 savedPosition = loadManager.CurrentRecordStream.Position;
                 loadManager.CurrentRecordStream.Position = loadManager.CurrentRecordStream.Length - 2;
                 colLast = loadManager.CurrentRecordStream.ReadUInt16();
+                loadManager.CurrentRecordStream.Position = savedPosition;
             }
 
             // Rejects an inverted or out-of-range column span and skips the whole record.
