@@ -15,7 +15,7 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords
 		#region Load Override
 		/// <summary>
 		/// Reads text for a comment or a shape. Fields are read in a fixed order: options,
-		/// rotation, 6 skipped bytes, the run data length, the text length, then 4 skipped bytes.
+		/// rotation, 6 skipped bytes, the text length, the run data length, then 4 skipped bytes.
 		/// </summary>
 		public override void Load( WorkbookLoadManagerExcel2003 loadManager )
 		{
@@ -28,8 +28,8 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords
 
 			loadManager.CurrentRecordStream.Seek( 6, System.IO.SeekOrigin.Current );
 
-			ushort    cbRuns = loadManager.CurrentRecordStream.ReadUInt16( );
 			ushort    textLength = loadManager.CurrentRecordStream.ReadUInt16( ); 
+			ushort    cbRuns = loadManager.CurrentRecordStream.ReadUInt16( );
 
 			loadManager.CurrentRecordStream.Seek( 4, System.IO.SeekOrigin.Current );
 
@@ -110,7 +110,7 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords
 							// Run indexes are absolute over the whole text. When a run reaches the
 							// next paragraph's start, that paragraph becomes current before the
 							// run is added.
-							if (nextParagraph != null && nextParagraph.StartIndex <= index)
+							while (nextParagraph != null && nextParagraph.StartIndex <= index)
 							{
 					// If the first run does not start at the beginning of the paragraph, we need to add
 					// one with unknown formatting to fill in the gap. This is the way Excel adds a run
@@ -328,7 +328,7 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords
 			{
 				if ( text.Text == null )
 					// Write zero length text string
-					saveManager.CurrentRecordStream.Write( (ushort)0 );
+					SaveText(saveManager, string.Empty, new List<FormattingRunBase>());
 				else
 				{
 					List<FormattingRunBase> textFormattedRuns = new List<FormattingRunBase>();
