@@ -137,11 +137,11 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords
 
 							loadManager.CurrentRecordStream.Seek( 4, System.IO.SeekOrigin.Current );
 
-							// Each run can move the cursor forward by one paragraph. Example:
+							// Each run can move the cursor forward one or more paragraphs. Example:
 							// paragraph two starts at 10 and a run starts at 13, so a carry-over
 							// run is added at offset 0 of paragraph two, then the run itself at
 							// offset 3. A run starting exactly at 10 needs no carry-over.
-							if ( nextParagraph != null && nextParagraph.StartIndex <= firstFormattedCharIndex )
+							while ( nextParagraph != null && nextParagraph.StartIndex <= firstFormattedCharIndex )
 							{
 								if ( firstFormattedCharIndex != nextParagraph.StartIndex && previousTextRun != null )
 								{
@@ -421,12 +421,11 @@ Debug.Fail( "Invalid Object " );
 				if (shapeWithText != null)
 				{
 					#region Shapes
-					// A shape without text writes only the zero character count and stops, with no
-					// run byte count or reserved bytes.
+					// A shape without text writes zero counts and the reserved bytes, then stops.
 					if (shapeWithText.Text == null)
 					{
 						// write in an empty char count
-						saveManager.CurrentRecordStream.Write((ushort)0);
+						SaveText(saveManager, string.Empty, new List<FormattingRunBase>());
 						return;
 					}
 
