@@ -54,8 +54,8 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords
 			bool fHardPrintRwCol = ( wOptFlags & 0x00000100 ) == 0x00000100;
 			bool fHardPrintGridLines = ( wOptFlags & 0x00000200 ) == 0x00000200;
 			bool fFitToPage = ( wOptFlags & 0x00000400 ) == 0x00000400;
-			// Frozen needs both bits of 0x18000 set, and Save always writes both.
-			bool fFrozen = ( wOptFlags & 0x00018000 ) == 0x00018000;
+			// Frozen needs only bit 0x8000 set, though Save always writes both bits of 0x18000.
+			bool fFrozen = ( wOptFlags & 0x00008000 ) == 0x00008000;
 			bool fColumnsSplit = ( wOptFlags & 0x00020000 ) == 0x00020000;
 			bool fRowsSplit = ( wOptFlags & 0x00040000 ) == 0x00040000;
 			// Bits 22-23 hold the visibility. Example: 0x00400000 >> 22 = 1.
