@@ -71,16 +71,16 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 				int authorId = authorsCollection.BinarySearch( comment.Author );
 				if( authorId < 0 )
 				{
-					// Inserting an author shifts the index of every author after it. Comment data
-					// built earlier may then hold an ID that no longer matches that author's
-					// position.
+					// Inserting an author shifts the index of every author after it, so the ID
+					// kept in comment data built earlier can go stale; the writer below looks
+					// each author's ID up again.
 					authorId = ~authorId;
 					authorsCollection.Insert( authorId, comment.Author );
 				}
-				// A comment whose cell has no worksheet ends the whole save at this point, before
-				// any XML is written, so the part is left empty.
+				// A comment whose cell has no worksheet is skipped; the other comments are still
+				// written.
 				if( comment.Cell.Worksheet == null )
-					return;
+					continue;
 
 				WorksheetCellCommentData data = new WorksheetCellCommentData( comment, (uint)authorId, comment.Cell.RowIndex, (short)comment.Cell.ColumnIndex );
 				commentsCollection.Add( data );
@@ -101,7 +101,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			{
 				WorksheetCell commentCell = commentData.Comment.Cell;
 				NamespaceDefinitions.SpreadsheetMLMain.WriteCommentElement(
-					this, CellAddress.GetCellReferenceString( commentCell.RowIndex, commentCell.ColumnIndex, saveManager.Workbook.CurrentFormat, true, true, -1, -1, default( bool ), CellReferenceMode.A1 ), commentData.AuthorId, default( ST_Guid? ), default( UInt32? ) );
+					this, CellAddress.GetCellReferenceString( commentCell.RowIndex, commentCell.ColumnIndex, saveManager.Workbook.CurrentFormat, true, true, -1, -1, default( bool ), CellReferenceMode.A1 ), (uint)authorsCollection.BinarySearch( commentData.Comment.Author ), default( ST_Guid? ), default( UInt32? ) );
 				ObjectModelCommonPartHelpers.SaveFormattedStringElement( this, saveManager, commentData.Comment.Text.Element, NamespaceDefinitions.SpreadsheetMLMain.WriteTextElement );
 				this.XmlWriteManager.WriteEndElement();
 			}
