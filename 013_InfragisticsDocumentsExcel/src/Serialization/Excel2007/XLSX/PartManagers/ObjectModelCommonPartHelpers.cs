@@ -677,9 +677,9 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 				case ST_CellType.Boolean:
 					return (bool)ST_OnOff.Parse(valWhereString);
 				case ST_CellType.Date:
-					// DateTime.Parse here uses the current culture, unlike the number and error
-					// cases, which use the invariant culture.
-					return DateTime.Parse(valWhereString);
+					// DateTime.Parse here uses the invariant culture, like the number and error
+					// cases.
+					return DateTime.Parse(valWhereString, CultureInfo.InvariantCulture);
 				case ST_CellType.Error:
 					return FormulaParser.ParseError(valWhereString, CultureInfo.InvariantCulture);
 				case ST_CellType.Number:
