@@ -501,10 +501,10 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 						if(font.Height > 0)
 							xmlRun.RPr.Sz = font.Height * 100 / 20;
 
-						if(font.Bold == ExcelDefaultableBoolean.True)
+						if(font.Bold != ExcelDefaultableBoolean.Default)
 							xmlRun.RPr.B = Utilities.ToBoolean(font.Bold);
 
-						if(font.Italic == ExcelDefaultableBoolean.True)
+						if(font.Italic != ExcelDefaultableBoolean.Default)
 							xmlRun.RPr.I = Utilities.ToBoolean(font.Italic);
 
 						FontUnderlineStyle underline = font.UnderlineStyle;
@@ -658,13 +658,13 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			var content = partManager.ContextStack.Get<IGraphicalObjectContent>();
 			var worksheet = partManager.ContextStack.Get<Worksheet>();
 			var twoCellAnchor = partManager.ContextStack.Get<EG_Anchor>();
-			if (content == null || worksheet == null)
-				return;
-
 			// Every element registered through RegisterGraphicalObjectContentLoadCallbacks raises
 			// the nesting level on open and lowers it here on close. Only the outermost element,
 			// at level 0, is turned into a shape; nested children are built by the group visitor.
 			this._currentObjectNestingLevel--;
+			if (content == null || worksheet == null)
+				return;
+
 			if (0 < this._currentObjectNestingLevel)
 				return;
 
