@@ -119,12 +119,13 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			this.XmlWriteManager.WriteEndElement();
 
 			// <TitlesOfParts>
-			vector = new CT_Vector(workbook.Worksheets.Count, ST_VectorBaseType.Lpstr);
+			int worksheetCount = workbook.Worksheets.Count;
+			vector = new CT_Vector(worksheetCount + workbook.NamedReferences.Count, ST_VectorBaseType.Lpstr);
 
-			// TitlesOfParts holds one entry per worksheet, in worksheet order. Its length is fixed
-			// by the Count passed above, so the loop cannot run past the collection.
+			// TitlesOfParts holds one entry per worksheet, in worksheet order, then one per defined
+			// name. Its length is fixed by the counts passed above, so the loop cannot run past either collection.
 			for (int i = 0; i < vector.Elements.Length; i++)
-				vector.Elements[i] = workbook.Worksheets[i].Name;
+				vector.Elements[i] = i < worksheetCount ? workbook.Worksheets[i].Name : workbook.NamedReferences[i - worksheetCount].Name;
 
 			NamespaceDefinitions.OfficeDocumentExtendedProperties.WriteTitlesOfPartsElement(this);
 			VariantUtilities.SaveVector(this, vector);
