@@ -68,8 +68,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			ObjectModelExcelDocumentManager documentManager = this.ExcelDocumentManager;
 			WorkbookSaveManagerExcel2007 saveManager = documentManager.SaveManager;
 			Workbook workbook = saveManager.Workbook;
-			// Separators are normalised to '/' and the path is escaped before any root checks, so
-			// the checks below run on the escaped form.
+			// Separators are normalised to '/' and the path is escaped here, but the root checks
+			// below use the original file name so they match the native save path.
 			string fileNameRelative = Uri.EscapeUriString(externalWorkbookReference.FileName.Replace(Utilities.PathDirectorySeparatorChar, '/'));
 			bool isFile = fileNameRelative.StartsWith("file://");
 			Uri uri;
@@ -82,8 +82,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 				// The linked file may be on a different root that the file being saved
 				// Only try to deduce the releative path if they are on the same root.
 				//
-				if (Path.IsPathRooted(fileNameRelative) &&
-					Path.GetPathRoot(fileNameRelative) != Path.GetPathRoot(saveManager.FilePath))
+				if (Path.IsPathRooted(externalWorkbookReference.FileName) &&
+					Path.GetPathRoot(externalWorkbookReference.FileName) != Path.GetPathRoot(saveManager.FilePath))
 				{
 					if (fileNameRelative.StartsWith("/"))
 					{
@@ -298,12 +298,12 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 			// <row>
 			uint rowIndex;
-			// The row attribute is passed to GetRowValues unchanged, so it stays one-based here,
-			// while save writes RowIndex + 1.
+			// The row attribute is one-based, so one is taken off before GetRowValues, matching
+			// save writing RowIndex + 1.
 			NamespaceDefinitions.SpreadsheetMLMain.ReadRowElement(partManager, out rowIndex);
 
 			// Push the row data
-			partManager.ContextStack.Push(worksheetReference.GetRowValues((int)rowIndex));
+			partManager.ContextStack.Push(worksheetReference.GetRowValues((int)rowIndex - 1));
 		}
 		#endregion LoadRowElement
 
