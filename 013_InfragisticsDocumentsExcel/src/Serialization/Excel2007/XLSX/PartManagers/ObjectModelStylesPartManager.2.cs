@@ -1086,8 +1086,11 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			if (excelDocumentManager.LoadManager.IsLoadingPresetTableStyles)
 				dxfId = dxfId - 1;
 
-			// The indexing assumes dxfId is present and that the dxfs section was loaded before
-			// tableStyles, so Dxfs already holds the referenced entry.
+			// The dxfs section is loaded before tableStyles, so Dxfs already holds the referenced
+			// entry. An area without a dxfId, or with one outside Dxfs, gets no format.
+			if (dxfId == null || dxfId.Value >= (uint)excelDocumentManager.LoadManager.Dxfs.Count)
+				return;
+
 			WorksheetCellFormatData dxfFormat = excelDocumentManager.LoadManager.Dxfs[(int)dxfId.Value];
 			// For a workbook's own styles an empty dxf adds nothing, so the area is left unset.
 			// Preset styles always get their area created, even when it is empty.
