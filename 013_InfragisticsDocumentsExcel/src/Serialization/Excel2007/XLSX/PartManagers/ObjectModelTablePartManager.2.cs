@@ -331,7 +331,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			object value;
 			customFilterCondition.GetSaveValues(saveManager, out filterOperator, out value);
 
-			NamespaceDefinitions.SpreadsheetMLMain.WriteCustomFilterElement(this, value.ToString(), filterOperator);
+			NamespaceDefinitions.SpreadsheetMLMain.WriteCustomFilterElement(this, Convert.ToString(value, CultureInfo.InvariantCulture), filterOperator);
 			this.XmlWriteManager.WriteEndElement();
 		}
 
@@ -623,8 +623,9 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			NamespaceDefinitions.SpreadsheetMLMain.ReadColorFilterElement(partManager, out dxfId, out isCellColorFilter);
 
 			var excelDocumentManager = GetExcelDocumentManager(partManager);
-			// dxfId is used without a null check, so a colorFilter with no dxfId fails at this
-			// point.
+			// A colorFilter with no dxfId carries no color, so no filter is made for it.
+			if (dxfId == null)
+				return;
 			WorksheetCellFormatData colorInfo = excelDocumentManager.LoadManager.Dxfs[(int) dxfId.Value];
 			if (isCellColorFilter)
 				context.Filter = FillFilter.CreateFillFilter(null, colorInfo);
