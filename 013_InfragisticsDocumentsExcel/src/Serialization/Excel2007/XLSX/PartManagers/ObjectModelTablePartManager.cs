@@ -305,6 +305,9 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
             // dxfId is an index into the load manager's Dxfs list; here the stored entry is used
             // as read, without calling CloneInternal.
+            if (!dxfId.HasValue)
+                return;
+
             WorksheetCellFormatData formatData = GetExcelDocumentManager(partManager).LoadManager.Dxfs[(int)dxfId.Value];
 
             // cellBased true means the filter matches cell fill and gives a FillFilter; false
@@ -1107,9 +1110,9 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
         {
             customFilterCondition.GetSaveValues(saveManager, out ST_FilterOperator type, out object value);
 
-            // The value is written through ToString, and LoadCustomFilterElement parses it back as
+            // The value is written in the invariant culture, and LoadCustomFilterElement parses it back as
             // a number when it can.
-            NamespaceDefinitions.SpreadsheetMLMain.WriteCustomFilterElement(this, value.ToString(), type);
+            NamespaceDefinitions.SpreadsheetMLMain.WriteCustomFilterElement(this, Convert.ToString(value, CultureInfo.InvariantCulture), type);
 
             this.XmlWriteManager.WriteEndElement();
         }
