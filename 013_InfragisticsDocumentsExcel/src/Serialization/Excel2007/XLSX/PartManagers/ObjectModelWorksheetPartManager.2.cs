@@ -3223,8 +3223,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 				UnfrozenPaneSettings paneSettings = displayOptions.UnfrozenPaneSettings;
 				string topLeftCell = null;
 
-				// For split panes the cell is written only when both indexes are non-zero.
-				if (paneSettings.FirstColumnInRightPane > 0 && paneSettings.FirstRowInBottomPane > 0)
+				// For split panes the cell is written when either index is non-zero.
+				if (paneSettings.FirstColumnInRightPane > 0 || paneSettings.FirstRowInBottomPane > 0)
 					topLeftCell = CellAddress.GetCellReferenceString(paneSettings.FirstRowInBottomPane, paneSettings.FirstColumnInRightPane, workbook.CurrentFormat, true, true, -1, -1, false, CellReferenceMode.A1);
 
 				NamespaceDefinitions.SpreadsheetMLMain.WritePaneElement(
