@@ -120,7 +120,7 @@ namespace Infragistics.Documents.Excel.Serialization
             if (y == int.MinValue)
                 y = 0;
 
-            if (Utilities.Is2003Format(this.Workbook.CurrentFormat) || childRotation < 45 || (childRotation > 135 && childRotation < 215) || childRotation > 315)
+            if (Utilities.Is2003Format(this.Workbook.CurrentFormat) || childRotation < 45 || (childRotation > 135 && childRotation < 225) || childRotation > 315)
             {
                 if (width == int.MinValue)
                     width = 0;
@@ -214,7 +214,7 @@ namespace Infragistics.Documents.Excel.Serialization
                 }
             }
 
-            return new FileStream(path, FileMode.Open);
+            return new FileStream(path, FileMode.Open, FileAccess.Read);
         }
         #endregion GetStream
 
