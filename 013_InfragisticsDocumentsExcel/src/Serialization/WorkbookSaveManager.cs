@@ -317,9 +317,9 @@ namespace Infragistics.Documents.Excel.Serialization
                 this.InitStrings();
                 Utilities.ForEach(workbook.CustomTableStyles, this.InitWorksheetTableStyle);
                 Utilities.ForEach(workbook.Worksheets, this.InitWorksheet);
+                this.InitShapes();
 
-                // The _workbookHasCharts flag is only set by InitShapes, which runs further down.
-                // So this block never runs while Save is in progress.
+                // The _workbookHasCharts flag is only set by InitShapes, which runs just above.
                 if (_workbookHasCharts)
                 {
                     foreach (var worksheet in workbook.Worksheets)
@@ -330,7 +330,6 @@ namespace Infragistics.Documents.Excel.Serialization
                     }
                 }
 
-                this.InitShapes();
                 this.InitReferences();
                 this.SaveCore();
             }
@@ -691,10 +690,10 @@ namespace Infragistics.Documents.Excel.Serialization
                 if (shouldAssignIds)
                 {
                     shape.ShapeId = nextShapeId++;
-                    // The object id is assigned through the source shape, while the shape id is
-                    // set on the resolved shape. The two differ when a group has been collapsed to
-                    // its single child.
-                    AssignObjId(sourceShape, ref nextObjId);
+                    // The object id and the shape id are both set on the resolved shape, which
+                    // differs from the source shape when a group has been collapsed to its single
+                    // child.
+                    AssignObjId(shape, ref nextObjId);
                 }
 
                 var group = shape as WorksheetShapeGroup;
@@ -1084,7 +1083,7 @@ namespace Infragistics.Documents.Excel.Serialization
 
             // The caller passes this flag into the next row. Only a row that immediately follows
             // really borders this one, so a later row can still pick up the flag.
-            nextRowHasThickTop = hasThickBottom;
+            nextRowHasThickTop = nextRowHasThickTop && hasThickBottom;
 
             return cache;
         }
