@@ -191,8 +191,8 @@ namespace ConMasClient
             this.ImportImage = 1;
 
 
-            // A stored flag of 1 checks Deny; any other value checks Allow.
-            if (br.CopyDisable == 1)
+            // A stored flag of 1, or copy-lock mode, checks Deny; any other case checks Allow.
+            if (br.CopyDisable == 1 || (ExceLOutputReadOnly == true && this.ReadOnly == false))
             {
                 rbtnCopyDisable.IsChecked = true;
             }
@@ -239,7 +239,7 @@ namespace ConMasClient
 
         /// <summary>
         /// Runs after the constructor, so the enabled state set here for the two image buttons and
-        /// OK is the one the user sees. Only ReadOnly is consulted.
+        /// OK is the one the user sees. ReadOnly and the Excel-form flag are consulted.
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
@@ -251,8 +251,8 @@ namespace ConMasClient
             }
             else
             {
-                btnChangeImage.IsEnabled = true;
-                btnChangeImageMulti.IsEnabled = true;
+                btnChangeImage.IsEnabled = !FromExcelFlg;
+                btnChangeImageMulti.IsEnabled = !FromExcelFlg;
                 btnOK.IsEnabled = true;
             }
         }
@@ -284,6 +284,7 @@ namespace ConMasClient
                     if (System.IO.Path.GetExtension(openFileDlg.FileName).ToLower() == ".pdf")
                     {
                         MessageBox.Error(La.MainMessageEdit8);
+                        return;
                         
                     }
                     else
@@ -433,8 +434,14 @@ namespace ConMasClient
                         System.IO.Directory.CreateDirectory(pdfEditDir);
 
                         PdfReader aPDFReader = new PdfReader(openFileDlg.FileName);
-
-                        this.fnCreateSplitPdfFile(aPDFReader, pdfEditDir + "\\ChangePdf.pdf", dlg.SelectPage, dlg.SelectPage);
+                        try
+                        {
+                            this.fnCreateSplitPdfFile(aPDFReader, pdfEditDir + "\\ChangePdf.pdf", dlg.SelectPage, dlg.SelectPage);
+                        }
+                        finally
+                        {
+                            aPDFReader.Close();
+                        }
 
                         FromPdf = true;
                         ChangeImage = true;
@@ -510,14 +517,20 @@ namespace ConMasClient
                     // ページの回転を調べる
                     int rotate = reader.GetPageRotation(i);
 
-                    // For 90 or 270, the page is drawn with a=0, b=-1, c=1, d=0 and a vertical
+                    // For 90, the page is drawn with a=0, b=-1, c=1, d=0 and a vertical
                     // shift of the rotated height H, which maps (x,y) to (y, H-x). Example: an
                     // upright 595x842 page marked 90 has rotated size 842x595, so H is 595; (0,0)
                     // lands at (0,595) and (595,842) at (842,0), filling the landscape page.
-                    if (rotate == 90 || rotate == 270)
+                    // For 270, a=0, b=1, c=-1, d=0 and a horizontal shift of the rotated width W
+                    // map (x,y) to (W-y, x).
+                    if (rotate == 90)
                     {
-                        // 90と270なら仕方ないので回転補正
+                        // 90なら仕方ないので回転補正
                         cb.AddTemplate(myPage, 0, -1, 1, 0, 0, reader.GetPageSizeWithRotation(i).Height);
+                    }
+                    else if (rotate == 270)
+                    {
+                        cb.AddTemplate(myPage, 0, 1, -1, 0, reader.GetPageSizeWithRotation(i).Width, 0);
                     }
                     else
                     {
