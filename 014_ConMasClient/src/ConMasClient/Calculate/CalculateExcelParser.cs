@@ -134,6 +134,8 @@ namespace ConMasClient.Calculate
 
 
             _excel = new Application();
+            try
+            {
             // Alerts are turned off for the whole session so opening and closing the book does not
             // stop on dialogs; ReleaseExcelComObject turns them back on just before Quit.
             _excel.DisplayAlerts = false;
@@ -149,6 +151,13 @@ namespace ConMasClient.Calculate
             // Runs after _isLoaded is set because LoadUsedRangeValues returns at once when the
             // flag is false.
             LoadUsedRangeValues();
+            }
+            catch
+            {
+                _isLoaded = false;
+                ReleaseExcelComObject(EnumReleaseMode.App);
+                throw;
+            }
         }
 
         ~CalculateExcelParser()
@@ -281,6 +290,7 @@ namespace ConMasClient.Calculate
                 // Points the shared _worksheet at this sheet; GetCellInformationFromWorksheet
                 // reads row and column hidden state through _worksheet and depends on this
                 // assignment.
+                ReleaseExcelComObject(EnumReleaseMode.Sheet);
                 _worksheet = _sheets[sheetInfo.SheetNoOfOriginalSheets];
 
                 for (int columnIndex = 1; columnIndex <= columnCount; columnIndex++)
@@ -417,6 +427,7 @@ namespace ConMasClient.Calculate
 
             foreach (Worksheet sheet in _sheets)
             {
+                ReleaseExcelComObject(EnumReleaseMode.Sheet);
                 _worksheet = sheet;
                 tmpSheetCount++;
 
@@ -539,7 +550,9 @@ namespace ConMasClient.Calculate
 
             // An unset print area comes back empty, and a value that is not a string becomes null
             // through "as"; both take the early return below.
-            string printArea = sheet.PageSetup.PrintArea as string;
+            dynamic pageSetup = sheet.PageSetup;
+            string printArea = pageSetup.PrintArea as string;
+            Marshal.ReleaseComObject(pageSetup);
 
             if (string.IsNullOrEmpty(printArea)) //印刷範囲未設定
             {
@@ -575,6 +588,7 @@ namespace ConMasClient.Calculate
 
             sheetInfo.IsPrintAreaAvailable = true;
 
+            Marshal.ReleaseComObject(rangeAxis);
             Marshal.ReleaseComObject(sheet);
         }
 
@@ -681,7 +695,11 @@ namespace ConMasClient.Calculate
             // from the sheet once however many cells share it.
             if (!tmpSheetInfo.ColumnHiddenMap.ContainsKey(tmpColumnIndex))
             {
-                tmpSheetInfo.ColumnHiddenMap[tmpColumnIndex] = _worksheet.Columns[tmpColumnIndex].Hidden; //シートで列の非表示情報取得
+                Range columns = _worksheet.Columns;
+                dynamic column = columns[tmpColumnIndex];
+                tmpSheetInfo.ColumnHiddenMap[tmpColumnIndex] = column.Hidden; //シートで列の非表示情報取得
+                Marshal.ReleaseComObject(column);
+                Marshal.ReleaseComObject(columns);
             }
             // A hidden column or a hidden row is enough to exclude the cell; its key and value are
             // still computed and cached.
@@ -693,7 +711,11 @@ namespace ConMasClient.Calculate
 
             if (!tmpSheetInfo.RowHiddenMap.ContainsKey(tmpRowIndex))
             {
-                tmpSheetInfo.RowHiddenMap[tmpRowIndex] = _worksheet.Rows[tmpRowIndex].Hidden; //シートで行の非表示情報取得
+                Range rows = _worksheet.Rows;
+                dynamic row = rows[tmpRowIndex];
+                tmpSheetInfo.RowHiddenMap[tmpRowIndex] = row.Hidden; //シートで行の非表示情報取得
+                Marshal.ReleaseComObject(row);
+                Marshal.ReleaseComObject(rows);
             }
             if (tmpSheetInfo.RowHiddenMap[tmpRowIndex])
             {
@@ -920,16 +942,19 @@ namespace ConMasClient.Calculate
                     // The A1 key must be written exactly as _aef.ChangeRCtoAlphabet wrote it when
                     // the cell was cached; otherwise the sheet is asked again, and that answer is
                     // not cached.
-                    if (sheetInfo.CellInfoByA1Map.ContainsKey(a1Cell)) //以前検索したセルである
+                    if (sheetInfo.CellInfoByA1Map.ContainsKey(a1Cell)
+                        && IsInPrintArea(sheetInfo, sheetInfo.CellInfoByA1Map[a1Cell].RowIndex, sheetInfo.CellInfoByA1Map[a1Cell].ColumnIndex)) //以前検索したセルである
                     {
                         isCellInMatchRange = sheetInfo.CellInfoByA1Map[a1Cell].IsMargedCell; //前の値を再利用
                     }
                     else //以前検索したセルではない
                     {
+                        ReleaseExcelComObject(EnumReleaseMode.Sheet);
                         _worksheet = _sheets[sheetInfo.SheetNoOfOriginalSheets];
 
                         Range cell = _worksheet.Range[a1Cell];
                         isCellInMatchRange = cell.MergeCells; //シートから結合情報を取得
+                        Marshal.ReleaseComObject(cell);
                     }
                 }
                 else
@@ -937,10 +962,12 @@ namespace ConMasClient.Calculate
                     // For a sheet not seen before, this builds and caches its ExcelSheetInfo as a
                     // side effect, but the merge answer itself is not cached.
                     ExcelSheetInfo newSheetInfo = CreateSheetInfo(sheetNo);
+                    ReleaseExcelComObject(EnumReleaseMode.Sheet);
                     _worksheet = _sheets[newSheetInfo.SheetNoOfOriginalSheets];
 
                     Range cell = _worksheet.Range[a1Cell];
                     isCellInMatchRange = cell.MergeCells; //シートから結合情報を取得
+                    Marshal.ReleaseComObject(cell);
                 }
 
                 return isCellInMatchRange;
