@@ -30,7 +30,7 @@ namespace ConMasClient.Common
     public class AnalyzeExcelFunction
     {
         #region 言語ファイル
-        private LibConMas.LanguageFile La;
+        private LibConMas.LanguageFile La = new LibConMas.LanguageFile();
         #endregion
 
         #region 独自宣言属性
@@ -287,6 +287,7 @@ namespace ConMasClient.Common
             // MAX, MIN, AVERAGE, STDEVP and ROUND were turned into '@' just above so that those
             // parentheses are not split points either.
             topCal = topCal.Replace(",-", "#cminus#");
+            topCal = topCal.Replace("[-", "#bminus#");
 
             //チェックリスト作成
             foreach (string cal1 in topCal.Split('+'))
@@ -315,6 +316,7 @@ namespace ConMasClient.Common
                                         // converters will parse.
                                         addStr = addStr.Replace("#kminus#", "@-");
                                         addStr = addStr.Replace("#cminus#", ",-");
+                                        addStr = addStr.Replace("#bminus#", "[-");
 
                                         // A piece that still holds NAME@ is rebuilt into a
                                         // complete call: the '(' is restored and the ')' removed
@@ -374,6 +376,7 @@ namespace ConMasClient.Common
             // found in it by plain text search.
             topCal = topCal.Replace("#kminus#", "@-");
             topCal = topCal.Replace("#cminus#", ",-");
+            topCal = topCal.Replace("#bminus#", "[-");
 
             //ダブルクリテーション原点に戻す
             int kasizu = 0;
@@ -481,6 +484,10 @@ namespace ConMasClient.Common
                         {
                             //合計sum
                             changeStr = ChangeCalculationSum("=" + s, stMyCell, type);
+                            if (changeStr.Contains("+"))
+                            {
+                                changeStr = "(" + changeStr + ")";
+                            }
                         }
                         else if (wa == "max" || wa == "min" || wa == "average" || wa == "stdevp")
                         {
@@ -579,7 +586,7 @@ namespace ConMasClient.Common
                         // An empty result means the address is a number or names no cluster. The
                         // test parses the raw token s, so a literal such as "2.5" stays as
                         // written, and any other unresolved operand becomes #REF.
-                        if (errorString == "")
+                        if (errorString == "" || errorString == La.MainMessageEdit30 || errorString == La.MainMessageEdit31)
                         {
                             //ダブルクリテーション計算式だったら、
                             double d = -1;
@@ -1847,7 +1854,8 @@ namespace ConMasClient.Common
             for (int i = 0; i < iAllLengh; i++)
             {
                 // After an 'S', every character up to the next 'C' is collected as the sheet
-                // number, even letters, and int.Parse below reads it as an integer.
+                // number, even letters, and int.TryParse below reads it as an integer, leaving 0
+                // when it is not one.
                 if (textCheck[i] == 'S')
                 {
                     S_check = true;
@@ -1884,7 +1892,7 @@ namespace ConMasClient.Common
 
                     if (stSheet != "")
                     {
-                        sheetNo = int.Parse(stSheet);
+                        int.TryParse(stSheet, out sheetNo);
                     }
                     else if (C_check == true)
                     {
