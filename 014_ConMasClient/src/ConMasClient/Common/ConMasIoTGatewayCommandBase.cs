@@ -43,9 +43,17 @@ namespace ConMasClient.Common
 
         public void Cancel()
         {
-            if(cts != null)
+            System.Threading.CancellationTokenSource source = cts;
+            if(source != null)
             {
-                cts.Cancel();
+                try
+                {
+                    source.Cancel();
+                }
+                catch (ObjectDisposedException)
+                {
+                    //処理終了済み
+                }
             }
         }
 
