@@ -203,6 +203,7 @@ namespace ConMasClient.Common
 			iniXml.GetTo<double>(IniSection, "__AutoAlignmentThreshold", ref autoAlignmentThreshold);
 			// The font is rebuilt from whatever text GetTo left in s.
 			iniXml.GetTo<string>(IniSection, "__GridFont", ref s); gridFont.FromString(s);
+			s = "";
 			iniXml.GetTo<string>(IniSection, "__TextViewFont", ref s); textViewFont.FromString(s);
 			// 公開プロパティを読み込む
 			records.Clear();
