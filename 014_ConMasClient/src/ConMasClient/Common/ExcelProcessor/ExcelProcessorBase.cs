@@ -127,8 +127,8 @@ public abstract class ExcelProcessorBase {
     /// ExportToXml see no sheets.
     /// </summary>
     public virtual void Close() {
-        ListSheets.Clear();
-        ListHiddenSheets.Clear();
+        ListSheets?.Clear();
+        ListHiddenSheets?.Clear();
     }
 
     /// <summary>
@@ -181,7 +181,7 @@ public abstract class ExcelProcessorBase {
                 SizeF pageSize = document.PageSizes[i];
                 int pageWidth = (int)pageSize.Width;
                 int pageHeight = (int)pageSize.Height;
-                System.Drawing.Image pageImage = document.Render(i, pageWidth, pageHeight, DpiPdfToImage, DpiPdfToImage, PdfRenderFlags.CorrectFromDpi);
+                using System.Drawing.Image pageImage = document.Render(i, pageWidth, pageHeight, DpiPdfToImage, DpiPdfToImage, PdfRenderFlags.CorrectFromDpi);
                 string path = Path.Combine(outputDirectory, string.Format("{0}.png", i + 1));
                 pageImage.Save(path, ImageFormat.Png);
             }
@@ -294,7 +294,7 @@ public abstract class ExcelProcessorBase {
         float progressUnit = ((100 - progress) / ListSheets.Count);
         try {
             var xmlSettings = new XmlWriterSettings() { Indent = true };
-            var writer = XmlWriter.Create(xlFilePath, xmlSettings);
+            using var writer = XmlWriter.Create(xlFilePath, xmlSettings);
             writer.WriteStartDocument();
             writer.WriteStartElement("conmas");
 
@@ -662,13 +662,10 @@ public abstract class ExcelProcessorBase {
                             if (!refersTo.StartsWith("'") && refersTo.Contains('!') && 
                                 !errorIndicators.Any(error => refersTo.IndexOf(error, StringComparison.OrdinalIgnoreCase) > -1)) {
                                 // 一重引用符付きに分割
-                                int lastIndex = refersTo.LastIndexOf('!');
-                                // Splitting at the last '!' keeps any '!' inside the sheet name in
-                                // the quoted part, and refName keeps the '!' so it follows the
-                                // closing quote directly.
-                                var sheetName = refersTo.Substring(0, lastIndex);
-                                var refName = refersTo.Substring(lastIndex);
-                                definedName.Text = "'" + sheetName + "'" + refName;
+                                // Each comma-separated range is split at its last '!', which keeps
+                                // any '!' inside the sheet name in the quoted part, and refName
+                                // keeps the '!' so it follows the closing quote directly.
+                                definedName.Text = QuotePrintAreaSheetNames(refersTo);
                                 // 保存フラグをON
                                 needSave = true;
                             }
@@ -729,10 +726,7 @@ public abstract class ExcelProcessorBase {
                         if (!refersTo.StartsWith("'") && refersTo.Contains('!') &&
                             !errorIndicators.Any(error => refersTo.IndexOf(error, StringComparison.OrdinalIgnoreCase) > -1)) {
                             // 一重引用符付きに分割
-                            int lastIndex = refersTo.LastIndexOf('!');
-                            var sheetName = refersTo.Substring(0, lastIndex);
-                            var refName = refersTo.Substring(lastIndex);
-                            definedName.Value = "'" + sheetName + "'" + refName;
+                            definedName.Value = QuotePrintAreaSheetNames(refersTo);
                             // 保存フラグをON
                             needSave = true;
                         }
@@ -767,6 +761,18 @@ public abstract class ExcelProcessorBase {
                 Directory.Delete(xdir, true);
             }
         }
+    }
+
+    private static string QuotePrintAreaSheetNames(string refersTo) {
+        return string.Join(",", refersTo.Split(',').Select(part => {
+            int lastIndex = part.LastIndexOf('!');
+            if (lastIndex < 0 || part.StartsWith("'")) {
+                return part;
+            }
+            var sheetName = part.Substring(0, lastIndex);
+            var refName = part.Substring(lastIndex);
+            return "'" + sheetName + "'" + refName;
+        }));
     }
 
     /// <summary>
