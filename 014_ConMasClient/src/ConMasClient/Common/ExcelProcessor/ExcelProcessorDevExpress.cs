@@ -645,7 +645,7 @@ namespace ConMasClient.Common.ExcelProcessor
             finally
             {
                 //7.Excel終了
-                if (workbook != null && isLoaded)
+                if (workbook != null)
                 {
                     workbook.Dispose();
                     workbook = null;
@@ -926,7 +926,7 @@ namespace ConMasClient.Common.ExcelProcessor
                 {
                     // Only sheets matched in ListHiddenSheets and in the plain Hidden state are
                     // switched back; a VeryHidden sheet keeps its state.
-                    if (ListHiddenSheets.Any(s => s.SheetIndex == sheet.Id)) 
+                    if (ListHiddenSheets.Any(s => s.SheetIndex == sheet.Index)) 
                     {
                         if (sheet.VisibilityType == WorksheetVisibilityType.Hidden)
                         {
@@ -947,7 +947,7 @@ namespace ConMasClient.Common.ExcelProcessor
             finally
             {
                 //7.Excel終了
-                if (workbook != null && isLoaded)
+                if (workbook != null)
                 {
                     workbook.Dispose();
                     workbook = null;
@@ -970,11 +970,13 @@ namespace ConMasClient.Common.ExcelProcessor
         {
             // Loads a spreadsheet file and exports the whole book to pdfPath with default options,
             // except that PDF/UA compatibility is turned off.
-            Workbook workbook = new Workbook();
-            workbook.LoadDocument(filePath);         // XLSまたはXLSXファイルを読み込む
-            DevExpress.XtraPrinting.PdfExportOptions _opt = new DevExpress.XtraPrinting.PdfExportOptions();
-            _opt.PdfUACompatibility = DevExpress.XtraPrinting.PdfUACompatibility.None;
-            workbook.ExportToPdf(pdfPath, _opt);  // PDFにエクスポート
+            using (Workbook workbook = new Workbook())
+            {
+                workbook.LoadDocument(filePath);         // XLSまたはXLSXファイルを読み込む
+                DevExpress.XtraPrinting.PdfExportOptions _opt = new DevExpress.XtraPrinting.PdfExportOptions();
+                _opt.PdfUACompatibility = DevExpress.XtraPrinting.PdfUACompatibility.None;
+                workbook.ExportToPdf(pdfPath, _opt);  // PDFにエクスポート
+            }
         }
 
         /// <summary>
@@ -1297,6 +1299,7 @@ namespace ConMasClient.Common.ExcelProcessor
                 {
                     Mouse.OverrideCursor = null;
                     MessageBox.Error(mw.La.ExcelMessage28);
+                    workbook.Dispose();
                     return null;
                 }
 
@@ -1363,6 +1366,7 @@ namespace ConMasClient.Common.ExcelProcessor
                     // Answering No returns null before any name is removed or anything is saved.
                     if (MessageBox.YesNo(string.Format(mw.La.ExcelMessage53, refNames)).No)
                     {
+                        workbook.Dispose();
                         return null;
                     }
 
@@ -1402,6 +1406,7 @@ namespace ConMasClient.Common.ExcelProcessor
                     // A detected circular reference shows ExcelMessage60 and returns null.
                     Mouse.OverrideCursor = null;
                     MessageBox.Error(mw.La.ExcelMessage60);
+                    workbook.Dispose();
                     return null;
                 }
 
@@ -1409,6 +1414,7 @@ namespace ConMasClient.Common.ExcelProcessor
             }
             catch (Exception)
             {
+                workbook?.Dispose();
                 throw;
             }
             finally
@@ -1537,6 +1543,14 @@ namespace ConMasClient.Common.ExcelProcessor
             catch (Exception)
             {
                 //エラー発生時は保護無しとして処理を続ける
+            }
+            finally
+            {
+                if (workbook != null)
+                {
+                    workbook.Dispose();
+                    workbook = null;
+                }
             }
 
             return isProtect;
