@@ -133,9 +133,8 @@ namespace ConMasClient.Common
             // because it is the polygon's Points.
             points[i] = new Point(cx, cy);
             Canvas.SetLeft(t, cx - 1 / transform.ScaleX * t.Width / 2);
-            // The horizontal offset is scale-adjusted, while the vertical offset uses half the raw
-            // height.
-            Canvas.SetTop(t, cy - t.Height / 2);
+            // The horizontal and vertical offsets are both scale-adjusted.
+            Canvas.SetTop(t, cy - 1 / transform.ScaleY * t.Height / 2);
 
         }
 
@@ -157,10 +156,10 @@ namespace ConMasClient.Common
             double hc = e.HorizontalChange;
             double vc = e.VerticalChange;
 
-            // The new corner is the handle's stored Left and Top plus the change reported for this
+            // The new corner is the handle's stored corner point plus the change reported for this
             // drag step.
-            double x = Left + hc;
-            double y = Top + vc;
+            double x = points[(int)t.Tag].X + hc;
+            double y = points[(int)t.Tag].Y + vc;
 
             UpdateThumbPoint(t,x,y);
 
