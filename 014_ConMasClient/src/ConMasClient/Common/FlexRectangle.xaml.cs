@@ -613,9 +613,9 @@ namespace ConMasClient.Common
                 }
                 else
                 {
-                    // This fallback changes only the Background. The status text keeps whatever
-                    // the last setter wrote.
+                    // This fallback restores the standard Background and clears the status text.
                     this.Background = this.StandardColor;
+                    this.textBlockCopyStatus.Text = "";
                 }
 
                 this.selectedSec = value;
