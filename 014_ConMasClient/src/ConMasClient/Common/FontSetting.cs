@@ -34,6 +34,7 @@ namespace ConMasClient.Common
             {
                 name = value;
                 OnPropertyChanged("Name");
+                OnPropertyChanged("FontFamily");
             }
         }
 
@@ -42,8 +43,8 @@ namespace ConMasClient.Common
         /// </summary>
         public FontFamily FontFamily
         {
-            // Builds a new FontFamily on every read, and nothing raises PropertyChanged for this
-            // property, so a binding to it is not told when Name changes.
+            // Builds a new FontFamily on every read, and the Name setter raises PropertyChanged for
+            // this property, so a binding to it is told when Name changes.
             get { return new FontFamily(Name); }
         }
 
@@ -77,11 +78,16 @@ namespace ConMasClient.Common
         /// <param name="s"></param>
         public void FromString(string s)
         {
-            // Empty pieces are dropped before the index decides the field, so "##14" yields one
-            // piece and sets the name to "14". A missing size keeps the current size, pieces after
+            // Empty pieces are kept so the index decides the field, so "##14" yields two pieces
+            // and sets the name to "" and the size to 14. An empty string (no stored setting)
+            // changes nothing. A missing size keeps the current size, pieces after
             // the second are ignored, and a non-numeric size makes int.Parse throw after Name has
             // already changed.
-            string[] values = s.Split(new string[] { "##" }, StringSplitOptions.RemoveEmptyEntries);
+            if (s == "")
+            {
+                return;
+            }
+            string[] values = s.Split(new string[] { "##" }, StringSplitOptions.None);
             for (int i = 0; i < values.Length; i++)
             {
                 string value = values[i];
