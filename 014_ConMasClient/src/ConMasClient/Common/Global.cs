@@ -127,6 +127,8 @@ namespace ConMasClient.Common
 			}
 			catch (Exception exc)
 			{
+				if (ret != null)
+					ret.Dispose();
 				LibConMas.Log.Exception(Section, exc);
 				throw exc;
 			}
