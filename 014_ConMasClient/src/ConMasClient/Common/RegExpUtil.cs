@@ -19,9 +19,9 @@ namespace ConMasClient.Common
 		/// <returns>true = 絶対パス書式</returns>
 		public static bool IsMatchAbsolutePath(string source)
 		{
-			// Neither pattern is anchored, so any string containing a backslash matches the second
-			// one; for example "a\b" returns true.
-			return Regex.IsMatch(source, @"[A-Za-z]:\\.*", RegexOptions.None) || Regex.IsMatch(source, @"\\.*", RegexOptions.None);
+			// A drive path may stand anywhere, as inside a quoted reference ('C:\d\[b.xlsx]S'!A1);
+			// a leading backslash counts only at the start or after ' or =, so "a\b" returns false.
+			return Regex.IsMatch(source, @"[A-Za-z]:\\.*", RegexOptions.None) || Regex.IsMatch(source, @"(^|['=])\\.*", RegexOptions.None);
 		}
 	}
 }
