@@ -5,6 +5,7 @@
 using System;
 using System.Windows;
 using System.IO;
+using System.Globalization;
 using LibConMas;
 
 namespace ConMasClient.Common
@@ -40,7 +41,7 @@ namespace ConMasClient.Common
 					}
 					// The text after "%PDF-" is parsed as a number: "%PDF-1.7" gives 1.7 and
 					// returns true, while "%PDF-1.3" gives 1.3 and returns false.
-					if (double.TryParse(headerBuffer.Substring(token.Length), out double version))
+					if (double.TryParse(headerBuffer.Substring(token.Length), NumberStyles.Float, CultureInfo.InvariantCulture, out double version))
 					{
 						if (version < 1.4)
 						{
