@@ -139,9 +139,11 @@ namespace ConMasClient.Common
 				}
 				// FileMode.Create replaces any existing file at pdfPath. A failure in any earlier
 				// step leaves that file untouched.
-				FileStream fs = new FileStream(pdfPath, FileMode.Create, FileAccess.Write);
-				fs.Write(temp, 0, temp.Length);
-				fs.Close();
+				using (FileStream fs = new FileStream(pdfPath, FileMode.Create, FileAccess.Write))
+				{
+					fs.Write(temp, 0, temp.Length);
+					fs.Close();
+				}
 			}
 			catch (Exception exc)
 			{
