@@ -231,11 +231,12 @@ namespace ConMasClient.Common
 		/// <param name="e"></param>
 		private void EndSelection(object sender, MouseButtonEventArgs e)
 		{
+			bool active = rubberband.Visibility == Visibility.Visible;
 			rubberband.Visibility = Visibility.Hidden;
 			ReleaseMouseCapture();
 			// Both sides are checked. A 4 × 50 drag with the default minimum raises no event,
 			// although the band is still hidden.
-			if (SelectionMinimumSize <= selectRect.Width && SelectionMinimumSize <= selectRect.Height)
+			if (active && SelectionMinimumSize <= selectRect.Width && SelectionMinimumSize <= selectRect.Height)
 			{
 				Rect trueRect = new Rect(selectRect.Location, selectRect.Size);
 				OnSelected(new RubberbandSelectionEventArgs(trueRect));
