@@ -166,6 +166,10 @@ namespace ConMasClient.Common
             // データを暗号化してファイルに保存
             byte[] protectedData = Protect(Encoding.UTF8.GetBytes(data));
             string filePath = Path.Combine(settingFolder, this.terminalId);
+            if (File.Exists(filePath))
+            {
+                File.SetAttributes(filePath, File.GetAttributes(filePath) & ~FileAttributes.Hidden);
+            }
             SaveProtectedDataToFile(protectedData, filePath);
 
             // ファイルを隠しファイルに設定する
