@@ -15,13 +15,13 @@ namespace ConMasClient.Data
         {
             var time = (int)value;
             // Integer division by 100 drops the remainder: 250 shows as "2時間", and converting that
-            // text back gives 2, not 250.
+            // text back gives 200, not 250.
             return String.Format("{0}時間", time / 100);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return Int32.Parse(((string)value).Replace("時間", ""));
+            return Int32.Parse(((string)value).Replace("時間", "")) * 100;
         }
     }
 }
