@@ -228,7 +228,7 @@ namespace ConMasClient.Data
         /// <summary>
         /// Returns the cluster's text, or an empty string for a negative index, an index past the
         /// highest key, or text longer than 5000 characters. A slot left null by a missing key
-        /// makes the Text read throw.
+        /// also gives an empty string.
         /// </summary>
         public string this[int index]
         {
@@ -243,7 +243,7 @@ namespace ConMasClient.Data
                 if (clusterCount < index)
                     return "";
 
-                if (clusters[index].Text.Length > 5000)
+                if (clusters[index] == null || clusters[index].Text.Length > 5000)
                     return "";
 
                 return clusters[index].Text;
@@ -269,6 +269,8 @@ namespace ConMasClient.Data
                 return region;
 
             var cluster = clusters[index];
+            if (cluster == null)
+                return region;
             region.X = cluster.Left;
             region.Y = cluster.Top;
             region.Width = cluster.Right - cluster.Left;
