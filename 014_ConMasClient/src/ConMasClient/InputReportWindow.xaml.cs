@@ -108,7 +108,7 @@ namespace ConMasClient
                 // One standard wheel notch has a Delta of 120, so it moves the slider by one
                 // SmallChange: from 1 to 1.1 with the markup's 0.1 step. Handling the preview
                 // event keeps the ScrollViewer from scrolling as well.
-                xamNumericSliderZoom.Value += e.Delta / 120 * xamNumericSliderZoom.SmallChange;
+                xamNumericSliderZoom.Value += e.Delta / 120.0 * xamNumericSliderZoom.SmallChange;
                 e.Handled = true;
             }
         }
