@@ -739,10 +739,9 @@ namespace ConMasClient
         /// <returns></returns>
         public static bool IsNumericInt(string stTarget) {
             int result;
-            // Parses with NumberStyles.Any under the current culture, so besides plain digits it
-            // accepts surrounding white space, a sign, and group or currency symbols. Null or
-            // empty text returns false, and the parsed value itself is discarded.
-            return int.TryParse(stTarget, NumberStyles.Any, null, out result);
+            // Parses with NumberStyles.None under the invariant culture, so only plain digits are
+            // accepted. Null or empty text returns false, and the parsed value itself is discarded.
+            return int.TryParse(stTarget, NumberStyles.None, CultureInfo.InvariantCulture, out result);
         }
         #endregion
         #region テキストボックスの文字数チェック
