@@ -407,6 +407,7 @@ namespace ConMasClient
 				int result = -1;
 
 				//WEB APIクラスを利用する
+				if (wc != null) wc.Dispose();
 				wc = new ConMasWebClient();
 
 				wc.Expect100Continue = this.Expect100Continue;
@@ -797,7 +798,7 @@ namespace ConMasClient
 				if (stResultXml != "")
 				{
 					System.Windows.Forms.MessageBox.Show(
-						string.Format(stResultXml),
+						stResultXml,
 						"Error",
 						System.Windows.Forms.MessageBoxButtons.OK,
 						System.Windows.Forms.MessageBoxIcon.Hand
@@ -825,6 +826,7 @@ namespace ConMasClient
 				System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
 
 				//WEB APIクラスを利用する
+				if (wc != null) wc.Dispose();
 				wc = new ConMasWebClient();
 				wc.Expect100Continue = this.Expect100Continue;
 				wc.ServerUrl = serverURL;
@@ -917,7 +919,7 @@ namespace ConMasClient
 				if (stResultAuthenticationTypeXml != "")
 				{
 					System.Windows.Forms.MessageBox.Show(
-						string.Format(stResultAuthenticationTypeXml),
+						stResultAuthenticationTypeXml,
 						"Error",
 						System.Windows.Forms.MessageBoxButtons.OK,
 						System.Windows.Forms.MessageBoxIcon.Hand
