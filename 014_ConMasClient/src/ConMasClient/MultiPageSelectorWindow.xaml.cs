@@ -277,8 +277,8 @@ namespace ConMasClient
                 /// <summary>
                 /// Receives Win32 cursor coordinates through the P/Invoke calls below.
                 /// </summary>
-                public uint X;
-                public uint Y;
+                public int X;
+                public int Y;
             }
 
             /// <summary>
@@ -393,6 +393,7 @@ namespace ConMasClient
                     Common.MessageBox.Error("PixelSizeが不正です。");
                     return;
                 }
+                Image.Clear();
                 if (PluralFileSet == false)
                 {
                     if (ImageChangeMode == false)
@@ -405,15 +406,21 @@ namespace ConMasClient
                             // Resizes the page to fit inside a PacsSize square, then round-trips
                             // it through ConMasImage's request-data and Base64 form to get a
                             // BitmapImage.
-                            BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(ResizeImage(MultiPageImage.GetPage(item.ImageIndex - 1).ToBitmap(), PacsSize, PacsSize)).ToRequestData()).ToBitmapImage();
-                            Image.Add(rep1);
+                            using (var src = MultiPageImage.GetPage(item.ImageIndex - 1).ToBitmap())
+                            {
+                                BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(ResizeImage(src, PacsSize, PacsSize)).ToRequestData()).ToBitmapImage();
+                                Image.Add(rep1);
+                            }
                         }
                     }
                     else
                     {
                         // Only the page last shown (EditPage) is converted in replace mode.
-                        BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(ResizeImage(MultiPageImage.GetPage(EditPage - 1).ToBitmap(), PacsSize, PacsSize)).ToRequestData()).ToBitmapImage();
-                        Image.Add(rep1);
+                        using (var src = MultiPageImage.GetPage(EditPage - 1).ToBitmap())
+                        {
+                            BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(ResizeImage(src, PacsSize, PacsSize)).ToRequestData()).ToBitmapImage();
+                            Image.Add(rep1);
+                        }
                     }
                     ReportName = txtReportName.Text;
 
@@ -429,17 +436,23 @@ namespace ConMasClient
                         for (int i = 0; i < SheetsList.Items.Count; i++)
                         {
                             var item = SheetsList.Items[i] as ItemSheetRow;
-                            BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(ResizeImage(BitmapConverter.BitmapImageToBitmap(SetPluralImages[item.ImageIndex - 1]), PacsSize, PacsSize)).ToRequestData()).ToBitmapImage();
-                            Image.Add(rep1);
+                            using (var src = BitmapConverter.BitmapImageToBitmap(SetPluralImages[item.ImageIndex - 1]))
+                            {
+                                BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(ResizeImage(src, PacsSize, PacsSize)).ToRequestData()).ToBitmapImage();
+                                Image.Add(rep1);
+                            }
                         }
                     }
                     else
                     {
-                        // Takes the row at list position EditPage - 1, then reads the bitmap
+                        // Takes the row whose ImageIndex is EditPage, then reads the bitmap
                         // through that row's ImageIndex.
-                        var item = SheetsList.Items[EditPage - 1] as ItemSheetRow;
-                        BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(ResizeImage(BitmapConverter.BitmapImageToBitmap(SetPluralImages[item.ImageIndex - 1]), PacsSize, PacsSize)).ToRequestData()).ToBitmapImage();
-                        Image.Add(rep1);
+                        var item = SheetsList.Items.Cast<ItemSheetRow>().First(r => r.ImageIndex == EditPage);
+                        using (var src = BitmapConverter.BitmapImageToBitmap(SetPluralImages[item.ImageIndex - 1]))
+                        {
+                            BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(ResizeImage(src, PacsSize, PacsSize)).ToRequestData()).ToBitmapImage();
+                            Image.Add(rep1);
+                        }
                     }
 
                     ReportName = txtReportName.Text;
@@ -480,10 +493,12 @@ namespace ConMasClient
             int wk_destWidth = (int)(wk_width * wk_scale);
             int wk_destHeight = (int)(wk_height * wk_scale);
             var dst = new System.Drawing.Bitmap(wk_destWidth, wk_destHeight);
-            var graphics = System.Drawing.Graphics.FromImage(dst);
-            graphics.InterpolationMode =
-                System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-            graphics.DrawImage(image, 0, 0, dst.Width, dst.Height);
+            using (var graphics = System.Drawing.Graphics.FromImage(dst))
+            {
+                graphics.InterpolationMode =
+                    System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+                graphics.DrawImage(image, 0, 0, dst.Width, dst.Height);
+            }
             return dst;
         }
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
@@ -731,7 +746,11 @@ namespace ConMasClient
             {
                 for (int i = 0; i < MultiPageImage.Pages; i++)
                 {
-                    BitmapImage wk_image = MultiPageImage.GetPage(i).ToBitmapImage();
+                    BitmapImage wk_image = null;
+                    using (var con = MultiPageImage.GetPage(i))
+                    {
+                        wk_image = con.ToBitmapImage();
+                    }
                     ItemSheetRow wk_itemRow = new ItemSheetRow();
                     wk_itemRow.ImageIndex = i + 1;
                     wk_itemRow.SheetNo = i + 1;
@@ -823,6 +842,10 @@ namespace ConMasClient
         /// </summary>
         private void menuItemDeleteRecord_Click(object sender, RoutedEventArgs e)
         {
+            if (SheetsList.SelectedItems.Count == 0)
+            {
+                return;
+            }
             if (reportType == ImageDb.ReportType.Book && ImageChangeMode == false)
             {
                 if (2 >= SheetsList.Items.Count)
