@@ -155,6 +155,7 @@ namespace ConMasClient
             bitmapThumbnail.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
             bitmapThumbnail.EndInit();
             bitmapThumbnail.Freeze();
+            System.IO.File.Delete(fileName);
 
             // The suggestion is the longer pixel side, capped at 1800, the top of the range
             // checked on OK. For example, a 1400×2000 render suggests 1800 and a 1200×900 render
@@ -267,12 +268,57 @@ namespace ConMasClient
                     // Pages run from 1 through PageCount inclusive. The thumbnail control is moved
                     // to nPage, and its CurrentPageNumber names the page the page view renders;
                     // this works because both controls share the handle attached on open.
+                    this.Image.Clear();
                     for (int nPage = 1; nPage <= this.pdfPageViewCtrl.PageCount; nPage++)
                     {
                         string fileName = System.IO.Path.GetTempFileName();
+                        try
+                        {
+                            System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, 0, 0);
+                            this.pdfThumbnailCtrl.GotoPage(nPage);
+                            this.pdfPageViewCtrl.MakePngPage(this.pdfThumbnailCtrl.CurrentPageNumber, this.ImageDpi, "100%", 0, AvsImageColor.icColor, (ValueType)rect, fileName);
+
+                            System.Windows.Media.Imaging.BitmapImage bitmapThumbnail = new System.Windows.Media.Imaging.BitmapImage();
+                            bitmapThumbnail.BeginInit();
+                            bitmapThumbnail.UriSource = (new System.Uri(fileName));
+                            bitmapThumbnail.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
+                            bitmapThumbnail.EndInit();
+                            bitmapThumbnail.Freeze();
+
+                            //デフォルト分画像をリサイズしてから通信
+                            var wb = LibConMas.Utility.BitmapConverter.BitmapImageToBitmap(bitmapThumbnail);
+                            var resizedBitmap = ResizeImage(wb, MaxPixel, MaxPixel);
+                            wb.Dispose();
+                            var resize = LibConMas.Imaging.ConMasImage.FromBitmap(resizedBitmap);
+                            var resizeData = resize.ToRequestData();
+                            resizedBitmap.Dispose();
+                            var resizeConvert = LibConMas.Imaging.ConMasImage.FromBase64(resizeData);
+                            var newBitmapImage = resizeConvert.ToBitmapImage();
+
+                            this.Image.Add(newBitmapImage);
+                        }
+                        finally
+                        {
+                            // The temporary PNG can be deleted because OnLoad caching has already
+                            // read its pixels into the frozen bitmap.
+                            System.IO.File.Delete(fileName);
+                        }
+                    }
+
+                    // ReportName is updated only after every page has been added, and setting
+                    // DialogResult then closes the dialog.
+                    this.ReportName = this.txtReportName.Text;
+                    this.DialogResult = true;
+                }
+                else
+                {
+                    // Only the page currently shown in the page view is rendered, so Image gains
+                    // exactly one entry.
+                    string fileName = System.IO.Path.GetTempFileName();
+                    try
+                    {
                         System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, 0, 0);
-                        this.pdfThumbnailCtrl.GotoPage(nPage);
-                        this.pdfPageViewCtrl.MakePngPage(this.pdfThumbnailCtrl.CurrentPageNumber, this.ImageDpi, "100%", 0, AvsImageColor.icColor, (ValueType)rect, fileName);
+                        this.pdfPageViewCtrl.MakePngPage(this.pdfPageViewCtrl.CurrentPageNumber, this.ImageDpi, "100%", 0, AvsImageColor.icColor, (ValueType)rect, fileName);
 
                         System.Windows.Media.Imaging.BitmapImage bitmapThumbnail = new System.Windows.Media.Imaging.BitmapImage();
                         bitmapThumbnail.BeginInit();
@@ -289,42 +335,11 @@ namespace ConMasClient
                         var newBitmapImage = resizeConvert.ToBitmapImage();
 
                         this.Image.Add(newBitmapImage);
-
-                        // The temporary PNG can be deleted because OnLoad caching has already read
-                        // its pixels into the frozen bitmap.
+                    }
+                    finally
+                    {
                         System.IO.File.Delete(fileName);
                     }
-
-                    // ReportName is updated only after every page has been added, and setting
-                    // DialogResult then closes the dialog.
-                    this.ReportName = this.txtReportName.Text;
-                    this.DialogResult = true;
-                }
-                else
-                {
-                    // Only the page currently shown in the page view is rendered, so Image gains
-                    // exactly one entry.
-                    string fileName = System.IO.Path.GetTempFileName();
-
-                    System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, 0, 0);
-                    this.pdfPageViewCtrl.MakePngPage(this.pdfPageViewCtrl.CurrentPageNumber, this.ImageDpi, "100%", 0, AvsImageColor.icColor, (ValueType)rect, fileName);
-
-                    System.Windows.Media.Imaging.BitmapImage bitmapThumbnail = new System.Windows.Media.Imaging.BitmapImage();
-                    bitmapThumbnail.BeginInit();
-                    bitmapThumbnail.UriSource = (new System.Uri(fileName));
-                    bitmapThumbnail.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
-                    bitmapThumbnail.EndInit();
-                    bitmapThumbnail.Freeze();
-
-                    //デフォルト分画像をリサイズしてから通信
-                    var wb = LibConMas.Utility.BitmapConverter.BitmapImageToBitmap(bitmapThumbnail);
-                    var resize = LibConMas.Imaging.ConMasImage.FromBitmap(ResizeImage(wb, MaxPixel, MaxPixel));
-                    var resizeData = resize.ToRequestData();
-                    var resizeConvert = LibConMas.Imaging.ConMasImage.FromBase64(resizeData);
-                    var newBitmapImage = resizeConvert.ToBitmapImage();
-
-                    this.Image.Add(newBitmapImage);
-                    System.IO.File.Delete(fileName);
 
                     this.ReportName = this.txtReportName.Text;
                     this.DialogResult = true;
@@ -335,6 +350,8 @@ namespace ConMasClient
             {
                 // Any exception from rendering, conversion or file deletion shows an error and
                 // leaves DialogResult unset, so the dialog stays open.
+                this.pdfPageViewCtrl.Visible = true;
+                this.pdfThumbnailCtrl.Visible = true;
                 MessageBox.Error(La.PdfPageMessage4, ex);
             }
 
@@ -363,10 +380,11 @@ namespace ConMasClient
             int w = (int)(image.Width * wid);
             int h = (int)(image.Height * wid);
             System.Drawing.Bitmap newImage = new System.Drawing.Bitmap(w, h);
-            System.Drawing.Graphics gra = System.Drawing.Graphics.FromImage(newImage);
-
-            gra.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-            gra.DrawImage(image, 0, 0, newImage.Width, newImage.Height);
+            using (System.Drawing.Graphics gra = System.Drawing.Graphics.FromImage(newImage))
+            {
+                gra.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+                gra.DrawImage(image, 0, 0, newImage.Width, newImage.Height);
+            }
             return newImage;
         }
     }
