@@ -229,6 +229,7 @@ namespace ConMasClient
 						// over other rectangles.
 						if (IsReportViewSelected(rectangle) == false) {
 							tag.First.Clear();
+							buttonApplyText.IsEnabled = false;
 						}
 					}
 				}
