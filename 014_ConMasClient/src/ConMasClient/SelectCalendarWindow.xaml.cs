@@ -57,7 +57,7 @@ namespace ConMasClient
 
         private void calCalendar_SelectedDatesChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (!DisplaySelectChage)
+            if (!DisplaySelectChage && this.calCalendar.SelectedDate.HasValue)
             {
                 DateTime wSelectDate = System.DateTime.Parse(this.calCalendar.SelectedDate.ToString());
                 // The "/" in this format is the current culture's date separator, so the stored
