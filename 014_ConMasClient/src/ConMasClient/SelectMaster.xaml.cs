@@ -270,6 +270,7 @@ namespace ConMasClient
         {
             // Every cluster's PinNo is cleared first, so a cluster moved back to the right grid
             // ends with no pin number.
+            var savedPinNos = Clusters.Select(c => c.PinNo).ToList();
             foreach (var cst in Clusters)
             {
                 cst.PinNo = null;
@@ -277,16 +278,18 @@ namespace ConMasClient
 
             foreach (var cst in GridSettingPinClusterList)
             {
-                 double num = 0;
-                // Pin numbers are checked with double.TryParse, using NumberStyles.Any and the
-                // current culture; the first empty or non-numeric row stops the save.
+                 int num = 0;
+                // Pin numbers are checked with int.TryParse, using the current culture; the first
+                // empty or non-integer row stops the save.
                 if (string.IsNullOrEmpty(cst.PinNo))
                 {
                     ConMasClient.Common.MessageBox.Error("ピンNo.が設定されていない項目があります。");
+                    RestorePinNos(savedPinNos);
                     return;
-                } else if (!double.TryParse(cst.PinNo, System.Globalization.NumberStyles.Any, null, out num))
+                } else if (!int.TryParse(cst.PinNo, out num))
                 {
                     ConMasClient.Common.MessageBox.Error("ピンNo.に数値が設定されていない項目があります。");
+                    RestorePinNos(savedPinNos);
                     return;
                 }
                 else
@@ -336,6 +339,7 @@ namespace ConMasClient
                             if ( pin.PinItemClusterId.Count() > 10 )
                             {
                                 ConMasClient.Common.MessageBox.Error(String.Format( "ピンNo.[ {0} ]に10個以上のクラスターが設定されています。", cst.PinNo ));
+                                RestorePinNos(savedPinNos);
                                 return;
                             }
                             flg = true;
@@ -371,6 +375,14 @@ namespace ConMasClient
             Close();
         }
 
+        private void RestorePinNos(List<string> pinNos)
+        {
+            for (int i = 0; i < Clusters.Count; i++)
+            {
+                Clusters[i].PinNo = pinNos[i];
+            }
+        }
+
         /// <summary>
         /// Cancel closes without touching Clusters or PinDetails, so the caller keeps what it
         /// passed in.
@@ -384,7 +396,7 @@ namespace ConMasClient
 
         /// <summary>
         /// Moves the selected right-grid rows to the left grid, all with the pin number in
-        /// txtPinNo. If that text isn't numeric, the rows get an empty PinNo, which the save
+        /// txtPinNo. If that text isn't an integer, the rows get an empty PinNo, which the save
         /// handler rejects until a number is set.
         /// </summary>
         private void btnSetting_Click(object sender, RoutedEventArgs e)
@@ -403,10 +415,10 @@ namespace ConMasClient
                 ImageDb.SettingPinCluster data = new ImageDb.SettingPinCluster();
 
                 string tmpPinNo = "";
-                double num = 0;
+                int num = 0;
                 // For example, with txtPinNo at "3" and two rows selected, both rows get PinNo
                 // "3".
-                if ( !string.IsNullOrEmpty(txtPinNo.Text) && double.TryParse(txtPinNo.Text, System.Globalization.NumberStyles.Any, null, out num) )
+                if ( !string.IsNullOrEmpty(txtPinNo.Text) && int.TryParse(txtPinNo.Text, out num) )
                 {
                     tmpPinNo = txtPinNo.Text;
                 }
@@ -425,11 +437,12 @@ namespace ConMasClient
 
             // 最、分類ナンバー更新
             int maxPinNo = 0;
-            // Recomputes the suggestion as the highest assigned pin plus one; int.Parse throws if
-            // any assigned PinNo is not integer text.
+            int pinNo = 0;
+            // Recomputes the suggestion as the highest assigned pin plus one; any assigned PinNo
+            // that is not integer text is skipped.
             foreach (var cst in GridSettingPinClusterList)
             {
-                if (!string.IsNullOrEmpty(cst.PinNo))
+                if (!string.IsNullOrEmpty(cst.PinNo) && int.TryParse(cst.PinNo, out pinNo))
                 {
                     if (maxPinNo < int.Parse(cst.PinNo) )
                     {
@@ -467,9 +480,10 @@ namespace ConMasClient
 
             // 最、分類ナンバー更新
             int maxPinNo = 0;
+            int pinNo = 0;
             foreach (var cst in GridSettingPinClusterList)
             {
-                if (!string.IsNullOrEmpty(cst.PinNo))
+                if (!string.IsNullOrEmpty(cst.PinNo) && int.TryParse(cst.PinNo, out pinNo))
                 {
                     if (maxPinNo < int.Parse(cst.PinNo))
                     {
