@@ -209,8 +209,8 @@ namespace ConMasClient
         /// <summary>
         /// Builds the grid rows in three steps: derive a data type string from the cluster type,
         /// fetch the master list from the server, then add the key and value rows and the matching
-        /// fields of the requested master. Any exception ends the method silently and leaves the
-        /// grid as it was.
+        /// fields of the requested master. Any exception ends the method with an error message and
+        /// leaves the grid as it was.
         /// </summary>
         private void CreateGridData()
         {
@@ -420,10 +420,10 @@ namespace ConMasClient
                     {
                         ConMasClient.Common.MessageBox.Error(La.CustomMasterMessage19 + "\n[5]");
                     }
+                    return;
                 }
 
-                // Only reached with a masters element present; if it is absent, this line throws
-                // again and the outer catch ends the method.
+                // Only reached with a masters element present.
                 var ls = from elements in masters.Element("masters").Elements("master")
                          select elements;
 
@@ -551,8 +551,10 @@ namespace ConMasClient
                 this.xamDataGridSelectField.ItemsSource = new ObservableCollection<SelectFieldListValue>(this.GridFieldTableList);
 
             }
-            catch
+            catch (Exception ex)
             {
+                Mouse.OverrideCursor = null;
+                ConMasClient.Common.MessageBox.Error(La.CustomMasterMessage14 + "\n" + ex.Message);
             }
         }
 
