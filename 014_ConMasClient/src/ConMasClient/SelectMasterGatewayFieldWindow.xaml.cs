@@ -371,7 +371,7 @@ namespace ConMasClient
                         {
                             // Image clusters list fields of every type. Only the master field is
                             // left out, and only when the cluster rows are enabled.
-                            if (this.rowClusterName.IsEnabled && fieldJson.no == txtMasterFieldNo)
+                            if (this.rowClusterName.IsEnabled && fieldJson.no.ToString() == txtMasterFieldNo)
                             {
                                 // non set
                                 continue;
