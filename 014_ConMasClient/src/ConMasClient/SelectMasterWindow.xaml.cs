@@ -284,6 +284,7 @@ namespace ConMasClient
 			// downloaded now for comparison at save time.
 			if (this.txtMasterTableId != -99)
 			{
+				XmlBeforeField = null;
 				this.GetBeforeField();
 				CheckOn = true;
 			}
@@ -352,6 +353,14 @@ namespace ConMasClient
 				{
 					MessageBox.Error(La.CustomMasterMessage19 + "\n[5]");
 				}
+				MasterTableAllList.Clear();
+				GridMasterTableList.Clear();
+				this.xamDataGridSelectMaster.ItemsSource = null;
+				this.DataContext = new
+				{
+					TreeData = new List<TreeViewItem>()
+				};
+				return;
 			}
 			foreach (XElement msgMasterTableGet in msgMasterTableGetList.Element("masters").Elements("master"))
 			{
@@ -1045,20 +1054,22 @@ namespace ConMasClient
 		}
 
 		/// <summary>
-		/// Counts checked masters across the whole filtered list, not just the current grid; each
-		/// checked master overwrites the three output properties, so they are set even when the
-		/// count check then fails.
+		/// Counts checked masters across the whole filtered list, not just the current grid; the
+		/// three output properties are set only when the save succeeds.
 		/// </summary>
 		private void btnSaveIntermission_Click(object sender, RoutedEventArgs e)
 		{
 			int chkCnt = 0;
+			int checkedId = 0;
+			string checkedKey = null;
+			string checkedName = null;
 			foreach (SelectMasterListValue master in MasterTableAllList)
 			{
 				if (master.Checked)
 				{
-					this.txtMasterTableId = master.MasterTableId;
-					this.txtMasterKey = master.Key;
-					this.txtMasterTableName = master.MasterTableName;
+					checkedId = master.MasterTableId;
+					checkedKey = master.Key;
+					checkedName = master.MasterTableName;
 					chkCnt++;
 				}
 			}
@@ -1074,7 +1085,7 @@ namespace ConMasClient
 			// if that download fails, the dialog stays open.
 			if (CheckOn)
 			{
-				if (!this.GetAfterField(this.txtMasterTableId, this.txtMasterKey))
+				if (!this.GetAfterField(checkedId, checkedKey))
 				{
 					return;
 				}
@@ -1086,6 +1097,9 @@ namespace ConMasClient
 				this.SameFiledType = false;
 			}
 
+			this.txtMasterTableId = checkedId;
+			this.txtMasterKey = checkedKey;
+			this.txtMasterTableName = checkedName;
 			this.DialogResult = true;
 			this.Close();
 		}
