@@ -420,10 +420,12 @@ namespace ConMasClient
                                     }
                                 }
 
-                                // Items and Labels are paired by position, so Labels needs at
-                                // least as many entries as Items. A shorter Labels list makes
-                                // labelList[i1] throw, and the outer catch then ends the whole
-                                // build.
+                                // Items and Labels are paired by position. An item beyond the
+                                // end of a shorter Labels list is its own label, as on the server.
+                                while (labelList.Count < itemList.Count)
+                                {
+                                    labelList.Add(itemList[labelList.Count]);
+                                }
                                 for (int i1 = 0; i1 < itemList.Count; i1++)
                                 {
                                     //処理済のデータか否かを確認
@@ -3462,15 +3464,18 @@ namespace ConMasClient
                     #endregion
                 }
 
-                // Choice section. It clears IsSelectItemError and IsCommonGrammarError on all
-                // choice rows before checking them.
+                // Choice section. It clears IsSelectItemError on all choice rows, and in mode 2
+                // also IsCommonGrammarError, before checking them.
                 if (mode == 0 || mode == 2)
                 {
                     ReflectSelectItemListData();
                     foreach (GrammarSelectItemListValue moveData in SelectItemList)
                     {
                         moveData.IsSelectItemError = false;
-                        moveData.IsCommonGrammarError = false;
+                        if (mode == 2)
+                        {
+                            moveData.IsCommonGrammarError = false;
+                        }
                     }
                     // Mode 2 also clears the common and field common-grammar flags, because it
                     // recomputes the choice-to-field comparison below.
