@@ -968,7 +968,7 @@ namespace ConMasClient
             try
             {
                 // The whole file is read as UTF-8 text; invalid JSON throws into the outer catch.
-                var settingFile = DynamicJson.Parse(new System.IO.StreamReader(@stFilePath, System.Text.Encoding.GetEncoding("utf-8")).ReadToEnd());
+                var settingFile = DynamicJson.Parse(File.ReadAllText(@stFilePath, System.Text.Encoding.GetEncoding("utf-8")));
                 // A missing Server or Servers key, or an empty Servers array, throws into the
                 // outer catch before the URL box is changed.
                 var setServer = settingFile.Server.Servers[0];
@@ -978,7 +978,7 @@ namespace ConMasClient
                 try
                 {
                     // A missing key clears that credential, so a file without credentials removes
-                    // the ones held before; an error while reading them is ignored and keeps the
+                    // the ones held before; an error while reading them clears both and keeps the
                     // URL already taken.
                     if (setServer.IsDefined("UserID"))
                     {
@@ -1000,6 +1000,8 @@ namespace ConMasClient
                 }
                 catch
                 {
+                    UserId = "";
+                    Password = "";
                 }
             }
             catch
