@@ -268,7 +268,7 @@ namespace ConMasClient.ViewModels
                 var parent = newRow as BarcodeParentRow;
                 // Lazy query that reads ConditionRows again each time it is enumerated.
                 var currentSubRows = ConditionRows.Where(r => r is BarcodeComponentRow && r.AreaNo == parent.AreaNo);
-                foreach (var child in currentSubRows)
+                foreach (var child in currentSubRows.Where(s => newRow.DivideInfo.TargetData.Any(td => td.DividedNo == s.DivideNo)))
                 {
                     parent.AddComponentRow(child);
                 }
