@@ -2285,7 +2285,7 @@ namespace ConMasClient.ViewModels
                 if (!string.IsNullOrEmpty(errMessage))
                 {
                     SetError(ErrorKey_OutputCluster, errMessage);
-                    continue;
+                    return;
                 }
                 RemoveError(ErrorKey_OutputCluster);
             }
