@@ -301,7 +301,7 @@ namespace IReporter.Calculate
                 }
             }
 
-            token.Value = decimal.Parse(text.ToString());
+            token.Value = decimal.Parse(text.ToString(), System.Globalization.CultureInfo.InvariantCulture);
 
             return token;
         }
@@ -350,6 +350,7 @@ namespace IReporter.Calculate
                     text.Append(ch);
                     Pop();
                 }
+                ch = Peek(0);
             }
 
             // 末尾のクォート
