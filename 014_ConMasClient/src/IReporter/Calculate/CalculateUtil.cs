@@ -30,7 +30,7 @@ namespace IReporter.Calculate
         /// Matches R1C1-style text such as "R2C3"; both digit runs are optional, so "RC" also
         /// matches. It is checked only after the bracketed relative form has been ruled out.
         /// </summary>
-        private static Regex rcRegex = new Regex("[rR][0-9]*[cC][0-9]*");
+        private static Regex rcRegex = new Regex("^[rR][0-9]*[cC][0-9]*$");
         /// <summary>
         /// Each end of a range, with "$" removed, must contain letters followed by digits, as in
         /// "B12"; a column-only end such as "B" fails this check.
