@@ -72,6 +72,9 @@ namespace IReporter.Calculate.Node {
 			if (!decimal.TryParse(evaledRight.Value.ToString(), out valRight)) {
 				valRight = 0;
 			}
+			if (valRight == 0) {
+				return null;
+			}
 			return new NumberNode(valLeft / valRight);
 		}
 
