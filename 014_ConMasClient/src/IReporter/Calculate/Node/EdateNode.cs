@@ -48,16 +48,8 @@ namespace IReporter.Calculate.Node
             {
                 scale = 0;
             }
-            Decimal scaleValue = Decimal.One;
-            for (int count = 0; count < scale; count++)
-            {
-                scaleValue *= 10;
-            }
-            for (int count = 0; count > scale; count--)
-            {
-                scaleValue /= 10;
-            }
-            return new NumberNode(Math.Truncate(num * scaleValue + 1.0M) / scaleValue);
+            DateTime date = DateTime.FromOADate((double)Math.Truncate(num));
+            return new NumberNode((decimal)date.AddMonths((int)Math.Truncate(scale)).ToOADate());
         }
 
         public override void ConvertArgsCellToCluster(string cell, Func<string, string, string, int, string> convertFunc, string funcName, int argument)
