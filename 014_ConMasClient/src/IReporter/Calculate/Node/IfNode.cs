@@ -56,21 +56,10 @@ namespace IReporter.Calculate.Node
                 evaledArg3 = new StringNode("");
             }
 
-            object val;
             // Both branches are evaluated before the choice is made, so the branch that is not
-            // chosen is still evaluated.
-            if (evaledArg1.Value)
-            {
-                val = evaledArg2.Value;
-            }
-            else
-            {
-                val = evaledArg3.Value;
-            }
-            // The chosen value is rewrapped in a plain ObjectNode, so the result is never a
-            // NumberNode or BoolNode even when the branch was one. Comparison nodes given this
-            // result therefore take their text path.
-            return new ObjectNode(val);
+            // chosen is still evaluated. The chosen branch node is returned as is, so a
+            // NumberNode or BoolNode keeps its type for comparison nodes given this result.
+            return evaledArg1.Value ? evaledArg2 : evaledArg3;
         }
 
 
@@ -143,9 +132,9 @@ namespace IReporter.Calculate.Node
             builder.Append("|" + new String('|', depth) + "|-");
             _arg1.PrintNode(depth + 1, builder);
             builder.Append("|" + new String('|', depth) + "|-");
-            _arg2.PrintNode(depth + 1, builder);
+            if (_arg2 != null) _arg2.PrintNode(depth + 1, builder); else builder.AppendLine();
             builder.Append("|" + new String('|', depth) + "|-");
-            _arg3.PrintNode(depth + 1, builder);
+            if (_arg3 != null) _arg3.PrintNode(depth + 1, builder); else builder.AppendLine();
         }
     }
 }
