@@ -41,6 +41,8 @@ namespace IReporter.Calculate.Node
 
             // The decimal % operator keeps fractional parts and takes the sign of the dividend.
             // For example, 10 % 3 gives 1, 7.5 % 2 gives 1.5, and -7 % 3 gives -1.
+            if (valRight == 0)
+                return null;
             return new NumberNode(valLeft % valRight);
         }
 
