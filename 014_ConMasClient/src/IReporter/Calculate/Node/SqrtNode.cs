@@ -49,7 +49,7 @@ namespace IReporter.Calculate.Node
             if (ans < decimal.Zero)
                 ans = ans * decimal.MinusOne;
 
-            return new NumberNode(ans);
+            return new NumberNode((decimal)Math.Sqrt((double)ans));
         }
 
         public override void ConvertArgsCellToCluster(string cell, Func<string, string, string, int, string> convertFunc, string funcName, int argument)
