@@ -57,11 +57,13 @@ namespace Infragistics.Documents.Core.MsoCrypto
 		{
 			// Create a new random salt
 			salt = new byte[0x10];
-			new RNGCryptoServiceProvider().GetBytes(salt);
+			using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
+				rng.GetBytes(salt);
 
 			// Create a random verifier - this is used to ensure that a specific password is being used by the code
 			byte[] verifier = new byte[0x10];
-			new RNGCryptoServiceProvider().GetBytes(verifier);
+			using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
+				rng.GetBytes(verifier);
 
 			// Create a hash for our current password
 			byte[] hashedPassword = HashPassword(passwordUnicode, salt);
@@ -172,13 +174,14 @@ namespace Infragistics.Documents.Core.MsoCrypto
 
 		private static void InitializeRC4(RC4 rc4, byte[] hashedPassword, int rc4Block)
 		{
-			MD5 md5 = MD5.Create();
+			using (MD5 md5 = MD5.Create())
+			{
+				md5.Initialize();
+				md5.TransformBlock(hashedPassword, 0, 5, null, 0);
+				md5.TransformFinalBlock(BitConverter.GetBytes(rc4Block), 0, 4);
 
-			md5.Initialize();
-			md5.TransformBlock(hashedPassword, 0, 5, null, 0);
-			md5.TransformFinalBlock(BitConverter.GetBytes(rc4Block), 0, 4);
-
-			rc4.InitializeState(md5.Hash);
+				rc4.InitializeState(md5.Hash);
+			}
 		}
 	}
 }
