@@ -120,7 +120,7 @@ namespace Infragistics.Documents.Core.StructuredStorage
 
 				if (directory != null)
 				{
-					if (fileName.StartsWith(entryName, Infragistics.Documents.Core.StringUtilities.StringComparisonInvariantCultureIgnoreCase))
+					if (fileName.StartsWith(entryName + '\\', Infragistics.Documents.Core.StringUtilities.StringComparisonInvariantCultureIgnoreCase))
 						return directory.GetFile(entryName + '\\', fileName);
 				}
 				else
