@@ -203,8 +203,9 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 
 		public void WriteStartElementLocal(string localName)
 		{
-			// Unlike the other start-element overloads, this one skips VerifyIgnorableAttribute,
-			// so queued prefixes stay pending until a later call writes them.
+			// Like the other start-element overloads, this one calls VerifyIgnorableAttribute,
+			// so queued prefixes are written onto the parent before the child starts.
+			this.VerifyIgnorableAttribute();
 			_writer.WriteStartElement(localName);
 		}
 
