@@ -75,7 +75,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.PartManagers
 		/// <para class="body">Most Office OpenXml packages may contain multiple instances of a part and consecutive numbers are appended to the part name. This property
 		/// indicates if the numbers should be applied when generating the part names.</para>
 		/// </remarks>
-		public sealed override bool IsNumbered { get { return false; } }
+		public sealed override bool IsNumbered { get { return true; } }
 		#endregion //IsNumbered
 		#endregion //Base Class Overrides
 
