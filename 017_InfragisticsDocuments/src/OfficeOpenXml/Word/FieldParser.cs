@@ -785,7 +785,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Word
                                             switch (fourthChar)
                                             {
                                                 case 'N':
-                                                    if (MovePastText("E"))
+                                                    if (MovePastText("T"))
                                                     {
                                                         if (MovePastRemainingText("DATE", false))
                                                         {
@@ -1135,8 +1135,8 @@ namespace Infragistics.Documents.OfficeOpenXml.Word
                 case '8':
                 case '9':
                     {
-                        int savedPosition = _currentPosition;
                         MovePastDecimalDigits();
+                        int savedPosition = _currentPosition;
                         // ReadNextChar advances even when the character is not a period, which is
                         // why the else branch resets the position.
                         if (ReadNextChar() == '.')
