@@ -190,9 +190,10 @@ namespace Infragistics.Documents.OfficeOpenXml.Word.NamespaceDefinitions
 					case hRule:
 						hRuleValue = ParseAttributeEnumValue<ST_HeightRule>( attribute.Value, ST_HeightRule.auto );
 						break;
-					// This case is qualified with the class name and matches the class's anchor
-					// constant; its parsed on/off value becomes anchorLockValue.
-					case WordProcessingMLMain.anchor:
+					// This case is qualified with the class name and matches the anchor lock name
+					// built from the class's anchor constant; its parsed on/off value becomes
+					// anchorLockValue.
+					case WordProcessingMLMain.anchor + "Lock":
 						anchorLockValue = (bool)ST_OnOff.Parse( attribute.Value );
 						break;
 				}
@@ -305,7 +306,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Word.NamespaceDefinitions
 			if( anchorLockValue.HasValue )
 			{
 				attributeValue = ST_OnOff.ToString( (bool)anchorLockValue );
-				partManager.XmlWriteManager.WriteAttribute( WordProcessingMLMain.anchor, attributeValue );
+				partManager.XmlWriteManager.WriteAttribute( WordProcessingMLMain.anchor + "Lock", attributeValue );
 			}
 		}
 
