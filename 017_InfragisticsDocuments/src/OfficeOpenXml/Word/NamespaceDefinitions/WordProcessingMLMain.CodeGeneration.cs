@@ -220,9 +220,10 @@ public static void ReadInsElement (
                 partManager.XmlWriteManager.WriteAttribute(author, val);
                 if (dateValue.HasValue)
                 {
-                    // The date is formatted with the invariant culture so that ReadInsElement,
-                    // which parses with the same culture, reads back the same value.
-                    val = dateValue.Value.ToString(CultureInfo.InvariantCulture);
+                    // The date is formatted as an ISO 8601 date-time with its zone, using the
+                    // invariant culture, so that ReadInsElement, which parses with the same
+                    // culture, reads back the same value.
+                    val = dateValue.Value.ToString("yyyy-MM-dd'T'HH:mm:ssK", CultureInfo.InvariantCulture);
                     partManager.XmlWriteManager.WriteAttribute(date, val);
                 }
                 val = idValue;
