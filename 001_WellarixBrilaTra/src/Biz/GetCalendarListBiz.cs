@@ -146,9 +146,9 @@ namespace Wellarix.BrilaTra.Biz
                 {
                     cmd.Parameters.Add(DbFactory.CreateParameter("fromDate", this.GetFromDate()));
                     cmd.Parameters.Add(DbFactory.CreateParameter("toDate", this.GetToDate()));
-                    // A task is included if either its start or its end falls within the month, so
-                    // a task that starts before and ends after the month is not returned.
-                    sql.Append(" AND (sch.start_date BETWEEN :fromDate AND :toDate OR sch.end_date BETWEEN :fromDate AND :toDate)");
+                    // A task is included if its span overlaps the month. A task without an end date
+                    // is tested on its start date.
+                    sql.Append(" AND (sch.start_date <= :toDate AND COALESCE(sch.end_date, sch.start_date) >= :fromDate)");
                 }
                 if (this.TopId > -1)
                 {

@@ -254,7 +254,7 @@ namespace ConMasClient
 			}
 			catch (Exception ex)
 			{
-				Log.Error(Section, ex.ToString());
+				Log.Error(Section, "{0}", ex.ToString());
 				Common.MessageBox.Error(ex.Message);
 			}
 		}

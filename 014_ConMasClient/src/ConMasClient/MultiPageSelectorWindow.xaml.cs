@@ -406,9 +406,11 @@ namespace ConMasClient
                             // Resizes the page to fit inside a PacsSize square, then round-trips
                             // it through ConMasImage's request-data and Base64 form to get a
                             // BitmapImage.
-                            using (var src = MultiPageImage.GetPage(item.ImageIndex - 1).ToBitmap())
+                            using (var page = MultiPageImage.GetPage(item.ImageIndex - 1))
+                            using (var src = page.ToBitmap())
+                            using (var resized = ResizeImage(src, PacsSize, PacsSize))
                             {
-                                BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(ResizeImage(src, PacsSize, PacsSize)).ToRequestData()).ToBitmapImage();
+                                BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(resized).ToRequestData()).ToBitmapImage();
                                 Image.Add(rep1);
                             }
                         }
@@ -416,9 +418,11 @@ namespace ConMasClient
                     else
                     {
                         // Only the page last shown (EditPage) is converted in replace mode.
-                        using (var src = MultiPageImage.GetPage(EditPage - 1).ToBitmap())
+                        using (var page = MultiPageImage.GetPage(EditPage - 1))
+                        using (var src = page.ToBitmap())
+                        using (var resized = ResizeImage(src, PacsSize, PacsSize))
                         {
-                            BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(ResizeImage(src, PacsSize, PacsSize)).ToRequestData()).ToBitmapImage();
+                            BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(resized).ToRequestData()).ToBitmapImage();
                             Image.Add(rep1);
                         }
                     }
@@ -437,8 +441,9 @@ namespace ConMasClient
                         {
                             var item = SheetsList.Items[i] as ItemSheetRow;
                             using (var src = BitmapConverter.BitmapImageToBitmap(SetPluralImages[item.ImageIndex - 1]))
+                            using (var resized = ResizeImage(src, PacsSize, PacsSize))
                             {
-                                BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(ResizeImage(src, PacsSize, PacsSize)).ToRequestData()).ToBitmapImage();
+                                BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(resized).ToRequestData()).ToBitmapImage();
                                 Image.Add(rep1);
                             }
                         }
@@ -449,8 +454,9 @@ namespace ConMasClient
                         // through that row's ImageIndex.
                         var item = SheetsList.Items.Cast<ItemSheetRow>().First(r => r.ImageIndex == EditPage);
                         using (var src = BitmapConverter.BitmapImageToBitmap(SetPluralImages[item.ImageIndex - 1]))
+                        using (var resized = ResizeImage(src, PacsSize, PacsSize))
                         {
-                            BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(ResizeImage(src, PacsSize, PacsSize)).ToRequestData()).ToBitmapImage();
+                            BitmapImage rep1 = ConMasImage.FromBase64(ConMasImage.FromBitmap(resized).ToRequestData()).ToBitmapImage();
                             Image.Add(rep1);
                         }
                     }
@@ -571,9 +577,9 @@ namespace ConMasClient
 
         private void ScrollViewer_PreviewMouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
         {
-            // One wheel notch (Delta 120) moves the slider by SmallChange. Integer division makes
-            // any Delta below 120 add nothing. The slider's range of -10 to 10 is set in the XAML.
-            this.xamNumericSliderZoom.Value += (e.Delta / 120) * this.xamNumericSliderZoom.SmallChange;
+            // One wheel notch (Delta 120) moves the slider by SmallChange, and a smaller Delta by
+            // its share of it. The slider's range of -10 to 10 is set in the XAML.
+            this.xamNumericSliderZoom.Value += (e.Delta / 120.0) * this.xamNumericSliderZoom.SmallChange;
             // Marks the event handled so the ScrollViewer does not also scroll.
             e.Handled = true;
         }

@@ -110,9 +110,9 @@ namespace ConMasClient
 
 			var config = Config.Instance;
 			foreach (var blankCluster in BlankReport.Clusters) {
-				// Blank clusters whose Index lies beyond the report's cluster array get no
-				// rectangle.
-				if (Report.Clusters.Length <= blankCluster.Index)
+				// Blank clusters whose Index lies beyond the report's cluster array, or whose slot
+				// the report left empty, get no rectangle.
+				if (Report.Clusters.Length <= blankCluster.Index || Report.Clusters[blankCluster.Index] == null)
 					continue;
 				var cluster = Report.Clusters[blankCluster.Index];
 				
@@ -301,9 +301,9 @@ namespace ConMasClient
 		private void ScrollViewer_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
 		{
 			var ratio = ScaleConverter.Convert(xamNumericSliderZoom.Value);
-			// Delta is divided by 120 in integers, so each notch changes the zoom by 5 percent:
-			// ratio 1.0 with Delta 120 becomes 1.05, while a Delta of 60 changes nothing.
-			ratio += (e.Delta / 120) * 0.05;
+			// Each notch (Delta 120) changes the zoom by 5 percent: ratio 1.0 with Delta 120
+			// becomes 1.05, and a Delta of 60 changes it by half as much.
+			ratio += (e.Delta / 120.0) * 0.05;
 			xamNumericSliderZoom.Value = ScaleConverter.ConvertBack(ratio);
 			e.Handled = true;
 		}

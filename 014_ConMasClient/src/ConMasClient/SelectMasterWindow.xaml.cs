@@ -251,7 +251,7 @@ namespace ConMasClient
 			this.ReflectLanguage();
 
 			// The wait cursor is always cleared in finally, and any exception from loading is
-			// swallowed, so the window still opens, possibly with an empty tree and grid.
+			// shown, so the window still opens, possibly with an empty tree and grid.
 			Mouse.OverrideCursor = Cursors.Wait;
 
 			try
@@ -259,9 +259,10 @@ namespace ConMasClient
 				// Master type 0 is the Common list, matching the Common toggle checked below.
 				this.CreateDataList(0);
 			}
-			catch
+			catch (Exception ex)
 			{
-
+				Mouse.OverrideCursor = null;
+				MessageBox.Error(La.CustomMasterMessage14 + "\n" + ex.Message);
 			}
 			finally
 			{
@@ -1193,9 +1194,10 @@ namespace ConMasClient
 			{
 				this.CreateDataList(0);
 			}
-			catch
+			catch (Exception ex)
 			{
-
+				Mouse.OverrideCursor = null;
+				MessageBox.Error(La.CustomMasterMessage14 + "\n" + ex.Message);
 			}
 			finally
 			{
@@ -1216,9 +1218,10 @@ namespace ConMasClient
 			{
 				this.CreateDataList(1);
 			}
-			catch
+			catch (Exception ex)
 			{
-
+				Mouse.OverrideCursor = null;
+				MessageBox.Error(La.CustomMasterMessage14 + "\n" + ex.Message);
 			}
 			finally
 			{

@@ -886,6 +886,14 @@ namespace LibConMas.ImageDb {
         string v = "";
         string w = "";
         string x = "";
+        string CalBackAllowMinString = CalBackAllowMinValue;
+        string CalFontAllowMinString = CalFontAllowMinValue;
+        string CalWeightAllowMinString = CalWeightAllowMinValue;
+        string CalColorAllowMinString = CalColorAllowMinValue;
+        string CalBackAllowMaxString = CalBackAllowMaxValue;
+        string CalFontAllowMaxString = CalFontAllowMaxValue;
+        string CalWeightAllowMaxString = CalWeightAllowMaxValue;
+        string CalColorAllowMaxString = CalColorAllowMaxValue;
         // Range limits, decimal rounding and every comparison apply only to data type "0". The
         // other types skip straight to their own settings.
         if (ConvertType == "0") {
@@ -1033,18 +1041,18 @@ namespace LibConMas.ImageDb {
           p = CalculateDecimal.ToString();
           r = TruncateZeroMode.ToString();
 
-          // A switched-off allowed minimum writes empty values and also clears the stored style
-          // properties. After one read, the earlier colours and fonts are gone even if the limit
-          // is switched on again.
+          // A switched-off allowed minimum writes empty values. Only the local copies of the
+          // styles are blanked, so the stored colours and fonts stay for when the limit is
+          // switched on again.
           if (CalUseAllowMinValue == 0) {
             ar = "";
             re = "";
             f = "";
             g = "";
-            CalBackAllowMinValue = "";
-            CalFontAllowMinValue = "";
-            CalWeightAllowMinValue = "";
-            CalColorAllowMinValue = "";
+            CalBackAllowMinString = "";
+            CalFontAllowMinString = "";
+            CalWeightAllowMinString = "";
+            CalColorAllowMinString = "";
           }
 
           // The same clearing applies to the allowed maximum when it is off.
@@ -1053,10 +1061,10 @@ namespace LibConMas.ImageDb {
             l = "";
             q = "";
             x = "";
-            CalBackAllowMaxValue = "";
-            CalFontAllowMaxValue = "";
-            CalWeightAllowMaxValue = "";
-            CalColorAllowMaxValue = "";
+            CalBackAllowMaxString = "";
+            CalFontAllowMaxString = "";
+            CalWeightAllowMaxString = "";
+            CalColorAllowMaxString = "";
           }
         }
         // 日付差に使用する変数
@@ -1078,24 +1086,24 @@ namespace LibConMas.ImageDb {
           }
 
           // Date type never carries allowed limits, so both sides are cleared in the slots and in
-          // the stored style properties.
+          // the local style copies.
           ar = "";
           re = "";
           f = "";
           g = "";
-          CalBackAllowMinValue = "";
-          CalFontAllowMinValue = "";
-          CalWeightAllowMinValue = "";
-          CalColorAllowMinValue = "";
+          CalBackAllowMinString = "";
+          CalFontAllowMinString = "";
+          CalWeightAllowMinString = "";
+          CalColorAllowMinString = "";
 
           cr = "";
           l = "";
           q = "";
           x = "";
-          CalBackAllowMaxValue = "";
-          CalFontAllowMaxValue = "";
-          CalWeightAllowMaxValue = "";
-          CalColorAllowMaxValue = "";
+          CalBackAllowMaxString = "";
+          CalFontAllowMaxString = "";
+          CalWeightAllowMaxString = "";
+          CalColorAllowMaxString = "";
 
           g = "";
           x = "";
@@ -1128,25 +1136,25 @@ namespace LibConMas.ImageDb {
             dtTextMode = "2";
           }
 
-          // Numeric type carries no allowed limits either, and clears the stored styles just as
+          // Numeric type carries no allowed limits either, and clears the style copies just as
           // the date type does.
           ar = "";
           re = "";
           f = "";
           g = "";
-          CalBackAllowMinValue = "";
-          CalFontAllowMinValue = "";
-          CalWeightAllowMinValue = "";
-          CalColorAllowMinValue = "";
+          CalBackAllowMinString = "";
+          CalFontAllowMinString = "";
+          CalWeightAllowMinString = "";
+          CalColorAllowMinString = "";
 
           cr = "";
           l = "";
           q = "";
           x = "";
-          CalBackAllowMaxValue = "";
-          CalFontAllowMaxValue = "";
-          CalWeightAllowMaxValue = "";
-          CalColorAllowMaxValue = "";
+          CalBackAllowMaxString = "";
+          CalFontAllowMaxString = "";
+          CalWeightAllowMaxString = "";
+          CalColorAllowMaxString = "";
 
           g = "";
           x = "";
@@ -1213,21 +1221,21 @@ namespace LibConMas.ImageDb {
             ItemAllowMinCanUse, CalUseAllowMinValue,
             ItemAllowMinValue, ar,
             ItemAllowMinCluster, re,
-            ItemAllowMinBackgroundColor, CalBackAllowMinValue,
-            ItemAllowMinFontName, CalFontAllowMinValue,
+            ItemAllowMinBackgroundColor, CalBackAllowMinString,
+            ItemAllowMinFontName, CalFontAllowMinString,
             ItemAllowMinFontSize, f,
-            ItemAllowMinFontWeight, CalWeightAllowMinValue,
-            ItemAllowMinFontColor, CalColorAllowMinValue,
+            ItemAllowMinFontWeight, CalWeightAllowMinString,
+            ItemAllowMinFontColor, CalColorAllowMinString,
             ItemAllowMinInvalidMessage, g,
 
             ItemAllowMaxCanUse, CalUseAllowMaxValue,
             ItemAllowMaxValue, cr,
             ItemAllowMaxCluster, l,
-            ItemAllowMaxBackgroundColor, CalBackAllowMaxValue,
-            ItemAllowMaxFontName, CalFontAllowMaxValue,
+            ItemAllowMaxBackgroundColor, CalBackAllowMaxString,
+            ItemAllowMaxFontName, CalFontAllowMaxString,
             ItemAllowMaxFontSize, q,
-            ItemAllowMaxFontWeight, CalWeightAllowMaxValue,
-            ItemAllowMaxFontColor, CalColorAllowMaxValue,
+            ItemAllowMaxFontWeight, CalWeightAllowMaxString,
+            ItemAllowMaxFontColor, CalColorAllowMaxString,
             ItemAllowMaxInvalidMessage, x,
             ItemDisplayFunction, DisplayFunction,
             ItemFunctionVersion, FunctionVersion,
@@ -1269,20 +1277,20 @@ namespace LibConMas.ImageDb {
             ItemAllowMinCanUse, CalUseAllowMinValue,
             ItemAllowMinValue, ar,
             ItemAllowMinCluster, re,
-            ItemAllowMinBackgroundColor, CalBackAllowMinValue,
-            ItemAllowMinFontName, CalFontAllowMinValue,
+            ItemAllowMinBackgroundColor, CalBackAllowMinString,
+            ItemAllowMinFontName, CalFontAllowMinString,
             ItemAllowMinFontSize, f,
-            ItemAllowMinFontWeight, CalWeightAllowMinValue,
-            ItemAllowMinFontColor, CalColorAllowMinValue,
+            ItemAllowMinFontWeight, CalWeightAllowMinString,
+            ItemAllowMinFontColor, CalColorAllowMinString,
             ItemAllowMinInvalidMessage, g,
             ItemAllowMaxCanUse, CalUseAllowMaxValue,
             ItemAllowMaxValue, cr,
             ItemAllowMaxCluster, l,
-            ItemAllowMaxBackgroundColor, CalBackAllowMaxValue,
-            ItemAllowMaxFontName, CalFontAllowMaxValue,
+            ItemAllowMaxBackgroundColor, CalBackAllowMaxString,
+            ItemAllowMaxFontName, CalFontAllowMaxString,
             ItemAllowMaxFontSize, q,
-            ItemAllowMaxFontWeight, CalWeightAllowMaxValue,
-            ItemAllowMaxFontColor, CalColorAllowMaxValue,
+            ItemAllowMaxFontWeight, CalWeightAllowMaxString,
+            ItemAllowMaxFontColor, CalColorAllowMaxString,
             ItemAllowMaxInvalidMessage, x,
             ItemDisplayFunction, DisplayFunction,
             ItemFunctionVersion, FunctionVersion,

@@ -798,37 +798,43 @@ namespace LibConMas.ImageDb
 
                 string _INAllowMaxValueFontSize = this.INSizeAllowMaxValue.ToString();
                 string _INAllowMaxValueMessage = this.INMessageAllowMaxValue.ToString();
+                string _INAllowMinValueBack = this.INBackAllowMinValue;
+                string _INAllowMinValueFont = this.INFontAllowMinValue;
+                string _INAllowMinValueWeight = this.INWeightAllowMinValue;
+                string _INAllowMinValueColor = this.INColorAllowMinValue;
+                string _INAllowMaxValueBack = this.INBackAllowMaxValue;
+                string _INAllowMaxValueFont = this.INFontAllowMaxValue;
+                string _INAllowMaxValueWeight = this.INWeightAllowMaxValue;
+                string _INAllowMaxValueColor = this.INColorAllowMaxValue;
 
                 //最小値の状態制御を使用していない場合
                 if(this.INUseAllowMinValue == 0)
                 {
                     // An unused group writes empty values for everything except its CanUse flag.
-                    // Note that the style properties themselves are set to "" on this object, so
-                    // switching the group back on later starts from empty styles, not from the
-                    // constructor defaults.
+                    // Only the local copies are blanked, so the style properties keep their
+                    // values if the group is switched back on later.
                     TempINAllowMinValue = "";
                     TempAllowMinCluster = "";
                     _INAllowMinValueFontSize = "";
                     _INAllowMinValueMessage = "";
-                    INBackAllowMinValue = "";
-                    INFontAllowMinValue = "";
-                    INWeightAllowMinValue = "";
-                    INColorAllowMinValue = "";
+                    _INAllowMinValueBack = "";
+                    _INAllowMinValueFont = "";
+                    _INAllowMinValueWeight = "";
+                    _INAllowMinValueColor = "";
                 }
 
                 //最大値の状態制御を使用していない場合
                 if (this.INUseAllowMaxValue == 0)
                 {
-                    // The allowed-maximum group is blanked the same way and also clears its own
-                    // style properties on the object.
+                    // The allowed-maximum group is blanked the same way, in local copies only.
                     TempINAllowMaxValue = "";
                     TempAllowMaxCluster = "";
                     _INAllowMaxValueFontSize = "";
                     _INAllowMaxValueMessage = "";
-                    INBackAllowMaxValue = "";
-                    INFontAllowMaxValue = "";
-                    INWeightAllowMaxValue = "";
-                    INColorAllowMaxValue = "";
+                    _INAllowMaxValueBack = "";
+                    _INAllowMaxValueFont = "";
+                    _INAllowMaxValueWeight = "";
+                    _INAllowMaxValueColor = "";
                 }
 
                 //入力項目：上下をパラメータ用数値に変換
@@ -913,21 +919,21 @@ namespace LibConMas.ImageDb
                     ItemAllowMinCanUse, this.INUseAllowMinValue,
                     ItemAllowMinValue, TempINAllowMinValue,
                     ItemAllowMinCluster, TempAllowMinCluster,
-                    ItemAllowMinBackgroundColor, this.INBackAllowMinValue,
-                    ItemAllowMinFontName, this.INFontAllowMinValue,
+                    ItemAllowMinBackgroundColor, _INAllowMinValueBack,
+                    ItemAllowMinFontName, _INAllowMinValueFont,
                     ItemAllowMinFontSize, _INAllowMinValueFontSize,
-                    ItemAllowMinFontWeight, this.INWeightAllowMinValue,
-                    ItemAllowMinFontColor, this.INColorAllowMinValue,
+                    ItemAllowMinFontWeight, _INAllowMinValueWeight,
+                    ItemAllowMinFontColor, _INAllowMinValueColor,
                     ItemAllowMinInvalidMessage, _INAllowMinValueMessage,
                     //最大値
                     ItemAllowMaxCanUse, this.INUseAllowMaxValue,
                     ItemAllowMaxValue, TempINAllowMaxValue,
                     ItemAllowMaxCluster, TempAllowMaxCluster,
-                    ItemAllowMaxBackgroundColor, this.INBackAllowMaxValue,
-                    ItemAllowMaxFontName, this.INFontAllowMaxValue,
+                    ItemAllowMaxBackgroundColor, _INAllowMaxValueBack,
+                    ItemAllowMaxFontName, _INAllowMaxValueFont,
                     ItemAllowMaxFontSize, _INAllowMaxValueFontSize,
-                    ItemAllowMaxFontWeight, this.INWeightAllowMaxValue,
-                    ItemAllowMaxFontColor, this.INColorAllowMaxValue,
+                    ItemAllowMaxFontWeight, _INAllowMaxValueWeight,
+                    ItemAllowMaxFontColor, _INAllowMaxValueColor,
                     ItemAllowMaxInvalidMessage, _INAllowMaxValueMessage
                     );
             }

@@ -1066,20 +1066,28 @@ namespace LibConMas.ImageDb
 
                 string TempNSizeAllowMax = NSizeAllowMaxValue.ToString();
                 string TempNMessageAllowMax = NMessageAllowMaxValue.ToString();
+                string TempNBackAllowMin = this.NBackAllowMinValue;
+                string TempNFontAllowMin = this.NFontAllowMinValue;
+                string TempNWeightAllowMin = this.NWeightAllowMinValue;
+                string TempNColorAllowMin = this.NColorAllowMinValue;
+                string TempNBackAllowMax = this.NBackAllowMaxValue;
+                string TempNFontAllowMax = this.NFontAllowMaxValue;
+                string TempNWeightAllowMax = this.NWeightAllowMaxValue;
+                string TempNColorAllowMax = this.NColorAllowMaxValue;
 
-                // When a highlight is off, its limit, cluster, size and message are written as
-                // empty values. Its string style properties are cleared on the object itself, so
-                // they stay empty after this get returns.
+                // When a highlight is off, its limit, cluster, size, message and string styles
+                // are written as empty values. Only the local copies are blanked, so the
+                // properties keep their values after this get returns.
                 if (this.NUseAllowMinValue == 0)
                 {
                     tempMinAllowMin = "";
                     tempAllowMinCluster = "";
                     TempNSizeAllowMin = "";
                     TempNMessageAllowMin = "";
-                    this.NBackAllowMinValue = "";
-                    this.NFontAllowMinValue = "";
-                    this.NWeightAllowMinValue = "";
-                    this.NColorAllowMinValue = "";
+                    TempNBackAllowMin = "";
+                    TempNFontAllowMin = "";
+                    TempNWeightAllowMin = "";
+                    TempNColorAllowMin = "";
                 }
                 if (this.NUseAllowMaxValue == 0)
                 {
@@ -1087,10 +1095,10 @@ namespace LibConMas.ImageDb
                     tempAllowMaxCluster = "";
                     TempNSizeAllowMax = "";
                     TempNMessageAllowMax = "";
-                    this.NBackAllowMaxValue = "";
-                    this.NFontAllowMaxValue = "";
-                    this.NWeightAllowMaxValue = "";
-                    this.NColorAllowMaxValue = "";
+                    TempNBackAllowMax = "";
+                    TempNFontAllowMax = "";
+                    TempNWeightAllowMax = "";
+                    TempNColorAllowMax = "";
 
                 }
 
@@ -1155,20 +1163,20 @@ namespace LibConMas.ImageDb
                         ItemAllowMinCanUse, this.NUseAllowMinValue,
                         ItemAllowMinValue, tempMinAllowMin,
                         ItemAllowMinCluster, tempAllowMinCluster,
-                        ItemAllowMinBackgroundColor, this.NBackAllowMinValue,
-                        ItemAllowMinFontName, this.NFontAllowMinValue,
+                        ItemAllowMinBackgroundColor, TempNBackAllowMin,
+                        ItemAllowMinFontName, TempNFontAllowMin,
                         ItemAllowMinFontSize, TempNSizeAllowMin,
-                        ItemAllowMinFontWeight, this.NWeightAllowMinValue,
-                        ItemAllowMinFontColor, this.NColorAllowMinValue,
+                        ItemAllowMinFontWeight, TempNWeightAllowMin,
+                        ItemAllowMinFontColor, TempNColorAllowMin,
                         ItemAllowMinInvalidMessage, TempNMessageAllowMin,
                         ItemAllowMaxCanUse, this.NUseAllowMaxValue,
                         ItemAllowMaxValue, tempMaxAllowMin,
                         ItemAllowMaxCluster, tempAllowMaxCluster,
-                        ItemAllowMaxBackgroundColor, this.NBackAllowMaxValue,
-                        ItemAllowMaxFontName, this.NFontAllowMaxValue,
+                        ItemAllowMaxBackgroundColor, TempNBackAllowMax,
+                        ItemAllowMaxFontName, TempNFontAllowMax,
                         ItemAllowMaxFontSize, TempNSizeAllowMax,
-                        ItemAllowMaxFontWeight, this.NWeightAllowMaxValue,
-                        ItemAllowMaxFontColor, this.NColorAllowMaxValue,
+                        ItemAllowMaxFontWeight, TempNWeightAllowMax,
+                        ItemAllowMaxFontColor, TempNColorAllowMax,
                         ItemAllowMaxInvalidMessage, TempNMessageAllowMax);
 
                 }
@@ -1204,20 +1212,20 @@ namespace LibConMas.ImageDb
                         ItemAllowMinCanUse, this.NUseAllowMinValue,
                         ItemAllowMinValue, tempMinAllowMin,
                         ItemAllowMinCluster, tempAllowMinCluster,
-                        ItemAllowMinBackgroundColor, this.NBackAllowMinValue,
-                        ItemAllowMinFontName, this.NFontAllowMinValue,
+                        ItemAllowMinBackgroundColor, TempNBackAllowMin,
+                        ItemAllowMinFontName, TempNFontAllowMin,
                         ItemAllowMinFontSize, TempNSizeAllowMin,
-                        ItemAllowMinFontWeight, this.NWeightAllowMinValue,
-                        ItemAllowMinFontColor, this.NColorAllowMinValue,
+                        ItemAllowMinFontWeight, TempNWeightAllowMin,
+                        ItemAllowMinFontColor, TempNColorAllowMin,
                         ItemAllowMinInvalidMessage, TempNMessageAllowMin,
                         ItemAllowMaxCanUse, this.NUseAllowMaxValue,
                         ItemAllowMaxValue, tempMaxAllowMin,
                         ItemAllowMaxCluster, tempAllowMaxCluster,
-                        ItemAllowMaxBackgroundColor, this.NBackAllowMaxValue,
-                        ItemAllowMaxFontName, this.NFontAllowMaxValue,
+                        ItemAllowMaxBackgroundColor, TempNBackAllowMax,
+                        ItemAllowMaxFontName, TempNFontAllowMax,
                         ItemAllowMaxFontSize, TempNSizeAllowMax,
-                        ItemAllowMaxFontWeight, this.NWeightAllowMaxValue,
-                        ItemAllowMaxFontColor, this.NColorAllowMaxValue,
+                        ItemAllowMaxFontWeight, TempNWeightAllowMax,
+                        ItemAllowMaxFontColor, TempNColorAllowMax,
                         ItemAllowMaxInvalidMessage, TempNMessageAllowMax);
                 }
             }

@@ -129,8 +129,8 @@ namespace LibConMas.ImageDb
         }
 
         /// <summary>
-        /// Must be non-null when ParameterText is read, because the getter trims it. The
-        /// empty-input constructor sets it, and so does any DateFormat key.
+        /// The getter writes a null value as an empty format. The empty-input constructor sets
+        /// it, and so does any DateFormat key.
         /// </summary>
         public string RegistrationDateFormatValue { get; set; }
         public string RegistrationDateAlignValue { get; set; }
@@ -154,7 +154,7 @@ namespace LibConMas.ImageDb
                 // Trim(' ') removes spaces at both ends, which undoes the appended space. For
                 // example, "yyyy/MM/dd " with Day 1 gives "yyyy/MM/dd(ccc)", and with Day 0 it
                 // gives "yyyy/MM/dd".
-                string stParaDateFormat = this.RegistrationDateFormatValue.Trim(' ');
+                string stParaDateFormat = (this.RegistrationDateFormatValue ?? "").Trim(' ');
                 if (this.RegistrationDateDayValue == 1)
                 {
                     stParaDateFormat += "(ccc)";

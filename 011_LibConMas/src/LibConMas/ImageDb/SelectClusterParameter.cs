@@ -888,7 +888,7 @@ namespace LibConMas.ImageDb
                                 j++;
                                 if (1 < j)
                                 {
-                                    System.Windows.Forms.MessageBox.Show(String.Format(La.ClusterMessage7 + "\n[" + text + "]"), La.ClusterMessageTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                                    System.Windows.Forms.MessageBox.Show(String.Format(La.ClusterMessage7 + "\n[{0}]", text), La.ClusterMessageTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                                     return "false";
                                 }
                             }
@@ -947,7 +947,7 @@ namespace LibConMas.ImageDb
                                 j++;
                                 if (1 < j)
                                 {
-                                    System.Windows.Forms.MessageBox.Show(String.Format(La.ClusterMessage9 + "\n[" + text + "]"), La.ClusterMessageTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                                    System.Windows.Forms.MessageBox.Show(String.Format(La.ClusterMessage9 + "\n[{0}]", text), La.ClusterMessageTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                                     return "false";
                                 }
                             }

@@ -765,20 +765,27 @@ namespace LibConMas.ImageDb
                 string TCMessageAllowMinStr = TCMessageAllowMinValue.ToString();
                 string TCSizeAllowMaxStr = TCSizeAllowMaxValue.ToString();
                 string TCMessageAllowMaxStr = TCMessageAllowMaxValue.ToString();
-                // A disabled allowed bound is written with empty value and style items. This also
-                // clears the color, font and weight properties themselves, so after one read they
-                // stay empty even if the bound is enabled again, until they are set anew. Size and
-                // message keep their properties, and only their written text is blanked.
+                string TCBackAllowMinStr = TCBackAllowMinValue;
+                string TCFontAllowMinStr = TCFontAllowMinValue;
+                string TCWeightAllowMinStr = TCWeightAllowMinValue;
+                string TCColorAllowMinStr = TCColorAllowMinValue;
+                string TCBackAllowMaxStr = TCBackAllowMaxValue;
+                string TCFontAllowMaxStr = TCFontAllowMaxValue;
+                string TCWeightAllowMaxStr = TCWeightAllowMaxValue;
+                string TCColorAllowMaxStr = TCColorAllowMaxValue;
+                // A disabled allowed bound is written with empty value and style items. Only the
+                // written text is blanked, so the properties keep their values if the bound is
+                // enabled again.
                 if (TCUseAllowMinValue == 0)
                 {
                     AllowMinValue = "";
                     AllowMinClusterValue = "";
                     TCSizeAllowMinStr = "";
                     TCMessageAllowMinStr = "";
-                    TCBackAllowMinValue = "";
-                    TCFontAllowMinValue = "";
-                    TCWeightAllowMinValue = "";
-                    TCColorAllowMinValue = "";
+                    TCBackAllowMinStr = "";
+                    TCFontAllowMinStr = "";
+                    TCWeightAllowMinStr = "";
+                    TCColorAllowMinStr = "";
                 }
                 if (TCUseAllowMaxValue == 0)
                 {
@@ -786,10 +793,10 @@ namespace LibConMas.ImageDb
                     AllowMaxClusterValue = "";
                     TCSizeAllowMaxStr = "";
                     TCMessageAllowMaxStr = "";
-                    TCBackAllowMaxValue = "";
-                    TCFontAllowMaxValue = "";
-                    TCWeightAllowMaxValue = "";
-                    TCColorAllowMaxValue = "";
+                    TCBackAllowMaxStr = "";
+                    TCFontAllowMaxStr = "";
+                    TCWeightAllowMaxStr = "";
+                    TCColorAllowMaxStr = "";
                 }
 
                 // Reverse of the reading map: Top becomes 0, Center 1 and Bottom 2. Any other
@@ -862,21 +869,21 @@ namespace LibConMas.ImageDb
                             ItemAllowMinCanUse, TCUseAllowMinValue,
                             ItemAllowMinValue, AllowMinValue,
                             ItemAllowMinCluster, AllowMinClusterValue,
-                            ItemAllowMinBackgroundColor, TCBackAllowMinValue,
-                            ItemAllowMinFontName, TCFontAllowMinValue,
+                            ItemAllowMinBackgroundColor, TCBackAllowMinStr,
+                            ItemAllowMinFontName, TCFontAllowMinStr,
                             ItemAllowMinFontSize, TCSizeAllowMinStr,
-                            ItemAllowMinFontWeight, TCWeightAllowMinValue,
-                            ItemAllowMinFontColor, TCColorAllowMinValue,
+                            ItemAllowMinFontWeight, TCWeightAllowMinStr,
+                            ItemAllowMinFontColor, TCColorAllowMinStr,
                             ItemAllowMinInvalidMessage, TCMessageAllowMinStr,
 
                             ItemAllowMaxCanUse, TCUseAllowMaxValue,
                             ItemAllowMaxValue, AllowMaxValue,
                             ItemAllowMaxCluster, AllowMaxClusterValue,
-                            ItemAllowMaxBackgroundColor, TCBackAllowMaxValue,
-                            ItemAllowMaxFontName, TCFontAllowMaxValue,
+                            ItemAllowMaxBackgroundColor, TCBackAllowMaxStr,
+                            ItemAllowMaxFontName, TCFontAllowMaxStr,
                             ItemAllowMaxFontSize, TCSizeAllowMaxStr,
-                            ItemAllowMaxFontWeight, TCWeightAllowMaxValue,
-                            ItemAllowMaxFontColor, TCColorAllowMaxValue,
+                            ItemAllowMaxFontWeight, TCWeightAllowMaxStr,
+                            ItemAllowMaxFontColor, TCColorAllowMaxStr,
                             ItemAllowMaxInvalidMessage, TCMessageAllowMaxStr
                             );
                     }
@@ -907,21 +914,21 @@ namespace LibConMas.ImageDb
                             ItemAllowMinCanUse, TCUseAllowMinValue,
                             ItemAllowMinValue, AllowMinValue,
                             ItemAllowMinCluster, AllowMinClusterValue,
-                            ItemAllowMinBackgroundColor, TCBackAllowMinValue,
-                            ItemAllowMinFontName, TCFontAllowMinValue,
+                            ItemAllowMinBackgroundColor, TCBackAllowMinStr,
+                            ItemAllowMinFontName, TCFontAllowMinStr,
                             ItemAllowMinFontSize, TCSizeAllowMinStr,
-                            ItemAllowMinFontWeight, TCWeightAllowMinValue,
-                            ItemAllowMinFontColor, TCColorAllowMinValue,
+                            ItemAllowMinFontWeight, TCWeightAllowMinStr,
+                            ItemAllowMinFontColor, TCColorAllowMinStr,
                             ItemAllowMinInvalidMessage, TCMessageAllowMinStr,
 
                             ItemAllowMaxCanUse, TCUseAllowMaxValue,
                             ItemAllowMaxValue, AllowMaxValue,
                             ItemAllowMaxCluster, AllowMaxClusterValue,
-                            ItemAllowMaxBackgroundColor, TCBackAllowMaxValue,
-                            ItemAllowMaxFontName, TCFontAllowMaxValue,
+                            ItemAllowMaxBackgroundColor, TCBackAllowMaxStr,
+                            ItemAllowMaxFontName, TCFontAllowMaxStr,
                             ItemAllowMaxFontSize, TCSizeAllowMaxStr,
-                            ItemAllowMaxFontWeight, TCWeightAllowMaxValue,
-                            ItemAllowMaxFontColor, TCColorAllowMaxValue,
+                            ItemAllowMaxFontWeight, TCWeightAllowMaxStr,
+                            ItemAllowMaxFontColor, TCColorAllowMaxStr,
                             ItemAllowMaxInvalidMessage, TCMessageAllowMaxStr
                             );
                     }
@@ -982,21 +989,21 @@ namespace LibConMas.ImageDb
                         ItemAllowMinCanUse, TCUseAllowMinValue,
                         ItemAllowMinValue, AllowMinValue,
                         ItemAllowMinCluster, AllowMinClusterValue,
-                        ItemAllowMinBackgroundColor, TCBackAllowMinValue,
-                        ItemAllowMinFontName, TCFontAllowMinValue,
+                        ItemAllowMinBackgroundColor, TCBackAllowMinStr,
+                        ItemAllowMinFontName, TCFontAllowMinStr,
                         ItemAllowMinFontSize, TCSizeAllowMinStr,
-                        ItemAllowMinFontWeight, TCWeightAllowMinValue,
-                        ItemAllowMinFontColor, TCColorAllowMinValue,
+                        ItemAllowMinFontWeight, TCWeightAllowMinStr,
+                        ItemAllowMinFontColor, TCColorAllowMinStr,
                         ItemAllowMinInvalidMessage, TCMessageAllowMinStr,
 
                         ItemAllowMaxCanUse, TCUseAllowMaxValue,
                         ItemAllowMaxValue, AllowMaxValue,
                         ItemAllowMaxCluster, AllowMaxClusterValue,
-                        ItemAllowMaxBackgroundColor, TCBackAllowMaxValue,
-                        ItemAllowMaxFontName, TCFontAllowMaxValue,
+                        ItemAllowMaxBackgroundColor, TCBackAllowMaxStr,
+                        ItemAllowMaxFontName, TCFontAllowMaxStr,
                         ItemAllowMaxFontSize, TCSizeAllowMaxStr,
-                        ItemAllowMaxFontWeight, TCWeightAllowMaxValue,
-                        ItemAllowMaxFontColor, TCColorAllowMaxValue,
+                        ItemAllowMaxFontWeight, TCWeightAllowMaxStr,
+                        ItemAllowMaxFontColor, TCColorAllowMaxStr,
                         ItemAllowMaxInvalidMessage, TCMessageAllowMaxStr
                         );
                 }

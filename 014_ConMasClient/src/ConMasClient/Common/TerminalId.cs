@@ -117,7 +117,7 @@ namespace ConMasClient.Common
             catch (TerminalIdException ex)
             {
                 // Logged and rethrown unchanged, so callers still receive a TerminalIdException.
-                LibConMas.Log.Error("TerminalId", "XMLファイルにProtectedDataが見つかりません。: " + ex.Message);
+                LibConMas.Log.Error("TerminalId", "XMLファイルにProtectedDataが見つかりません。: {0}", ex.Message);
                 throw;
             }
             catch (CryptographicException ex)
@@ -125,17 +125,17 @@ namespace ConMasClient.Common
                 // Decryption fails when the file was protected on another machine, since
                 // LocalMachine scope ties the data to the machine. The caller then gets a plain
                 // Exception carrying a localized message.
-                LibConMas.Log.Error("TerminalId", "データの復号化に失敗しました。このデータは現在の環境で復号化できません。: " + ex.Message);
+                LibConMas.Log.Error("TerminalId", "データの復号化に失敗しました。このデータは現在の環境で復号化できません。: {0}", ex.Message);
                 throw new Exception(La.TerminalIdMessage2);
             }
             catch (XmlException ex)
             {
-                LibConMas.Log.Error("TerminalId", "XMLデータの形式が正しくありません。 " + ex.Message);
+                LibConMas.Log.Error("TerminalId", "XMLデータの形式が正しくありません。 {0}", ex.Message);
                 throw new Exception(La.TerminalIdMessage3);
             }
             catch (Exception ex)
             {
-                LibConMas.Log.Error("TerminalId", "予期せぬエラーが発生しました: " + ex.Message);
+                LibConMas.Log.Error("TerminalId", "予期せぬエラーが発生しました: {0}", ex.Message);
                 throw new Exception(La.TerminalIdMessage4 +"\n(" + ex.Message +")");
             }
 }

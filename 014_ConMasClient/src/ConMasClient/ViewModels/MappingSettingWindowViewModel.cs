@@ -757,7 +757,7 @@ namespace ConMasClient.ViewModels
                     {
                         // The != true test lets the cluster through when there is no matching
                         // table, because the null-conditional then yields null.
-                        if(MatchingTable?.Columns.Any(m => m.Cells.Any(c => c.SheetNo - 1 == sheet.SheetNo && c.Index == cluster.Index)) != true)
+                        if(MatchingTable?.Columns.Any(m => m.Cells != null && m.Cells.Any(c => c.SheetNo - 1 == sheet.SheetNo && c.Index == cluster.Index)) != true)
                         { 
                             ClusterListSpecifiableInOutputTargetRow row = new ClusterListSpecifiableInOutputTargetRow();
                             row.SpecifiableClusterIndex = cluster.Index;

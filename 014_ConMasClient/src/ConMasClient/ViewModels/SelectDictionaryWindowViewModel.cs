@@ -440,12 +440,12 @@ namespace ConMasClient.ViewModels
                 {
                     // Application exceptions show their own message to the user; any other failure
                     // shows a fixed localized message. Both are logged in full.
-                    Log.Error("SelectDictionary", appEx.ToString());
+                    Log.Error("SelectDictionary", "{0}", appEx.ToString());
                     Common.MessageBox.Error(appEx.Message);
                 }
                 catch (Exception ex)
                 {
-                    Log.Error("SelectDictionary", ex.ToString());
+                    Log.Error("SelectDictionary", "{0}", ex.ToString());
                     Common.MessageBox.Error(CommonObjects.LanguageFile.CustomMasterMessage14);
                 }
                 finally

@@ -1195,7 +1195,7 @@ namespace ConMasClient.Common.ExcelProcessor
             {
                 // Any exception is logged with its full text and reported only as a false result;
                 // no message is shown here.
-                Log.Error("ExcelProcessorDevExpress", $"PreProcess例外: {ex.ToString()}");
+                Log.Error("ExcelProcessorDevExpress", "PreProcess例外: {0}", ex.ToString());
                 isSuccess = false;
             }
             finally

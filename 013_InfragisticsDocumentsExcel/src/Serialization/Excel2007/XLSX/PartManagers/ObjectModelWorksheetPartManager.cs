@@ -3572,7 +3572,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		/// Writes the pane for the frozen or split state; the active pane is always bottom-right.
 		/// When frozen, the first cell of the bottom-right pane is at least just past the frozen
 		/// rows and columns: 2 frozen columns with FirstColumnInRightPane 0 gives column index 2.
-		/// When split, the cell is written only when both its row and column are above 0.
+		/// When split, the cell is written when its row or its column is above 0.
 		/// </summary>
 		private void SavePaneElement( DisplayOptions displayOptions )
 		{
@@ -3599,7 +3599,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 				UnfrozenPaneSettings settings = displayOptions.UnfrozenPaneSettings;
 
 				string cellReference = null;
-				if ( settings.FirstColumnInRightPane > 0 && settings.FirstRowInBottomPane > 0 )
+				if ( settings.FirstColumnInRightPane > 0 || settings.FirstRowInBottomPane > 0 )
 					cellReference = Infragistics.Documents.Excel.FormulaUtilities.CellAddress.GetCellReferenceString( settings.FirstRowInBottomPane, settings.FirstColumnInRightPane, currentWorkbook.CurrentFormat, true, true, -1, -1, false, CellReferenceMode.A1 );
 
 				double xSplit = settings.LeftPaneWidth;
