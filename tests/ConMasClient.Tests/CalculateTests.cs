@@ -58,5 +58,55 @@ namespace ConMasClient.Tests
         {
             Assert.Equal("#REF.10001", (string)Json(Parse("OR(1,2)/2")));
         }
+
+        [Fact]
+        public void Quoted_sheet_reference_is_read_as_one_identifier()
+        {
+            // CalculateUtil lexes every formula first (DebugOutLexicalInformation), so a quoted sheet name must not hang it.
+            string id = null;
+            var lexing = new System.Threading.Thread(() => id = (string)new CalculateLexer("'Sheet 1'!A1").GetToken().Value);
+            lexing.Start();
+            bool done = lexing.Join(5000);
+            if (!done) lexing.Abort();
+            Assert.True(done);
+            Assert.Equal("'Sheet 1'!A1", id);
+        }
+
+        [Fact]
+        public void Decimal_number_keeps_its_point_under_a_comma_culture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1.5m, (decimal)Json(Parse("1.5"))["value"]);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void If_with_omitted_branch_prints_its_tree()
+        {
+            // CalculateUtil prints the tree after building the JSON; a throw there turns the formula into "#REF".
+            new CalculateParser().DebugOutParsingInformation(Parse("IF(1>0,,2)"), "IF(1>0,,2)");
+        }
+
+        [Theory]
+        [InlineData("EDATE(43831,1)", "43862")]
+        [InlineData("SQRT(9)", "3")]
+        [InlineData("IF(1>0,10,0)>9", "True")]
+        public void Function_evaluates_to_its_value(string formula, string expected)
+        {
+            Assert.Equal(expected, Parse(formula).Evaluate().GetResultString());
+        }
+
+        [Fact]
+        public void Division_by_zero_gives_no_value()
+        {
+            Assert.Null(Parse("1/0").Evaluate());
+        }
     }
 }

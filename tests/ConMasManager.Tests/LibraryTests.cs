@@ -91,5 +91,27 @@ namespace ConMasManager.Tests
                 Assert.Equal(new byte[] { 0x25, 0x50, 0x44 }, (byte[])data.Rows[0]["document_file"]);
             }
         }
+
+        [Fact]
+        public void ImageDocumentRoleIsShownAsSaved()
+        {
+            // 画像ライブラリの権限: 保存した画像の権限表(mst_image_document_role)が権限画面に出る
+            using (var cmd = DbFactory.CreateCommand())
+            {
+                cmd.Connection = cm.GetConnection();
+                Exec("INSERT INTO mst_group (group_id, group_name, group_id_path, group_name_path) VALUES (:g + 1, 'other', :g + 1, 'other')");
+                try
+                {
+                    repository.SaveLibraryRole(cmd, new List<mst_group> { new mst_group { group_id = GroupId + 1, IsReferRole = true } }, false, DocumentId, User, DateTime.Now, LabelList.ReportMode.ImageLib);
+                    var roles = repository.GetLibraryRole(DocumentId, LabelList.ReportMode.ImageLib);
+                    Assert.Equal(new[] { GroupId + 1 }, roles.Where(g => g.IsReferRole).Select(g => g.group_id));
+                }
+                finally
+                {
+                    Exec("DELETE FROM mst_image_document_role WHERE document_id = :d");
+                    Exec("DELETE FROM mst_group WHERE group_id = :g + 1");
+                }
+            }
+        }
     }
 }

@@ -332,5 +332,42 @@ namespace ConMasManager.Tests
             Assert.Equal("BackIndex", Assert.IsType<PartialViewResult>(delete.DetailsMailTemplate(new SystemMailTemplateDetailsModel { id = id, act = "delete" })).ViewName);
             Assert.DoesNotContain(shown.id, Scalar("SELECT xml_data FROM mst_mail WHERE mail_file_name = 'MailComplete.xml'"));
         }
+
+        [Fact]
+        public void AMailTemplateIsEditedInAnotherLanguageAndKeepsEachRecipientOnce()
+        {
+            ManagerDb.GiveRequest();
+            var session = NewSession();
+            var open = Screen(session);
+            var form = ModelOf<SystemMailTemplateEditModel>(open.CreateMailTemplate("Complete"), open);
+            form.mailTemp.name = "sntest";
+            form.mailTemp.priority = "High";
+            form.mailTemp.subject = "sntest {rep_top_name}";
+            form.mailTemp.body = "{rep_top_id}";
+            // 同じ宛先を2行に入れても1つだけ残る
+            form.mailTemp.tos[0] = new SendAddress { type = "direct", value = "sntest@example.test" };
+            form.mailTemp.tos[1] = new SendAddress { type = "direct", value = "sntest@example.test" };
+            var create = Screen(session);
+            string id = (string)Assert.IsType<RedirectToRouteResult>(create.CreateMailTemplate(form)).RouteValues["id"];
+            var details = Screen(session);
+            var shown = ModelOf<SystemMailTemplateDetailsModel>(details.DetailsMailTemplate(id), details).mailTemp;
+            Assert.Equal("sntest@example.test", shown.tos.Single().value);
+
+            // 日本語で作った雛形を英語の画面で編集する: 英語の文面が加わり、日本語の文面は残る
+            var english = new ControllerHost.Session();
+            english["localSessonKey"] = "en-US";
+            var edit = Screen(english);
+            var edited = ModelOf<SystemMailTemplateEditModel>(edit.EditMailTemplate(Wellarix.BrilaTra.Common.Mail.Type.Complete, shown.id), edit);
+            edited.mailTemp.subject = "sntest {rep_top_name} done";
+            edited.mailTemp.tos[1] = new SendAddress { type = "direct", value = "sntest@example.test" };
+            var save = Screen(english);
+            Assert.Equal(id, Assert.IsType<RedirectToRouteResult>(save.EditMailTemplate(edited)).RouteValues["Id"]);
+            var read = Screen(english);
+            var after = ModelOf<SystemMailTemplateDetailsModel>(read.DetailsMailTemplate(id), read).mailTemp;
+            Assert.Equal("sntest {rep_top_name} done", after.subject);
+            Assert.Equal("sntest@example.test", after.tos.Single().value);
+            var readJapanese = Screen(session);
+            Assert.Equal("sntest {rep_top_name}", ModelOf<SystemMailTemplateDetailsModel>(readJapanese.DetailsMailTemplate(id), readJapanese).mailTemp.subject);
+        }
     }
 }

@@ -161,11 +161,68 @@ namespace ImageConverter.Tests
             Assert.Equal("3.0.0.0", U.AppSetting(manager, "webpages:Version"));
             Assert.Contains("System.Web.Mvc", m.Element("runtime").Descendants(Asm + "assemblyIdentity").Select(i => (string)i.Attribute("name")));
 
-            // No API site: its steps are skipped, the secure-cookie step stops.
+            // No API site: its steps are skipped, also in the secure-cookie and runtime steps.
             File.Delete(api);
             U.Call(form, "UpdateAppConfigLocationForConMasAPI");
             U.Call(form, "AddAPIConfigAppSettings");
-            Assert.ThrowsAny<IOException>(() => U.Call(form, "UpdateAppConfigSecureCookie"));
+            U.Call(form, "UpdateAppConfigSecureCookie");
+            U.Call(form, "AddConfigToRuntime", "API");
+            Assert.False(File.Exists(api));
+        }
+
+        [Fact]
+        public void FollowLoginRuleIsAddedBesideLocationsForOtherPaths()
+        {
+            U.Work();
+            string install = U.Install("7.0.0.0");
+            string web = install + "/ConMasWeb/Web.config", api = install + "/ConMasAPI/Web.config";
+            foreach (string config in new[] { web, api })
+            {
+                XElement xml = XElement.Load(config);
+                xml.Add(new XElement("location", new XAttribute("path", "Views")));
+                xml.Save(config);
+            }
+            var form = U.Form(install);
+            U.Call(form, "UpdateAppConfigLocation");
+            U.Call(form, "UpdateAppConfigLocationForConMasAPI");
+            U.Call(form, "UpdateAppConfigLocation");            // rerun: no second rule
+
+            foreach (string config in new[] { web, api })
+            {
+                XElement xml = XElement.Load(config);
+                XElement rule = xml.Elements("location").Single(l => (string)l.Attribute("path") == "Rests/FollowLogin.aspx");
+                Assert.Equal("?", (string)rule.Descendants("deny").Single().Attribute("users"));
+                Assert.Empty(xml.Elements("location").Single(l => (string)l.Attribute("path") == "Views").Elements());
+            }
+        }
+
+        [Fact]
+        public void UpgradeRunsEachVersionScriptOnce()
+        {
+            U.Work();
+            string install = U.Install("6.0.9800.0");
+            var form = U.Form(install);
+            U.Field<System.Windows.Forms.TextBox>(form, "hostName").Text = "127.0.0.1";
+            U.Field<System.Windows.Forms.TextBox>(form, "portNoText").Text = "5432";
+            U.Field<System.Windows.Forms.TextBox>(form, "databaseText").Text = U.Tenant;
+            U.Field<System.Windows.Forms.TextBox>(form, "UserIdText").Text = "conmas";
+            U.Field<System.Windows.Forms.TextBox>(form, "passwordText").Text = "conmas";
+            U.Exec("DROP TABLE IF EXISTS t_updater_script");
+            U.Exec("CREATE TABLE t_updater_script (id int)");
+            try
+            {
+                Scripts("scripts9863.xml", "INSERT INTO t_updater_script VALUES (9863)");
+                Scripts("scripts10100.xml", "INSERT INTO t_updater_missing VALUES (1)");   // 42P01 ends the run here
+
+                U.ConvertData(form, out Exception error);
+
+                Assert.Equal("42P01", Assert.IsType<PgSqlException>(error).ErrorCode);
+                Assert.Equal(1, U.Count("SELECT COUNT(*) FROM t_updater_script"));
+            }
+            finally
+            {
+                U.Exec("DROP TABLE IF EXISTS t_updater_script");
+            }
         }
 
         [Fact]

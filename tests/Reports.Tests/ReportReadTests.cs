@@ -97,6 +97,17 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void CalendarListsAScheduleSpanningTheWholeMonth()
+        {
+            db.AddReport();
+            db.Exec("INSERT INTO rep_schedule (rep_top_id, order_comment, start_date, end_date) VALUES (:t, '長期', '2031-04-20', '2031-06-10')");
+            db.Exec("INSERT INTO rep_schedule_user (schedule_id, user_id) SELECT schedule_id, :u FROM rep_schedule WHERE rep_top_id = :t");
+
+            XElement may = db.Biz<GetCalendarListBiz>().GetCalenderList(db.Page("year=2031&month=5&publicStatus=-1"));
+            Assert.Contains(may.Element("tasks").Elements("task"), t => t.Element("itemId").Value == db.TopId.ToString());
+        }
+
+        [Fact]
         public void DevReportListFiltersByLabel()
         {
             db.AddReport();
