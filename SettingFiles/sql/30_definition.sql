@@ -1,4 +1,4 @@
--- 帳票定義 (issue 7: 001 DefinitionBiz, DefinitionListBiz, DefinitionDetailBiz, DefinitionInputParameterBiz;
+-- 帳票定義 (001 DefinitionBiz, DefinitionListBiz, DefinitionDetailBiz, DefinitionInputParameterBiz;
 -- 004/009 GetDefinitionList, GetDefinitionUpdateList, GetDefinitionDetail, GetDefinitionData, RegistDefinition,
 -- LockDefinition, UnlockDefinition, UpdateInputParameter)
 -- 再適用できるよう、この領域のテーブルを先に削除する

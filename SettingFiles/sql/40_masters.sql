@@ -1,4 +1,4 @@
--- マスターデータ API (issue 8: 001 Biz/API の *LabelBiz, *LabelMasterBiz, UserBiz, GroupBiz …; 004 Get*/Regist*, 007 データ入力)
+-- マスターデータ API (001 Biz/API の *LabelBiz, *LabelMasterBiz, UserBiz, GroupBiz …; 004 Get*/Regist*, 007 データ入力)
 -- 再適用できるよう、この file が持つ表は先に DROP する。mst_user / mst_group / mst_group_affiation / mst_terminal / mst_common は 10_auth.sql。
 
 DROP TABLE IF EXISTS mst_label_rep, mst_label_def, rep_label_role, def_label_role, rep_label, def_label, def_rep_label CASCADE;

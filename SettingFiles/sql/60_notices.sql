@@ -1,4 +1,4 @@
--- 001 notices and outside outputs (issue 10): mail send log, IWpro upload log, outside-output folder settings.
+-- 001 notices and outside outputs: mail send log, IWpro upload log, outside-output folder settings.
 -- Re-appliable: the tables this file owns are dropped first.
 DROP TABLE IF EXISTS conmas_mail_send_log;
 DROP SEQUENCE IF EXISTS conmas_mail_send_log_seq;

@@ -1,5 +1,5 @@
 SET client_min_messages = warning;
--- 管理サイトのラベル・文書・予定 (issue 19: 007 LabelController/LabelRepository, LibraryController/LibraryRepository,
+-- 管理サイトのラベル・文書・予定 (007 LabelController/LabelRepository, LibraryController/LibraryRepository,
 -- ScheduleController, CommonController; 001 LabelManager の自動ラベル, CommonDocumentIrfdManager)。再適用できる。
 
 -- 自動ラベル (mst_label_rep.auto_creation = 1 のラベルの下に auto_label_name の差し込み文字列で子ラベルを作る)
