@@ -60,11 +60,11 @@ namespace ConMasManager.Models
                             BinderName = model.BinderName,
                             BinderDisplayName = GetBinderDisplayName(model, index),
                             BinderType = model.BinderType,
-                            ReportYear = (model.BinderType != 0) ? (int?)model.ReportYear : null,
-                            ReportMonth = (model.BinderType != 0) ? (int?)model.ReportMonth : null,
-                            ReportFromDate = (model.BinderType != 0) ? _FromDates[index].FromDate : null,
-                            ReportToDate = (model.BinderType != 0) ? _FromDates[index].ToDate : null,
-                            ReportWeekNum = (model.BinderType == 1) ? _FromDates[index].WeekNum : null,
+                            ReportYear = (model.BinderType != (int)BinderRep.BinderRepType.GENERAL) ? (int?)model.ReportYear : null,
+                            ReportMonth = (model.BinderType != (int)BinderRep.BinderRepType.GENERAL) ? (int?)model.ReportMonth : null,
+                            ReportFromDate = (model.BinderType != (int)BinderRep.BinderRepType.GENERAL) ? _FromDates[index].FromDate : null,
+                            ReportToDate = (model.BinderType != (int)BinderRep.BinderRepType.GENERAL) ? _FromDates[index].ToDate : null,
+                            ReportWeekNum = (model.BinderType == (int)BinderRep.BinderRepType.FIRST) ? _FromDates[index].WeekNum : null,
                             BinderDefId = model.BinderDefId,
                             EditStatusType = model.EditStatusType,
                             SysRegistTerm = httpContext.Request.UserHostAddress,
@@ -325,7 +325,7 @@ namespace ConMasManager.Models
             var binderCreateConditionBinderXml = new XElement("binder");
 
             // 作成種類（資格一覧）
-            if (model.BinderType == 0)
+            if (model.BinderType == (int)BinderRep.BinderRepType.GENERAL)
             {
                 // The create type is recorded only for binder type 0; binderSetCount is added only
                 // for the LIST create type.

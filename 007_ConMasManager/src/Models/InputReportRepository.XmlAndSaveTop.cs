@@ -305,42 +305,42 @@ namespace ConMasManager.Models
                 // super manager completes the report.
                 if (model.IsComplete || model.IsCompleteSuperManager)
                 {
-                    var work = new AutoNumberingOperator4Edit(cm, XElement.Parse(editedXmlData));
-                    work.Load();
+                    var autoNumberingOperator = new AutoNumberingOperator4Edit(cm, XElement.Parse(editedXmlData));
+                    autoNumberingOperator.Load();
                     //処理が有効な場合のみ往信番号を発行する
-                    if (work.IsEnabled)
+                    if (autoNumberingOperator.IsEnabled)
                     {
                         //往信番号を発行する
-                        if (work.HasToIssue && string.IsNullOrEmpty(work.GetAutoNumberingValue()))
+                        if (autoNumberingOperator.HasToIssue && string.IsNullOrEmpty(autoNumberingOperator.GetAutoNumberingValue()))
                         {
                             // A number is issued only when numbering is required and no value
                             // exists yet, so completing the same report again does not issue a
                             // second number.
-                            work.Issue(updateDate, userId);
+                            autoNumberingOperator.Issue(updateDate, userId);
 
                             //クラスタに自動採番された値をセットする　指定されている場合のみ実行
-                            if (work.HasToSetClusterValue)
+                            if (autoNumberingOperator.HasToSetClusterValue)
                             {
                                 // editedXmlData is replaced by reference here, so the later
                                 // renaming and the XML save include the issued number.
-                                work.SetValueToCluster(ref editedXmlData);
+                                autoNumberingOperator.SetValueToCluster(ref editedXmlData);
                             }
 
                             //ヘッダ項目に自動採番された値をセットする
-                            work.UpdateTop(top.rep_top_id, userId, updateDate);
+                            autoNumberingOperator.UpdateTop(top.rep_top_id, userId, updateDate);
 
                             //表示部クラスタに自動採番された値をセットする　指定されている場合のみ実行
-                            if (work.HasToSetClusterValue)
+                            if (autoNumberingOperator.HasToSetClusterValue)
                             {
                                 //表示部クラスタの更新
-                                work.UpdateDisplayCluster(userId, updateDate);
+                                autoNumberingOperator.UpdateDisplayCluster(userId, updateDate);
                             }
                         }
                     }
                     // The name is rebuilt either when the XML asks for it or when numbering says
                     // so, and this runs after numbering so a name built from the number can use
                     // it.
-                    if (IsNameRegenerate(XElement.Parse(editedXmlData)) || work.NeedsToNameRegenerate)
+                    if (IsNameRegenerate(XElement.Parse(editedXmlData)) || autoNumberingOperator.NeedsToNameRegenerate)
                     {
                         XElement editedXelementData = XElement.Parse(editedXmlData);
                         GenerateRepTopName(editedXelementData, updateDate);
