@@ -144,8 +144,8 @@ namespace ConMasManager.Controllers
 
                 model.CsvSearch = new searchData();
 
-                var d3 = sld.GetList(typeof(Wellarix.BrilaTra.API.Data.EditReferStatusOptions), true);
-                model.CsvSearch.EditReferStatusList = new SelectListEx(d3, "Value", "Text", "-1");
+                var editReferStatusItems = sld.GetList(typeof(Wellarix.BrilaTra.API.Data.EditReferStatusOptions), true);
+                model.CsvSearch.EditReferStatusList = new SelectListEx(editReferStatusItems, "Value", "Text", "-1");
             }
             catch (Exception ex)
             {

@@ -313,13 +313,13 @@ namespace ConMasManager.Controllers
                         break;
 
                     case "DELETE_RETURN_REPORT":
-                        List<string> ids2 = model.ChkDefTopID.Split(',').ToList();
-                        drr.Delete(ids2, Common.GetUserID(User.Identity.Name), locale, true);
+                        List<string> returnReportIds = model.ChkDefTopID.Split(',').ToList();
+                        drr.Delete(returnReportIds, Common.GetUserID(User.Identity.Name), locale, true);
                         break;
 
                     case "DELETE_PHYSICAL":
-                        List<string> id3 = model.ChkDefTopID.Split(',').ToList();
-                        List<string> deletedIdList = drr.Truncate(id3, Common.GetUserID(User.Identity.Name), locale);
+                        List<string> truncateIds = model.ChkDefTopID.Split(',').ToList();
+                        List<string> deletedIdList = drr.Truncate(truncateIds, Common.GetUserID(User.Identity.Name), locale);
                         model.WrongIdList = drr.GetDefReportIdNames(deletedIdList);
                         break;
 

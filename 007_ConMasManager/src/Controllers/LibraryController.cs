@@ -754,26 +754,26 @@ namespace ConMasManager.Controllers
         /// <returns></returns>
         private bool IsImage(string path)
         {
-            bool flag = false;
+            bool isImage = false;
             
-            if(string.IsNullOrEmpty(path)) return flag;
+            if(string.IsNullOrEmpty(path)) return isImage;
 
             try
             {
-                using (Image Temp = Image.FromFile(path))
+                using (Image image = Image.FromFile(path))
                 {
-                    if (Temp.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Png) ||
-                        Temp.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Jpeg) ||
-                        Temp.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Tiff))
+                    if (image.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Png) ||
+                        image.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Jpeg) ||
+                        image.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Tiff))
                     {
-                        flag = true;
+                        isImage = true;
                     }
                 }
-                return flag;
+                return isImage;
             }
             catch
             {
-                return flag;
+                return isImage;
             }
 
         }
@@ -833,14 +833,14 @@ namespace ConMasManager.Controllers
 
         private bool ExsistFile(HttpFileCollectionBase files)
         {
-            bool flag = false;
+            bool exists = false;
 
-            if (files.Count == 0) return flag;
+            if (files.Count == 0) return exists;
             if (files[0] != null && files[0].InputStream.Length > 0)
             {
-                flag = true;
+                exists = true;
             }
-            return flag;
+            return exists;
         }
 
         private void SetReportListInfo(LibraryEditModel model)

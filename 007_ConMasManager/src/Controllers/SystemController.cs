@@ -477,9 +477,9 @@ namespace ConMasManager.Controllers
                             int updgrpId = groupData.upper_group_id;
 
                             // 上長IDが、有効かつ除去リストにも含まれていたら除去リストから除去する
-                            if (updgrpId > -1 && removeList.Where(child => child == (int)updgrpId).Count() > 0)
+                            if (updgrpId > -1 && removeList.Where(child => child == updgrpId).Count() > 0)
                             {
-                                removeList.Remove((int)updgrpId);
+                                removeList.Remove(updgrpId);
                             }
                         }
                         // 現在編集中の利用者グループの直上の上長IDを取得し、有効なグループかどうかチェックする (End)

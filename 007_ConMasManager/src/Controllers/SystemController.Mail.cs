@@ -647,7 +647,7 @@ namespace ConMasManager.Controllers
                     // The lazy "+?" makes each {...} end at the first closing brace. "{a} and {b}"
                     // gives "{a}" and "{b}", not one match spanning both. Empty braces "{}" never
                     // match.
-                    var rs1 = new Regex("{.+?}");
+                    var placeholderRegex = new Regex("{.+?}");
                     var invalidKeyExisted = false;
                     // Placeholders are valid only when they name a column of the legend query the
                     // template selected. First() throws when that query name is not found.
@@ -657,7 +657,7 @@ namespace ConMasManager.Controllers
                     // before returning, not just the first one.
                     foreach (var ms in new string[] { model.mailTemp.subject, model.mailTemp.body,})
                     {
-                        var mcs = rs1.Matches(ms);
+                        var mcs = placeholderRegex.Matches(ms);
                         // Distinct reports each misspelled key once even when it is repeated.
                         foreach(var val in mcs.Cast<Match>().Select(m => m.Value).Distinct())
                         {

@@ -464,7 +464,6 @@ namespace ConMasManager.Controllers
         [UnLockFilter]
         public ActionResult DetailsFdSheet(int repTopId, int fdSheetNo)
         {
-            ActionResult action;
             if (Request.IsAjaxRequest())
             {
                 //安全対策 ViewModel起因のSQLインジェクション 始
@@ -481,8 +480,7 @@ namespace ConMasManager.Controllers
                                 || (reportRole.Rows[0]["role_read"].ToString() != "1" && reportRole.Rows[0]["role_update"].ToString() != "1")
                                 || model.RoleManager.IsReferRep == false)
                         {
-                            action = PartialView("RoleError");
-                            return action;
+                            return PartialView("RoleError");
                         }
                     }
 
@@ -498,16 +496,14 @@ namespace ConMasManager.Controllers
                         // 所見情報ファイルIRファイルを格納
                         model.IrfdTextList = lstIrfdData.Where(data => data.Format == IrfdManager.FORMAT_TEXT);
                     }
-                    action = PartialView(model);
                     // 安全対策 ViewModel起因のSQLインジェクション 終
-                    return action;
+                    return PartialView(model);
                 }
                 catch (Exception ex)
                 {
                     MvcApplication.logger.Error(Request.UserHostName, ex);
                     ModelState.AddModelError("", IRResources.IRResource.serverError);
-                    action = PartialView(model);
-                    return action;
+                    return PartialView(model);
                 }
                 finally
                 {
@@ -515,8 +511,7 @@ namespace ConMasManager.Controllers
                         cm.Dispose();
                 }
             }
-            action = new EmptyResult();
-            return action;
+            return new EmptyResult();
         }
 
         /// <summary>

@@ -380,7 +380,7 @@ namespace ConMasManager.Controllers
                 //  Role チェック
                 ConMasUtility cu = new ConMasUtility(this.cm);
                 using (DataTable dt = cu.GetReportRole(defTopId, ConMasUtility.DefRepType.def_top,
-                                                    (string)Common.GetUserID(User.Identity.Name)))
+                                                    Common.GetUserID(User.Identity.Name)))
                 {
                     if (dt == null || dt.Rows.Count == 0 || (dt.Rows[0]["role_read"].ToString() != "1" && dt.Rows[0]["role_update"].ToString() != "1"))
                     {
@@ -438,7 +438,7 @@ namespace ConMasManager.Controllers
                 //  Role チェック
                 ConMasUtility cu = new ConMasUtility(this.cm);
                 using (DataTable dt = cu.GetReportRole(defTopId, ConMasUtility.DefRepType.def_top,
-                                                    (string)Common.GetUserID(User.Identity.Name)))
+                                                    Common.GetUserID(User.Identity.Name)))
                 {
                     if (dt == null || dt.Rows.Count == 0 || (dt.Rows[0]["role_read"].ToString() != "1" && dt.Rows[0]["role_update"].ToString() != "1"))
                     {
@@ -478,7 +478,7 @@ namespace ConMasManager.Controllers
                 //  Role チェック
                 ConMasUtility cu = new ConMasUtility(this.cm);
                 using (DataTable dt = cu.GetReportRole(defTopId, ConMasUtility.DefRepType.def_top,
-                                                    (string)Common.GetUserID(User.Identity.Name)))
+                                                    Common.GetUserID(User.Identity.Name)))
                 {
                     if (dt == null || dt.Rows.Count == 0 || (dt.Rows[0]["role_read"].ToString() != "1" && dt.Rows[0]["role_update"].ToString() != "1"))
                     {

@@ -535,7 +535,7 @@ namespace ConMasManager.Controllers
 
         private void SetSortReportModel(int topId, SortReportModel model)
         {
-            if ((LabelList.ReportMode)model.ReportType == LabelList.ReportMode.Rep)
+            if (model.ReportType == LabelList.ReportMode.Rep)
             {
                 model.BackControllerName = "InputReport";
                 model.TitleKey = "REPORT";
