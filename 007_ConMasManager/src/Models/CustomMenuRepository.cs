@@ -35,10 +35,8 @@ namespace ConMasManager.Models
         /// </summary>
         private int ParseInt(string value,string defaultInt="0")
         {
-            int result = 0;
             if (string.IsNullOrEmpty(value))value= defaultInt;
-            result = int.Parse(value);
-            return result;
+            return int.Parse(value);
         }
         /// <summary>
         /// Returns the menus as seen by the signed-in user. When customId is null or 0, a basic

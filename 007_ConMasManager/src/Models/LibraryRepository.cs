@@ -3121,7 +3121,7 @@ namespace ConMasManager.Models
             // edit_status is set back to 1 for the document and stamped with this user and time.
             MstCommonDocumentManager.Update(this.cm, documentId, new Dictionary<string, object>
             {
-                {"edit_status" , (int)1},
+                {"edit_status" , 1},
                 {"sys_update_term" , Environment.MachineName},
                 {"sys_update_user" , userId},
                 {"sys_update_time" , DateTime.Now},

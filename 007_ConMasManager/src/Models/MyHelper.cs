@@ -1094,8 +1094,7 @@ namespace ConMasManager.Models
             }
 
             kh += "</ul>" + System.Environment.NewLine;
-            IHtmlString res = MvcHtmlString.Create(kh);
-            return res;
+            return MvcHtmlString.Create(kh);
         }
 
         /// <summary>
@@ -1724,8 +1723,7 @@ namespace ConMasManager.Models
                 tempData.Remove(type.ToString());
             }
 
-            IHtmlString res = MvcHtmlString.Create(script);
-            return res;
+            return MvcHtmlString.Create(script);
         }
 
         public static void SetPopUpError(TempDataDictionary tempData,PopupAlertType type,string Error)

@@ -348,9 +348,7 @@ namespace ConMasManager.Models
             // searched for. This needs an HTTP request context.
             cmd.Parameters.Add(DbFactory.CreateParameter("user_id", Common.GetUserID(HttpContext.Current.User.Identity.Name)));
 
-            DataTable rst = CommandUtility.GetDataSet(cmd).Tables[0];
-
-            return rst;
+            return CommandUtility.GetDataSet(cmd).Tables[0];
         }
         /// <summary>
         /// 休日一覧取得

@@ -198,7 +198,7 @@ namespace ConMasManager.Models
                 }
 
                 //形式に正しいのか？
-                var obj = JToken.Parse(jsonStr);
+                JToken.Parse(jsonStr);
 
             }
             catch (JsonReaderException jex)

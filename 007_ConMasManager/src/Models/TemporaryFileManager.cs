@@ -168,8 +168,7 @@ namespace ConMasManager.Models
             var fileUnifier = CreateFailedFileUnifier(failedDividedFilePaths, connectionManager);
             var downloadFileName = GetDownloadFileName();
 
-            ActionResult actionResult = fileUnifier.Generate(downloadFileName);
-            return actionResult;
+            return fileUnifier.Generate(downloadFileName);
         }
 
 
@@ -442,8 +441,7 @@ namespace ConMasManager.Models
                 string mainFilePath = GetMainFilePath();
                 var filePathsWithoutMainFilePath = ExtractedFilePaths.Where(filePath => filePath != mainFilePath);
                 IEnumerable<string> specifiedAccessoryFileNames = GetSpecifiedAccessoryFileNames(content);
-                var accessoryFilePaths = filePathsWithoutMainFilePath.Where(filePath => specifiedAccessoryFileNames.Contains(Path.GetFileName(filePath)));
-                return accessoryFilePaths;
+                return filePathsWithoutMainFilePath.Where(filePath => specifiedAccessoryFileNames.Contains(Path.GetFileName(filePath)));
             }
 
             /// <summary>
@@ -624,8 +622,7 @@ namespace ConMasManager.Models
             
             protected override IEnumerable<string> GetTopTexts()
             {
-                var topTexts = DividedCsvGenerator.Execute(originalFilePath, mainFileEncoding);
-                return topTexts;
+                return DividedCsvGenerator.Execute(originalFilePath, mainFileEncoding);
             }
         }
 
@@ -635,8 +632,7 @@ namespace ConMasManager.Models
             
             protected override IEnumerable<string> GetTopTexts()
             {
-                var topTexts = DividedCsvSimpleGenerator.Execute(originalFilePath, mainFileEncoding);
-                return topTexts;
+                return DividedCsvSimpleGenerator.Execute(originalFilePath, mainFileEncoding);
             }
         }
 
@@ -676,8 +672,7 @@ namespace ConMasManager.Models
             protected override XElement GetXTop(string content)
             {
                 var xConmas = XElement.Parse(content);
-                var xTop = xConmas.Element("top");
-                return xTop;
+                return xConmas.Element("top");
             }
         }
 
@@ -692,8 +687,7 @@ namespace ConMasManager.Models
             protected override IEnumerable<string> GetTopTexts()
             {
                 string mainFilePath = GetMainFilePath();
-                IEnumerable<string> topTexts = DividedCsvGenerator.Execute(mainFilePath, mainFileEncoding);
-                return topTexts;
+                return DividedCsvGenerator.Execute(mainFilePath, mainFileEncoding);
             }
 
             protected override string GetMainFilePath()
@@ -783,8 +777,7 @@ namespace ConMasManager.Models
             protected override IEnumerable<string> GetTopTexts()
             {
                 string mainFilePath = GetMainFilePath();
-                IEnumerable<string> topTexts = DividedCsvSimpleGenerator.Execute(mainFilePath, mainFileEncoding);
-                return topTexts;
+                return DividedCsvSimpleGenerator.Execute(mainFilePath, mainFileEncoding);
             }
 
             protected override string GetMainFilePath()
@@ -1405,8 +1398,7 @@ namespace ConMasManager.Models
             /// </summary>
             protected override string GetMainContent(IEnumerable<string> mainTexts)
             {
-                string mainContent = string.Concat(mainTexts);
-                return mainContent;
+                return string.Concat(mainTexts);
             }
         }
 
@@ -1420,8 +1412,7 @@ namespace ConMasManager.Models
             /// </summary>
             protected override string GetMainContent(IEnumerable<string> mainTexts)
             {
-                string mainContent = string.Concat(mainTexts);
-                return mainContent;
+                return string.Concat(mainTexts);
             }
         }
 

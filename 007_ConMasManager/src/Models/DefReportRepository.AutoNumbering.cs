@@ -444,8 +444,7 @@ namespace ConMasManager.Models
 
                 if (!RepAutoNumberingManager.Exists(this.connectionManager, defTopOrg, autoNumberingRevNo)) return null;
 
-                var sequenceProperty = RepAutoNumberingManager.Select(this.connectionManager, defTopOrg, autoNumberingRevNo);
-                return sequenceProperty;
+                return RepAutoNumberingManager.Select(this.connectionManager, defTopOrg, autoNumberingRevNo);
             }
 
             /// <summary>
@@ -533,8 +532,7 @@ namespace ConMasManager.Models
                     DefTopManager.FieldName.AutoNumberingRevNo
                 };
 
-                var top = DefTopManager.Select(this.connectionManager, this.defTopId, keys);
-                return top;
+                return DefTopManager.Select(this.connectionManager, this.defTopId, keys);
             }
 
             /// <summary>

@@ -24,7 +24,7 @@ namespace ConMasManager.Models
 
         public bool ChangeUseStartDate(int defTopId, DateTime? value)
         {
-            bool flg = false;
+            bool isChanged = false;
             using (DbCommand command = DbFactory.CreateCommand())
             {
                 command.Connection = cm.GetConnection();
@@ -47,12 +47,12 @@ namespace ConMasManager.Models
                         {
                             // When no def_top row exists for the id, this is never reached and the
                             // method returns false, the same as "unchanged".
-                            flg = true;
+                            isChanged = true;
                         }
                     }
                 }
             }
-            return flg;
+            return isChanged;
         }
 
 

@@ -304,9 +304,7 @@ namespace ConMasManager.Models
 				}
 				// Each path goes on its own line, for example "A" and "A/B" give "A" + NewLine +
 				// "A/B".
-				string result = String.Join(Environment.NewLine, paths);
-
-				return result;
+				return String.Join(Environment.NewLine, paths);
 			}
 			catch (Exception ex)
 			{

@@ -209,7 +209,7 @@ namespace ConMasManager.Models
                     // A From condition of "0" means the filter uses only the From side, so the To
                     // value and To condition are neither checked nor compared. An empty From
                     // condition is not "0", so in that case the To side is still checked.
-                    if (cluster.WebhookFilter.FromCondition != 0.ToString())
+                    if (cluster.WebhookFilter.FromCondition != ((int)eConditionType.BetweenCondition).ToString())
                     {
                         if (!string.IsNullOrEmpty(cluster.WebhookFilter.ToValue))
                         {
@@ -320,7 +320,7 @@ namespace ConMasManager.Models
                         return CreateModelErrorWithOneMessage(string.Format(IRResource.MSG_REQUIRED, IRResource.SettingValue), targets);
                     }
 
-                    if (cluster.WebhookFilter.FromCondition != 0.ToString())
+                    if (cluster.WebhookFilter.FromCondition != ((int)eConditionType.BetweenCondition).ToString())
                     {
                         if (!string.IsNullOrEmpty(cluster.WebhookFilter.ToValue))
                         {
@@ -405,7 +405,7 @@ namespace ConMasManager.Models
                             }};
                     }
 
-                    if (cluster.WebhookFilter.FromCondition != 0.ToString())
+                    if (cluster.WebhookFilter.FromCondition != ((int)eConditionType.BetweenCondition).ToString())
                     {
                         if (!string.IsNullOrEmpty(cluster.WebhookFilter.ToValue))
                         {
