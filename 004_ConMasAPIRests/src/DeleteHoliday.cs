@@ -20,7 +20,7 @@ namespace ConMasAPI.Rests
                 base.Page_Load(sender, e);
 
                 HolidayBiz biz = (HolidayBiz)CreateBizInstance(typeof(HolidayBiz));
-                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, (Wellarix.BrilaTra.Auth.UserInfo)base.AuthManager.UserInfo);
+                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, base.AuthManager.UserInfo);
 
                 Response.Write(biz.DeleteHoliday(conMasHttpContext));
             }

@@ -26,7 +26,7 @@ namespace ConMasAPI.Rests
 
                 LabelBiz biz = (LabelBiz)CreateBizInstance(typeof(LabelBiz));
 
-                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, (Wellarix.BrilaTra.Auth.UserInfo)base.AuthManager.UserInfo);
+                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, base.AuthManager.UserInfo);
 
                 Response.Write(biz.DeleteLabelAPI(conMasHttpContext));
 

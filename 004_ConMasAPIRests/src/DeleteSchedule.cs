@@ -20,7 +20,7 @@ namespace ConMasAPI.Rests
                 base.Page_Load(sender, e);
 
                 ScheduleBiz biz = (ScheduleBiz)CreateBizInstance(typeof(ScheduleBiz));
-                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, (Wellarix.BrilaTra.Auth.UserInfo)base.AuthManager.UserInfo);
+                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, base.AuthManager.UserInfo);
 
                 Response.Write(biz.DeleteSchedule(conMasHttpContext));
             }

@@ -22,7 +22,7 @@ namespace ConMasAPI.Rests
 
                 base.Page_Load(sender, e);
                 DownloadReportViewBiz biz = (DownloadReportViewBiz)CreateBizInstance(typeof(DownloadReportViewBiz));
-                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, (Wellarix.BrilaTra.Auth.UserInfo)base.AuthManager.UserInfo);
+                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, base.AuthManager.UserInfo);
 
                 Object result = biz.DownloadCsv(conMasHttpContext);
                 if (result.GetType() == typeof(System.Xml.Linq.XElement))

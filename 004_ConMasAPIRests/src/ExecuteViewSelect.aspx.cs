@@ -22,7 +22,7 @@ namespace ConMasAPI.Rests {
 
                 ExecuteViewSelectBiz biz = (ExecuteViewSelectBiz)this.CreateBizInstance(typeof(ExecuteViewSelectBiz));
 
-                ConMasHttpContext context = new ConMasHttpContext(Context, (UserInfo)this.AuthManager.UserInfo);
+                ConMasHttpContext context = new ConMasHttpContext(Context, this.AuthManager.UserInfo);
                 Response.Write(biz.GetList(context).ToString());
             }
             catch (Wellarix.Standard.Auth.NoSessionException sessionEx) {

@@ -19,7 +19,7 @@ namespace ConMasAPI.Rests
 
                 ClusterValueBiz allClusterValueBiz = (ClusterValueBiz)CreateBizInstance(typeof(ClusterValueBiz));
 
-                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, (Wellarix.BrilaTra.Auth.UserInfo)base.AuthManager.UserInfo);
+                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, base.AuthManager.UserInfo);
 
                 ClusterValueBiz.ValidationResult validationResult = allClusterValueBiz.Validate(conMasHttpContext);
 

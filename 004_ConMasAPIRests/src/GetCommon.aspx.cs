@@ -20,9 +20,7 @@ namespace ConMasAPI.Rests {
 
 				CommonBiz biz = (CommonBiz)this.CreateBizInstance(typeof(CommonBiz));
 
-                // This cast throws if the user info is of another type, and that ends in the
-                // general catch. A null value passes the cast unchanged.
-                ConMasHttpContext context = new ConMasHttpContext(Context, (UserInfo)this.AuthManager.UserInfo);
+                ConMasHttpContext context = new ConMasHttpContext(Context, this.AuthManager.UserInfo);
                 Response.Write(biz.GetList(context).ToString());
 			}
             catch (Wellarix.Standard.Auth.NoSessionException sessionEx) {

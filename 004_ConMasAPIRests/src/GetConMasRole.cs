@@ -22,7 +22,7 @@ namespace ConMasAPI.Rests
                 {
                     case "documentCreateUpdate":
                         DocumentMasterBiz biz = (DocumentMasterBiz)CreateBizInstance(typeof(DocumentMasterBiz));
-                        ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, (Wellarix.BrilaTra.Auth.UserInfo)base.AuthManager.UserInfo);
+                        ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, base.AuthManager.UserInfo);
                         Response.Write(biz.IsDocumentCreateUpdateRole(conMasHttpContext));
                         break;
                     default:

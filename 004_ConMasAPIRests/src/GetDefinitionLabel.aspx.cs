@@ -23,7 +23,7 @@ namespace ConMasAPI.Rests {
                 
                 DefinitionLabelBiz biz = (DefinitionLabelBiz)this.CreateBizInstance(typeof(DefinitionLabelBiz));
 
-                ConMasHttpContext context = new ConMasHttpContext(Context, (UserInfo)this.AuthManager.UserInfo);
+                ConMasHttpContext context = new ConMasHttpContext(Context, this.AuthManager.UserInfo);
                 Response.Write(biz.GetList(context).ToString());
             }
             catch (Wellarix.Standard.Auth.NoSessionException sessionEx) {

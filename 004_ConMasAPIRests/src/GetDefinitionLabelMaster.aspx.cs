@@ -19,8 +19,7 @@ namespace ConMasAPI.Rests {
 				base.Page_Load(sender, e);
 
 				DefinitionLabelMasterBiz biz = (DefinitionLabelMasterBiz)this.CreateBizInstance(typeof(DefinitionLabelMasterBiz));
-                // UserInfo is cast from AuthManager. A wrong type throws and becomes code -1.
-                ConMasHttpContext context = new ConMasHttpContext(Context, (UserInfo)this.AuthManager.UserInfo);
+                ConMasHttpContext context = new ConMasHttpContext(Context, this.AuthManager.UserInfo);
                 Response.Write(biz.GetList(context).ToString());
 			}
 			catch (Wellarix.Standard.Auth.NoSessionException sessionEx) {

@@ -21,7 +21,7 @@ namespace ConMasAPI.Rests {
 				// The result of CreateBizInstance is cast. A different type throws and is answered
 				// with code -1.
 				DefinitionReferenceBiz biz = (DefinitionReferenceBiz)this.CreateBizInstance(typeof(DefinitionReferenceBiz));
-                ConMasHttpContext context = new ConMasHttpContext(Context, (UserInfo)this.AuthManager.UserInfo);
+                ConMasHttpContext context = new ConMasHttpContext(Context, this.AuthManager.UserInfo);
                 Response.Write(biz.GetList(context).ToString());
 			}
 			catch (Wellarix.Standard.Auth.NoSessionException sessionEx) {

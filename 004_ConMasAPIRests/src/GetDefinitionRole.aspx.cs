@@ -21,7 +21,7 @@ namespace ConMasAPI.Rests {
                 DefinitionRoleBiz biz = (DefinitionRoleBiz)this.CreateBizInstance(typeof(DefinitionRoleBiz));
                 // This is built after base.Page_Load, so the session check runs before
                 // AuthManager.UserInfo is read.
-                ConMasHttpContext context = new ConMasHttpContext(Context, (UserInfo)this.AuthManager.UserInfo);
+                ConMasHttpContext context = new ConMasHttpContext(Context, this.AuthManager.UserInfo);
                 Response.Write(biz.GetList(context).ToString());
             }
             catch (Wellarix.Standard.Auth.NoSessionException sessionEx) {

@@ -19,9 +19,8 @@ namespace ConMasAPI.Rests {
 				base.Page_Load(sender, e);
 
 				ReportLabelBiz biz = (ReportLabelBiz)this.CreateBizInstance(typeof(ReportLabelBiz));
-                // The context is built after the session check, from the cast UserInfo. A wrong
-                // type gives code -1.
-                ConMasHttpContext context = new ConMasHttpContext(Context, (UserInfo)this.AuthManager.UserInfo);
+                // The context is built after the session check.
+                ConMasHttpContext context = new ConMasHttpContext(Context, this.AuthManager.UserInfo);
                 Response.Write(biz.GetList(context).ToString());
 			}
 			catch (Wellarix.Standard.Auth.NoSessionException sessionEx) {

@@ -24,9 +24,7 @@ namespace ConMasAPI.Rests {
 				base.Page_Load(sender, e);
 
 				ReportLabelDefinitionBiz biz = (ReportLabelDefinitionBiz)this.CreateBizInstance(typeof(ReportLabelDefinitionBiz));
-                // The UserInfo cast throws on another type, and the general catch answers that
-                // with code -1.
-                ConMasHttpContext context = new ConMasHttpContext(Context, (UserInfo)this.AuthManager.UserInfo);
+                ConMasHttpContext context = new ConMasHttpContext(Context, this.AuthManager.UserInfo);
                 Response.Write(biz.GetList(context).ToString());
             }
 			catch (Wellarix.Standard.Auth.NoSessionException sessionEx) {

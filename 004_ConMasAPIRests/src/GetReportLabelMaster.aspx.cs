@@ -21,7 +21,7 @@ namespace ConMasAPI.Rests {
 				ReportLabelMasterBiz biz = (ReportLabelMasterBiz)this.CreateBizInstance(typeof(ReportLabelMasterBiz));
                 // Read only after base.Page_Load, so the session check precedes any use of
                 // UserInfo.
-                ConMasHttpContext context = new ConMasHttpContext(Context, (UserInfo)this.AuthManager.UserInfo);
+                ConMasHttpContext context = new ConMasHttpContext(Context, this.AuthManager.UserInfo);
                 Response.Write(biz.GetList(context).ToString());
             }
 			catch (Wellarix.Standard.Auth.NoSessionException sessionEx) {

@@ -21,7 +21,7 @@ namespace ConMasAPI.Rests
 
                 ScheduleBiz biz = (ScheduleBiz)CreateBizInstance(typeof(ScheduleBiz));
 
-                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, (Wellarix.BrilaTra.Auth.UserInfo)base.AuthManager.UserInfo);
+                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, base.AuthManager.UserInfo);
 
                 Response.Write(biz.GetSchedule(conMasHttpContext));
             }

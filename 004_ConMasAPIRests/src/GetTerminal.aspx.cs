@@ -20,7 +20,7 @@ namespace ConMasAPI.Rests {
                 // The session check runs before this cast. A biz instance of another type throws
                 // and becomes code -1.
                 TerminalBIz biz = (TerminalBIz)this.CreateBizInstance(typeof(TerminalBIz));
-                ConMasHttpContext context = new ConMasHttpContext(Context, (UserInfo)this.AuthManager.UserInfo);
+                ConMasHttpContext context = new ConMasHttpContext(Context, this.AuthManager.UserInfo);
                 Response.Write(biz.GetList(context).ToString());
             }
             catch (Wellarix.Standard.Auth.NoSessionException sessionEx) {

@@ -29,7 +29,7 @@ namespace ConMasAPI.Rests
                 // error XML.
                 base.Page_Load(sender, e);
                 AutoGenerateBiz bfUnit = (AutoGenerateBiz)base.CreateBizInstance(typeof(AutoGenerateBiz));
-                ConMasHttpContext tmpContext = (ConMasHttpContext)new ConMasHttpContext(this.Context, AuthManager.UserInfo);
+                ConMasHttpContext tmpContext = new ConMasHttpContext(this.Context, AuthManager.UserInfo);
 
                 XElement Result = new XElement("conmas");
 

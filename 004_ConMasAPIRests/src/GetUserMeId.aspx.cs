@@ -27,7 +27,7 @@ namespace ConMasAPI.Rests
                 base.Page_Load(sender, e);
 
                 MeIdBiz bfUnit = (MeIdBiz)base.CreateBizInstance(typeof(MeIdBiz));
-                ConMasHttpContext tmpContext = (ConMasHttpContext)new ConMasHttpContext(this.Context, AuthManager.UserInfo);
+                ConMasHttpContext tmpContext = new ConMasHttpContext(this.Context, AuthManager.UserInfo);
 
                 Response.Write(bfUnit.GetList(tmpContext));
             }

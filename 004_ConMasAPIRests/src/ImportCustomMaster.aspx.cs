@@ -27,7 +27,7 @@ namespace ConMasAPI.Rests
                 // Runs first, so a failure here writes only the error XML.
                 base.Page_Load(sender, e);
                 ImportCustomMasterBiz bfUnit = (ImportCustomMasterBiz)base.CreateBizInstance(typeof(ImportCustomMasterBiz));
-                ConMasHttpContext tmpContext = (ConMasHttpContext)new ConMasHttpContext(this.Context, AuthManager.UserInfo);
+                ConMasHttpContext tmpContext = new ConMasHttpContext(this.Context, AuthManager.UserInfo);
                 Response.Write(bfUnit.Import(tmpContext).ToString());
             }
             catch (NoSessionException ex)

@@ -50,8 +50,7 @@ namespace ConMasAPI.Rests
             // Loads LockDefinition.xml from the TestSample folder one level above this page's
             // directory. XElement.Load throws if the file is not there.
             string path = Server.MapPath("./") + @"..\Files\ConMasIReporter\TestSample\LockDefinition.xml";
-            XElement result = XElement.Load(path);
-            return result;
+            return XElement.Load(path);
         }
         #endregion
     }

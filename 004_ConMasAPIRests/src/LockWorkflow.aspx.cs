@@ -52,8 +52,7 @@ namespace ConMasAPI.Rests
             // Loads LockWorkflow.xml from the TestSample folder one level above this page's
             // directory.
             string path = Server.MapPath("./") + @"..\Files\ConMasIReporter\TestSample\LockWorkflow.xml";
-            XElement result = XElement.Load(path);
-            return result;
+            return XElement.Load(path);
         }
         #endregion
     }

@@ -275,8 +275,7 @@ namespace ConMasAPI.Rests
         private XElement MakeResultFromFile()
         {
             string path = Server.MapPath("./") + @"..\Files\ConMasIReporter\TestSample\Login.xml";
-            XElement result = XElement.Load(path);
-            return result;
+            return XElement.Load(path);
         }
         #endregion
 

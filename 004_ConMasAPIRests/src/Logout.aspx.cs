@@ -80,8 +80,7 @@ namespace ConMasAPI.Rests
         private XElement MakeResultFromFile()
         {
             string path = Server.MapPath("./") + @"..\Files\ConMasIReporter\TestSample\GetDefinitionDetail.xml";
-            XElement result = XElement.Load(path);
-            return result;
+            return XElement.Load(path);
         }
 
     }

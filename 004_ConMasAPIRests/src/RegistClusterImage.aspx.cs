@@ -26,7 +26,7 @@ namespace ConMasAPI.Rests
                 base.Page_Load(sender, e);
 
                 ClusterImageBiz bfUnit = (ClusterImageBiz)base.CreateBizInstance(typeof(ClusterImageBiz));
-                ConMasHttpContext tmpContext = (ConMasHttpContext)new ConMasHttpContext(this.Context, AuthManager.UserInfo);
+                ConMasHttpContext tmpContext = new ConMasHttpContext(this.Context, AuthManager.UserInfo);
                 // The Regist result is written directly, without a ToString call.
                 Response.Write(bfUnit.Regist(tmpContext));
             }

@@ -25,7 +25,7 @@ namespace ConMasAPI.Rests
             {
                 base.Page_Load(sender, e);
                 CommonBiz bfUnit = (CommonBiz)base.CreateBizInstance(typeof(CommonBiz));
-                ConMasHttpContext tmpContext = (ConMasHttpContext)new ConMasHttpContext(this.Context, AuthManager.UserInfo);
+                ConMasHttpContext tmpContext = new ConMasHttpContext(this.Context, AuthManager.UserInfo);
                 // The Regist result is written directly, without a ToString call.
                 Response.Write(bfUnit.Regist(tmpContext));
             }

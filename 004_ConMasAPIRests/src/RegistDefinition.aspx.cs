@@ -50,8 +50,7 @@ namespace ConMasAPI.Rests
             // Loads RegistDefinition.xml from the TestSample folder one level above this page's
             // directory. XElement.Load throws if the file is absent.
             string path = Server.MapPath("./") + @"..\Files\ConMasIReporter\TestSample\RegistDefinition.xml";
-            XElement result = XElement.Load(path);
-            return result;
+            return XElement.Load(path);
         }
         #endregion
     }

@@ -25,7 +25,7 @@ namespace ConMasAPI.Rests
 
                 DocumentMasterBiz biz = (DocumentMasterBiz)CreateBizInstance(typeof(DocumentMasterBiz));
 
-                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, (Wellarix.BrilaTra.Auth.UserInfo)base.AuthManager.UserInfo);
+                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, base.AuthManager.UserInfo);
 
                 Response.Write(biz.RegistLabelDocument(conMasHttpContext));
             }

@@ -24,7 +24,7 @@ namespace ConMasAPI.Rests
 
                 TaskBiz biz = (TaskBiz)CreateBizInstance(typeof(TaskBiz));
 
-                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, (Wellarix.BrilaTra.Auth.UserInfo)base.AuthManager.UserInfo);
+                ConMasHttpContext conMasHttpContext = new ConMasHttpContext(this.Context, base.AuthManager.UserInfo);
                 Response.Write(biz.Regist(conMasHttpContext).ToString());
             }
             catch (Wellarix.Standard.Auth.NoSessionException ex)

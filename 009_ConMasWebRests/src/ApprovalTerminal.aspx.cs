@@ -17,9 +17,7 @@ namespace ConMasWeb.Rests
             try
             {
                 base.Page_Load(sender, e);
-                // The base AuthManager is cast to the BrilaTra type, and a failed cast falls into
-                // the general error branch below.
-                Response.Write(new XElement("conmas", ((Wellarix.BrilaTra.Auth.AuthManager)(object)this.AuthManager).ApprovalTerminal()));
+                Response.Write(new XElement("conmas", this.AuthManager.ApprovalTerminal()));
             }
             catch (NoSessionException ex)
             {

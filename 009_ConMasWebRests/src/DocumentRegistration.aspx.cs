@@ -23,7 +23,7 @@ namespace ConMasWeb.Rests
                 base.Page_Load(sender, e);
                 // Any nonzero terminal check result stops the request with error 3 before any
                 // registration work is done.
-                if ((int)((Wellarix.BrilaTra.Auth.AuthManager)(object)this.AuthManager).CheckTerminal() != 0)
+                if ((int)this.AuthManager.CheckTerminal() != 0)
                 {
                     // Unlike the other writes, this passes the error object directly and not its
                     // ToString().

@@ -57,7 +57,7 @@ namespace ConMasWeb.Rests
                 applicationLanguage = Request.Params["appLanguage"];
 
                 // 認証マネージャインスタンス作成
-                AuthManager authManager = (AuthManager)this.AuthManager;
+                AuthManager authManager = this.AuthManager;
                 authManager.AuthenticateUserID(userId);
 
                 Session.Add("termType", termType);
@@ -132,7 +132,7 @@ namespace ConMasWeb.Rests
                 }
 
                 // AmiVoiceの場合
-                if (((UserInfo)this.AuthManager.UserInfo).AmiVoiceEnable == "1")
+                if (this.AuthManager.UserInfo.AmiVoiceEnable == "1")
                 {
                     System.Xml.Linq.XElement xAmiVoice = lic.GetAmiVoiceElement();
                     if (xAmiVoice != null)

@@ -48,8 +48,7 @@ namespace ConMasWeb.Rests
             // debug
             const string FILE_NAME = "..\\Files\\ConMasIReporter\\TestSample\\GetReportDetail.xml";
             string target = Server.MapPath("./") + FILE_NAME;
-            XElement rslt = XElement.Load(target);
-            return rslt;
+            return XElement.Load(target);
         }
     }
 }

@@ -66,8 +66,7 @@ namespace ConMasWeb.Rests
             // debug
             const string FILE_NAME = "..\\Files\\ConMasIReporter\\TestSample\\GetReportDetail.xml";
             string target = Server.MapPath("./") + FILE_NAME;
-            XElement rslt = XElement.Load(target);
-            return rslt;
+            return XElement.Load(target);
         }
     }
 }

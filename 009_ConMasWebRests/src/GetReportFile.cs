@@ -36,8 +36,7 @@ namespace ConMasWeb.Rests
 				DownloadReportBiz bizObj = (DownloadReportBiz)CreateBizInstance(typeof(DownloadReportBiz));
 
 				// The context wraps the current HttpContext together with the caller's user info.
-				// The cast throws if UserInfo is of another type.
-				ConMasHttpContext context = new ConMasHttpContext(Context, (Wellarix.BrilaTra.Auth.UserInfo)AuthManager.UserInfo);
+				ConMasHttpContext context = new ConMasHttpContext(Context, AuthManager.UserInfo);
 				object fileObj = bizObj.DownloadFile(context);
 
 				// The exact type is compared, so derived types fall to the else branch. A null

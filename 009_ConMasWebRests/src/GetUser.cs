@@ -31,9 +31,7 @@ namespace ConMasWeb.Rests
                 // scope with these usings.
                 Wellarix.BrilaTra.Biz.API.UserBiz bizObj = (Wellarix.BrilaTra.Biz.API.UserBiz)CreateBizInstance(typeof(Wellarix.BrilaTra.Biz.API.UserBiz));
 
-                // The cast throws if UserInfo is not the BrilaTra UserInfo type. That failure
-                // ends in the general catch.
-                ConMasHttpContext context = new ConMasHttpContext(Context, (Wellarix.BrilaTra.Auth.UserInfo)AuthManager.UserInfo);
+                ConMasHttpContext context = new ConMasHttpContext(Context, AuthManager.UserInfo);
                 // GetList's result is written directly, without ToString, unlike the XElement
                 // endpoints.
                 this.Response.Write(bizObj.GetList(context));

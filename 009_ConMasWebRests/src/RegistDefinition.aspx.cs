@@ -28,7 +28,7 @@ namespace ConMasWeb.Rests
 
 
                 //登録済み端末チェックを行う
-                if ((int)((Wellarix.BrilaTra.Auth.AuthManager)AuthManager).CheckTerminal() != (int)Wellarix.BrilaTra.Auth.AuthManager.AUTH_TERMINAL.OK)
+                if ((int)AuthManager.CheckTerminal() != (int)Wellarix.BrilaTra.Auth.AuthManager.AUTH_TERMINAL.OK)
                 {
                     Response.Write(CommonErrorGenerator.GenerateError(3));
                     return;

@@ -17,7 +17,7 @@ namespace ConMasWeb.Rests
 
                 base.Page_Load(sender, e);
 
-                if ((int)((Wellarix.BrilaTra.Auth.AuthManager)AuthManager).CheckTerminal() != (int)Wellarix.BrilaTra.Auth.AuthManager.AUTH_TERMINAL.OK)
+                if ((int)AuthManager.CheckTerminal() != (int)Wellarix.BrilaTra.Auth.AuthManager.AUTH_TERMINAL.OK)
                 {
                     Response.Write(Wellarix.BrilaTra.Biz.CommonErrorGenerator.GenerateError(3));
                     return;

@@ -13,7 +13,7 @@ namespace ConMasWeb.Rests {
                 base.Page_Load(sender, e);
 
                 // 帳票作成可能判定
-                if ((int)((Wellarix.BrilaTra.Auth.AuthManager)this.AuthManager).CheckTerminal()
+                if ((int)this.AuthManager.CheckTerminal()
                     != (int)Wellarix.BrilaTra.Auth.AuthManager.AUTH_TERMINAL.OK) {
                     this.Response.Write(
                         Wellarix.BrilaTra.Biz.CommonErrorGenerator.GenerateError(3));

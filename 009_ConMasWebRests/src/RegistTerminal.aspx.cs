@@ -24,7 +24,7 @@ namespace ConMasWeb.Rests
                 string useBiometrics = "0";
                 if (Request.Params["useBiometrics"] != null) useBiometrics = Request.Params["useBiometrics"];
 
-				Response.Write(new XElement("conmas", ((Wellarix.BrilaTra.Auth.AuthManager)AuthManager).RegistTerminal(Request.Params["comment"], useBiometrics)).ToString());
+				Response.Write(new XElement("conmas", AuthManager.RegistTerminal(Request.Params["comment"], useBiometrics)).ToString());
 			}catch (NoSessionException ex){
                 Global.logger.Error(Request.UserHostName, ex);
 				Response.Write(CommonErrorGenerator.GenerateError(5,"no session.").ToString());
