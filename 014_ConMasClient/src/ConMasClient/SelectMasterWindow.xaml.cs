@@ -879,12 +879,11 @@ namespace ConMasClient
 			defaultTextBlock.MinWidth = 50;
 			defaultTextBlock.Text = txtLabelName;
 
-			StackPanel stackPanel = new StackPanel
+			return new StackPanel
 			{
 				Orientation = System.Windows.Controls.Orientation.Horizontal,
 				Children = { defaultImageIcon, defaultTextBlock }
 			};
-			return stackPanel;
 		}
 
 		/// <summary>

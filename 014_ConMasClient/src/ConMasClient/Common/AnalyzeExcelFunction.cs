@@ -1546,7 +1546,7 @@ namespace ConMasClient.Common
                                 return "S" + sheetNo.ToString() + "C" + mySheet.Clusters[i].Index.ToString();
                             }
                         }
-                        else if ((int)type == 150)
+                        else if (type == ClusterType.IfFunction)
                         {
                             // For type value 150 the first cluster at the address decides. A
                             // listed kind gives the reference; any other kind gives #REF, and the
@@ -1636,9 +1636,9 @@ namespace ConMasClient.Common
                                  || mySheet.Clusters[i].ClusterType == ClusterType.POWER_SUM_PERCENTAGE
                                  || mySheet.Clusters[i].ClusterType == ClusterType.IP_FREE_INPUT
                                  || mySheet.Clusters[i].ClusterType == ClusterType.DIAGNOSIS_SEQ
-                                 || (int)mySheet.Clusters[i].ClusterType == 128
-                                    || (int)mySheet.Clusters[i].ClusterType == 129
-                                    || (int)mySheet.Clusters[i].ClusterType == 130
+                                 || mySheet.Clusters[i].ClusterType == ClusterType.DrawingImage
+                                    || mySheet.Clusters[i].ClusterType == ClusterType.DrawingPinNo
+                                    || mySheet.Clusters[i].ClusterType == ClusterType.PinItemTableNo
                                  )
                             {
                                 continue;
@@ -2517,7 +2517,7 @@ namespace ConMasClient.Common
                             }
 
                             //R123C123 --> A123
-                            string errorString = ChangeStringForCalculate(dd, sheetNo, (ClusterType)150);
+                            string errorString = ChangeStringForCalculate(dd, sheetNo, ClusterType.IfFunction);
 
                             // Type value 150 lets whichever cluster sits at the address resolve,
                             // or give #REF. Numbers stay as literals, and other unresolved

@@ -121,10 +121,10 @@ namespace ConMasClient.ViewModels
             {
                 Mouse.OverrideCursor = Cursors.Wait;
                 EdgeOCRCluster = cluster;
-                var b = IsOK(this);
+                var isValid = IsOK(this);
                 Mouse.OverrideCursor = null;
-                var isValidOrConfirmed = b;
-                if(!b)
+                var isValidOrConfirmed = isValid;
+                if(!isValid)
                 {
                     isValidOrConfirmed = ConfirmationForContinue(this);
                     if(isValidOrConfirmed)
@@ -142,18 +142,18 @@ namespace ConMasClient.ViewModels
             {
                 Mouse.OverrideCursor = Cursors.Wait;
                 EdgeOCRCluster = cluster;
-                var b = true;
+                var isValid = true;
                 if(IsOKAsync != null)
                 {
-                    b = await IsOKAsync(this);
+                    isValid = await IsOKAsync(this);
                 }
                 else if (IsOK != null)
                 {
-                    b = IsOK(this);
+                    isValid = IsOK(this);
                 }
                 Mouse.OverrideCursor = null;
-                var isValidOrConfirmed = b;
-                if (!b)
+                var isValidOrConfirmed = isValid;
+                if (!isValid)
                 {
                     isValidOrConfirmed = ConfirmationForContinue(this);
                     if (isValidOrConfirmed)

@@ -399,10 +399,10 @@ namespace ConMasClient.ViewModels
                     var sheet = ParamModel.MainContext.Sheets.FirstOrDefault(s => s.SheetNo == (imageItemRow.EvidenceImageSheetNo - 1));
                     // The evidence SheetNo is 1-based and context sheets are 0-based, so evidence
                     // sheet 1 is looked up as SheetNo 0. A missing sheet or cluster leaves
-                    // clusterType null, and the value 999 cast to ClusterType is checked in its
+                    // clusterType null, and ClusterType.Unknown (999) is checked in its
                     // place.
                     ClusterType? clusterType = sheet?.Clusters?.FirstOrDefault(c => c.Index == imageItemRow.EvidenceImageClusterIndex)?.ClusterType;
-                    var checkResult = EdgeOCRMethods.IsEdgeOCRClusterOutputImage(clusterType ?? (ClusterType)999);
+                    var checkResult = EdgeOCRMethods.IsEdgeOCRClusterOutputImage(clusterType ?? ClusterType.Unknown);
 
                     // The evidence row is flagged when its cluster cannot hold an image or another
                     // feature already uses it. OutputSelection always sets SheetNo and
@@ -471,11 +471,11 @@ namespace ConMasClient.ViewModels
         private void SetIsMismatchedCluster(MappingRow row)
         {
             // Row SheetNo is 1-based and context sheets are 0-based, hence the -1. A cluster that
-            // can't be found is checked as the value 999 cast to ClusterType.
+            // can't be found is checked as ClusterType.Unknown (999).
             var sheet = ParamModel.MainContext.Sheets.FirstOrDefault(s => s.SheetNo == (row.SheetNo - 1));
             ClusterType? clusterType = sheet?.Clusters?.FirstOrDefault(c => c.Index == row.ClusterIndex)?.ClusterType;
 
-            var tempClusterType = clusterType ?? (ClusterType)999;
+            var tempClusterType = clusterType ?? ClusterType.Unknown;
 
             // GetFunc picks the type check from the category and the formats. The .Value reads
             // below cannot hit null, because ValidateMappingSettingsCluster calls this only for
@@ -597,7 +597,7 @@ namespace ConMasClient.ViewModels
             {
                 baseMessage += Environment.NewLine;
             }
-            return baseMessage + string.Format((string)additionalMessage);
+            return baseMessage + string.Format(additionalMessage);
         }
 
         #endregion
@@ -788,13 +788,11 @@ namespace ConMasClient.ViewModels
         /// </summary>
         private List<(int, int, Mapping)> GetMappingClusterExistData(List<EdgeOCRCluster> target)
         {
-            var testMappings =
+            return
                target.SelectMany(c => (c.MappingSettings?.MappingData?.Mappings ?? Array.Empty<Mapping>())
                    .Select(m => (c.SheetNo, c.ClusterIndex, m)))
                    .Where(x => x.m.SheetNo != null && x.m.ClusterIndex != null)
                    .ToList();
-
-            return testMappings;
         }
 
         /// <summary>
@@ -1507,20 +1505,20 @@ namespace ConMasClient.ViewModels
         private (int sheetId, int clusterId)? CheckSheetIdAndClusterId(int? sheetId, int? clusterId, string propertyName = "")
         {
             (int sheetId, int clusterId)? ret = null;
-            string value1;
+            string clusterText;
             if (sheetId == null)
             {
-                value1 = $"S{_sheetId}C{clusterId}";
+                clusterText = $"S{_sheetId}C{clusterId}";
 
             }
             else
             {
-                value1 = $"S{sheetId}C{clusterId}";
+                clusterText = $"S{sheetId}C{clusterId}";
             }
 
             try
             {
-                ret = EdgeOCRMethods.ExtractSheetIdAndClusterId(value1, _sheetId);
+                ret = EdgeOCRMethods.ExtractSheetIdAndClusterId(clusterText, _sheetId);
                 if (ret != null && ParamModel.MainContext.Sheets.Any(sheet => sheet.SheetNo == ret.Value.sheetId && sheet.Clusters.Any(cluster => cluster.Index == ret.Value.clusterId)))
                 {
                     return (ret.Value.sheetId, ret.Value.clusterId);

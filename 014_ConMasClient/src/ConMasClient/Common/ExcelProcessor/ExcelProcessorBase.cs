@@ -629,13 +629,11 @@ public abstract class ExcelProcessorBase {
     }
 
     public static bool IsWorkbookProtected(string filePath) {
-        bool isProtected = false;
-        return isProtected;
+        return false;
     }
 
     public static bool ConvertToXlsx(string xlsFilePath, string xlsxFilePath) {
-        bool ret = false;
-        return ret;
+        return false;
     }
 
     /// <summary>

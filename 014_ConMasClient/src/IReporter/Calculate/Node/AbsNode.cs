@@ -35,15 +35,15 @@ namespace IReporter.Calculate.Node
 
             // The child must evaluate to an ObjectNode or to null; any other node type makes this
             // cast throw InvalidCastException.
-            var obj1 = (ObjectNode)this._arg1.Evaluate();
-            if (obj1 == null) {
+            var evaledArg1 = (ObjectNode)this._arg1.Evaluate();
+            if (evaledArg1 == null) {
                 return null;
             }
 
             decimal val1;
             // A value that does not parse as a decimal is treated as 0, so text input evaluates to
             // 0.
-            if (!decimal.TryParse(obj1.Value.ToString(), out val1)) {
+            if (!decimal.TryParse(evaledArg1.Value.ToString(), out val1)) {
                 val1 = (decimal)0;
             }
 
@@ -71,7 +71,7 @@ namespace IReporter.Calculate.Node
             }
 
             object arg1 = this._arg1.CreateJsonObject();
-            var obj = new
+            return new
             {
                 type = "function",
                 value = new
@@ -83,7 +83,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-            return obj;
         }
 
         public override void PrintNode(int depth, StringBuilder builder)

@@ -111,7 +111,7 @@ namespace IReporter.Calculate.Node
                 lists.Add(list);
             }
 
-            var obj = new
+            return new
             {
                 type = "function",
                 value = new
@@ -123,7 +123,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-            return obj;
         }
 
         public override void PrintNode(int depth, StringBuilder builder)

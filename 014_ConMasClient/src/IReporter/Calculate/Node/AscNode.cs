@@ -48,7 +48,7 @@ namespace IReporter.Calculate.Node
             }
 
             object arg1 = this._arg1.CreateJsonObject();
-            var obj = new
+            return new
             {
                 type = "function",
                 value = new
@@ -60,7 +60,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-            return obj;
         }
 
         public override void PrintNode(int depth, StringBuilder builder)

@@ -117,7 +117,7 @@ namespace IReporter.Calculate.Node
                 lst.Add(arg.CreateJsonObject());
             }
             
-            var obj = new
+            return new
             {
                 type = "function",
                 value = new
@@ -130,7 +130,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-            return obj;
         }
 
         public override void PrintNode(int depth, StringBuilder builder)

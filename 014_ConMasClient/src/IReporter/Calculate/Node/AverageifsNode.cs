@@ -162,7 +162,7 @@ namespace IReporter.Calculate.Node
             {
                 cluster.Add(item.CreateJsonObject());
             }
-            var average = new
+            return new
             {
                 type = "function",
                 value = new
@@ -175,7 +175,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-            return average;
         }
 
         /// <summary>

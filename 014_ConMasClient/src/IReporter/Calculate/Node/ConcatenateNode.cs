@@ -74,7 +74,7 @@ namespace IReporter.Calculate.Node {
 				}
 				concatenate.Add(item.CreateJsonObject());
 			}
-			var concatenateObject =
+			return
 				new
 				{
 					type = "function",
@@ -87,7 +87,6 @@ namespace IReporter.Calculate.Node {
 						}
 					}
 				};
-			return concatenateObject;
 		}
 
 		/// <summary>

@@ -107,7 +107,7 @@ namespace IReporter.Calculate.Node
             }
             // Unlike the AVERAGEIFS node, condition_range here is a single flat list rather than a
             // list of lists, and there is no separate value range.
-            var countif = new
+            return new
             {
                 type = "function",
                 value = new
@@ -119,7 +119,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-            return countif;
         }
 
         /// <summary>

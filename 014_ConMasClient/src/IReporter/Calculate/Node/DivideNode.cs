@@ -106,7 +106,7 @@ namespace IReporter.Calculate.Node {
             var op = new List<object>();
 			op.Add(_left.CreateJsonObject());
 			op.Add(_right.CreateJsonObject());
-			var plus = new
+			return new
 			{
 				type = "function",
 				value = new
@@ -119,8 +119,6 @@ namespace IReporter.Calculate.Node {
 					}
 				}
 			};
-
-			return plus;
 		}
 
 		/// <summary>

@@ -83,7 +83,7 @@ namespace IReporter.Calculate.Node
             object replace = _arg2.CreateJsonObject();
             // The field order follows the formula's argument order: value first, then
             // value_if_error.
-            var ifError = new
+            return new
             {
                 type = "function",
                 value = new
@@ -96,7 +96,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-            return ifError;
         }
 
         /// <summary>

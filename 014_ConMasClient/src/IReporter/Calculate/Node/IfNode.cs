@@ -110,7 +110,7 @@ namespace IReporter.Calculate.Node
             {
                 valueIfFalse = new { type = "boolean", value = false };
             }
-            var iF = new
+            return new
             {
                 type = "function",
                 value = new
@@ -124,7 +124,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-            return iF;
         }
 
         public override void PrintNode(int depth, StringBuilder builder) {

@@ -75,7 +75,7 @@ namespace IReporter.Calculate.Node {
 			object value = _arg1.CreateJsonObject();
 			object numberOfCharacters = _arg2.CreateJsonObject();
 			// Sends text first and num_chars second, matching the formula's argument order.
-			var left = new
+			return new
 			{
 				type = "function",
 				value = new
@@ -88,8 +88,6 @@ namespace IReporter.Calculate.Node {
 					}
 				}
 			};
-
-			return left;
 		}
 
 		/// <summary>

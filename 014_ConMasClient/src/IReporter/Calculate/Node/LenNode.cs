@@ -70,7 +70,7 @@ namespace IReporter.Calculate.Node
             // The argument's own JSON is nested as is, whether it is a cluster reference, a
             // literal or another function object.
             object value = _arg1.CreateJsonObject();
-            var len = new
+            return new
             {
                 type = "function",
                 value = new
@@ -82,8 +82,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-
-            return len;
         }
 
         /// <summary>

@@ -32,12 +32,12 @@ namespace IReporter.Calculate.Node
             // Each value is turned into its string form and parsed back with the current culture,
             // so a number stored as text still multiplies, while text that does not parse counts
             // as 0: "3" times "abc" gives 0.
-            if (!decimal.TryParse(evaledLeft.Value.ToString(), out var num1))
-                num1 = 0;
-            if (!decimal.TryParse(evaledRight.Value.ToString(), out var num2))
-                num2 = 0;
+            if (!decimal.TryParse(evaledLeft.Value.ToString(), out var valLeft))
+                valLeft = 0;
+            if (!decimal.TryParse(evaledRight.Value.ToString(), out var valRight))
+                valRight = 0;
 
-            return new NumberNode(num1 * num2);
+            return new NumberNode(valLeft * valRight);
         }
 
         public override void ConvertArgsCellToCluster(string cell, System.Func<string, string, string, int, string> convertFunc, string funcName, int argument)

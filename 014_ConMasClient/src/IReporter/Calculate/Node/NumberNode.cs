@@ -43,13 +43,11 @@ namespace IReporter.Calculate.Node
 
         public override object CreateJsonObject()
         {
-            var json = new
+            return new
             {
                 type = "number",
                 value = Value
             };
-
-            return json;
         }
 
         public override string GetResultString()

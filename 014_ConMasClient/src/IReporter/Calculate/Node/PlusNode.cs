@@ -31,13 +31,13 @@ namespace IReporter.Calculate.Node
             // Values pass through their string form, and anything that does not parse becomes 0:
             // "2" plus "abc" gives 2, and "2" plus "3.5" gives 5.5 in a culture that uses a dot
             // for decimals.
-            if (!decimal.TryParse(evaledLeft.Value.ToString(), out var num1))
-                num1 = 0;
-            if (!decimal.TryParse(evaledRight.Value.ToString(), out var num2))
-                num2 = 0;
+            if (!decimal.TryParse(evaledLeft.Value.ToString(), out var valLeft))
+                valLeft = 0;
+            if (!decimal.TryParse(evaledRight.Value.ToString(), out var valRight))
+                valRight = 0;
 
             // Decimal addition throws OverflowException when the sum leaves the decimal range.
-            return new NumberNode(num1 + num2);
+            return new NumberNode(valLeft + valRight);
         }
 
         public override void ConvertArgsCellToCluster(string cell, System.Func<string, string, string, int, string> convertFunc, string funcName, int argument)

@@ -45,18 +45,18 @@ namespace IReporter.Calculate.Node
             {
                 return null;
             }
-            var num1 = (ObjectNode)_arg1.Evaluate();
-            var num2 = (ObjectNode)_arg2.Evaluate();
-            if (num1 == null || num2 == null)
+            var evaledArg1 = (ObjectNode)_arg1.Evaluate();
+            var evaledArg2 = (ObjectNode)_arg2.Evaluate();
+            if (evaledArg1 == null || evaledArg2 == null)
             {
                 return null;
             }
             decimal num, scale;
-            if (Decimal.TryParse(num1.Value.ToString(), out num) == false)
+            if (Decimal.TryParse(evaledArg1.Value.ToString(), out num) == false)
             {
                 num = 0;
             }
-            if (Decimal.TryParse(num2.Value.ToString(), out scale) == false)
+            if (Decimal.TryParse(evaledArg2.Value.ToString(), out scale) == false)
             {
                 scale = 0;
             }

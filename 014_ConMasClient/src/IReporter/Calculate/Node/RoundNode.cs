@@ -41,22 +41,22 @@ namespace IReporter.Calculate.Node
 
             // Children must evaluate to an ObjectNode or to null; any other node type makes this
             // cast throw InvalidCastException.
-            var obj1 = (ObjectNode)this._arg1.Evaluate();
-            var obj2 = (ObjectNode)this._arg2.Evaluate();
+            var evaledArg1 = (ObjectNode)this._arg1.Evaluate();
+            var evaledArg2 = (ObjectNode)this._arg2.Evaluate();
 
-            if ((obj1 == null) || (obj2 == null)) {
+            if ((evaledArg1 == null) || (evaledArg2 == null)) {
                 return null;
             }
 
             decimal val1;
             // Text that does not parse as a decimal counts as 0 instead of stopping the
             // evaluation, so ROUND("abc", 1) yields 0.
-            if (!decimal.TryParse(obj1.Value.ToString(), out val1)) {
+            if (!decimal.TryParse(evaledArg1.Value.ToString(), out val1)) {
                 val1 = (decimal)0;
             }
 
             decimal val2;
-            if (!decimal.TryParse(obj2.Value.ToString(), out val2)) {
+            if (!decimal.TryParse(evaledArg2.Value.ToString(), out val2)) {
                 val2 = (decimal)0;
             }
 
@@ -100,7 +100,7 @@ namespace IReporter.Calculate.Node
 
             object arg1 = this._arg1.CreateJsonObject();
             object arg2 = this._arg2.CreateJsonObject();
-            var obj = new
+            return new
             {
                 type = "function",
                 value = new
@@ -113,7 +113,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-            return obj;
         }
 
         public override void PrintNode(int depth, StringBuilder builder)

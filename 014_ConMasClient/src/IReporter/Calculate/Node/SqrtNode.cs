@@ -34,13 +34,13 @@ namespace IReporter.Calculate.Node
                 return null;
             // The child must evaluate to an ObjectNode or to null; any other node type makes this
             // cast throw.
-            var obj1 = (ObjectNode)this._arg1.Evaluate();
-            if (obj1 == null)
+            var evaledArg1 = (ObjectNode)this._arg1.Evaluate();
+            if (evaledArg1 == null)
                 return null;
 
             decimal val1;
             // An unparsable value falls back to 0 instead of failing the evaluation.
-            if (!decimal.TryParse(obj1.Value.ToString(), out val1)) {
+            if (!decimal.TryParse(evaledArg1.Value.ToString(), out val1)) {
                 val1 = (decimal)0;
             }
 
@@ -67,7 +67,7 @@ namespace IReporter.Calculate.Node
             }
 
             object arg1 = this._arg1.CreateJsonObject();
-            var obj = new
+            return new
             {
                 type = "function",
                 value = new
@@ -79,7 +79,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-            return obj;
         }
 
         public override void PrintNode(int depth, StringBuilder builder)

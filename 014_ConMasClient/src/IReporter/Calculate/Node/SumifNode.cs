@@ -121,7 +121,7 @@ namespace IReporter.Calculate.Node
             // The result nests as type function, then function_name SUMIF, with arguments holding
             // the condition_range and sum_range lists; the two lists come from separate ranges and
             // keep their own lengths.
-            var function = new
+            return new
             {
                 type = "function",
                 value = new
@@ -134,7 +134,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-            return function;
         }
 
         #region デバック用

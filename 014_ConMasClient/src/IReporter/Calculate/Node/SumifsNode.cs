@@ -173,7 +173,7 @@ namespace IReporter.Calculate.Node
             }
             // The sum range comes from Arg1 and Arg2 and is listed before the grouped
             // condition_range in the arguments object.
-            var function = new
+            return new
             {
                 type = "function",
                 value = new
@@ -186,7 +186,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-            return function;
         }
 
         #region デバック用

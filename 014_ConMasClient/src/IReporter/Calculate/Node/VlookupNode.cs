@@ -112,7 +112,7 @@ namespace IReporter.Calculate.Node
 
             // The JSON nests as type function, then function_name VLOOKUP, with the four values
             // under lookup_value, table_array, col_index_num and range_lookup.
-            var function = new
+            return new
             {
                 type = "function",
                 value = new
@@ -127,7 +127,6 @@ namespace IReporter.Calculate.Node
                     }
                 }
             };
-            return function;
         }
 
         #region デバック用
