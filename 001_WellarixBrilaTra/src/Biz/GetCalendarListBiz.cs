@@ -55,8 +55,7 @@ namespace Wellarix.BrilaTra.Biz
         {
             // Year and Month must form a valid date here; Month outside 1 to 12 makes DateTime
             // throw, which the caller's catch logs and rethrows.
-            var fromDate = new DateTime(this.Year, this.Month, 1, 0, 0, 0);
-            return fromDate;
+            return new DateTime(this.Year, this.Month, 1, 0, 0, 0);
         }
 
         /// <summary>
@@ -67,8 +66,7 @@ namespace Wellarix.BrilaTra.Biz
         {
             // The range ends at 23:59:59 on the last day so a BETWEEN on start or end date covers
             // the whole month, e.g. 2024-02 gives 2024-02-01 00:00:00 to 2024-02-29 23:59:59.
-            var toDate = new DateTime(this.Year, this.Month, DateTime.DaysInMonth(this.Year, this.Month), 23, 59, 59);
-            return toDate;
+            return new DateTime(this.Year, this.Month, DateTime.DaysInMonth(this.Year, this.Month), 23, 59, 59);
         }
 
         #region

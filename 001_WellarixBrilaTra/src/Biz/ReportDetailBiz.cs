@@ -64,8 +64,7 @@ namespace Wellarix.BrilaTra.Biz
             }
             else
             {
-                XElement xuRoot = CreateDetailXml();
-                return xuRoot;
+                return CreateDetailXml();
             }
         }
         #endregion

@@ -925,9 +925,7 @@ namespace Wellarix.BrilaTra.Util
         public static byte[] GetClusterHistoryImage(ConnectionManager connectionManager, string historyId, string imageType)
         {
             string buf;
-            byte[] retByte = GetClusterHistoryImage(connectionManager, historyId, imageType, out buf);
-
-            return retByte;
+            return GetClusterHistoryImage(connectionManager, historyId, imageType, out buf);
         }
     }
 }

@@ -271,8 +271,7 @@ namespace Wellarix.BrilaTra.API.Data
                 // GetFields returns only fields, so GetAllNames itself is never included in the
                 // list.
                 var fields = typeof(FieldName).GetFields();
-                var resut = fields.Select(f => f.GetValue(null).ToString());
-                return resut;
+                return fields.Select(f => f.GetValue(null).ToString());
             }
 
             /// <summary>グループID</summary>

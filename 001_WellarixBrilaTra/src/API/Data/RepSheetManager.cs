@@ -32,9 +32,7 @@ namespace Wellarix.BrilaTra.API.Data
                 var fields = System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.GetFields();
                 // The lookup is lazy: it reads the field values each time the sequence is
                 // enumerated.
-                IEnumerable<string> fieldNames = System.Linq.Enumerable.Select(fields, f => f.GetValue(null).ToString());
-
-                return fieldNames;
+                return System.Linq.Enumerable.Select(fields, f => f.GetValue(null).ToString());
             }
 
             // 資料id

@@ -132,8 +132,7 @@ namespace Wellarix.BrilaTra.Auth.Azure
 			if (string.IsNullOrEmpty(TenantId)) return null;
 
 			var redirectUrl = request.Url.AbsoluteUri.Replace(request.Url.PathAndQuery, "") + returnUrl;
-			var redirectUrlStr = $"{LoginBaseUrl}/{TenantId}/oauth2/logout?post_logout_redirect_uri={redirectUrl}";
-			return redirectUrlStr;
+			return $"{LoginBaseUrl}/{TenantId}/oauth2/logout?post_logout_redirect_uri={redirectUrl}";
 		}
 
 

@@ -113,9 +113,7 @@ namespace Wellarix.BrilaTra.Common.Google
       }
 
       // A null token means the last page; callers loop by passing this back in.
-      var ret_page_token = response.NextPageToken;
-
-      return ret_page_token;
+      return response.NextPageToken;
     }
 
     protected override IEnumerable<ExternalOutputFileData> GetLocalDriveFolders(FilesResource.ListRequest request)

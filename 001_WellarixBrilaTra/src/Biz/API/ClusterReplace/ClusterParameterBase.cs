@@ -66,17 +66,17 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                 parameterList.Add(shuriWork.ToString());
             }
             // ParameterListに入ったそれぞれの文字列をHashにいれる
-            foreach (string text2 in parameterList)
+            foreach (string parameter in parameterList)
             {
-                int num3 = text2.IndexOf('=');
+                int separatorIndex = parameter.IndexOf('=');
                 // Segments with no '=' or with an empty key, such as "=1", are skipped. Only the
                 // first '=' splits, so a value may hold more '='. For a repeated key, the last one
                 // wins.
-                if (num3 == 0 || num3 == -1)
+                if (separatorIndex == 0 || separatorIndex == -1)
                 {
                     continue;
                 }
-                result[text2.Substring(0, num3)] = text2.Substring(num3 + 1);
+                result[parameter.Substring(0, separatorIndex)] = parameter.Substring(separatorIndex + 1);
             }
             return result;
         }
@@ -93,41 +93,41 @@ namespace Wellarix.BrilaTra.Biz.API.ClusterReplace
                 throw new ArgumentException("MakeParamterText parameter must be even");
             }
             StringBuilder stringBuilder = new StringBuilder();
-            bool flag = true;
+            bool isFirst = true;
             for (int i = 0; i < args.Length; i += 2)
             {
                 // ';' is doubled here so ParseParameterText can read the key and value back
                 // unchanged.
-                string text = args[i].ToString().Replace(";", ";;");
-                string text2 = "";
+                string key = args[i].ToString().Replace(";", ";;");
+                string value = "";
                 if (args[i + 1] != null)
                 {
-                    text2 = args[i + 1].ToString().Replace(";", ";;");
+                    value = args[i + 1].ToString().Replace(";", ";;");
                 }
                 // Values under these color keys are stored in RGB form, not as color names.
-                if (text == ClusterConstants.COLOR || text == "color"
-                    || text == ClusterConstants.LINE_COLOR || text == ClusterConstants.BRUSH_COLOR
-                    || text == ClusterConstants.BACKGROUND_COLOR || text == ClusterConstants.BUTTON_FONT_COLOR
-                    || text == ClusterConstants.FONT_COLOR || text == ClusterConstants.ALLOW_MIN_BACKGROUND_COLOR
-                    || text == ClusterConstants.ALLOW_MIN_FONT_COLOR || text == ClusterConstants.ALLOW_MAX_BACKGROUND_COLOR
-                    || text == ClusterConstants.ALLOW_MAX_FONT_COLOR)
+                if (key == ClusterConstants.COLOR || key == "color"
+                    || key == ClusterConstants.LINE_COLOR || key == ClusterConstants.BRUSH_COLOR
+                    || key == ClusterConstants.BACKGROUND_COLOR || key == ClusterConstants.BUTTON_FONT_COLOR
+                    || key == ClusterConstants.FONT_COLOR || key == ClusterConstants.ALLOW_MIN_BACKGROUND_COLOR
+                    || key == ClusterConstants.ALLOW_MIN_FONT_COLOR || key == ClusterConstants.ALLOW_MAX_BACKGROUND_COLOR
+                    || key == ClusterConstants.ALLOW_MAX_FONT_COLOR)
                 {
-                    if (text2 != "")
+                    if (value != "")
                     {
-                        text2 = ColorToRGB(text2);
+                        value = ColorToRGB(value);
                     }
                 }
                 // Pairs whose value is null or empty are left out entirely, so a reader falls back
                 // to its own defaults for them.
-                if (text2 != "")
+                if (value != "")
                 {
-                    if (!flag)
+                    if (!isFirst)
                     {
                         stringBuilder.Append(";");
                     }
-                    stringBuilder.AppendFormat("{0}={1}", text, text2);
+                    stringBuilder.AppendFormat("{0}={1}", key, value);
                 }
-                flag = false;
+                isFirst = false;
             }
             return stringBuilder.ToString();
         }

@@ -203,11 +203,11 @@ namespace Wellarix.BrilaTra.Biz
                                     List<string> list2 = field3.Element("inputParameters").Value.Split(';').ToList();
                                     foreach (string item in list2)
                                     {
-                                        var array2 = item.Split('=');
-                                        if (array2.Length > 1 && array2[0] == "Group")
+                                        var keyValue = item.Split('=');
+                                        if (keyValue.Length > 1 && keyValue[0] == "Group")
                                         {
                                             //Group=-1のデータを判定用にリストに追加　2013/06/24
-                                            int groupId = int.Parse(array2[1]);
+                                            int groupId = int.Parse(keyValue[1]);
 
                                             if (groupId >= 0)
                                                 list.Add(groupId);

@@ -368,15 +368,15 @@ namespace Wellarix.BrilaTra.Biz
                                 // selected instead, so every branch of the union all has the same
                                 // column types. A missing T column falls through to the plain
                                 // branch and selects the null literal as is.
-                                if (strFieldType == "N" && item.fieldy == "null")
+                                if (strFieldType == "N" && item.fieldy == Consts.STRING_NULL)
                                 {
                                     strField.Append(string.Format(", null::numeric as {0}", item.fieldx));
                                 }
-                                else if (strFieldType == "D" && item.fieldy == "null")
+                                else if (strFieldType == "D" && item.fieldy == Consts.STRING_NULL)
                                 {
                                     strField.Append(string.Format(", null::timestamp without time zone as {0}", item.fieldx));
                                 }
-                                else if (strFieldType == "I" && item.fieldy == "null")
+                                else if (strFieldType == "I" && item.fieldy == Consts.STRING_NULL)
                                 {
                                     strField.Append(string.Format(", null::interval as {0}", item.fieldx));
                                 }
