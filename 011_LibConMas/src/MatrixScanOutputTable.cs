@@ -17,7 +17,7 @@ using System.Collections.Generic;
 public class MatrixScanOutputTable
 {
     /// <summary>
-    ///  The Priority for judging the output table (010-966)
+    ///  The Priority for judging the output table
     /// </summary>
     public int PriorityNo { get; set; }
     /// <summary>

@@ -51,8 +51,8 @@ namespace IReporterService
 							userId = "conmasadmin";
 						else
 							userId = XElement.Load(Path.Combine(clientSettingsPath, "Admin.xml"))?.Element("userId")?.Value ?? "conmasadmin";
-						var operator1 = new IWproOutputOperator(manager, seqNo, userId, Environment.MachineName, DateTime.Now);
-						var status = operator1.UploadFiles(uploadInfo, Service.MaxFailures);
+						var outputOperator = new IWproOutputOperator(manager, seqNo, userId, Environment.MachineName, DateTime.Now);
+						var status = outputOperator.UploadFiles(uploadInfo, Service.MaxFailures);
 						switch (status)
 						{
 							// Success and Aborted remove the file so it is not sent again.

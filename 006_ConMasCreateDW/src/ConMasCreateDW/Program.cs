@@ -114,12 +114,12 @@ namespace ConMasCreateDW
                                 int result = FujiXerox.DocuWorks.Toolkit.Xdwapi.XDW_BeginCreationFromAppFile(pdfPath, xdwPath, false, ref hCreate, true);
                                 if (result < 0)
                                 {
-                                    string tem = ErrorCodeToString(result);
-                                    loglistener.WriteLine(DateTime.Now + " !!!! XDW Begin Creation Error !!!! :" + result + tem);
+                                    string errorText = ErrorCodeToString(result);
+                                    loglistener.WriteLine(DateTime.Now + " !!!! XDW Begin Creation Error !!!! :" + result + errorText);
                                     result = FujiXerox.DocuWorks.Toolkit.Xdwapi.XDW_EndCreationFromAppFile(hCreate);
                                     // This throw and the ones below hand the file to the failure
                                     // count, and later files are still processed.
-                                    throw new Exception("XDW Begin Creation Error :" + result + tem);
+                                    throw new Exception("XDW Begin Creation Error :" + result + errorText);
                                 }
                                 Xdwapi.XDW_CREATE_STATUS myStatus = new Xdwapi.XDW_CREATE_STATUS();
                                 //XDW作成処理のステータスを取得 

@@ -123,9 +123,7 @@ namespace RalviZo.Lib
 
             //1ライン＝ストライド分のバイト数　= この画像の本来の幅　+ 補正分
 
-            int locate = y * Stride + x * 3;
-
-            return locate;
+            return y * Stride + x * 3;
         }
 
         public Color GetPixelColor(int x, int y)

@@ -376,16 +376,16 @@ namespace RalviZo.Lib
                                 {
                                     if (image.GetPixelColor(xx, y) == Image.Color.White)
                                     {
-                                        Boolean b = true;
+                                        Boolean isEdge = true;
                                         for (int yy = 1; yy <= 6; yy++)
                                         {
                                             if (image.GetPixelColor(xx, y + yy) == Image.Color.Black)
                                             {
-                                                b = false;
+                                                isEdge = false;
                                                 break;
                                             }
                                         }
-                                        if (b)
+                                        if (isEdge)
                                         {
                                             cluster.Right = (float)xx / image.Width;
                                             break;
@@ -404,16 +404,16 @@ namespace RalviZo.Lib
                                 {
                                     if (image.GetPixelColor(x, yy) == Image.Color.White)
                                     {
-                                        Boolean b = true;
+                                        Boolean isEdge = true;
                                         for (int xx = 1; xx <= 6; xx++)
                                         {
                                             if (image.GetPixelColor(x + xx, yy) == Image.Color.Black)
                                             {
-                                                b = false;
+                                                isEdge = false;
                                                 break;
                                             }
                                         }
-                                        if (b)
+                                        if (isEdge)
                                         {
                                             cluster.Bottom = (float)yy / image.Height;
                                             break;

@@ -684,7 +684,6 @@ namespace LibConMas
             }
         }
 
-        // #2072
         private void TextToSet(string text, ISet<string> set)
         {
             set.Clear();
@@ -698,7 +697,6 @@ namespace LibConMas
                 }
             }
         }
-        // #2072
         private string SetToText(ISet<string> set)
         {
             return String.Join(",", set.ToArray());
@@ -1406,7 +1404,6 @@ namespace LibConMas
             iniXml.Put<string>(LibConMasConfig.SectionLog, "DenySections", SetToText(this.denyLogSections));
             iniXml.Put<string>(LibConMasConfig.SectionLog, "DenyKinds", SetToText(this.denyLogKinds));
         }
-        // #2072
         /// <summary>
         /// 抑止する ログレポートのセクション名 (セットのように使用する)
         /// 
@@ -1416,7 +1413,6 @@ namespace LibConMas
         {
             get { return denyLogSections; }
         }
-        // #2072
         /// <summary>
         /// 抑止する ログレポートの種別名 (セットのように使用する)
         /// 

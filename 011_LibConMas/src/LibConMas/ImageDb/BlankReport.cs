@@ -392,9 +392,9 @@ namespace LibConMas.ImageDb
                 writer.WriteElementString("BrId", sheet.BrId.ToString());
                 writer.WriteElementString("sheetName", sheet.Name);
                 // Writes Note0 through Note9 for the default NotesCount of 10.
-                for (int i2 = 0; i2 < NotesCount; i2++)
+                for (int noteIndex = 0; noteIndex < NotesCount; noteIndex++)
                 {
-                    writer.WriteElementString(string.Format("Note{0}", i2), sheet.Notes[i2]);
+                    writer.WriteElementString(string.Format("Note{0}", noteIndex), sheet.Notes[noteIndex]);
                 }
                 // The cluster elements are named as the server reads them (clusters/cluster with
                 // clusterId, name, type and inputParameters).

@@ -110,8 +110,7 @@ namespace LibConMas.ImageDb
             // 1.2 unchanged.
             if (InputDeimal < DecimalCount)
             {
-                string NewNumber = ChangeDecimalDigit(InputNum.ToString(), InputDeimal.ToString());
-                return NewNumber;
+                return ChangeDecimalDigit(InputNum.ToString(), InputDeimal.ToString());
             }
             return InputNum.ToString();
         }
@@ -144,8 +143,7 @@ namespace LibConMas.ImageDb
                         {
                             strDecimalPoint = "";
                         }
-                        string strdate = number + strDecimalPoint;
-                        return strdate;
+                        return number + strDecimalPoint;
                     }
                     // Exactly one point is needed; text with more than one is returned unchanged.
                     var array = number.Split('.');
@@ -171,8 +169,7 @@ namespace LibConMas.ImageDb
                         {
                             strDecimalPoint = "";
                         }
-                        string strdate = array[0] + strDecimalPoint;
-                        return strdate;
+                        return array[0] + strDecimalPoint;
                     }
                     return number;
                 }

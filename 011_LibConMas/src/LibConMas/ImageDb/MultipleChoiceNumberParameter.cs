@@ -695,8 +695,8 @@ namespace LibConMas.ImageDb
                 // Per-choice cross checks run only after every list has passed its own checks. The
                 // loop runs over Markers, and a missing BrushColors, LineWidths or LineColors
                 // entry counts as blank.
-                int cnt4 = this.Markers.Count;
-                for (int i = 0; i < cnt4; i++) {
+                int markerCount = this.Markers.Count;
+                for (int i = 0; i < markerCount; i++) {
                     string itemMarkers = " ";
                     string itemBrushColors = " ";
                     string itemLineWidths = " ";

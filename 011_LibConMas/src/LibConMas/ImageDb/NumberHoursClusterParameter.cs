@@ -967,7 +967,6 @@ namespace LibConMas.ImageDb
 						ItemLocked, this.LockedValue,
 						ItemTimeUnit, srtRegMin,
 						// Grand Dnager以降修正対応 ----------<
-						// 990-007
 						ItemAllowMinCanUse, this.NHUseAllowMinValue,
 						ItemAllowMinValue, NHAMinlowValue,
 						ItemAllowMinCluster, AMinclusterValueV,

@@ -275,14 +275,14 @@ namespace LibConMas.ImageDb
                     // The camera code is written only in single-scan mode. FrontCamera 1 gives "1"
                     // and anything else gives "0", which matches the parser, where only 1 selects
                     // the front camera.
-                    string i1 = "";
+                    string defaultCamera = "";
                     if (FrontCamera == 1)
                     {
-                        i1 = "1";
+                        defaultCamera = "1";
                     }
                     else
                     {
-                        i1 = "0";
+                        defaultCamera = "0";
                     }
 
                     // Single-scan text carries Lines and the camera but not DisplayString,
@@ -292,7 +292,7 @@ namespace LibConMas.ImageDb
                         TextClusterParameter.ItemRequired, Required,
                         TextClusterParameter.ItemLines, Lines,
                         ItemIsNumeric, IsNumeric,
-                        ItemDefaultCamera, i1,
+                        ItemDefaultCamera, defaultCamera,
                         ItemAlign, AlignValue,
                         ItemVerticalAlignment, alv,
                         ItemFont, FontValue,

@@ -615,10 +615,10 @@ namespace LibConMas.ImageDb
 
                 // 0 or 1 taken from TimeCalculateType1. It is written as the TimeCalculateType
                 // item and used below to choose the output shape.
-                string value12 = "0";
+                string calculateTypeFlag = "0";
                 if (TimeCalculateType1 == true)
                 {
-                    value12 = "1";
+                    calculateTypeFlag = "1";
                 }
 
                 // Normalizes both literal limits through double and stores the result back. With a
@@ -626,16 +626,16 @@ namespace LibConMas.ImageDb
                 // for a limit given by cluster reference, and non-numeric text in a literal limit
                 // makes the getter throw FormatException. Parsing and formatting follow the
                 // current culture.
-                double value1;
+                double limit;
                 if (CheckMaxCluster != 1)
                 {
-                    value1 = double.Parse(TimeCalculateMaximumValue);
-                    TimeCalculateMaximumValue = value1.ToString();
+                    limit = double.Parse(TimeCalculateMaximumValue);
+                    TimeCalculateMaximumValue = limit.ToString();
                 }
                 if (CheckMinCluster != 1)
                 {
-                    value1 = double.Parse(TimeCalculateMinimumValue);
-                    TimeCalculateMinimumValue = value1.ToString();
+                    limit = double.Parse(TimeCalculateMinimumValue);
+                    TimeCalculateMinimumValue = limit.ToString();
                 }
 
                 // These locals hold what is written: exactly one of the literal value and the
@@ -824,7 +824,7 @@ namespace LibConMas.ImageDb
                 {
                     // Only numerical output with Type1 carries a TimeUnit item. With Type0 the
                     // unit is left out entirely.
-                    if (value12 == "1")
+                    if (calculateTypeFlag == "1")
                     {
                         // Maps the unit to its name. Minute has no branch of its own and is
                         // reached as the fallback.
@@ -846,7 +846,7 @@ namespace LibConMas.ImageDb
                         // two enable flags are passed as integers.
                         return MakeParameterText(
                             ItemRequired, Required,
-                            ItemTimeCalculateType, value12,
+                            ItemTimeCalculateType, calculateTypeFlag,
                             ItemInputType, TimeCalculateType.Numerical.ToString(),
                             ItemMaximum, MaxValue,
                             ItemMaxCluster, MaxClusterValue,
@@ -892,7 +892,7 @@ namespace LibConMas.ImageDb
                         // Same items as the Type1 call, without TimeUnit.
                         return MakeParameterText(
                             ItemRequired, Required,
-                            ItemTimeCalculateType, value12,
+                            ItemTimeCalculateType, calculateTypeFlag,
                             ItemInputType, TimeCalculateType.Numerical.ToString(),
                             ItemMaximum, MaxValue,
                             ItemMaxCluster, MaxClusterValue,
@@ -954,7 +954,7 @@ namespace LibConMas.ImageDb
                     // Only one format survives: Type1 clears TimeFormat and keeps DateFormat,
                     // while Type0 clears DateFormat. The clearing is done on the properties, so
                     // the dropped format is also gone for later reads.
-                    if (value12 == "1")
+                    if (calculateTypeFlag == "1")
                     {
                         TimeCalculateTimeFormatValue = "";
                     }
@@ -965,7 +965,7 @@ namespace LibConMas.ImageDb
                     // Both format keys are always written here, one of them empty.
                     return MakeParameterText(
                         ItemRequired, Required,
-                        ItemTimeCalculateType, value12,
+                        ItemTimeCalculateType, calculateTypeFlag,
                         ItemInputType, TimeCalculateType.Formatted.ToString(),
                         ItemMaximum, MaxValue,
                         ItemMaxCluster, MaxClusterValue,

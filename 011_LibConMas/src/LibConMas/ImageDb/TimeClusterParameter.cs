@@ -492,7 +492,7 @@ namespace LibConMas.ImageDb
                         }
                         else if (item.Key == ItemLocked)
                         {
-                            LockedValue = (string)item.Value;
+                            LockedValue = item.Value;
                         }
                         
                         

@@ -339,9 +339,7 @@ namespace ConMasDesigner.Domain.Helpers
 
         private static ReadingCondition.Rectangle RectFromArea(Area area)
         {
-            var rect = new ReadingCondition.Rectangle(area);
-
-            return rect;
+            return new ReadingCondition.Rectangle(area);
         }
 
         /// <summary>
