@@ -635,7 +635,7 @@ namespace ConMasManager.Controllers
                             }
                         }
 
-                        if (model.Document.document_save_kbn == 0 && model.Document.UploadFiles.Any(f => f.FileName.ToLower().EndsWith(".irfd")))   // #12165
+                        if (model.Document.document_save_kbn == 0 && model.Document.UploadFiles.Any(f => f.FileName.ToLower().EndsWith(".irfd")))
                         {
                             string irfdFileNames = string.Join(",", model.Document.UploadFiles.Where(f => f.FileName.ToLower().EndsWith(".irfd")).Select(f => f.FileName));
                             model.FileError = string.Format(Wellarix.BrilaTra.Properties.IRResources.IRResource.MessageNotAllowedUploadedFile, irfdFileNames);
@@ -663,7 +663,7 @@ namespace ConMasManager.Controllers
                                     model.IrfdFileError = Wellarix.BrilaTra.Properties.IRResources.IRResource.ErrorRequired;
                                 }
                             }
-                            if (model.Document.UploadFiles != null && model.Document.UploadFiles.Any(f => !f.FileName.ToLower().EndsWith(".pdf")))   // #15281
+                            if (model.Document.UploadFiles != null && model.Document.UploadFiles.Any(f => !f.FileName.ToLower().EndsWith(".pdf")))
                             {
                                 string pdfFileName = model.Document.UploadFiles.First(f => !f.FileName.ToLower().EndsWith(".pdf")).FileName;
                                 model.Document.UploadFiles = new List<mst_report_document.DocumentFiles>();
@@ -682,7 +682,7 @@ namespace ConMasManager.Controllers
                                     model.Document.IrfdFile.RevNo = irfdData.RevNo;
                                     model.Document.IrfdFile.FileName = irfdData.IrfdFileName;
                                 }
-                                model.IrfdFileError = string.Format(Wellarix.BrilaTra.Properties.IRResources.IRResource.MessageUploadedFileNotIrfd, irfdFileName);      // #15281
+                                model.IrfdFileError = string.Format(Wellarix.BrilaTra.Properties.IRResources.IRResource.MessageUploadedFileNotIrfd, irfdFileName);
                             }
 
                             // #12910 情報付きファイルの場合、エラーがファイルに関するもののみの場合は遷移しない
@@ -939,7 +939,7 @@ namespace ConMasManager.Controllers
                                             continue;
                                         }
                                         
-                                        if (model.mode == LabelList.ReportMode.ImageLib && !imageExtensions.Contains(ext.ToLower()))    // #13385
+                                        if (model.mode == LabelList.ReportMode.ImageLib && !imageExtensions.Contains(ext.ToLower()))
                                         {
                                             model.Document.UploadError = Wellarix.BrilaTra.Properties.IRResources.IRResource.MessageUnauthorizedExtension + ": " + ext;
                                             continue;
