@@ -89,10 +89,7 @@ namespace ConMasClient
         /// </summary>
         private bool noCheckNumber;
         /// <summary>
-        /// Positions of the grid columns, in the order CreateInitData adds them. The rest of the
-        /// class uses the same positions as literal indexes, for example 11 and 12 for the per-row
-        /// matching-byte limits. Adding or reordering a column must therefore change those indexes
-        /// too.
+        /// Positions of the grid columns, in the order CreateInitData adds them.
         /// </summary>
         private class GridIndexMatrixScanDivide
         {
@@ -514,31 +511,31 @@ namespace ConMasClient
                     // In RepeatingMode 1 the repeat-judgment column is hidden, and the overlay,
                     // display number and display title columns are shown instead. In mode 0 those
                     // three keep the hidden, read-only state set above.
-                    dataMatrixScanDividedGrid.Columns[7].IsReadOnly = true;
-                    dataMatrixScanDividedGrid.Columns[7].Visibility = Visibility.Hidden;
-                    dataMatrixScanDividedGrid.Columns[8].IsReadOnly = false;
-                    dataMatrixScanDividedGrid.Columns[8].Visibility = Visibility.Visible;
-                    dataMatrixScanDividedGrid.Columns[9].IsReadOnly = false;
-                    dataMatrixScanDividedGrid.Columns[9].Visibility = Visibility.Visible;
-                    dataMatrixScanDividedGrid.Columns[10].IsReadOnly = false;
-                    dataMatrixScanDividedGrid.Columns[10].Visibility = Visibility.Visible;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.JudgmentRepeating].IsReadOnly = true;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.JudgmentRepeating].Visibility = Visibility.Hidden;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.OverlayDisplay].IsReadOnly = false;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.OverlayDisplay].Visibility = Visibility.Visible;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DisplayNo].IsReadOnly = false;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DisplayNo].Visibility = Visibility.Visible;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DisplayTitle].IsReadOnly = false;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DisplayTitle].Visibility = Visibility.Visible;
                 }
 
                 //照合キーリストの有効無効設定
                 if (string.IsNullOrEmpty(MatchingTableNo))
                 {
                     //カラム使用不可
-                    dataMatrixScanDividedGrid.Columns[2].IsReadOnly = true;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.MatchingColumnNo].IsReadOnly = true;
                     // Without a key-matching table, the matching column (index 2) is hidden and
                     // locked. With one, it is shown, and btnOk_Click then requires at least one
                     // row to fill it.
-                    dataMatrixScanDividedGrid.Columns[2].Visibility = Visibility.Hidden;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.MatchingColumnNo].Visibility = Visibility.Hidden;
                 }
                 else
                 {
                     //カラム使用可能
-                    dataMatrixScanDividedGrid.Columns[2].IsReadOnly = false;
-                    dataMatrixScanDividedGrid.Columns[2].Visibility = Visibility.Visible;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.MatchingColumnNo].IsReadOnly = false;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.MatchingColumnNo].Visibility = Visibility.Visible;
                 }
 
                 //編集画面
@@ -862,10 +859,10 @@ namespace ConMasClient
                     rowMatchingByte1.Height = new GridLength(10);
                     rowMatchingByte2.Height = new GridLength(30);
                     rowMatchingByte3.Height = new GridLength(30);
-                    dataMatrixScanDividedGrid.Columns[11].IsReadOnly = true;
-                    dataMatrixScanDividedGrid.Columns[11].Visibility = Visibility.Hidden;
-                    dataMatrixScanDividedGrid.Columns[12].IsReadOnly = true;
-                    dataMatrixScanDividedGrid.Columns[12].Visibility = Visibility.Hidden;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.MatchingByteMin].IsReadOnly = true;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.MatchingByteMin].Visibility = Visibility.Hidden;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.MatchingByteMax].IsReadOnly = true;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.MatchingByteMax].Visibility = Visibility.Hidden;
                 }
                 else
                 {
@@ -873,10 +870,10 @@ namespace ConMasClient
                     rowMatchingByte1.Height = new GridLength(0);
                     rowMatchingByte2.Height = new GridLength(0);
                     rowMatchingByte3.Height = new GridLength(0);
-                    dataMatrixScanDividedGrid.Columns[11].IsReadOnly = false;
-                    dataMatrixScanDividedGrid.Columns[11].Visibility = Visibility.Visible;
-                    dataMatrixScanDividedGrid.Columns[12].IsReadOnly = false;
-                    dataMatrixScanDividedGrid.Columns[12].Visibility = Visibility.Visible;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.MatchingByteMin].IsReadOnly = false;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.MatchingByteMin].Visibility = Visibility.Visible;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.MatchingByteMax].IsReadOnly = false;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.MatchingByteMax].Visibility = Visibility.Visible;
                 }
             }
         }
@@ -1098,13 +1095,13 @@ namespace ConMasClient
                             if (!string.IsNullOrEmpty(data.StartByte) && string.IsNullOrEmpty(data.Bytes))
                             {
                                 // 開始位置に入力しているがバイト長を入力していないのでエラー
-                                Common.MessageBox.Error(La.ScanditClusterMessage15 + "\n" + dataMatrixScanDividedGrid.Columns[0].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
+                                Common.MessageBox.Error(La.ScanditClusterMessage15 + "\n" + dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
                                 return;
                             }
                             else if (string.IsNullOrEmpty(data.StartByte) && !string.IsNullOrEmpty(data.Bytes))
                             {
                                 // バイト長を入力しているが開始位置を入力していないのでエラー
-                                Common.MessageBox.Error(La.ScanditClusterMessage16 + "\n" + dataMatrixScanDividedGrid.Columns[0].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
+                                Common.MessageBox.Error(La.ScanditClusterMessage16 + "\n" + dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
                                 return;
                             }
                             else if (string.IsNullOrEmpty(data.StartByte) && string.IsNullOrEmpty(data.Bytes))
@@ -1112,7 +1109,7 @@ namespace ConMasClient
                                 // 開始位置とバイト長が未入力かつ行に何か入力していたらエラー
                                 if (!string.IsNullOrEmpty(data.OutputTargetNo) || !string.IsNullOrEmpty(data.MatchingColumnNo) || (!string.IsNullOrEmpty(data.ExpiryDateRange) && !string.IsNullOrEmpty(data.ExpiryDateFormat)))
                                 {
-                                    Common.MessageBox.Error(La.QrDivideMessage1 + "\n" + dataMatrixScanDividedGrid.Columns[0].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
+                                    Common.MessageBox.Error(La.QrDivideMessage1 + "\n" + dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
                                     return;
                                 }
                             }
@@ -1136,7 +1133,7 @@ namespace ConMasClient
                                 if (string.IsNullOrEmpty(data.ApplicationId))
                                 {
                                     // アプリケーション識別子が未入力かつ行に何か入力していたらエラー
-                                    Common.MessageBox.Error(La.ScanditClusterMessage147 + "\n" + dataMatrixScanDividedGrid.Columns[0].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
+                                    Common.MessageBox.Error(La.ScanditClusterMessage147 + "\n" + dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
                                     return;
                                 }
                             }
@@ -1164,7 +1161,7 @@ namespace ConMasClient
                         else if ((!string.IsNullOrEmpty(data.MatchingByteMin) || !string.IsNullOrEmpty(data.MatchingByteMax)) && (string.IsNullOrEmpty(data.OutputTargetNo) && string.IsNullOrEmpty(data.MatchingColumnNo)))
                         {
                             // 先頭から何バイトめで最小最大ありで出力先と照合キーの両方未入力なのでエラー
-                            Common.MessageBox.Error(string.Format(La.ScanditClusterMessage124, dataMatrixScanDividedGrid.Columns[0].Header.ToString()) + "\n" + dataMatrixScanDividedGrid.Columns[0].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
+                            Common.MessageBox.Error(string.Format(La.ScanditClusterMessage124, dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString()) + "\n" + dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
                             return;
                         }
 
@@ -1174,13 +1171,13 @@ namespace ConMasClient
                         if (!string.IsNullOrEmpty(data.ExpiryDateRange) && string.IsNullOrEmpty(data.ExpiryDateFormat))
                         {
                             // 有効期限範囲なので有効期限形式のチェック
-                            Common.MessageBox.Error(La.ScanditClusterMessage152 + "\n" + dataMatrixScanDividedGrid.Columns[0].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
+                            Common.MessageBox.Error(La.ScanditClusterMessage152 + "\n" + dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
                             return;
                         }
                         else if (string.IsNullOrEmpty(data.ExpiryDateRange) && !string.IsNullOrEmpty(data.ExpiryDateFormat))
                         {
                             // 有効期限形式なので有効期限範囲のチェック
-                            Common.MessageBox.Error(La.ScanditClusterMessage153 + "\n" + dataMatrixScanDividedGrid.Columns[0].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
+                            Common.MessageBox.Error(La.ScanditClusterMessage153 + "\n" + dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
                             return;
                         }
 
@@ -1196,7 +1193,7 @@ namespace ConMasClient
                             if (RepeatingMode == 0 && string.IsNullOrEmpty(data.OutputTargetNo))
                             {
                                 // 出力先の項目番号が未入力なので区切りの行番号に入力するようにエラー
-                                Common.MessageBox.Error(string.Format(La.ScanditClusterMessage61, dataMatrixScanDividedGrid.Columns[0].Header.ToString()) + "\n" + dataMatrixScanDividedGrid.Columns[0].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
+                                Common.MessageBox.Error(string.Format(La.ScanditClusterMessage61, dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString()) + "\n" + dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
                                 return;
                             }
                         }
@@ -1229,7 +1226,7 @@ namespace ConMasClient
                                 if (displayValue < 1 || displayValue > 5)
                                 {
                                     // 表示Noとして無効な値なのでエラー
-                                    Common.MessageBox.Error(La.ScanditClusterMessage96 + "\n" + dataMatrixScanDividedGrid.Columns[0].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
+                                    Common.MessageBox.Error(La.ScanditClusterMessage96 + "\n" + dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
                                     return;
                                 }
                                 countDispalyNoList[displayValue-1] = displayValue;
@@ -1237,7 +1234,7 @@ namespace ConMasClient
                             catch
                             {
                                 // 表示Noとして無効な値なのでエラー
-                                Common.MessageBox.Error(La.ScanditClusterMessage96 + "\n" + dataMatrixScanDividedGrid.Columns[0].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
+                                Common.MessageBox.Error(La.ScanditClusterMessage96 + "\n" + dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString() + "[" + data.DividedNo.ToString() + "]");
                                 return;
                             }
                             // Counts rows with a display number, including any repeated numbers.
@@ -1260,13 +1257,13 @@ namespace ConMasClient
                         if (OverlayDisplayNum == 0)
                         {
                             // 画面表示する行が指定されていないのでエラー
-                            Common.MessageBox.Error(string.Format(La.ScanditClusterMessage89, dataMatrixScanDividedGrid.Columns[0].Header.ToString()));
+                            Common.MessageBox.Error(string.Format(La.ScanditClusterMessage89, dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString()));
                             return;
                         }
                         if (OverlayDisplayNum > 1)
                         {
                             // 画面表示して良しを2つ設定しているのでエラー
-                            Common.MessageBox.Error(string.Format(La.ScanditClusterMessage90, dataMatrixScanDividedGrid.Columns[0].Header.ToString()));
+                            Common.MessageBox.Error(string.Format(La.ScanditClusterMessage90, dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString()));
                             return;
                         }
                         if (DisplayNumCnt == 0)
@@ -1278,7 +1275,7 @@ namespace ConMasClient
                         if (DisplayNumCnt > 5)
                         {
                             // 表示Noは５個まで指定できるのでエラー
-                            Common.MessageBox.Error(string.Format(La.ScanditClusterMessage92, dataMatrixScanDividedGrid.Columns[0].Header.ToString()));
+                            Common.MessageBox.Error(string.Format(La.ScanditClusterMessage92, dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString()));
                             return;
                         }
                     }
@@ -1547,20 +1544,20 @@ namespace ConMasClient
                         // デリミタ
                         // 区切り方式"1次区切りのみ"ヘッダ名バイト数、アプリケーション識別子、情報の長さ設定
                         // 項目順
-                        dataMatrixScanDividedGrid.Columns[0].Header = La.MatrixScanDividedData1;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header = La.MatrixScanDividedData1;
                         // Types 0 and 1 hide the start, byte count, identifier and length columns.
                         // They unlock the expiry format column, collapse the GTIN rows and set the
                         // GTIN box back to checked.
-                        dataMatrixScanDividedGrid.Columns[3].IsReadOnly = true;
-                        dataMatrixScanDividedGrid.Columns[3].Visibility = Visibility.Hidden;
-                        dataMatrixScanDividedGrid.Columns[4].IsReadOnly = true;
-                        dataMatrixScanDividedGrid.Columns[4].Visibility = Visibility.Hidden;
-                        dataMatrixScanDividedGrid.Columns[5].IsReadOnly = true;
-                        dataMatrixScanDividedGrid.Columns[5].Visibility = Visibility.Hidden;
-                        dataMatrixScanDividedGrid.Columns[6].IsReadOnly = true;
-                        dataMatrixScanDividedGrid.Columns[6].Visibility = Visibility.Hidden;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.StartByte].IsReadOnly = true;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.StartByte].Visibility = Visibility.Hidden;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Bytes].IsReadOnly = true;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Bytes].Visibility = Visibility.Hidden;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.ApplicationId].IsReadOnly = true;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.ApplicationId].Visibility = Visibility.Hidden;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Length].IsReadOnly = true;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Length].Visibility = Visibility.Hidden;
                         // 有効期限形式
-                        dataMatrixScanDividedGrid.Columns[14].IsReadOnly = false;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.ExpiryDateFormat].IsReadOnly = false;
                         rowContainsGTIN1.Height = new GridLength(0);
                         rowContainsGTIN2.Height = new GridLength(0);
                         cbxContainsGTIN.IsChecked = true;
@@ -1578,17 +1575,17 @@ namespace ConMasClient
                         // 項目順
                         //区切り方式だけの変更時
                         DelimiterType = 1;
-                        dataMatrixScanDividedGrid.Columns[0].Header = La.MatrixScanDividedData1;
-                        dataMatrixScanDividedGrid.Columns[3].IsReadOnly = true;
-                        dataMatrixScanDividedGrid.Columns[3].Visibility = Visibility.Hidden;
-                        dataMatrixScanDividedGrid.Columns[4].IsReadOnly = true;
-                        dataMatrixScanDividedGrid.Columns[4].Visibility = Visibility.Hidden;
-                        dataMatrixScanDividedGrid.Columns[5].IsReadOnly = true;
-                        dataMatrixScanDividedGrid.Columns[5].Visibility = Visibility.Hidden;
-                        dataMatrixScanDividedGrid.Columns[6].IsReadOnly = true;
-                        dataMatrixScanDividedGrid.Columns[6].Visibility = Visibility.Hidden;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header = La.MatrixScanDividedData1;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.StartByte].IsReadOnly = true;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.StartByte].Visibility = Visibility.Hidden;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Bytes].IsReadOnly = true;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Bytes].Visibility = Visibility.Hidden;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.ApplicationId].IsReadOnly = true;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.ApplicationId].Visibility = Visibility.Hidden;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Length].IsReadOnly = true;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Length].Visibility = Visibility.Hidden;
                         // 有効期限形式
-                        dataMatrixScanDividedGrid.Columns[14].IsReadOnly = false;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.ExpiryDateFormat].IsReadOnly = false;
                         rowContainsGTIN1.Height = new GridLength(0);
                         rowContainsGTIN2.Height = new GridLength(0);
                         cbxContainsGTIN.IsChecked = true;
@@ -1600,17 +1597,17 @@ namespace ConMasClient
                     // Fixed length shows and unlocks start position and byte count (columns 3 and
                     // 4) and keeps identifier and length hidden.
                     DelimiterType = 2;
-                    dataMatrixScanDividedGrid.Columns[0].Header = La.MatrixScanDividedData1;
-                    dataMatrixScanDividedGrid.Columns[3].IsReadOnly = false;
-                    dataMatrixScanDividedGrid.Columns[3].Visibility = Visibility.Visible;
-                    dataMatrixScanDividedGrid.Columns[4].IsReadOnly = false;
-                    dataMatrixScanDividedGrid.Columns[4].Visibility = Visibility.Visible;
-                    dataMatrixScanDividedGrid.Columns[5].IsReadOnly = true;
-                    dataMatrixScanDividedGrid.Columns[5].Visibility = Visibility.Hidden;
-                    dataMatrixScanDividedGrid.Columns[6].IsReadOnly = true;
-                    dataMatrixScanDividedGrid.Columns[6].Visibility = Visibility.Hidden;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header = La.MatrixScanDividedData1;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.StartByte].IsReadOnly = false;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.StartByte].Visibility = Visibility.Visible;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Bytes].IsReadOnly = false;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Bytes].Visibility = Visibility.Visible;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.ApplicationId].IsReadOnly = true;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.ApplicationId].Visibility = Visibility.Hidden;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Length].IsReadOnly = true;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Length].Visibility = Visibility.Hidden;
                     // 有効期限形式
-                    dataMatrixScanDividedGrid.Columns[14].IsReadOnly = false;
+                    dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.ExpiryDateFormat].IsReadOnly = false;
                     rowContainsGTIN1.Height = new GridLength(0);
                     rowContainsGTIN2.Height = new GridLength(0);
                     cbxContainsGTIN.IsChecked = true;
@@ -1624,19 +1621,19 @@ namespace ConMasClient
                         // The identifier delimiter renames the first column to "No.". Error
                         // messages read this header, so it also changes the row reference they
                         // show.
-                        dataMatrixScanDividedGrid.Columns[0].Header = "No.";
-                        dataMatrixScanDividedGrid.Columns[3].IsReadOnly = true;
-                        dataMatrixScanDividedGrid.Columns[3].Visibility = Visibility.Hidden;
-                        dataMatrixScanDividedGrid.Columns[4].IsReadOnly = true;
-                        dataMatrixScanDividedGrid.Columns[4].Visibility = Visibility.Hidden;
-                        dataMatrixScanDividedGrid.Columns[5].IsReadOnly = false;
-                        dataMatrixScanDividedGrid.Columns[5].Visibility = Visibility.Visible;
-                        dataMatrixScanDividedGrid.Columns[6].IsReadOnly = false;
-                        dataMatrixScanDividedGrid.Columns[6].Visibility = Visibility.Visible;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header = "No.";
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.StartByte].IsReadOnly = true;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.StartByte].Visibility = Visibility.Hidden;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Bytes].IsReadOnly = true;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Bytes].Visibility = Visibility.Hidden;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.ApplicationId].IsReadOnly = false;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.ApplicationId].Visibility = Visibility.Visible;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Length].IsReadOnly = false;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.Length].Visibility = Visibility.Visible;
                         // The expiry format column is locked in this mode. ChangeDateFormatyyMMdd
                         // then rewrites existing formats to "yyMMdd", the only format the
                         // identifier mode stores.
-                        dataMatrixScanDividedGrid.Columns[14].IsReadOnly = true;
+                        dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.ExpiryDateFormat].IsReadOnly = true;
                         ChangeDateFormatyyMMdd();
                         // Only the GTIN check box row is shown in this mode. The explanation row
                         // stays collapsed, and the box keeps its current state.
@@ -2538,7 +2535,7 @@ namespace ConMasClient
                                         {
                                             if (string.IsNullOrEmpty(row.DisplayNo))
                                             {
-                                                Common.MessageBox.Error(string.Format(La.ScanditClusterMessage100, dataMatrixScanDividedGrid.Columns[0].Header.ToString()));
+                                                Common.MessageBox.Error(string.Format(La.ScanditClusterMessage100, dataMatrixScanDividedGrid.Columns[GridIndexMatrixScanDivide.DividedNo].Header.ToString()));
                                                 box.Text = EditGridBeforeValue;
                                                 EditGridBeforeValue = "";
                                                 EditGridHeader = "";
