@@ -1066,9 +1066,9 @@ namespace ConMasClient.Common
                     else if (sumCell.Count() == 2)
                     {
                         // Both ends of a range are split into letter and digit parts, so "B2:D10"
-                        // gives str1 = "B", int1 = 2, str3 = "D" and int2 = 10. Every cluster of
-                        // an accepted type on the target sheet whose top-left cell falls in that
-                        // rectangle is then added.
+                        // gives startColumn = "B", startRow = 2, endColumn = "D" and endRow = 10.
+                        // Every cluster of an accepted type on the target sheet whose top-left
+                        // cell falls in that rectangle is then added.
                         string sumCell1 = sumCell[0];
                         string sumCell2 = sumCell[1];
 
@@ -1082,50 +1082,50 @@ namespace ConMasClient.Common
                             sumCell2 = ChangeRCparentToAlphabet(sumCell2, stMyCell);
                         }
 
-                        string str1 = "";
-                        string str2 = "";
+                        string startColumn = "";
+                        string startRowText = "";
 
-                        int int1 = 0;
+                        int startRow = 0;
                         for (int k2 = 0; k2 < sumCell1.Length; k2++)
                         {
                             if (char.IsNumber(sumCell1[k2]) == false)
                             {
-                                str1 += sumCell1[k2].ToString();
+                                startColumn += sumCell1[k2].ToString();
                             }
                             else
                             {
-                                str2 += sumCell1[k2].ToString();
+                                startRowText += sumCell1[k2].ToString();
                             }
                         }
                         try
                         {
-                            int1 = int.Parse(str2);
+                            startRow = int.Parse(startRowText);
                         }
                         catch
                         {
                             MessageBox.Error(La.ExcelMessage23);
                         }
 
-                        string str3 = "";
-                        string str4 = "";
+                        string endColumn = "";
+                        string endRowText = "";
 
-                        int int2 = 0;
+                        int endRow = 0;
                         for (int k3 = 0; k3 < sumCell2.Length; k3++)
                         {
                             if (char.IsNumber(sumCell2[k3]) == false)
                             {
-                                str3 += sumCell2[k3].ToString();
+                                endColumn += sumCell2[k3].ToString();
                             }
                             else
                             {
-                                str4 += sumCell2[k3].ToString();
+                                endRowText += sumCell2[k3].ToString();
                             }
                         }
                         // An end cell with no digits shows La.ExcelMessage23 and ends the whole
                         // SUM conversion with "".
                         try
                         {
-                            int2 = int.Parse(str4);
+                            endRow = int.Parse(endRowText);
                         }
                         catch
                         {
@@ -1205,10 +1205,10 @@ namespace ConMasClient.Common
                                         bool oke = false;
 
                                         //①１つ目のフォーマットは、アルファベット以上で大丈夫なのかのチェック
-                                        if (str1.Length < cellpabet.Length)
+                                        if (startColumn.Length < cellpabet.Length)
                                         {
                                             //②２つ目のフォーマットは、アルファベット以下で大丈夫なのかのチェック
-                                            if (cellpabet.Length < str3.Length)
+                                            if (cellpabet.Length < endColumn.Length)
                                             {
                                                 // Columns are compared by length first: a longer
                                                 // column name lies further right. Equal lengths fall
@@ -1219,10 +1219,10 @@ namespace ConMasClient.Common
                                                 oke = true;
                                             }
                                             //②２つ目のフォーマットは、アルファベット同じ場合
-                                            else if (str3.Length == cellpabet.Length)
+                                            else if (endColumn.Length == cellpabet.Length)
                                             {
                                                 //②②指定のアルファベットの文字比較 5文字まで
-                                                int t = String.Compare(str3, cellpabet);
+                                                int t = String.Compare(endColumn, cellpabet);
 
                                                 //両方同じ文字列の場合や、②が上の場合
                                                 if (t >= 0)
@@ -1232,25 +1232,25 @@ namespace ConMasClient.Common
                                             }
                                         }
                                         //①１つ目のフォーマットは、アルファベット同じ場合
-                                        else if (str1.Length == cellpabet.Length)
+                                        else if (startColumn.Length == cellpabet.Length)
                                         {
                                             //①①左の文字の比較
-                                            int ff = String.Compare(cellpabet, str1);
+                                            int ff = String.Compare(cellpabet, startColumn);
 
                                             //両方同じ文字列の場合や、②が上の場合
                                             if (ff >= 0)
                                             {
                                                 //②②指定のアルファベットの文字比較 5文字まで
                                                 //②２つ目のフォーマットは、アルファベット以下で大丈夫なのかのチェック
-                                                if (cellpabet.Length < str3.Length)
+                                                if (cellpabet.Length < endColumn.Length)
                                                 {
                                                     oke = true;
                                                 }
                                                 //②２つ目のフォーマットは、アルファベット同じ場合
-                                                else if (str3.Length == cellpabet.Length)
+                                                else if (endColumn.Length == cellpabet.Length)
                                                 {
                                                     //②②指定のアルファベットの文字比較 5文字まで
-                                                    int t = String.Compare(str3, cellpabet);
+                                                    int t = String.Compare(endColumn, cellpabet);
 
                                                     //両方同じ文字列の場合や、②が上の場合
                                                     if (t >= 0)
@@ -1277,7 +1277,7 @@ namespace ConMasClient.Common
                                             }
 
                                             // 指定のセルリアアルファベットの比較
-                                            if (int1 <= celX && celX <= int2)
+                                            if (startRow <= celX && celX <= endRow)
                                             {
                                                 // Matches are appended in the order of the cluster
                                                 // list, not in cell order, each written as
@@ -1967,7 +1967,7 @@ namespace ConMasClient.Common
             {
                 string[] asub_R_C = stRC.Trim('R').Split(new[] { 'C' }, StringSplitOptions.RemoveEmptyEntries);
                 string firstCell = asub_R_C[0];
-                string int2 = "";
+                string columnLetters = "";
                 int mycellAN = 0;
                 // If the column cannot be parsed it stays 0, no letters are produced, and only the
                 // row text is returned.
@@ -1983,12 +1983,12 @@ namespace ConMasClient.Common
                 // Columns 1..26 are one letter, so column 3 gives "C".
                 if (0 < mycellAN && mycellAN <= 26)
                 {
-                    int2 = ToAlphabet(mycellAN);
+                    columnLetters = ToAlphabet(mycellAN);
                 }
                 else if (26 < mycellAN && mycellAN <= 702)
                 {
-                    string int2_1 = "";
-                    string int2_2 = "";
+                    string columnLetter1 = "";
+                    string columnLetter2 = "";
 
                     //アルファベットO~Zまである場合
                     int mycellANO = (int)Math.Floor(mycellAN / 26d);
@@ -2002,7 +2002,7 @@ namespace ConMasClient.Common
                         {
                             mycellANO = mycellANO - 1;
                         }
-                        int2_1 = ToAlphabet(mycellANO);
+                        columnLetter1 = ToAlphabet(mycellANO);
                     }
 
                     //アルファベットYが始めから数えて1~26が「Z」になるので「A」の初期化しておく
@@ -2017,23 +2017,23 @@ namespace ConMasClient.Common
                     }
 
                     // アルファベットに変化
-                    int2_2 = ToAlphabet(mycellNN);
+                    columnLetter2 = ToAlphabet(mycellNN);
 
 
-                    int2 = int2_1 + int2_2;
+                    columnLetters = columnLetter1 + columnLetter2;
                 }
                 else if (702 < mycellAN && mycellAN <= 16384)
                 {
-                    string int2_1 = "";
-                    string int2_2 = "";
-                    string int2_3 = "";
+                    string columnLetter1 = "";
+                    string columnLetter2 = "";
+                    string columnLetter3 = "";
 
                     //アルファベットZZ~ZZZより優先させる
                     //AAまで終わったら、
                     int unitN = (int)Math.Floor((mycellAN - 27) / 676d);
                     // Columns 703..16384 take three letters. For 703, unitN = floor(676/676) = 1
                     // gives A and lastCell = 27, which then gives A and A, so the result is AAA.
-                    int2_1 = ToAlphabet(unitN);
+                    columnLetter1 = ToAlphabet(unitN);
 
                     int lastCell = mycellAN - unitN * 676;
 
@@ -2045,7 +2045,7 @@ namespace ConMasClient.Common
                         {
                             mycellANO = mycellANO - 1;
                         }
-                        int2_2 = ToAlphabet(mycellANO);
+                        columnLetter2 = ToAlphabet(mycellANO);
                     }
 
                     //アルファベットYが始めから数えて1~26が「Z」になるので「A」の初期化しておく
@@ -2058,14 +2058,14 @@ namespace ConMasClient.Common
                     }
 
                     // アルファベットに変化
-                    int2_3 = ToAlphabet(mycellNN);
+                    columnLetter3 = ToAlphabet(mycellNN);
 
 
-                    int2 = int2_1 + int2_2 + int2_3;
+                    columnLetters = columnLetter1 + columnLetter2 + columnLetter3;
                 }
 
                 // Column letters are followed by the original row text, so "R10C2" gives "B10".
-                return int2 + firstCell;
+                return columnLetters + firstCell;
             }
             else
             {
@@ -2723,48 +2723,48 @@ namespace ConMasClient.Common
                             sumCell2 = ChangeRCparentToAlphabet(sumCell2, stMyCell);
                         }
 
-                        string str1 = "";
-                        string str2 = "";
+                        string startColumn = "";
+                        string startRowText = "";
 
-                        int int1 = 0;
+                        int startRow = 0;
                         for (int k2 = 0; k2 < sumCell1.Length; k2++)
                         {
                             if (char.IsNumber(sumCell1[k2]) == false)
                             {
-                                str1 += sumCell1[k2].ToString();
+                                startColumn += sumCell1[k2].ToString();
                             }
                             else
                             {
-                                str2 += sumCell1[k2].ToString();
+                                startRowText += sumCell1[k2].ToString();
                             }
                         }
                         try
                         {
-                            int1 = int.Parse(str2);
+                            startRow = int.Parse(startRowText);
                         }
                         catch
                         {
                             MessageBox.Error(La.ExcelMessage23);
                         }
 
-                        string str3 = "";
-                        string str4 = "";
+                        string endColumn = "";
+                        string endRowText = "";
 
-                        int int2 = 0;
+                        int endRow = 0;
                         for (int k3 = 0; k3 < sumCell2.Length; k3++)
                         {
                             if (char.IsNumber(sumCell2[k3]) == false)
                             {
-                                str3 += sumCell2[k3].ToString();
+                                endColumn += sumCell2[k3].ToString();
                             }
                             else
                             {
-                                str4 += sumCell2[k3].ToString();
+                                endRowText += sumCell2[k3].ToString();
                             }
                         }
                         try
                         {
-                            int2 = int.Parse(str4);
+                            endRow = int.Parse(endRowText);
                         }
                         catch
                         {
@@ -2831,18 +2831,18 @@ namespace ConMasClient.Common
                                         bool oke = false;
 
                                         //①１つ目のフォーマットは、アルファベット以上で大丈夫なのかのチェック
-                                        if (str1.Length < cellpabet.Length)
+                                        if (startColumn.Length < cellpabet.Length)
                                         {
                                             //②２つ目のフォーマットは、アルファベット以下で大丈夫なのかのチェック
-                                            if (cellpabet.Length < str3.Length)
+                                            if (cellpabet.Length < endColumn.Length)
                                             {
                                                 oke = true;
                                             }
                                             //②２つ目のフォーマットは、アルファベット同じ場合
-                                            else if (str3.Length == cellpabet.Length)
+                                            else if (endColumn.Length == cellpabet.Length)
                                             {
                                                 //②②指定のアルファベットの文字比較 5文字まで
-                                                int t = String.Compare(str3, cellpabet);
+                                                int t = String.Compare(endColumn, cellpabet);
 
                                                 //両方同じ文字列の場合や、②が上の場合
                                                 if (t >= 0)
@@ -2852,25 +2852,25 @@ namespace ConMasClient.Common
                                             }
                                         }
                                         //①１つ目のフォーマットは、アルファベット同じ場合
-                                        else if (str1.Length == cellpabet.Length)
+                                        else if (startColumn.Length == cellpabet.Length)
                                         {
                                             //①①左の文字の比較
-                                            int ff = String.Compare(cellpabet, str1);
+                                            int ff = String.Compare(cellpabet, startColumn);
 
                                             //両方同じ文字列の場合や、②が上の場合
                                             if (ff >= 0)
                                             {
                                                 //②②指定のアルファベットの文字比較 5文字まで
                                                 //②２つ目のフォーマットは、アルファベット以下で大丈夫なのかのチェック
-                                                if (cellpabet.Length < str3.Length)
+                                                if (cellpabet.Length < endColumn.Length)
                                                 {
                                                     oke = true;
                                                 }
                                                 //②２つ目のフォーマットは、アルファベット同じ場合
-                                                else if (str3.Length == cellpabet.Length)
+                                                else if (endColumn.Length == cellpabet.Length)
                                                 {
                                                     //②②指定のアルファベットの文字比較 5文字まで
-                                                    int t = String.Compare(str3, cellpabet);
+                                                    int t = String.Compare(endColumn, cellpabet);
 
                                                     //両方同じ文字列の場合や、②が上の場合
                                                     if (t >= 0)
@@ -2895,7 +2895,7 @@ namespace ConMasClient.Common
                                             }
 
                                             // 指定のセルリアアルファベットの比較
-                                            if (int1 <= celX && celX <= int2)
+                                            if (startRow <= celX && celX <= endRow)
                                             {
                                                 // Each cluster inside the range adds one list
                                                 // element, in cluster list order.
