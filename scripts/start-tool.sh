@@ -8,8 +8,8 @@ top=$(cd "$(dirname "$0")/.." && pwd)
 export MONO_IOMAP=all
 settings="$top/SettingFiles/xml/"
 case "${1:-}" in
-  ConMasAppLogManager) dir="$top/005_ConMasAppLogManager/bin/Debug"; mkdir -p "${settings}recovery/logs" ;;
-  ConMasCreateDW) dir="$top/006_ConMasCreateDW/bin/Debug"; settings="${settings}interface/report/DW/"
+  ConMasAppLogManager) dir="$top/ConMasAppLogManager/bin/Debug"; mkdir -p "${settings}recovery/logs" ;;
+  ConMasCreateDW) dir="$top/ConMasCreateDW/bin/Debug"; settings="${settings}interface/report/DW/"
     for d in log pool success failure error report; do mkdir -p "$settings$d"; done ;;
   *) echo "usage: $0 ConMasAppLogManager|ConMasCreateDW" >&2; exit 2 ;;
 esac

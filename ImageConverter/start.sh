@@ -4,7 +4,7 @@
 # ConMasUpdaterResult.csv. The .NET Framework release it checks is written into Mono's registry first
 # (kept in .data/registry, git-ignored). A window manager (evilwm, with the core font "fixed" that every X server has)
 # runs in the Xvfb display: without one the form is never activated, and the automatic mode starts on activation.
-# Usage: 008_ImageConverter/start.sh [tenant]
+# Usage: ImageConverter/start.sh [tenant]
 # (no tenant: manual mode). Debian packages: xvfb, xauth, evilwm, fonts-ipafont-gothic.
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
