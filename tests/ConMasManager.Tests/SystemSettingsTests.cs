@@ -346,6 +346,24 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
+        public void IWproUploadLogIsKeptFromAUserWhoOnlyReads()
+        {
+            try
+            {
+                long logId = Convert.ToInt64(Scalar("INSERT INTO log_iwpro_upload (status, rep_top_id, file_name, failure_count, ir_user_id, sys_regist_time, sys_update_time) VALUES (2, 1, 'sysset.pdf', 3, :p0, now(), now()) RETURNING log_id", UserId));
+                Exec("UPDATE mst_group SET role_mst_update = 0, role_mst_create = 0, role_mst_delete = 0 WHERE group_id = :p0", GroupId);
+                var model = new SystemIWproUploadLogModel { act = "DELETE" };
+                model.UploadLogList = new PaginatedList<IWproUploadLogData>(new[] { new IWproUploadLogData { LogId = logId, IsSelect = true } }.AsQueryable(), 0, 10);
+                Assert.Equal("RoleError", Assert.IsType<ViewResult>(Controller().IWproUploadLog(model)).ViewName);
+                Assert.NotNull(Scalar("SELECT log_id FROM log_iwpro_upload WHERE log_id = :p0", logId));
+            }
+            finally
+            {
+                Exec("DELETE FROM log_iwpro_upload WHERE ir_user_id = :p0", UserId);
+            }
+        }
+
+        [Fact]
         public void LicenceFileThatDoesNotDecryptIsRefused()
         {
             // 暗号化キーで復号できない license(任意のバイト列)。ライセンスは作らない

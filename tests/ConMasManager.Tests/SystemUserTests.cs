@@ -371,6 +371,7 @@ namespace ConMasManager.Tests
             var user = new mst_user { user_id = Target, password = "Pass1234!", user_name = "テスト" };
             Assert.Equal("RoleError", Assert.IsType<ViewResult>(Controller().CreateUser(new SystemUserCreateModel { ActionCommonType = ModelBase.ActionConMasType.SaveType, mst_user = user })).ViewName);
             Assert.Equal("RoleError", Assert.IsType<ViewResult>(Controller().EditUser(new SystemUserEditModel { ActionCommonType = ModelBase.ActionConMasType.SaveType, mst_user = user })).ViewName);
+            Assert.Equal("RoleError", Assert.IsType<ViewResult>(Controller().EditUser(Admin)).ViewName);
             Assert.Equal("RoleError", Assert.IsType<ViewResult>(Controller().GoogleCredentialSetting()).ViewName);
             Assert.Null(SavedUser());
         }

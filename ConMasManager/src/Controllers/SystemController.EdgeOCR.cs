@@ -34,8 +34,10 @@ namespace ConMasManager.Controllers
                 //権限判定
                 GroupRoleManager grm = new GroupRoleManager();
                 // The permission check runs before any act is handled, so a user without read
-                // rights cannot export, delete, rerun or suspend.
-                if (!grm.IsSystemSettingRead()) return View("RoleError");
+                // rights cannot export, delete, rerun or suspend. Deleting also needs delete
+                // rights, and rerun or suspend edit rights.
+                if (!grm.IsSystemSettingRead() || (model.act == "DELETE" && !grm.IsSystemSettingDelete())
+                    || ((model.act == "RERUN" || model.act == "SUSPEND") && !grm.IsSystemSettingEdit())) return View("RoleError");
 
                 if (model.act == "CSV")
                 {

@@ -506,6 +506,12 @@ namespace ConMasManager.Controllers
             {
                  MvcApplication.logger.Debug("Start");
 
+                // ロールチェック
+                if (!new GroupRoleManager().IsUserEdit())
+                {
+                    return View("RoleError");
+                }
+
                 ClearRoleInfoSession();
                 model.mst_user = sr.SelectUser(id, null).First();
                 SaveRoleInfoSession(sr.SelectUserAllGroup(model.mst_user.user_id));
