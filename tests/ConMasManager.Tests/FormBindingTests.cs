@@ -158,6 +158,16 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
+        public void ScheduleRegistrationWithItsDatesInOrderIsValid()
+        {
+            // RegistTask.cshtml: 予約日から終息日までの予定(取消で閉じる)
+            var regist = Screen(new CommonController(), new ControllerHost.Session(), "SchData.schedule_id", "-1", "SchData.start_date", "2091/04/10", "SchData.end_date", "2091/04/11",
+                "SchData.task_id", "1", "SchData.task_name", "fb予定", "SchAction", "Cancel");
+            Assert.IsType<RedirectToRouteResult>(ControllerHost.Submit(regist, "RegistTask"));
+            Valid(regist);
+        }
+
+        [Fact]
         public void DefinitionTopTabShowsTheRevisions()
         {
             Exec("INSERT INTO def_top (def_top_id, def_top_org, rev_no, def_top_name, public_status, def_sheet_count, deleted, sys_regist_user, sys_regist_time, sys_update_user, sys_update_time, update_definition_app, designer_display_version) " +

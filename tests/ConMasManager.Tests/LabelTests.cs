@@ -114,5 +114,15 @@ namespace ConMasManager.Tests
             Assert.False(repository.IsValidParentChildRelated(EditModel(edit), modelState));
             Assert.True(modelState.ContainsKey("mst_label.upper_label_id"));
         }
+
+        [Fact]
+        public void DataOutputModeListsTheReportLabels()
+        {
+            var label = new mst_label_def { label_name = "出力", diplay_number = 1 };
+            repository.CreateLabel(label, LabelList.ReportMode.Rep, "1", "labeltest", -1);
+
+            var labels = new LabelList(cm).GetLabelList(LabelList.ReportMode.RepDataOutput, LabelList.LabelMode.Navigation, "", "", false);
+            Assert.Contains(labels, l => l.ID == label.mst_label_id.ToString());
+        }
     }
 }

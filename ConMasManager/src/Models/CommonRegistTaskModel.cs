@@ -181,15 +181,18 @@ namespace ConMasManager.Models
 
         /// <summary>
         /// Validate runs once model binding has finished and the properties are valid. It yields
-        /// one unconditional error, so any model that reaches this method always fails validation
-        /// with the registration-date message. The error is keyed to "SearchRegistTimeFrom", which
-        /// is not a property of this class, so it shows against that form field name rather than a
-        /// member here.
+        /// the registration-date error only when the schedule's start date is after its end date;
+        /// an open end date passes. The error is keyed to "SearchRegistTimeFrom", which is not a
+        /// property of this class, so it shows against that form field name rather than a member
+        /// here.
         /// </summary>
         public IEnumerable<ValidationResult> Validate(ValidationContext validationContext)
         {
             // 登録日の条件チェック
-            yield return new ValidationResult(IRResource.entryDateError, new[] { "SearchRegistTimeFrom" });
+            if (this.SchData.start_date > this.SchData.end_date)
+            {
+                yield return new ValidationResult(IRResource.entryDateError, new[] { "SearchRegistTimeFrom" });
+            }
         }
     }
 

@@ -1326,13 +1326,13 @@ namespace ConMasManager.Models
             {
                 switch (model.UseEndDate)
                 {
-                    //全て
+                    //終了済み以外
                     case "0":
                         sqlWhere += " AND (   A.expire IS NULL";
                         sqlWhere += "      OR A.expire >= TO_TIMESTAMP('" + today + "', 'YYYY/MM/DD HH24:MI:SS')";
                         sqlWhere += "     )";
                         break;
-                    //終了済み以外
+                    //全て
                     case "1":
                         break;
                     //利用終了済みのみ

@@ -1125,8 +1125,8 @@ namespace ConMasManager.Models
             ref string tableRoleName)
         {
             // Fills the table and column names for each mode. A mode not listed here leaves all
-            // four names as they were passed in.
-            if (reportMode == ReportMode.Rep)
+            // four names as they were passed in. RepDataOutput reads the report labels as Rep does.
+            if (reportMode == ReportMode.Rep || reportMode == ReportMode.RepDataOutput)
             {
                 tableMstLabelName = "MST_LABEL_REP";
                 tableLabelName = "REP_LABEL";

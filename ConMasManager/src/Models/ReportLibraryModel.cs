@@ -275,7 +275,7 @@ namespace ConMasManager.Models
         /// ローカル情報置換
         /// </summary>
         /// <param name="value">置換項目</param>
-        /// <param name="reverse">L⇒C = true</param>
+        /// <param name="reverse">C⇒L = true</param>
         /// <returns>変換した文字列を返します。</returns>
         public string ReplaceLocale(string value, bool reverse = false)
         {
