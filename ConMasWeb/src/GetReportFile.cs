@@ -33,6 +33,11 @@ namespace ConMasWeb.Rests
 			{
 				base.Page_Load(sender, e);
 
+				if (this.AuthManager.CheckTerminal() != AuthManager.CheckTerminalResult.ok)
+				{
+					this.Response.Write(CommonErrorGenerator.GenerateError(CommonErrorGenerator.ErrorNum.M0003_INTERNAL_SERVER_ERROR));
+					return;
+				}
 				DownloadReportBiz bizObj = (DownloadReportBiz)CreateBizInstance(typeof(DownloadReportBiz));
 
 				// The context wraps the current HttpContext together with the caller's user info.
