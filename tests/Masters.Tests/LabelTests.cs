@@ -14,6 +14,7 @@ namespace Masters.Tests
         public void Dispose()
         {
             db.Scalar("DELETE FROM def_label WHERE def_top_id = :p0", top);
+            db.Scalar("DELETE FROM def_rep_label WHERE def_top_id = :p0", top);
             db.Scalar("DELETE FROM rep_label WHERE rep_top_id = :p0", top);
             db.Scalar("DELETE FROM rep_label_role WHERE mst_label_id IN (SELECT mst_label_id FROM mst_label_rep WHERE sys_regist_user = :p0)", db.User);
             db.Scalar("DELETE FROM mst_label_rep WHERE sys_regist_user = :p0", db.User);
@@ -48,7 +49,17 @@ namespace Masters.Tests
             Assert.Equal(2L, db.Scalar("SELECT COUNT(*) FROM rep_label WHERE rep_top_id = :p0", top));
             result = db.Biz<ReportLabelBiz>().Regist(db.Context("type=csv&encoding=65001", $"\"D\",\"{top}\",\"3\"\r\n\"A\",\"{top}\"\r\n"));
             Assert.Equal(new[] { 0, 10010 }, Codes(result));
-            Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM rep_label WHERE rep_top_id = :p0", top));
+            Assert.Equal("4", db.Scalar("SELECT string_agg(mst_label_id::text, ',') FROM rep_label WHERE rep_top_id = :p0", top));
+        }
+
+        [Fact]
+        public void Definition_label_deletes_remove_only_the_named_label()
+        {
+            string upload = $"\"A\",\"{top}\",\"3\"\r\n\"A\",\"{top}\",\"4\"\r\n\"D\",\"{top}\",\"3\"\r\n";
+            Assert.Equal(new[] { 0, 0, 0 }, Codes(db.Biz<ReportLabelDefinitionBiz>().Regist(db.Context("type=csv&encoding=65001", upload))));
+            Assert.Equal(new[] { 0, 0, 0 }, Codes(db.Biz<DefinitionLabelBiz>().Regist(db.Context("type=csv&encoding=65001", upload))));
+            Assert.Equal("4", db.Scalar("SELECT string_agg(mst_label_id::text, ',') FROM def_rep_label WHERE def_top_id = :p0", top));
+            Assert.Equal("4", db.Scalar("SELECT string_agg(mst_label_id::text, ',') FROM def_label WHERE def_top_id = :p0", top));
         }
 
         [Fact]
@@ -100,6 +111,15 @@ namespace Masters.Tests
             var result = db.Biz<ReportLabelMasterBizSys>().Regist(db.Context("type=csv&encoding=65001&systemKey=1", $"\"A\",\"\",\"\",\"{db.User}7\",\"1\",\"\",\"1\"\r\n"));
             Assert.Equal(new[] { 0 }, Codes(result));
             Assert.Equal(1L, db.Scalar("SELECT COUNT(*) FROM mst_label_rep WHERE label_name = :p0", db.User + "7"));
+        }
+
+        [Fact]
+        public void ReportLabelMasterSys_takes_seven_columns_in_system_key_mode()
+        {
+            string key = db.User + "k";
+            var result = db.Biz<ReportLabelMasterBizSys>().Regist(db.Context("type=csv&encoding=65001", $"\"A\",\"{key}\",\"\",\"{key}\",\"1\",\"\",\"1\"\r\n\"A\",\"{key}\"\r\n"));
+            Assert.Equal(new[] { 0, 10010 }, Codes(result));
+            Assert.Equal(key, db.Scalar("SELECT system_key FROM mst_label_rep WHERE label_name = :p0", key));
         }
     }
 

@@ -468,6 +468,7 @@ namespace Wellarix.BrilaTra.Biz.API
             {
                 command.Parameters.Clear();
                 command.Parameters.Add(DbFactory.CreateParameter("def_top_id", DefTopId));
+                command.Parameters.Add(DbFactory.CreateParameter("mst_label_id", LabelId));
                 command.CommandText = this.parentBiz.queryXml.Element("baseQuery").Element("delete").Value;
                 command.ExecuteNonQuery();
             }

@@ -606,9 +606,10 @@ namespace Wellarix.BrilaTra.Biz.API
             public void Delete(DbCommand command)
             {
                 command.Parameters.Clear();
-                // Delete binds only rep_top_id, so the delete query can filter only by report and
-                // not by label.
+                // Delete binds rep_top_id and mst_label_id, so only the named label of the report
+                // is removed.
                 command.Parameters.Add(DbFactory.CreateParameter("rep_top_id", DefTopId));
+                command.Parameters.Add(DbFactory.CreateParameter("mst_label_id", LabelId));
 
                 command.CommandText = parentBiz.queryXml.Element("baseQuery").Element("delete").Value;
 

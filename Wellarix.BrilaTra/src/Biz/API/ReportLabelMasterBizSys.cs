@@ -207,8 +207,11 @@ namespace Wellarix.BrilaTra.Biz.API
             {
                 foreach (List<String> row in listData)
                 {
-                    // systemKeyの項目を追加して空文字で初期化する
-                    row.Add(String.Empty);
+                    // 必須項目の足りない行は変換せず、Valid でフォーマットエラーにする
+                    if (row.Count < PutDataRow.FIELDS_COUNT_REQUIRED) continue;
+
+                    // systemKeyの項目を追加して空文字で初期化する(7～9項目の行は足りない項目も空文字で補う)
+                    while (row.Count <= (int)PutDataRow.Fields.systemKey) row.Add(String.Empty);
 
                     using (DbCommand command = DbFactory.CreateCommand())
                     {
@@ -259,7 +262,7 @@ namespace Wellarix.BrilaTra.Biz.API
                 {
                     using (DbCommand command = DbFactory.CreateCommand())
                     {
-                        if (!String.IsNullOrEmpty(row[7]))
+                        if (row.Count > 7 && !String.IsNullOrEmpty(row[7]))
                         {
                             string[] uploadLabelGroupKeys = row[7].Split(';');
                             List<string> groupKeyParameterNames = new List<string>();
