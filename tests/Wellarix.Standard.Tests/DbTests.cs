@@ -162,5 +162,12 @@ namespace Wellarix.Standard.Tests
             Assert.Null(cm.GetConnection());
             cm.Dispose();
         }
+
+        [Fact]
+        public void QueryBuilderKeepsDoubledBracesOfABoundValue()
+        {
+            var values = new System.Collections.Specialized.NameValueCollection { { "v", "a{{b}}c" } };
+            Assert.Equal("SELECT 'a{{b}}c', '{v}'", QueryBuilder.BuildQuery("SELECT '{v}', '{{v}}'", values));
+        }
     }
 }

@@ -92,6 +92,8 @@ namespace Wellarix.Standard.Db
             {
                 value = "";
             }
+            // 値の中の"{{"・"}}"は重ねておき、Buildの最後のエスケープ解除で元に戻るようにする。
+            value = value.Replace("{{", "{{{{").Replace("}}", "}}}}");
 
             // オリジナルの{Key}
             //
