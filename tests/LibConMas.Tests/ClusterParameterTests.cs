@@ -34,5 +34,19 @@ namespace LibConMas.Tests
             Assert.Contains("TruncateZeroMode=1", SavedAgain(ClusterType.NumberHours, "TruncateZeroMode=1"));
             Assert.Contains("TruncateZeroMode=1", SavedAgain(ClusterType.MCNCalculate, "TruncateZeroMode=1"));
         }
+
+        [Fact]
+        public void NumberHours_ReportsItsOwnClusterType()
+        {
+            Assert.Equal(ClusterType.NumberHours, ClusterParameter.ToClusterParameter(ClusterType.NumberHours, "", null).ClusterType);
+        }
+
+        [Fact]
+        public void DividedDeviceCode_NewOnePointsAtNoParent()
+        {
+            var code = new DividedDeviceCode();
+            Assert.Equal(-1, code.ParentSheetNo);
+            Assert.Equal(-1, code.ParentIndex);
+        }
     }
 }

@@ -83,6 +83,31 @@ namespace LibConMas.Tests
         }
 
         [Fact]
+        public void Composite_AreaPastTheRightEdgeBlendsTheClippedPart()
+        {
+            using (var image = Image(100, 100, Color.Black))
+            using (var overlay = Image(50, 50, Color.White))
+            using (var result = new CompositeOperation(overlay, new Point(80, 80), 0f).Operate(image))
+            {
+                Assert.Equal(255, Pixel(result, 90, 90).R);
+                Assert.Equal(0, Pixel(result, 50, 50).R);
+            }
+        }
+
+        [Fact]
+        public void Composite_ReusedAfterAnAreaLeftOfTheImageStillBlends()
+        {
+            using (var image = Image(100, 100, Color.Black))
+            using (var overlay = Image(50, 50, Color.White))
+            {
+                var op = new CompositeOperation(overlay, new Point(-20, 0), 0f);
+                op.Operate(image).Dispose();
+                op.Area = new Rectangle(0, 0, 50, 50);
+                using (var result = op.Operate(image)) Assert.Equal(255, Pixel(result, 45, 10).R);
+            }
+        }
+
+        [Fact]
         public void EdgeOcr_TableColumnWithoutRowsHasNoClusters()
         {
             var data = new TableData { No = 1, Name = "表1" };

@@ -200,10 +200,13 @@ namespace RalviZo.Lib
                     // releases below still run.
                     try { ((Microsoft.Office.Interop.Excel._Workbook)workbook).Close(false, Missing.Value, Missing.Value); }
                     catch { }
+                    Marshal.FinalReleaseComObject(workbook);
                 }
-                Marshal.FinalReleaseComObject(workbook);
 
-                Marshal.FinalReleaseComObject(workbooks);
+                if (workbooks != null)
+                {
+                    Marshal.FinalReleaseComObject(workbooks);
+                }
             }
         }
 

@@ -137,9 +137,9 @@ namespace LibConMas.ImageDb
 			if (this.DividedCopyCluster == null)
 			{
 				this.DividedCopyCluster = new List<DividedCopyCluster>();
-				this.ParentSheetNo = -1;
-				this.ParentIndex = -1;
 			}
+			this.ParentSheetNo = -1;
+			this.ParentIndex = -1;
 		}
 
 		/// <summary>

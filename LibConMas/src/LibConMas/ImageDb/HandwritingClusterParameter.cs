@@ -410,6 +410,6 @@ public class HandwritingClusterParameter : ClusterParameter
 	/// </summary>
 	public override ClusterType ClusterType
 	{
-		get { return ClusterType.Image; }
+		get { return ClusterType.Handwriting; }
 	}
 }

@@ -626,7 +626,7 @@ namespace LibConMas.ImageDb
 		/// </summary>
 		public override ClusterType ClusterType
 		{
-			get { return global::LibConMas.ImageDb.ClusterType.Image; }
+			get { return global::LibConMas.ImageDb.ClusterType.NumberHours; }
 		}
 
 		/// <summary>

@@ -143,6 +143,7 @@ namespace LibConMas.Imaging
 
             // Clips to the input: X = -20 with Width 100 gives targetPoint.X = 20, tmpArea.X = 0
             // and width 80, and a right edge of 700 on a 640-wide input trims the width by 60.
+            targetPoint = new Point(0, 0);
             if (tmpArea.Left < 0)
             {
                 targetPoint.X = -tmpArea.X;
@@ -168,8 +169,8 @@ namespace LibConMas.Imaging
             // The clone keeps the input's pixels outside the area, and the blend writes only into
             // its region.
             IplImage ret = image.IplImage.Clone();
-            CvRect areaCvRect = new CvRect(area.X, area.Y, area.Width, area.Height);
-            CvRect tmpCvRect = new CvRect(targetPoint.X, targetPoint.Y, area.Width, area.Height);
+            CvRect areaCvRect = new CvRect(tmpArea.X, tmpArea.Y, tmpArea.Width, tmpArea.Height);
+            CvRect tmpCvRect = new CvRect(targetPoint.X, targetPoint.Y, tmpArea.Width, tmpArea.Height);
 
             Cv.SetImageROI(image.IplImage, areaCvRect);
             Cv.SetImageROI(target, tmpCvRect);
