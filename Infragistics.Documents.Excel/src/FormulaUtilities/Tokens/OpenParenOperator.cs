@@ -112,7 +112,7 @@ namespace Infragistics.Documents.Excel.FormulaUtilities.Tokens
 		/// </summary>
 		public override Token Token
 		{
-			get { return (Token)(this.Token - 1); }
+			get { return (Token)(-1); }
 		}
 
 		/// <summary>

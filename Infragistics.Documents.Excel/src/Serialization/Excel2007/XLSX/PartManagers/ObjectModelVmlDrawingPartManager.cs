@@ -999,14 +999,12 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
         }
 
         /// <summary>
-        /// The order of the child elements below follows the schema sequence for client data.
+        /// The path, lock and text box belong to the shape and come before client data; the order
+        /// of the client data children below follows the schema sequence for client data.
         /// Moving one can produce a file that fails validation.
         /// </summary>
         private void SaveClientDataElement(WorkbookSaveManagerExcel2007 saveManager, LegacyShapeData shapeData)
         {
-            ExcelNamespace.WriteClientDataElement(
-                this, shapeData.ObjectType);
-
             this.SavePathElement(shapeData.PathElement);
 
             this.SaveLockElement(shapeData.LockElement);
@@ -1014,6 +1012,9 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             // Cached text box markup is written back unchanged.
             if (null != shapeData.TextBoxCache)
                 this.XmlWriteManager.WriteUnknownStructure(shapeData.TextBoxCache);
+
+            ExcelNamespace.WriteClientDataElement(
+                this, shapeData.ObjectType);
 
             this.SaveMoveWithCellsElement(shapeData);
 
