@@ -372,6 +372,7 @@ namespace ConMasManager.Tests
             Assert.Equal("RoleError", Assert.IsType<ViewResult>(Controller().CreateUser(new SystemUserCreateModel { ActionCommonType = ModelBase.ActionConMasType.SaveType, mst_user = user })).ViewName);
             Assert.Equal("RoleError", Assert.IsType<ViewResult>(Controller().EditUser(new SystemUserEditModel { ActionCommonType = ModelBase.ActionConMasType.SaveType, mst_user = user })).ViewName);
             Assert.Equal("RoleError", Assert.IsType<ViewResult>(Controller().EditUser(Admin)).ViewName);
+            Assert.Equal("RoleError", Assert.IsType<ViewResult>(Controller().Details(Admin)).ViewName);
             Assert.Equal("RoleError", Assert.IsType<ViewResult>(Controller().GoogleCredentialSetting()).ViewName);
             Assert.Null(SavedUser());
         }

@@ -236,6 +236,8 @@ namespace ConMasManager.Controllers
             SystemUserDetailsModel model = new SystemUserDetailsModel { mode = SystemModel.Manage.user, id = id };
             try
             {
+                if (!new GroupRoleManager().IsUserRead()) return View("RoleError");
+
                 model.mst_user = string.IsNullOrEmpty(id) ? null : sr.SelectUser(id).FirstOrDefault();
                 model.IsNoUserError = model.mst_user == null;
                 if (model.IsNoUserError) ModelState.AddModelError("", IRResource.noUserMessage);
