@@ -108,5 +108,30 @@ namespace ConMasClient.Tests
         {
             Assert.Null(Parse("1/0").Evaluate());
         }
+
+        [Theory]
+        [InlineData("SUM(1,2,3)", "6")]
+        [InlineData("AVERAGE(1,2)", "1.5")]
+        [InlineData("MAX(1,5,3)", "5")]
+        [InlineData("MAXA(1,5,3)", "5")]
+        [InlineData("MIN(4,2,8)", "2")]
+        [InlineData("MINA(4,2,8)", "2")]
+        [InlineData("STDEV(2,4,6)", "2")]
+        [InlineData("STDEVA(2,4,6)", "2")]
+        [InlineData("STDEVP(2,4)", "1")]
+        [InlineData("STDEVPA(2,4)", "1")]
+        public void Aggregate_evaluates_over_its_arguments(string formula, string expected)
+        {
+            Assert.Equal(expected, Parse(formula).Evaluate().GetResultString());
+        }
+
+        [Theory]
+        [InlineData("POWER(-8,0.5)")]
+        [InlineData("POWER(10,30)")]
+        [InlineData("STDEV(5)")]
+        public void Result_without_a_number_gives_no_value(string formula)
+        {
+            Assert.Null(Parse(formula).Evaluate());
+        }
     }
 }

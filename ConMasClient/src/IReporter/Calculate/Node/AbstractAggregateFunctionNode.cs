@@ -62,6 +62,28 @@ namespace IReporter.Calculate.Node
             this._weltadorNodesList.Add(argNodes);
         }
 
+        /// <summary>
+        /// Gathers the argument values for a local evaluation, a range expanded as in the JSON
+        /// export below. Each value passes through its text as in the arithmetic nodes, so text
+        /// that does not parse counts as 0.
+        /// </summary>
+        protected IList<decimal> EvaluateValues()
+        {
+            var values = new List<decimal>();
+            foreach (WeltadorArgNodes argNodes in this._weltadorNodesList)
+            {
+                IList<INode> nodes = argNodes.RangeTo != null ? this.CreateRangedNodeList(argNodes.RangeFrom, argNodes.RangeTo) : new List<INode> { argNodes.RangeFrom };
+                foreach (INode node in nodes)
+                {
+                    var evaled = (ObjectNode)node.Evaluate();
+                    if (!decimal.TryParse(evaled.Value.ToString(), out var value))
+                        value = 0;
+                    values.Add(value);
+                }
+            }
+            return values;
+        }
+
         protected object CreateJsonObject(string functionName, Boolean isNumbers)
         {
             IList<INode> rangeNodeList = new List<INode>();

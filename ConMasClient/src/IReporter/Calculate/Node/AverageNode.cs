@@ -33,7 +33,7 @@ namespace IReporter.Calculate.Node {
         /// <returns></returns>
         public override INode Evaluate()
         {
-            List<decimal> values = new List<decimal>();
+            IList<decimal> values = EvaluateValues();
             return new NumberNode(values.Average());
         }
 

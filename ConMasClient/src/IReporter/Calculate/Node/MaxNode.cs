@@ -18,7 +18,7 @@ namespace IReporter.Calculate.Node
 
         public override INode Evaluate()
         {
-            return new NumberNode(new List<decimal>().Max());
+            return new NumberNode(EvaluateValues().Max());
         }
 
         public override object CreateJsonObject()

@@ -17,7 +17,7 @@ namespace IReporter.Calculate.Node
 
         public override INode Evaluate()
         {
-            return new NumberNode(new List<decimal>().Min());
+            return new NumberNode(EvaluateValues().Min());
         }
 
         public override object CreateJsonObject()

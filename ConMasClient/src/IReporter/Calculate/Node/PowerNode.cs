@@ -37,7 +37,7 @@ namespace IReporter.Calculate.Node
         /// <summary>
         /// Text that does not parse counts as 0. Both values pass through double for Math.Pow, so 2
         /// and 10 give 1024. A result beyond the decimal range, or a NaN such as a negative base
-        /// with a fractional exponent gives, makes the decimal cast throw OverflowException.
+        /// with a fractional exponent gives, yields null, as a division by zero does in DivideNode.
         /// </summary>
         public override INode Evaluate()
         {
@@ -60,7 +60,12 @@ namespace IReporter.Calculate.Node
             {
                 scale = 0;
             }
-            return new NumberNode((decimal)Math.Pow((double)num, (double)scale));
+            double result = Math.Pow((double)num, (double)scale);
+            if (double.IsNaN(result) || Math.Abs(result) >= (double)decimal.MaxValue)
+            {
+                return null;
+            }
+            return new NumberNode((decimal)result);
         }
 
         public override void ConvertArgsCellToCluster(string cell, Func<string, string, string, int, string> convertFunc, string funcName, int argument)

@@ -21,12 +21,17 @@ namespace IReporter.Calculate.Node
 
         public override INode Evaluate()
         {
-            IList<decimal> list = new List<decimal>();
+            IList<decimal> list = EvaluateValues();
             decimal average = list.Average();
             decimal tmp = 0;
             foreach (decimal item in list)
             {
                 tmp += (item - average) * (item - average);
+            }
+            // A single value leaves a divisor of 0, which gives no value as DivideNode does.
+            if (list.Count() < 2)
+            {
+                return null;
             }
             // The divisor is n - 1: for the values 2 and 4, the mean is 3, the squared deviations
             // sum to 2, and the variance is 2 / 1 = 2.

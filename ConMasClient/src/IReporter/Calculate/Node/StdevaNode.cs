@@ -21,12 +21,17 @@ namespace IReporter.Calculate.Node
 
         public override INode Evaluate()
         {
-            IList<decimal> list = new List<decimal>();
+            IList<decimal> list = EvaluateValues();
             decimal average = list.Average();
             decimal tmp = 0;
             foreach (decimal item in list)
             {
                 tmp += (item - average) * (item - average);
+            }
+            // A single value leaves a divisor of 0, which gives no value as DivideNode does.
+            if (list.Count() < 2)
+            {
+                return null;
             }
             // Dividing by count minus one gives the sample variance, unlike StdevpaNode, which
             // divides by the full count.

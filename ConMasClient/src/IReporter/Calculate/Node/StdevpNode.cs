@@ -31,7 +31,7 @@ namespace IReporter.Calculate.Node
         /// <returns>数式を評価した結果。</returns>
 		public override INode Evaluate()
         {
-            var list = new List<decimal>();
+            var list = EvaluateValues();
             // 引数の平均値をまず計算する
             decimal avg = list.Average();
 

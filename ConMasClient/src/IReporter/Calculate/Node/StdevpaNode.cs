@@ -21,7 +21,7 @@ namespace IReporter.Calculate.Node
 
         public override INode Evaluate()
         {
-            IList<decimal> list = new List<decimal>();
+            IList<decimal> list = EvaluateValues();
             decimal average = list.Average();
             var sum = 0.0M;
             foreach (decimal item in list)

@@ -32,7 +32,7 @@ namespace IReporter.Calculate.Node
         /// <returns>数式を評価した結果。</returns>
         public override INode Evaluate()
         {
-            return new NumberNode(new List<decimal>().Sum());
+            return new NumberNode(EvaluateValues().Sum());
         }
 
         public override object CreateJsonObject()
