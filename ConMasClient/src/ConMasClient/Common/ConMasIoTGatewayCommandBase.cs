@@ -1,7 +1,8 @@
 /*
  * Sends a single HTTP GET with a bearer Authorization header and blocks until the response
- * arrives, returning null when anything fails. The target URL and the timeout are static, so every
- * instance and subclass shares them and the last value set applies to all requests. Each call
+ * arrives, returning null when anything fails. The request goes to the URL passed in. The base URL
+ * and the timeout are static, so every instance and subclass shares them and the last value set
+ * applies to all requests. Each call
  * creates its own cancellation source. Cancel can signal it only while that request is in flight,
  * because the finally block disposes and clears it afterwards.
  */
@@ -67,7 +68,7 @@ namespace ConMasClient.Common
                 httpClient.Timeout = Timeout;
                 try
                 {
-                    HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, BaseCommandURL);
+                    HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, url);
                     // The token fills "Bearer {0}", so a token "abc" yields the header value
                     // "Bearer abc".
                     request.Headers.Add(AUTHORIZATION, String.Format(AUTHORIZATION_VALUE, TokenText));

@@ -121,6 +121,7 @@ namespace ConMasClient.ViewModels
 
             //読取条件情報
             scanSettingViewModel.ParamModel = ParamModel;
+            MasterInfoService = ParamModel.MasterInfoService;
 
             //EdgeOCRクラスタ情報
             EdgeOCRCluster edgeOcrCluster = ParamModel.EdgeOCRClusterSetting;
@@ -176,8 +177,6 @@ namespace ConMasClient.ViewModels
 
             // Rows are rebuilt from the stored mappings against the now-loaded conditions.
             _generatMappingRows(mappingSetting);
-
-            MasterInfoService = ParamModel.MasterInfoService;
 
             // Syncing afterwards adds rows for conditions that have no stored mapping, drops rows
             // whose condition is gone, and puts the rows in order.
@@ -544,8 +543,9 @@ namespace ConMasClient.ViewModels
 
             // When an evidence-image condition exists, the rows and mappings for area 31 and the first
             // evidence-image condition are removed, and the areas are written back so the stored cluster
-            // no longer holds that condition.
-            if (scanSettingViewModel.ConditionRows.Any(x => x.ReadingCategory == ReadingCategory.EvidenceImage))
+            // no longer holds that condition. While SetParameters loads the cluster the rows are not
+            // built yet, so the stored cluster is kept as it is.
+            if (_mappingSettingVm.Rows != null && scanSettingViewModel.ConditionRows.Any(x => x.ReadingCategory == ReadingCategory.EvidenceImage))
             {
                 _mappingSettingVm.Rows = new ObservableCollection<MappingRow>(_mappingSettingVm.Rows.Where(x => x.AreaNo != 31));
                 mappingData.Mappings = mappingData.Mappings.Where(x => x.AreaNo != 31).ToArray();
