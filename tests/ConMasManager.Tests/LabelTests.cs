@@ -124,5 +124,20 @@ namespace ConMasManager.Tests
             var labels = new LabelList(cm).GetLabelList(LabelList.ReportMode.RepDataOutput, LabelList.LabelMode.Navigation, "", "", false);
             Assert.Contains(labels, l => l.ID == label.mst_label_id.ToString());
         }
+
+        [Fact]
+        public void UnlockRequestClosesItsConnection()
+        {
+            // 画面を閉じたときのロック解除(unLockTable): 要求の終わりに MVC がコントローラを放すと、コンストラクタの接続も閉じる
+            var controller = ControllerHost.Attach(new LabelControllerProbe());
+            controller.unLockTable();
+            ((System.IDisposable)controller).Dispose();
+            Assert.Null(controller.Connection.GetConnection());
+        }
+
+        private sealed class LabelControllerProbe : ConMasManager.Controllers.LabelController
+        {
+            public ConnectionManager Connection => cm;
+        }
     }
 }

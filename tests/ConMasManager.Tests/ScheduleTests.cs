@@ -69,11 +69,11 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
-        public void ScheduleSpanningTheWholeMonthIsShownOnItsDays()
+        public void ScheduleSpanningTheWholeMonthIsShownOnceOnItsDays()
         {
-            // 3月から6月までの予定: 4月のカレンダーの前後にはみ出していても、4月の日に出る
+            // 3月から6月までの予定: 4月のカレンダーの前後にはみ出していても、4月の日に出る。利用者2人・グループ2つに割り当てても1件
             const int id = 990381;
-            string[] cleanup = { "DELETE FROM rep_schedule_user WHERE schedule_id = :t", "DELETE FROM rep_schedule WHERE schedule_id = :t",
+            string[] cleanup = { "DELETE FROM rep_schedule_user WHERE schedule_id = :t", "DELETE FROM rep_schedule_group WHERE schedule_id = :t", "DELETE FROM rep_schedule WHERE schedule_id = :t",
                 "DELETE FROM rep_role WHERE rep_top_id = :t", "DELETE FROM rep_top WHERE rep_top_id = :t",
                 "DELETE FROM mst_group_affiation WHERE group_id = :t", "DELETE FROM mst_group WHERE group_id = :t" };
             foreach (var sql in cleanup) ManagerDb.Exec(cm, sql, id, User);
@@ -84,12 +84,13 @@ namespace ConMasManager.Tests
                 ManagerDb.Exec(cm, "INSERT INTO rep_top (rep_top_id, rep_top_name, rep_top_org, rev_no, edit_refer_status, public_status, report_type, deleted) VALUES (:t, '長期点検', :t, 1, 1, 1, 0, 0)", id, User);
                 ManagerDb.Exec(cm, "INSERT INTO rep_role (rep_top_id, group_id, role_rep_read) VALUES (:t, :t, 1)", id, User);
                 ManagerDb.Exec(cm, "INSERT INTO rep_schedule (schedule_id, rep_top_id, start_date, end_date, report_type) VALUES (:t, :t, '2091-03-01', '2091-06-30', 0)", id, User);
-                ManagerDb.Exec(cm, "INSERT INTO rep_schedule_user (schedule_id, user_id) VALUES (:t, :u)", id, User);
+                ManagerDb.Exec(cm, "INSERT INTO rep_schedule_user (schedule_id, user_id) VALUES (:t, :u), (:t, :u || '2')", id, User);
+                ManagerDb.Exec(cm, "INSERT INTO rep_schedule_group (schedule_id, group_id) VALUES (:t, :t), (:t, :t + 1)", id, User);
 
                 var month = new Calendar().GetCalendarMonth(2091, 4);
                 repository.SetCalenderSch(month, User);
                 var day = month.Weeks.SelectMany(w => w.Days).First(d => d != null && d.Month == 4 && d.Day == 15);
-                Assert.Contains(day.SchDataList, s => s.schedule_id == id);
+                Assert.Single(day.SchDataList, s => s.schedule_id == id);
             }
             finally
             {

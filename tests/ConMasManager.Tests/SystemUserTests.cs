@@ -365,6 +365,13 @@ namespace ConMasManager.Tests
         }
 
         [Fact]
+        public void MissingCredentialTextIsReportedAsNotJson()
+        {
+            var errors = new SystemGoogleCredentialModel().Validate(null);
+            Assert.Equal(Wellarix.BrilaTra.Properties.IRResources.IRResource.ErrorFormatJson, Assert.Single(errors)["message"]);
+        }
+
+        [Fact]
         public void UserWhoseGroupLacksTheRoleIsRefused()
         {
             ManagerDb.SignIn(NoRole);

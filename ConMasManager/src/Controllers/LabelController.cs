@@ -28,7 +28,8 @@ namespace ConMasManager.Controllers
         public LabelController(LabelRepository lr)
         {
             // This opens one connection for the controller instance. Each action disposes it in
-            // its finally block, so the instance serves a single action.
+            // its finally block, and Dispose closes it at the end of the request, so the instance
+            // serves a single action.
             if (cm == null)
             {
                 cm = new Wellarix.Standard.Db.ConnectionManager(ConfigurationManager.ConnectionStrings[Common.DB_CONNECTION_NAME].ConnectionString);
@@ -59,6 +60,14 @@ namespace ConMasManager.Controllers
             {
                 IsLabelNameSortMode = false;
             }
+        }
+
+        // unLockTable has no finally block that disposes the connection, because UnLockFilter may
+        // run it before an action. The connection is closed here when MVC releases the controller.
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && cm != null) cm.Dispose();
+            base.Dispose(disposing);
         }
 
         /// <summary>

@@ -234,18 +234,17 @@ namespace ConMasManager.Models
             sql.Append("  ,COALESCE(TO_CHAR(sch.end_date, 'YYYY/MM/DD'), TO_CHAR(sch.start_date, 'YYYY/MM/DD')) AS end_date_ymd");
             sql.Append("  ,sch.start_time AS start_date_hm");
             sql.Append("  ,sch.end_time AS end_date_hm");
-            sql.Append("  ,usr.user_id");
-            sql.Append("  ,mur.user_name");
-            sql.Append("  ,grp.group_id");
+            sql.Append("  ,MIN(usr.user_id) AS user_id");
+            sql.Append("  ,(ARRAY_AGG(mur.user_name ORDER BY usr.user_id))[1] AS user_name");
+            sql.Append("  ,MIN(grp.group_id) AS group_id");
             sql.Append("  ,rep.def_top_id");
             sql.Append("  ,rep.edit_refer_status");
             sql.Append("  ,COALESCE(def.def_top_name, '..') AS def_top_name");
             sql.Append(" FROM");
             sql.Append("   rep_schedule sch LEFT JOIN mst_task tsk ON sch.task_id = tsk.task_id");
             sql.Append("                    LEFT JOIN rep_top rep ON sch.rep_top_id = rep.rep_top_id");
-            // The user and group joins can repeat a schedule once per assigned user and group. For
-            // example, 2 users and 3 groups give 6 rows, and SetCalenderSch adds one list item per
-            // row.
+            // The user and group joins repeat a schedule once per assigned user and group, so the
+            // rows are grouped back to one per schedule (below), carrying its first user and group.
             sql.Append("                    LEFT JOIN rep_schedule_user usr ON sch.schedule_id = usr.schedule_id");
             sql.Append("                    LEFT JOIN rep_schedule_group grp ON sch.schedule_id = grp.schedule_id");
             sql.Append("                    LEFT JOIN def_top def ON rep.def_top_id = def.def_top_id");
@@ -297,6 +296,7 @@ namespace ConMasManager.Models
             // Placeholder for the optional filters built below, filled in by string.Format. The
             // fixed SQL text must therefore contain no other braces.
             sql.Append(" {0}");
+            sql.Append(" GROUP BY sch.schedule_id, tsk.task_id, rep.rep_top_id, def.def_top_id");
             sql.Append(" ORDER BY sch.start_date, start_date_hm, sch.end_date, tsk.display_number, sch.task_id, sch.schedule_id");
 
             cmd.Parameters.Clear();

@@ -181,9 +181,8 @@ namespace ConMasManager.Models
 
             try
             {
-                // A null jsonString throws here. That exception falls into the general catch
-                // below, and no error entry is added for it.
-                var jsonStr = jsonString.Trim();
+                // A null jsonString is read as empty text, so it fails the format check below.
+                var jsonStr = (jsonString ?? string.Empty).Trim();
 
 
                 //文字列が{eeee}形式であることを検証
