@@ -19,6 +19,7 @@ namespace Masters.Tests
             db.Scalar("DELETE FROM rep_label_role WHERE mst_label_id IN (SELECT mst_label_id FROM mst_label_rep WHERE sys_regist_user = :p0)", db.User);
             db.Scalar("DELETE FROM mst_label_rep WHERE sys_regist_user = :p0", db.User);
             db.Scalar("DELETE FROM mst_label_def WHERE sys_regist_user = :p0", db.User);
+            db.Scalar("DELETE FROM mst_group WHERE sys_regist_user = :p0", db.User);
             db.Dispose();
         }
 
@@ -103,6 +104,20 @@ namespace Masters.Tests
                 new XElement("action", "A"), new XElement("labelName", key + "D"), new XElement("labelIconId", 3), new XElement("displayNumber", 1))).ToString()));
             Assert.Equal(new[] { 0 }, Codes(result));
             Assert.Equal(1L, db.Scalar("SELECT COUNT(*) FROM mst_label_def WHERE label_name = :p0", key + "D"));
+        }
+
+        [Fact]
+        public void ReportLabelMasterSys_answers_a_bad_upper_key_or_role_list_per_row()
+        {
+            string key = db.User;
+            int group = Convert.ToInt32(db.Scalar("INSERT INTO mst_group (group_name, sys_regist_user) VALUES (:p0, :p0) RETURNING group_id", key));
+            // an upper system key that names no label is an input error of that row only
+            var result = db.Biz<ReportLabelMasterBizSys>().Regist(db.Context("type=csv&encoding=65001",
+                $"\"A\",\"{key}c\",\"{key}-none\",\"{key}c\",\"1\",\"\",\"1\"\r\n\"A\",\"{key}\",\"\",\"{key}\",\"1\",\"\",\"1\",\"{group};\"\r\n\"A\",\"{key}s\",\"\",\"{key}s\",\"1\",\"\",\"1\",\";\"\r\n"));
+            Assert.Equal(new[] { 11020, 0, 0 }, Codes(result));
+            Assert.Equal(0L, db.Scalar("SELECT COUNT(*) FROM mst_label_rep WHERE label_name = :p0", key + "c"));
+            // empty entries in a role group list (a trailing or lone ";") are skipped
+            Assert.Equal((long)group, Convert.ToInt64(db.Scalar("SELECT string_agg(r.group_id::text, ',') FROM rep_label_role r JOIN mst_label_rep l ON l.mst_label_id = r.mst_label_id WHERE l.label_name = :p0", key)));
         }
 
         [Fact]

@@ -203,6 +203,8 @@ namespace Wellarix.BrilaTra.Biz.API
             // When systemKey is not "1", the labelId and upperLabelId columns hold system keys
             // instead of numeric ids. They are translated into mst_label_id values here, before
             // PutDataRow validation parses those columns as integers.
+            // 上位システムキーに一致するラベルがない行(削除以外)は、その行だけ upperLabelId の入力エラーにする
+            List<List<String>> upperKeyNotFound = new List<List<String>>();
             if (IsSystemKeyMode(httpContext))
             {
                 foreach (List<String> row in listData)
@@ -245,10 +247,14 @@ namespace Wellarix.BrilaTra.Biz.API
                             command.Parameters.Add(DbFactory.CreateParameter("system_key", row[2]));
                             using (DataSet dataSet = CommandUtility.GetDataSet(command))
                             {
-                                // This assumes the parent key resolves to at least one row. When
-                                // no label has that key, Rows[0] throws and the whole upload stops
-                                // at this row, with no per-row result.
-                                row[2] = dataSet.Tables[0].Rows[0]["mst_label_id"].ToString();
+                                if (dataSet.Tables[0].Rows.Count > 0)
+                                {
+                                    row[2] = dataSet.Tables[0].Rows[0]["mst_label_id"].ToString();
+                                }
+                                else if (row[0] != Action.D.ToString())
+                                {
+                                    upperKeyNotFound.Add(row);
+                                }
                             }
                         }
                     }
@@ -337,6 +343,7 @@ namespace Wellarix.BrilaTra.Biz.API
             {
                 PutDataRow putData = new PutDataRow(this);
                 putData.UploadedFields = data;
+                if (upperKeyNotFound.Contains(data)) putData.SetResult(ResultCode.fieldErrorInput, PutDataRow.Fields.upperLabelId.ToString());
                 if (putData.Valid())
                 {
                     // this.tran is assigned here and disposed at the end of the using block. After
@@ -965,7 +972,7 @@ namespace Wellarix.BrilaTra.Biz.API
                     }
                     else
                     {
-                        foreach (String roleGroup in UploadedFields[(int)Fields.labelRoleGroup].Split(';'))
+                        foreach (String roleGroup in UploadedFields[(int)Fields.labelRoleGroup].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                         {
                             CheckInt(Fields.labelRoleGroup.ToString(), roleGroup, false, DbAction);
                             if (this.ErrorCode != 0) return false;
@@ -984,8 +991,8 @@ namespace Wellarix.BrilaTra.Biz.API
                             ConMasUtility conMasUtility = new ConMasUtility(parentBiz.ConnectionManager);
 
                             // Rejects the row when the group check fails for the list that was
-                            // given.
-                            if (!conMasUtility.ExistsGroup(command, this.LabelRoleGroupIdList))
+                            // given. A list of only empty entries leaves the role groups as they are.
+                            if (this.LabelRoleGroupIdList.Count > 0 && !conMasUtility.ExistsGroup(command, this.LabelRoleGroupIdList))
                             {
                                 SetResult(ResultCode.fieldErrorInput, Fields.labelRoleGroup.ToString());
 
