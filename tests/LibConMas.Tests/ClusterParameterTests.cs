@@ -36,6 +36,20 @@ namespace LibConMas.Tests
         }
 
         [Fact]
+        public void EdgeOcr_NumericFlagAndFrontCameraAreSavedAgain()
+        {
+            string text = SavedAgain(ClusterType.EdgeOCR, "IsNumeric=1;DefaultCamera=1");
+            Assert.Contains("IsNumeric=1", text);
+            Assert.Contains("DefaultCamera=1", text);
+        }
+
+        [Fact]
+        public void Permission_DefaultGrantsNoGroupWriteNorGuestRights()
+        {
+            Assert.Equal(0, new Permission().Value & (Permission.GroupWrite | Permission.GuestRead | Permission.GuestWrite));
+        }
+
+        [Fact]
         public void NumberHours_ReportsItsOwnClusterType()
         {
             Assert.Equal(ClusterType.NumberHours, ClusterParameter.ToClusterParameter(ClusterType.NumberHours, "", null).ClusterType);

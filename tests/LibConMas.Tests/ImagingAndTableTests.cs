@@ -83,11 +83,57 @@ namespace LibConMas.Tests
         }
 
         [Fact]
+        public void CorrectDistortion_LeavesTheCallersPointsInTheirOrder()
+        {
+            var points = new[] { new Point(0, 0), new Point(300, 0), new Point(0, 300), new Point(300, 300) };
+            using (var image = Image(400, 400, Color.Gray))
+            using (new CorrectDistortion(points).Operate(image))
+            {
+                Assert.Equal(new Point(0, 300), points[2]);
+            }
+        }
+
+        private class InputKept : IOperation
+        {
+            public ConMasImage Input;
+            public Operator Operator => Operator.Grayscale;
+            public ConMasImage Operate(ConMasImage image)
+            {
+                Input = image;
+                return new GrayscaleOperation().Operate(image);
+            }
+        }
+
+        [Fact]
+        public void Processor_ReleasesTheImagesBetweenSteps()
+        {
+            var kept = new InputKept();
+            using (var image = Image(20, 20, Color.Gray))
+            using (var result = new ImageProcessor().Operate(image, new IOperation[] { new ResizeOperation(10, 10, ResizeAspect.Ignore), kept }))
+            {
+                Assert.Null(kept.Input.IplImage);
+                Assert.NotNull(image.IplImage);
+                Assert.NotNull(result.IplImage);
+            }
+        }
+
+        [Fact]
+        public void Composite_DefaultOpacityDrawsTheOverlay()
+        {
+            using (var image = Image(100, 100, Color.Black))
+            using (var overlay = Image(100, 100, Color.White))
+            using (var result = new CompositeOperation(overlay).Operate(image))
+            {
+                Assert.Equal(255, Pixel(result, 50, 50).R);
+            }
+        }
+
+        [Fact]
         public void Composite_AreaPastTheRightEdgeBlendsTheClippedPart()
         {
             using (var image = Image(100, 100, Color.Black))
             using (var overlay = Image(50, 50, Color.White))
-            using (var result = new CompositeOperation(overlay, new Point(80, 80), 0f).Operate(image))
+            using (var result = new CompositeOperation(overlay, new Point(80, 80), 1f).Operate(image))
             {
                 Assert.Equal(255, Pixel(result, 90, 90).R);
                 Assert.Equal(0, Pixel(result, 50, 50).R);
@@ -100,7 +146,7 @@ namespace LibConMas.Tests
             using (var image = Image(100, 100, Color.Black))
             using (var overlay = Image(50, 50, Color.White))
             {
-                var op = new CompositeOperation(overlay, new Point(-20, 0), 0f);
+                var op = new CompositeOperation(overlay, new Point(-20, 0), 1f);
                 op.Operate(image).Dispose();
                 op.Area = new Rectangle(0, 0, 50, 50);
                 using (var result = op.Operate(image)) Assert.Equal(255, Pixel(result, 45, 10).R);

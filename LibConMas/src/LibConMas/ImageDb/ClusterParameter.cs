@@ -839,11 +839,12 @@ namespace LibConMas.ImageDb
 					fontPriority = 2; 
 				}
 				
-				// IsNumeric, the camera choice and the table, barcode and repeating settings are
-				// not among these pairs, so they are lost when the text is written and read again;
-				// FontSize is repeated as DefaultFontSize.
+				// The table, barcode and repeating settings are not among these pairs, so they are
+				// lost when the text is written and read again; DefaultCamera is 1 for the front
+				// camera, and FontSize is repeated as DefaultFontSize.
 				return MakeParameterText(ItemRequired, Required, ItemDisplayString, DisplayStringValue,
 					ItemBackgroundColor, BackColorValue, ItemFontPriority, fontPriority, ItemLines, lines,
+					ItemIsNumeric, IsNumeric, ItemDefaultCamera, FrontCamera,
 					ItemAlign, AlignValue, ItemVerticalAlignment, vAlign, ItemFont, FontValue,
 					ItemFontSize, FontSizeValue, ItemDefaultFontSize, FontSizeValue, ItemWeight, WeightValue,
 					ItemColor, ColorValue, ItemEnableAutoFontSize, EnableAutoFontSize, ItemLocked, LockedValue);

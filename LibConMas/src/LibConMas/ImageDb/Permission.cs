@@ -1,6 +1,7 @@
 /*
  * Holds an object's permission as one integer, which defaults to the combination returned by
- * Basic. The fixed read and write values for owner, group and guest are combined with bitwise OR.
+ * Basic. The fixed read and write values for owner, group and guest are the Unix mode bits (octal
+ * 400, 200, 40, 20, 4 and 2) and are combined with bitwise OR, so Basic is octal 640, or 416.
  */
 namespace LibConMas.ImageDb
 {
@@ -38,13 +39,13 @@ namespace LibConMas.ImageDb
         }
 
         // 所有者の読み取り
-        public static readonly int OwnerRead = 400;
+        public static readonly int OwnerRead = 256;
         // 所有者の書き込み
-        public static readonly int OwnerWrite = 200;
+        public static readonly int OwnerWrite = 128;
         // グループの読み込み
-        public static readonly int GroupRead = 40;
+        public static readonly int GroupRead = 32;
         // グループの書き込み
-        public static readonly int GroupWrite = 20;
+        public static readonly int GroupWrite = 16;
         // ゲスト（他の全員）の読み込み
         public static readonly int GuestRead = 4;
         // ゲスト（他の全員）の書き込み

@@ -175,10 +175,10 @@ namespace LibConMas.Imaging
             Cv.SetImageROI(image.IplImage, areaCvRect);
             Cv.SetImageROI(target, tmpCvRect);
             Cv.SetImageROI(ret, areaCvRect);
-            // Each pixel becomes input × opacity + overlay × (1 − opacity): opacity 1 leaves the
-            // input unchanged, 0 gives the pure overlay, and 0.25 takes three quarters from the
+            // Each pixel becomes input × (1 − opacity) + overlay × opacity: opacity 1 gives the
+            // pure overlay, 0 leaves the input unchanged, and 0.25 takes a quarter from the
             // overlay.
-            Cv.AddWeighted(image.IplImage, opacity, target, 1 - opacity, 0.0, ret);
+            Cv.AddWeighted(image.IplImage, 1 - opacity, target, opacity, 0.0, ret);
 
             // The input and the original overlay belong to the caller, so their regions of
             // interest are cleared before returning.

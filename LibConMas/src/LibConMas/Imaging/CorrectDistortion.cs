@@ -75,9 +75,9 @@ namespace LibConMas.Imaging
             CvPoint2D32f[] dstWarp = new CvPoint2D32f[4];
             var tmpPoints = new Point[4];
 
-            // tmpPoints now refers to the same array as points, so the swaps below also reorder
-            // the stored Points.
-            tmpPoints = points;
+            // tmpPoints is a copy of points, so the swaps below leave the stored Points and the
+            // caller's array in their order.
+            tmpPoints = (Point[])points.Clone();
 
             if (ChackIntersecion(tmpPoints[0],tmpPoints[3],tmpPoints[1],tmpPoints[2]) == 0)
             {
@@ -99,8 +99,8 @@ namespace LibConMas.Imaging
                 {
                     if (j != ((i + 1) % 4))
                     {
-                        p.X += points[j].X;
-                        p.Y += points[j].Y;
+                        p.X += tmpPoints[j].X;
+                        p.Y += tmpPoints[j].Y;
                     }
                 }
                 p.X = (int)Math.Round(p.X / 3.0);

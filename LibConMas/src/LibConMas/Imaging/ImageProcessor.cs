@@ -1,10 +1,10 @@
 /*
  * Runs chains of IOperation steps over ConMasImage objects and locates the paper's outline in an
- * image. Operate feeds each step's result into the next step and returns the last result, without
- * disposing the intermediate images. When dumping is requested and the dump folder already exists,
- * it saves each intermediate image as PNG. CalculateBoundary rotates and shrinks the image, runs
- * an edge and contour chain that ends in corner tracking, and turns the corners into a rectangle
- * measured in fractions of the image size.
+ * image. Operate feeds each step's result into the next step and returns the last result,
+ * disposing each intermediate image once the next step has used it. When dumping is requested and
+ * the dump folder already exists, it saves each intermediate image as PNG. CalculateBoundary
+ * rotates and shrinks the image, runs an edge and contour chain that ends in corner tracking, and
+ * turns the corners into a rectangle measured in fractions of the image size.
  */
 using System;
 
@@ -55,8 +55,14 @@ namespace LibConMas.Imaging
             foreach (IOperation ope in operations)
             {
                 // Steps run in array order, and each step receives the previous step's output. An
-                // empty array returns the input object itself.
-                current = ope.Operate(current);
+                // empty array returns the input object itself. The previous output is disposed
+                // unless it is the caller's input or the step returned it unchanged.
+                ConMasImage next = ope.Operate(current);
+                if (current != image && current != next)
+                {
+                    current.Dispose();
+                }
+                current = next;
                 try
                 {
                     // The non-short-circuit & always checks that the folder exists, even when dump
@@ -147,7 +153,7 @@ namespace LibConMas.Imaging
                         new GrayscaleOperation(),
                         new ThresholdOperation(){OtsuMethod=true},
                         trackCOP,
-                }, true);
+                }, true).Dispose();
                 // If no corners are found, the whole image (0, 0, 1, 1) is returned.
                 if (trackCOP.Corners.Length != 0)
                 {

@@ -39,10 +39,10 @@ namespace LibConMas.Imaging
             // page is disposed when the using block ends, after its pixels have been captured.
             using (DocumentPage p = sequence.DocumentPaginator.GetPage(page))
             {
-                // WPF page sizes are in 1/96-inch units, so rendering at 96 DPI gives one pixel
-                // per unit. The int casts truncate: a 793.7 x 1122.5 page becomes a 793 x 1122
-                // bitmap.
-                System.Windows.Media.Imaging.RenderTargetBitmap rtb = new System.Windows.Media.Imaging.RenderTargetBitmap((int)p.Size.Width, (int)p.Size.Height, 96, 96, System.Windows.Media.PixelFormats.Default);
+                // WPF page sizes are in 1/96-inch units, so the bitmap takes Dpi / 96 pixels per
+                // unit. The int casts truncate: a 793.7 x 1122.5 page at 96 DPI becomes a 793 x
+                // 1122 bitmap.
+                System.Windows.Media.Imaging.RenderTargetBitmap rtb = new System.Windows.Media.Imaging.RenderTargetBitmap((int)(p.Size.Width * Dpi / 96), (int)(p.Size.Height * Dpi / 96), Dpi, Dpi, System.Windows.Media.PixelFormats.Default);
                 rtb.Render(p.Visual);
                 System.Windows.Media.Imaging.PngBitmapEncoder png = new System.Windows.Media.Imaging.PngBitmapEncoder();
                 png.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(rtb));
