@@ -147,6 +147,13 @@ namespace ConMasManager.Tests
             controller = Controller(Ajax());
             model = new InputReportIndexModel { Act = "SEARCH", SearchInfo = new ReportSearch { ReportName = "no such report" } };
             Assert.Empty(Assert.IsType<InputReportIndexModel>(Assert.IsType<PartialViewResult>(controller.IndexList(model)).Model).repTop);
+
+            // 画面の登録日(To)は日付だけ: その日の午後に登録された帳票も入る
+            Exec("UPDATE rep_top SET sys_regist_time = '2020-03-05 14:30' WHERE rep_top_id = :t");
+            controller = Controller(Ajax("Act", "SEARCH", "SearchInfo.ReportName", "990161", "SearchInfo.RegistDateTo", "2020/03/05"));
+            list = Assert.IsType<PartialViewResult>(ControllerHost.Submit(controller, "IndexList"));
+            AssertNoError(controller);
+            Assert.Equal(new[] { TopId }, Assert.IsType<InputReportIndexModel>(list.Model).repTop.Select(r => r.rep_top_id).ToArray());
         }
 
         /// <summary>承認できる承認欄(クラスター 3、入力完了 "2")と、サインイン後の承認に要るセッション</summary>

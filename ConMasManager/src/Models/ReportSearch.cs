@@ -251,11 +251,11 @@ namespace ConMasManager.Models
                 command.Parameters.Add(DbFactory.CreateParameter("regist_date_time_from", this.GetDateTime(this.RegistDateFrom, this.RegistTimeFrom)));
             }
             // The To bound is also inclusive (<=). If no time is given, GetDateTime yields
-            // midnight of the To day.
+            // the last second of the To day.
             if (this.RegistDateTo != null)
             {
                 sb.Append(" AND A.SYS_REGIST_TIME <= :regist_date_time_to");
-                command.Parameters.Add(DbFactory.CreateParameter("regist_date_time_to", this.GetDateTime(this.RegistDateTo, this.RegistTimeTo)));
+                command.Parameters.Add(DbFactory.CreateParameter("regist_date_time_to", this.GetDateTime(this.RegistDateTo, this.RegistTimeTo, "23:59:59")));
             }
 
             // 更新日
@@ -267,7 +267,7 @@ namespace ConMasManager.Models
             if (this.UpdateDateTo != null)
             {
                 sb.Append(" AND A.SYS_UPDATE_TIME <= :update_date_time_to");
-                command.Parameters.Add(DbFactory.CreateParameter("update_date_time_to", this.GetDateTime(this.UpdateDateTo, this.UpdateTimeTo)));
+                command.Parameters.Add(DbFactory.CreateParameter("update_date_time_to", this.GetDateTime(this.UpdateDateTo, this.UpdateTimeTo, "23:59:59")));
             }
             // If no criterion is set, the result is an empty string and no parameters are added.
             return sb.ToString();
@@ -384,7 +384,7 @@ namespace ConMasManager.Models
             if (this.RegistDateTo != null)
             {
                 sb.Append(" AND A.SYS_REGIST_TIME <= :regist_date_time_to");
-                command.Parameters.Add(DbFactory.CreateParameter("regist_date_time_to", GetDateTime(this.RegistDateTo, this.RegistTimeTo)));
+                command.Parameters.Add(DbFactory.CreateParameter("regist_date_time_to", GetDateTime(this.RegistDateTo, this.RegistTimeTo, "23:59:59")));
             }
 
             // 更新日
@@ -396,7 +396,7 @@ namespace ConMasManager.Models
             if (this.UpdateDateTo != null)
             {
                 sb.Append(" AND A.SYS_UPDATE_TIME <= :update_date_time_to");
-                command.Parameters.Add(DbFactory.CreateParameter("update_date_time_to", GetDateTime(this.UpdateDateTo, this.UpdateTimeTo)));
+                command.Parameters.Add(DbFactory.CreateParameter("update_date_time_to", GetDateTime(this.UpdateDateTo, this.UpdateTimeTo, "23:59:59")));
             }
 
             // 帳票連携テーブル名
@@ -410,7 +410,7 @@ namespace ConMasManager.Models
         }
 
         // ReportSearchクラスのみで利用
-        private DateTime GetDateTime(DateTime? date, string time)
+        private DateTime GetDateTime(DateTime? date, string time, string defaultTime = "00:00:00")
         {
             DateTime dateTime;
             if (DateTime.TryParse(time, out DateTime writeTime))
@@ -426,8 +426,8 @@ namespace ConMasManager.Models
             {
    
                 // When the time text is null, empty or not parseable, the bound falls back to
-                // midnight. A "To" bound with no time therefore stops at 00:00:00 of that day.
-                dateTime = DateTime.Parse(date.Value.ToString("yyyy/MM/dd") + " 00:00:00");
+                // defaultTime: midnight for a "From" bound, 23:59:59 of that day for a "To" bound.
+                dateTime = DateTime.Parse(date.Value.ToString("yyyy/MM/dd") + " " + defaultTime);
             }
 
             return dateTime;
