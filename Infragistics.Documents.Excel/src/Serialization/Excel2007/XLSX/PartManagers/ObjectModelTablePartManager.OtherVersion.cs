@@ -868,7 +868,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 			var sortSettings = table.SortSettings;
 			sortSettings.CaseSensitive = caseSensitive;
-			sortSettings.SortMethod = sortMethod;
+			sortSettings.SortMethod = Utilities.ToSortMethod(sortMethod);
 		}
 		
 		private static void LoadTableElement(XmlPartManagerBase partManager)

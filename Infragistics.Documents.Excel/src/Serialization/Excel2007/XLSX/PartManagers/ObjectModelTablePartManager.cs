@@ -676,7 +676,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
                 return;
 
             table.SortSettings.CaseSensitive = caseSensitive;
-            table.SortSettings.SortMethod = sortMethod;
+            table.SortSettings.SortMethod = Utilities.ToSortMethod(sortMethod);
         }
 
         #endregion // LoadSortStateElement
